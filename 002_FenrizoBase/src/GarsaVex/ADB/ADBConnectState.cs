@@ -1,0 +1,53 @@
+namespace GarsaVex.ADB
+{
+    /// <summary>
+    /// ADB连接状态
+    /// </summary>
+    public enum ADBConnectState
+    {
+        /// <summary>
+        /// Connection states of an adb device as classified for the navigation unit.
+        /// </summary>
+        Unknown = 0,
+        NotAndroid = 1,
+        KPNDAndroidOnline = 2,
+        KPNDAndroidOffline = 3,
+        OtherAndroid = 4,
+        MultiAndroid = 5,
+        NotADB = 6,
+        ADBErr = 7,
+        KPNDAndroidSystemErr = 8,
+        Dead = 9
+    }
+
+    /// <summary>
+    /// ADB设备连接状态
+    /// </summary>
+    public enum ADBDeviceConnectState
+    {
+        /// <summary>
+        /// Device states from adb's device list.
+        /// </summary>
+        Unknown = 0,
+        Device = 1,
+        Offline = 2,
+        Bootloader = 3,
+        Recovery = 4
+    }
+
+    /// <summary>
+    /// 安卓设备连接状态
+    /// </summary>
+    public enum AndriodDeviceConnectState
+    {
+        CLDPND = 0,
+        CLDPNDOnline = 1,
+        CLDPNDOffline = 2,
+        Android = 3,
+        MultiAndroid = 4,
+        NotAndroid = 5,
+        Unknown = 6,
+        Error = 7,
+        Dead = 8
+    }
+}

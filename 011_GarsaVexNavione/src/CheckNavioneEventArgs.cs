@@ -1,0 +1,26 @@
+using System;
+
+namespace GarsaVex.Navione
+{
+    /// <summary>
+    /// Reports the result of checking one path; both values are fixed at construction.
+    /// </summary>
+    public class CheckNavioneEventArgs : EventArgs
+    {
+        private string _Path;
+        private bool _isNavione;
+        public CheckNavioneEventArgs(string path, bool isNavione)
+        {
+            _Path = path;
+            _isNavione = isNavione;
+        }
+        public string Path
+        {
+            get { return _Path; }
+        }
+        public bool isNavione
+        {
+            get { return _isNavione; }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace pcNaviOne
+{
+    /// <summary>
+    /// Takes a single entry per call, not a list.
+    /// </summary>
+    public delegate void AddDowning(GarsaVex.Down.BaseDownInfo newitem);
+}

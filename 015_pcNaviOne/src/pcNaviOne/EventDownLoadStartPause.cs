@@ -1,0 +1,7 @@
+namespace pcNaviOne
+{
+    /// <summary>
+    /// One bool covers both directions of start and pause.
+    /// </summary>
+    public delegate void EventDownLoadStartPause(bool isStart);
+}

@@ -1,0 +1,7 @@
+namespace pcNaviOne
+{
+    /// <summary>
+    /// 事件
+    /// </summary>
+    public delegate void EventIndex();
+}

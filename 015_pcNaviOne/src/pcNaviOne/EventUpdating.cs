@@ -1,0 +1,7 @@
+namespace pcNaviOne
+{
+    /// <summary>
+    /// 更新中
+    /// </summary>
+    public delegate void EventUpdating();
+}
