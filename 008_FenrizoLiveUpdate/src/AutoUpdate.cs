@@ -7,6 +7,7 @@ using System.IO;
 using System.Windows.Forms;
 using Fenrizo.LiveUpdate.MsgBox;
 using Fenrizo.LiveUpdate.ModelClass;
+using GarsaVex.NetWork;
 
 namespace Fenrizo.LiveUpdate
 {

@@ -315,6 +315,7 @@ namespace Fenrizo.LiveUpdate
                         sb.Append("KillAppName " + "p.ProcessName" + p.ProcessName);
                         for (int i = 0; i < p.Threads.Count; i++)
                         {
+                            if (p.Threads[i] == null) continue; // Mono lists another process's threads as empty entries
                             p.Threads[i].Dispose();
                             sb.Append("KillAppName " + i.ToString() + " p.Threads[i].Dispose())" + p.Threads[i].Id);
                         }

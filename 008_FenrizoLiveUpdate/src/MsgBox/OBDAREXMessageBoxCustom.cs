@@ -24,6 +24,11 @@ namespace Fenrizo.LiveUpdate.MsgBox
             return frm.Result;
         }
 
+        public static MsgResult Shows(String text, String caption, String buttionSenderText)
+        {
+            return Shows(text, caption, buttionSenderText, null);
+        }
+
         public static MsgResult Shows(String text, String caption, String buttionSenderText, Control con)
         {
             if (con != null && con.InvokeRequired)

@@ -1,0 +1,190 @@
+// Stand-in for the product's web servers (update, api and file hosts). The programs reach it
+// through the standard http_proxy variable, so every URL in their code stays as written: each
+// request comes with its full URL, and the answer is chosen by host, path and the ac query,
+// from the data folder given on the command line:
+//   <data>/<host>/<path>                 files, served as they are
+//   <data>/<host>/getclient/<App>.xml    a client's /root/NewVersion; its Files list is made
+//                                        here from the release folder that DownFileUrl names,
+//                                        with the MD5 of each file
+// Usage: server.exe <data folder> <port>   (listens on 127.0.0.1)
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Web;
+using System.Xml;
+
+namespace Stubs.Server
+{
+    public class Request
+    {
+        public string Method, Host, Path;
+        public NameValueCollection Query;
+        public byte[] Body;
+    }
+
+    public class Response
+    {
+        public int Status = 200;
+        public string ContentType = "text/xml; charset=utf-8";
+        public byte[] Body = new byte[0];
+
+        public static Response Text(int status, string text)
+        {
+            return new Response { Status = status, Body = Encoding.UTF8.GetBytes(text) };
+        }
+    }
+
+    public static class Program
+    {
+        static string data;
+        static readonly Dictionary<string, Func<Request, Response>> actions = new Dictionary<string, Func<Request, Response>>
+        {
+            { "getclient", GetClient },
+        };
+
+        public static void Main(string[] args)
+        {
+            data = Path.GetFullPath(args[0]);
+            TcpListener listener = new TcpListener(IPAddress.Loopback, int.Parse(args[1]));
+            listener.Start();
+            Console.WriteLine("listening on 127.0.0.1:" + args[1]);
+            while (true)
+            {
+                TcpClient client = listener.AcceptTcpClient();
+                new Thread(() => Serve(client)) { IsBackground = true }.Start();
+            }
+        }
+
+        static void Serve(TcpClient client)
+        {
+            using (client)
+            using (NetworkStream stream = client.GetStream())
+            {
+                Response response;
+                try
+                {
+                    response = Answer(Read(stream));
+                }
+                catch (Exception ex)
+                {
+                    response = Response.Text(500, ex.Message);
+                }
+                string head = "HTTP/1.1 " + response.Status + " " + (response.Status == 200 ? "OK" : "Error") + "\r\n"
+                    + "Content-Type: " + response.ContentType + "\r\nContent-Length: " + response.Body.Length
+                    + "\r\nConnection: close\r\n\r\n";
+                byte[] h = Encoding.ASCII.GetBytes(head);
+                stream.Write(h, 0, h.Length);
+                stream.Write(response.Body, 0, response.Body.Length);
+            }
+        }
+
+        static string ReadLine(Stream stream)
+        {
+            List<byte> line = new List<byte>();
+            int b;
+            while ((b = stream.ReadByte()) >= 0 && b != '\n')
+                if (b != '\r') line.Add((byte)b);
+            return Encoding.UTF8.GetString(line.ToArray());
+        }
+
+        static Request Read(Stream stream)
+        {
+            string[] first = ReadLine(stream).Split(' ');
+            Dictionary<string, string> headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            for (string line = ReadLine(stream); line != ""; line = ReadLine(stream))
+            {
+                int colon = line.IndexOf(':');
+                if (colon > 0) headers[line.Substring(0, colon).Trim()] = line.Substring(colon + 1).Trim();
+            }
+            string length;
+            byte[] body = new byte[headers.TryGetValue("Content-Length", out length) ? int.Parse(length) : 0];
+            for (int read = 0; read < body.Length; )
+            {
+                int n = stream.Read(body, read, body.Length - read);
+                if (n <= 0) break;
+                read += n;
+            }
+            // A proxy request names the whole URL; a direct one names its host in a header.
+            string target = first[1].Replace("%5C", "/").Replace("%5c", "/").Replace('\\', '/');
+            Uri url = target.StartsWith("http") ? new Uri(target) : new Uri("http://" + headers["Host"] + target);
+            return new Request
+            {
+                Method = first[0],
+                Host = url.Host,
+                Path = Uri.UnescapeDataString(url.AbsolutePath),
+                Query = HttpUtility.ParseQueryString(url.Query),
+                Body = body,
+            };
+        }
+
+        static Response Answer(Request request)
+        {
+            Func<Request, Response> action;
+            if (request.Query["ac"] != null && actions.TryGetValue(request.Query["ac"], out action))
+                return action(request);
+            string file = HostFile(request.Host, request.Path);
+            if (file == null || !File.Exists(file))
+                return Response.Text(404, "没有找到文件：" + request.Path);
+            return new Response { ContentType = "application/octet-stream", Body = File.ReadAllBytes(file) };
+        }
+
+        /// <summary>The data file of a host and path; null when the path leaves the host's folder.</summary>
+        public static string HostFile(string host, string path)
+        {
+            string root = Path.Combine(data, host.ToLowerInvariant());
+            string file = Path.GetFullPath(Path.Combine(root, path.TrimStart('/')));
+            return file.StartsWith(root + Path.DirectorySeparatorChar) ? file : null;
+        }
+
+        public static string Md5(string file)
+        {
+            using (MD5 md5 = MD5.Create())
+            using (FileStream stream = File.OpenRead(file))
+                return BitConverter.ToString(md5.ComputeHash(stream)).Replace("-", "");
+        }
+
+        /// <summary>ac=getclient&amp;entrypoint=App.exe: the client's version, with its release files and their MD5s.</summary>
+        static Response GetClient(Request request)
+        {
+            string entry = request.Query["entrypoint"] ?? "";
+            string template = HostFile(request.Host, "getclient/" + Path.GetFileNameWithoutExtension(entry) + ".xml");
+            if (template == null || !File.Exists(template))
+                return Response.Text(404, "没有找到程序【" + entry + "】的版本信息");
+            XmlDocument doc = new XmlDocument();
+            doc.Load(template);
+            XmlElement version = (XmlElement)doc.SelectSingleNode("/root/NewVersion");
+            XmlElement files = (XmlElement)version.SelectSingleNode("Files") ?? (XmlElement)version.AppendChild(doc.CreateElement("Files"));
+            Uri downUrl = new Uri(version.SelectSingleNode("DownFileUrl").InnerText);
+            string release = HostFile(downUrl.Host, downUrl.AbsolutePath);
+            HashSet<string> listed = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            foreach (XmlElement file in files.ChildNodes.OfType<XmlElement>())
+                listed.Add(Path.Combine(file.GetAttribute("FolderName").Replace('\\', '/'), file.GetAttribute("FileName")));
+            if (Directory.Exists(release))
+                foreach (string path in Directory.GetFiles(release, "*", SearchOption.AllDirectories).OrderBy(p => p, StringComparer.Ordinal))
+                {
+                    string relative = path.Substring(release.Length).TrimStart('/');
+                    if (listed.Contains(relative)) continue;
+                    XmlElement file = doc.CreateElement("File");
+                    file.SetAttribute("FileName", Path.GetFileName(relative));
+                    file.SetAttribute("FolderName", (Path.GetDirectoryName(relative) ?? "").Replace('/', '\\'));
+                    files.AppendChild(file);
+                }
+            // Listed files get the MD5 of the release copy; one the release lacks keeps what the
+            // listing says, and its download fails.
+            foreach (XmlElement file in files.ChildNodes.OfType<XmlElement>())
+            {
+                string path = Path.Combine(release, file.GetAttribute("FolderName").Replace('\\', '/'), file.GetAttribute("FileName"));
+                if (!file.HasAttribute("FileMD5") && File.Exists(path))
+                    file.SetAttribute("FileMD5", Md5(path));
+            }
+            return new Response { Body = Encoding.UTF8.GetBytes(doc.OuterXml) };
+        }
+    }
+}

@@ -1,0 +1,157 @@
+/*
+ * Stand-in for the Windows APIs the two programs P/Invoke (kernel32, wininet, user32), which do
+ * not exist off Windows. Mono maps those DLL names to this library through the <dllmap> lines of
+ * each program's App.config. The ini functions read and write the file for real, the network
+ * check asks whether this machine has a network interface up, and window calls do nothing.
+ */
+#include <ctype.h>
+#include <ifaddrs.h>
+#include <net/if.h>
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <strings.h>
+#include <sys/statvfs.h>
+
+static char *trim(char *s)
+{
+    char *e;
+    while (isspace((unsigned char)*s)) s++;
+    e = s + strlen(s);
+    while (e > s && isspace((unsigned char)e[-1])) *--e = 0;
+    return s;
+}
+
+/* Reads the whole file; NULL when it can't be read. */
+static char *read_all(const char *path)
+{
+    FILE *f = fopen(path, "rb");
+    long n;
+    char *buf;
+    if (!f) return NULL;
+    fseek(f, 0, SEEK_END);
+    n = ftell(f);
+    fseek(f, 0, SEEK_SET);
+    buf = malloc(n + 1);
+    n = (long)fread(buf, 1, n, f);
+    buf[n] = 0;
+    fclose(f);
+    return buf;
+}
+
+/* Is this line the header of the section? */
+static int is_section(const char *line, const char *section)
+{
+    char tmp[1024], *t, *end;
+    snprintf(tmp, sizeof tmp, "%s", line);
+    t = trim(tmp);
+    if (*t != '[' || !(end = strchr(t, ']'))) return 0;
+    *end = 0;
+    return strcasecmp(trim(t + 1), section) == 0;
+}
+
+/* Is this line "key=..." for the key? */
+static int is_key(const char *line, const char *key)
+{
+    char tmp[1024], *eq;
+    snprintf(tmp, sizeof tmp, "%s", line);
+    if (!(eq = strchr(tmp, '='))) return 0;
+    *eq = 0;
+    return strcasecmp(trim(tmp), key) == 0;
+}
+
+int GetPrivateProfileString(const char *section, const char *key, const char *def,
+                            char *ret, int size, const char *path)
+{
+    char *text = read_all(path), *line, *save = NULL;
+    const char *found = def ? def : "";
+    char value[1024] = "";
+    int in = 0;
+    if (text && section && key) {
+        for (line = strtok_r(text, "\r\n", &save); line; line = strtok_r(NULL, "\r\n", &save)) {
+            char *t = trim(line);
+            if (*t == '[') { in = is_section(t, section); continue; }
+            if (in && is_key(t, key)) {
+                snprintf(value, sizeof value, "%s", trim(strchr(t, '=') + 1));
+                found = value;
+                break;
+            }
+        }
+    }
+    if (size > 0) {
+        snprintf(ret, size, "%s", found);
+        size = (int)strlen(ret);
+    }
+    free(text);
+    return size;
+}
+
+int WritePrivateProfileString(const char *section, const char *key, const char *value, const char *path)
+{
+    char *text = read_all(path), *line, *save = NULL;
+    FILE *out;
+    int in = 0, done = 0;
+    if (!section) { free(text); return 0; }
+    out = fopen(path, "wb");
+    if (!out) { free(text); return 0; }
+    for (line = text ? strtok_r(text, "\r\n", &save) : NULL; line; line = strtok_r(NULL, "\r\n", &save)) {
+        char *t = trim(line);
+        if (*t == '[') {
+            if (in && !done && key && value) { fprintf(out, "%s=%s\r\n", key, value); done = 1; }
+            in = is_section(t, section);
+            if (in && !key) continue;          /* a NULL key deletes the section */
+        } else if (in) {
+            if (!key) continue;
+            if (is_key(t, key)) {
+                if (value && !done) fprintf(out, "%s=%s\r\n", key, value);
+                done = 1;                      /* a NULL value deletes the key */
+                continue;
+            }
+        }
+        fprintf(out, "%s\r\n", line);
+    }
+    if (!done && key && value) {
+        if (!in) fprintf(out, "[%s]\r\n", section);
+        fprintf(out, "%s=%s\r\n", key, value);
+    }
+    fclose(out);
+    free(text);
+    return 1;
+}
+
+/* Connected when any interface but loopback is up. */
+int InternetGetConnectedState(int *flags, int reserved)
+{
+    struct ifaddrs *list, *a;
+    int up = 0;
+    (void)reserved;
+    if (flags) *flags = 0;
+    if (getifaddrs(&list) != 0) return 0;
+    for (a = list; a; a = a->ifa_next)
+        if ((a->ifa_flags & IFF_UP) && (a->ifa_flags & IFF_RUNNING) && !(a->ifa_flags & IFF_LOOPBACK))
+            up = 1;
+    freeifaddrs(list);
+    if (up && flags) *flags = 0x02; /* INTERNET_CONNECTION_LAN */
+    return up;
+}
+
+int InternetSetCookie(const char *url, const char *name, const char *data)
+{
+    (void)url; (void)name; (void)data;
+    return 1;
+}
+
+int GetDiskFreeSpaceEx(const char *dir, long long *avail, long long *total, long long *totalFree)
+{
+    struct statvfs s;
+    if (statvfs(dir, &s) != 0) return 0;
+    if (avail) *avail = (long long)s.f_bavail * s.f_frsize;
+    if (total) *total = (long long)s.f_blocks * s.f_frsize;
+    if (totalFree) *totalFree = (long long)s.f_bfree * s.f_frsize;
+    return 1;
+}
+
+/* Window calls: nothing to do off Windows. */
+int SendMessage(void *hwnd, int msg, int wParam, int lParam) { (void)hwnd; (void)msg; (void)wParam; (void)lParam; return 0; }
+int ReleaseCapture(void) { return 1; }
+int FlashWindow(void *hwnd, int invert) { (void)hwnd; (void)invert; return 1; }

@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace pcNaviOne.Tests
+{
+    /// <summary>The stand-in server (stubs/server) on a free port, reached as the README runs it: through http_proxy.</summary>
+    public sealed class Server : IDisposable
+    {
+        public readonly string Data = Path.Combine(Path.GetTempPath(), "pcnavione-server-" + Guid.NewGuid().ToString("N"));
+        readonly Process process;
+
+        public Server()
+        {
+            Directory.CreateDirectory(Data);
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            process = Process.Start(new ProcessStartInfo("mono", "server.exe \"" + Data + "\" " + port)
+            {
+                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            });
+            process.StandardOutput.ReadLine();
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+        }
+
+        /// <summary>Writes a file of the server's data: a host's page or release file.</summary>
+        public string Put(string path, string text)
+        {
+            string file = Path.Combine(Data, path);
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, text);
+            return file;
+        }
+
+        public void Clear()
+        {
+            Directory.Delete(Data, true);
+            Directory.CreateDirectory(Data);
+        }
+
+        public void Dispose()
+        {
+            process.Kill();
+            Directory.Delete(Data, true);
+        }
+    }
+
+    /// <summary>
+    /// Answers the program's message boxes as a user would, on a thread of its own: notes each
+    /// one's text, clicks the left button of those whose text holds clickLeftOn and closes the
+    /// others. Also notes what the update form's state label shows.
+    /// </summary>
+    public sealed class User : IDisposable
+    {
+        public readonly List<string> Seen = new List<string>();
+        readonly string clickLeftOn;
+        readonly HashSet<Form> known = new HashSet<Form>();
+        readonly Thread thread;
+        volatile bool stop;
+
+        public User(string clickLeftOn = null)
+        {
+            this.clickLeftOn = clickLeftOn;
+            thread = new Thread(Watch) { IsBackground = true };
+            thread.Start();
+        }
+
+        void Watch()
+        {
+            while (!stop)
+            {
+                Form[] forms;
+                try { forms = Application.OpenForms.Cast<Form>().ToArray(); }
+                catch (InvalidOperationException) { continue; }
+                foreach (Form form in forms.Where(f => f.IsHandleCreated && known.Add(f)))
+                    form.BeginInvoke(new MethodInvoker(() => Answer(form)));
+                Thread.Sleep(10);
+            }
+        }
+
+        void Answer(Form form)
+        {
+            Fenrizo.LiveUpdate.MsgBox.frmMessages message = form as Fenrizo.LiveUpdate.MsgBox.frmMessages;
+            if (message == null)
+            {
+                Control state = form.Controls.Find("lblState", true).FirstOrDefault();
+                if (state == null) return;
+                Note(state.Text);
+                state.TextChanged += (s, e) => Note(state.Text);
+                return;
+            }
+            Note(message.MsgText);
+            Button left = message.Controls.OfType<Button>().FirstOrDefault(b => b.Tag.ToString() == "Left");
+            if (left != null && clickLeftOn != null && message.MsgText.Contains(clickLeftOn)) left.PerformClick();
+            else message.Close();
+        }
+
+        void Note(string text)
+        {
+            lock (Seen) Seen.Add(text);
+        }
+
+        public void Dispose()
+        {
+            stop = true;
+            thread.Join();
+        }
+    }
+}
