@@ -31,60 +31,60 @@ namespace GarsaVex.OBDAREX
         }
 
 
-        private tagNAVI_HUAWEIHEADER m_GalvoRio_FileHead;
+        private tagPRISARIX_HUAWEIHEADER m_GalvoRio_FileHead;
 
-        public tagNAVI_HUAWEIHEADER GalvoRio_FileHead
+        public tagPRISARIX_HUAWEIHEADER GalvoRio_FileHead
         {
             get { return m_GalvoRio_FileHead; }
             set { m_GalvoRio_FileHead = value; }
         }
 
-        private __NAVI_MISC_GALVORIO_ADDRESS_BOOKMARK_ITEM m_GalvoRio_Parameters;
+        private __PRISARIX_MISC_GALVORIO_ADDRESS_BOOKMARK_ITEM m_GalvoRio_Parameters;
 
-        public __NAVI_MISC_GALVORIO_ADDRESS_BOOKMARK_ITEM GalvoRio_Parameters
+        public __PRISARIX_MISC_GALVORIO_ADDRESS_BOOKMARK_ITEM GalvoRio_Parameters
         {
             get { return m_GalvoRio_Parameters; }
             set { m_GalvoRio_Parameters = value; }
         }
-        private tagNAVI_RESOURCEFILEHEADER m_FileHead;
+        private tagPRISARIX_RESOURCEFILEHEADER m_FileHead;
 
-        public tagNAVI_RESOURCEFILEHEADER FileHead
+        public tagPRISARIX_RESOURCEFILEHEADER FileHead
         {
             get { return m_FileHead; }
             set { m_FileHead = value; }
         }
-        private tagNAVI_PARAMETERSADDRESS m_Parameters;
+        private tagPRISARIX_PARAMETERSADDRESS m_Parameters;
 
-        public tagNAVI_PARAMETERSADDRESS Parameters
+        public tagPRISARIX_PARAMETERSADDRESS Parameters
         {
             get { return m_Parameters; }
             set { m_Parameters = value; }
         }
 
-        private List<__NAVI_MISC_GALVORIO_ADDRESS_BOOKMARK_ITEM> m_GalvoRioAddress;
+        private List<__PRISARIX_MISC_GALVORIO_ADDRESS_BOOKMARK_ITEM> m_GalvoRioAddress;
 
-        public List<__NAVI_MISC_GALVORIO_ADDRESS_BOOKMARK_ITEM> GalvoRioAddress
+        public List<__PRISARIX_MISC_GALVORIO_ADDRESS_BOOKMARK_ITEM> GalvoRioAddress
         {
             get { return m_GalvoRioAddress; }
             set { m_GalvoRioAddress = value; }
         }
-        private List<__NAVI_MISC_ADDRESS_BOOKMARK_ITEM> m_Address;
+        private List<__PRISARIX_MISC_ADDRESS_BOOKMARK_ITEM> m_Address;
 
-        public List<__NAVI_MISC_ADDRESS_BOOKMARK_ITEM> Address
+        public List<__PRISARIX_MISC_ADDRESS_BOOKMARK_ITEM> Address
         {
             get { return m_Address; }
             set { m_Address = value; }
         }
-        private List<_NAVI_MISC_ADDRESS_BOOKMARK_GROUP> m_Group;
+        private List<_PRISARIX_MISC_ADDRESS_BOOKMARK_GROUP> m_Group;
 
-        public List<_NAVI_MISC_ADDRESS_BOOKMARK_GROUP> Group
+        public List<_PRISARIX_MISC_ADDRESS_BOOKMARK_GROUP> Group
         {
             get { return m_Group; }
             set { m_Group = value; }
         }
-        private List<_NAVI_MISC_ADDRESS_USE_OFTEN> m_Often;
+        private List<_PRISARIX_MISC_ADDRESS_USE_OFTEN> m_Often;
 
-        public List<_NAVI_MISC_ADDRESS_USE_OFTEN> Often
+        public List<_PRISARIX_MISC_ADDRESS_USE_OFTEN> Often
         {
             get { return m_Often; }
             set { m_Often = value; }
@@ -328,8 +328,8 @@ namespace GarsaVex.OBDAREX
         /// </summary>
         private byte[] GetBytesByAddressinfo(AddressInfo item)
         {
-            tagNAVI_RESOURCEFILEHEADER head = new tagNAVI_RESOURCEFILEHEADER();
-            tagNAVI_PARAMETERSADDRESS param = new tagNAVI_PARAMETERSADDRESS();
+            tagPRISARIX_RESOURCEFILEHEADER head = new tagPRISARIX_RESOURCEFILEHEADER();
+            tagPRISARIX_PARAMETERSADDRESS param = new tagPRISARIX_PARAMETERSADDRESS();
             head.FileVersion = 20081009;
             head.Reserver = -1;
             head.strFlag = "Fenrizo Parameters Address";
@@ -421,9 +421,9 @@ namespace GarsaVex.OBDAREX
         /// </summary>
         private byte[] GetBytesByGalvoRioAddressinfo(AddressInfo item)
         {
-            __NAVI_MISC_GALVORIO_ADDRESS_BOOKMARK_ITEM _bitem = new __NAVI_MISC_GALVORIO_ADDRESS_BOOKMARK_ITEM();
-            List<__NAVI_MISC_GALVORIO_ADDRESS_BOOKMARK_ITEM> _listGALVORIOBytes = new List<__NAVI_MISC_GALVORIO_ADDRESS_BOOKMARK_ITEM>(100);
-            tagNAVI_HUAWEIHEADER _head = new tagNAVI_HUAWEIHEADER();
+            __PRISARIX_MISC_GALVORIO_ADDRESS_BOOKMARK_ITEM _bitem = new __PRISARIX_MISC_GALVORIO_ADDRESS_BOOKMARK_ITEM();
+            List<__PRISARIX_MISC_GALVORIO_ADDRESS_BOOKMARK_ITEM> _listGALVORIOBytes = new List<__PRISARIX_MISC_GALVORIO_ADDRESS_BOOKMARK_ITEM>(100);
+            tagPRISARIX_HUAWEIHEADER _head = new tagPRISARIX_HUAWEIHEADER();
             _head.strFlag = "Fenrizo Parameters Address";
             _head.Reserver = 1;
             _head.FileVersion = 90223;
@@ -494,7 +494,7 @@ namespace GarsaVex.OBDAREX
         private AddressInfo ReadEvritraInfo(string File)
         {
             AddressInfo info = new AddressInfo();
-            info.Address = new List<__NAVI_MISC_ADDRESS_BOOKMARK_ITEM>();
+            info.Address = new List<__PRISARIX_MISC_ADDRESS_BOOKMARK_ITEM>();
             try
             {
                 FileStream fs = new FileStream(File, FileMode.Open, FileAccess.Read);
@@ -511,10 +511,10 @@ namespace GarsaVex.OBDAREX
                 m_FilePtr_Address = 52;
                 info.Evritra_FileHead = info.Evritra_FileHead.GetStruct(arr_header);
 
-                __NAVI_MISC_ADDRESS_BOOKMARK_ITEM COMBINECP_Address;
+                __PRISARIX_MISC_ADDRESS_BOOKMARK_ITEM COMBINECP_Address;
                 for (int i = 0; i < info.Evritra_FileHead.NumOfAdd; i++)
                 {
-                    COMBINECP_Address = new __NAVI_MISC_ADDRESS_BOOKMARK_ITEM();
+                    COMBINECP_Address = new __PRISARIX_MISC_ADDRESS_BOOKMARK_ITEM();
                     arr_header = new byte[Marshal.SizeOf(COMBINECP_Address)];
                     Array.Copy(Adress_TotalBuf, m_FilePtr_Address, arr_header, 0, Marshal.SizeOf(COMBINECP_Address));
                     COMBINECP_Address = COMBINECP_Address.GetStruct(arr_header);
@@ -566,7 +566,7 @@ namespace GarsaVex.OBDAREX
                 int recordCounts = 2000;
                 if (info.Parameters.MaxNumOfAddress < 1) recordCounts = 2000;
                 else recordCounts = info.Parameters.MaxNumOfAddress;
-                info.Address = new List<__NAVI_MISC_ADDRESS_BOOKMARK_ITEM>();
+                info.Address = new List<__PRISARIX_MISC_ADDRESS_BOOKMARK_ITEM>();
                 //读地址
                 int i = 0;
                 // Reading stops at the first record with x == 0, even if NumOfAddress is larger.
@@ -574,8 +574,8 @@ namespace GarsaVex.OBDAREX
                 {
                     parr = new byte[216];
                     Array.Copy(array, ptr, parr, 0, 216);
-                    __NAVI_MISC_ADDRESS_BOOKMARK_ITEM item;
-                    item = new __NAVI_MISC_ADDRESS_BOOKMARK_ITEM();
+                    __PRISARIX_MISC_ADDRESS_BOOKMARK_ITEM item;
+                    item = new __PRISARIX_MISC_ADDRESS_BOOKMARK_ITEM();
                     item = item.GetStruct(parr);
                     ptr = ptr + 216;
                     if (item.x == 0) break;
@@ -591,14 +591,14 @@ namespace GarsaVex.OBDAREX
                 }
                 else
                     ptr = info.Parameters.AddrGroupDataPtr;
-                info.Group = new List<_NAVI_MISC_ADDRESS_BOOKMARK_GROUP>();
+                info.Group = new List<_PRISARIX_MISC_ADDRESS_BOOKMARK_GROUP>();
                 //读组
                 i = 0;
                 while (i < info.Parameters.NumOfAddrGroup)
                 {
                     parr = new byte[44];
                     Array.Copy(array, ptr, parr, 0, 44);
-                    _NAVI_MISC_ADDRESS_BOOKMARK_GROUP gitem = new _NAVI_MISC_ADDRESS_BOOKMARK_GROUP();
+                    _PRISARIX_MISC_ADDRESS_BOOKMARK_GROUP gitem = new _PRISARIX_MISC_ADDRESS_BOOKMARK_GROUP();
                     gitem = gitem.GetStruct(parr);
                     ptr = ptr + 44;
                     // Reading stops at the first group with an empty name.
@@ -633,7 +633,7 @@ namespace GarsaVex.OBDAREX
                 ptr = 2;
                 parr = new byte[216];
 
-                info.Address = new List<__NAVI_MISC_ADDRESS_BOOKMARK_ITEM>();
+                info.Address = new List<__PRISARIX_MISC_ADDRESS_BOOKMARK_ITEM>();
                 //读地址
                 int i = 0;
                 // The count is the sum of the two bytes, not a 16-bit value. The writer stores at
@@ -642,8 +642,8 @@ namespace GarsaVex.OBDAREX
                 {
                     parr = new byte[216];
                     Array.Copy(array, ptr, parr, 0, 216);
-                    __NAVI_MISC_ADDRESS_BOOKMARK_ITEM item;
-                    item = new __NAVI_MISC_ADDRESS_BOOKMARK_ITEM();
+                    __PRISARIX_MISC_ADDRESS_BOOKMARK_ITEM item;
+                    item = new __PRISARIX_MISC_ADDRESS_BOOKMARK_ITEM();
                     item = item.GetStruct(parr);
                     ptr = ptr + 216;
                     // Stops at the first record with x == 0.
@@ -681,19 +681,19 @@ namespace GarsaVex.OBDAREX
                 info.GalvoRio_FileHead = info.GalvoRio_FileHead.GetStruct(parr);
 
 
-                info.Address = new List<__NAVI_MISC_ADDRESS_BOOKMARK_ITEM>();
+                info.Address = new List<__PRISARIX_MISC_ADDRESS_BOOKMARK_ITEM>();
 
                 ptr = Marshal.SizeOf(info.GalvoRio_FileHead);
                 //读地址
                 int i = 0;
                 // Each 228-byte record is mapped field by field onto the common item type. Fields
                 // not copied here keep their default values.
-                __NAVI_MISC_ADDRESS_BOOKMARK_ITEM item = new __NAVI_MISC_ADDRESS_BOOKMARK_ITEM();
+                __PRISARIX_MISC_ADDRESS_BOOKMARK_ITEM item = new __PRISARIX_MISC_ADDRESS_BOOKMARK_ITEM();
                 while (i < info.GalvoRio_FileHead.AddNum)
                 {
                     parr = new byte[228];
                     Array.Copy(array, ptr, parr, 0, 228);
-                    __NAVI_MISC_GALVORIO_ADDRESS_BOOKMARK_ITEM hw_item = new __NAVI_MISC_GALVORIO_ADDRESS_BOOKMARK_ITEM();
+                    __PRISARIX_MISC_GALVORIO_ADDRESS_BOOKMARK_ITEM hw_item = new __PRISARIX_MISC_GALVORIO_ADDRESS_BOOKMARK_ITEM();
                     hw_item = hw_item.GetStruct(parr);
                     //转换
                     item.Address = hw_item.Address;
@@ -744,11 +744,11 @@ namespace GarsaVex.OBDAREX
                 info.m_CPHeaderStruct = info.CPHeaderStruct.GetStruct(parr);
 
                 //读地址
-                info.Address = new List<__NAVI_MISC_ADDRESS_BOOKMARK_ITEM>();
+                info.Address = new List<__PRISARIX_MISC_ADDRESS_BOOKMARK_ITEM>();
                 int i = 0;
                 while (i < info.m_CPHeaderStruct.addNum)
                 {
-                    __NAVI_MISC_ADDRESS_BOOKMARK_ITEM item = new __NAVI_MISC_ADDRESS_BOOKMARK_ITEM();
+                    __PRISARIX_MISC_ADDRESS_BOOKMARK_ITEM item = new __PRISARIX_MISC_ADDRESS_BOOKMARK_ITEM();
                     parr = new byte[Marshal.SizeOf(item)];
                     Array.Copy(array, ptr, parr, 0, Marshal.SizeOf(item));
                     item = item.GetStruct(parr);
@@ -760,11 +760,11 @@ namespace GarsaVex.OBDAREX
 
                 //读组
                 ptr = info.m_CPHeaderStruct.addNumTotal * 216 + 160;
-                info.Group = new List<_NAVI_MISC_ADDRESS_BOOKMARK_GROUP>();
+                info.Group = new List<_PRISARIX_MISC_ADDRESS_BOOKMARK_GROUP>();
                 i = 0;
                 while (i < info.m_CPHeaderStruct.addGroupNum)
                 {
-                    _NAVI_MISC_ADDRESS_BOOKMARK_GROUP gitem = new _NAVI_MISC_ADDRESS_BOOKMARK_GROUP();
+                    _PRISARIX_MISC_ADDRESS_BOOKMARK_GROUP gitem = new _PRISARIX_MISC_ADDRESS_BOOKMARK_GROUP();
                     parr = new byte[Marshal.SizeOf(gitem)];
                     Array.Copy(array, ptr, parr, 0, Marshal.SizeOf(gitem));
                     gitem = gitem.GetStruct(parr);
@@ -777,11 +777,11 @@ namespace GarsaVex.OBDAREX
 
                 //读常用
                 ptr = info.m_CPHeaderStruct.addNumTotal * 216 + 160 + 880;
-                info.Often = new List<_NAVI_MISC_ADDRESS_USE_OFTEN>();
+                info.Often = new List<_PRISARIX_MISC_ADDRESS_USE_OFTEN>();
                 i = 0;
                 while (i < info.m_CPHeaderStruct.addCommonNum)
                 {
-                    _NAVI_MISC_ADDRESS_USE_OFTEN oitem = new _NAVI_MISC_ADDRESS_USE_OFTEN();
+                    _PRISARIX_MISC_ADDRESS_USE_OFTEN oitem = new _PRISARIX_MISC_ADDRESS_USE_OFTEN();
                     parr = new byte[Marshal.SizeOf(oitem)];
                     Array.Copy(array, ptr, parr, 0, Marshal.SizeOf(oitem));
                     oitem = oitem.GetStruct(parr);

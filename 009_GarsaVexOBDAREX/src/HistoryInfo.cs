@@ -26,24 +26,24 @@ namespace GarsaVex.OBDAREX
         }
 
         //GalvoRio Track
-        private tagNAVI_GALVORIO_PARAMRESOURCE m_GalvoRio_FileHead;
+        private tagPRISARIX_GALVORIO_PARAMRESOURCE m_GalvoRio_FileHead;
         /// <summary>
         /// This is filled only by ReadGalvoRioHistory. That reader also converts it into FileHead,
         /// so both writers can work from FileHead alone.
         /// </summary>
-        public tagNAVI_GALVORIO_PARAMRESOURCE GalvoRio_FileHead
+        public tagPRISARIX_GALVORIO_PARAMRESOURCE GalvoRio_FileHead
         {
             get { return m_GalvoRio_FileHead; }
             set { m_GalvoRio_FileHead = value; }
         }
 
         //Mss and cp track
-        private tagNAVI_PARAMRESOURCE m_FileHead;
+        private tagPRISARIX_PARAMRESOURCE m_FileHead;
         /// <summary>
         /// Both writers take their track count from NumOfItem here. Historys must hold at least
         /// that many entries, or the loops index past the list and the write fails.
         /// </summary>
-        public tagNAVI_PARAMRESOURCE FileHead
+        public tagPRISARIX_PARAMRESOURCE FileHead
         {
             get { return m_FileHead; }
             set { m_FileHead = value; }
@@ -135,20 +135,20 @@ namespace GarsaVex.OBDAREX
             byte[] bytes = new byte[128772];
 
             //GalvoRio file head
-            tagNAVI_GALVORIO_PARAMRESOURCE _GalvoRio_FileHead = new tagNAVI_GALVORIO_PARAMRESOURCE();
+            tagPRISARIX_GALVORIO_PARAMRESOURCE _GalvoRio_FileHead = new tagPRISARIX_GALVORIO_PARAMRESOURCE();
             // FileSize takes DateLength. The remaining counters are set to fixed values instead of
             // carried over.
             _GalvoRio_FileHead.FileSize = item.FileHead.DateLength;
             _GalvoRio_FileHead.FileVersion = 90223;
             _GalvoRio_FileHead.IsSaveTrack = 0;
-            _GalvoRio_FileHead.IsTrackInNavi = short.Parse("-1");
+            _GalvoRio_FileHead.IsTrackInPrisarix = short.Parse("-1");
             _GalvoRio_FileHead.LastTrackNum = short.Parse("-1");
             _GalvoRio_FileHead.TrackNum = short.Parse("-1");
             _GalvoRio_FileHead.NumOfTrack = item.FileHead.NumOfItem;
             _GalvoRio_FileHead.Reserver = item.FileHead.Reserver;
             _GalvoRio_FileHead.strFlag = "Fenrizo Navi Track";
             _GalvoRio_FileHead.TrackOfCalculation = 0;
-            _GalvoRio_FileHead.TrackOfNavi = 0;
+            _GalvoRio_FileHead.TrackOfPrisarix = 0;
 
 
             byte[] buffer1 = new byte[68];
@@ -368,7 +368,7 @@ namespace GarsaVex.OBDAREX
                     buffer = new byte[44];
                     Array.Copy(bytes, indexLength, buffer, 0, 44);
 
-                    __NAVI_CARTRACK_ITEM att = new __NAVI_CARTRACK_ITEM();
+                    __PRISARIX_CARTRACK_ITEM att = new __PRISARIX_CARTRACK_ITEM();
                     att = att.GetStruct(buffer);
                     tmp.FileAtt = att;
 
@@ -417,7 +417,7 @@ namespace GarsaVex.OBDAREX
                 indexLength = 0;
                 buffer = new byte[68];
                 Array.Copy(bytes, indexLength, buffer, 0, 68);
-                info.FileHead = new tagNAVI_PARAMRESOURCE();
+                info.FileHead = new tagPRISARIX_PARAMRESOURCE();
                 info.FileHead = info.FileHead.GetStruct(buffer);
 
                 info.Historys = new List<CARTRACK>();
@@ -433,7 +433,7 @@ namespace GarsaVex.OBDAREX
                     buffer = new byte[44];
                     Array.Copy(bytes, indexLength, buffer, 0, 44);
 
-                    __NAVI_CARTRACK_ITEM att = new __NAVI_CARTRACK_ITEM();
+                    __PRISARIX_CARTRACK_ITEM att = new __PRISARIX_CARTRACK_ITEM();
                     att = att.GetStruct(buffer);
                     tmp.FileAtt = att;
 
@@ -477,7 +477,7 @@ namespace GarsaVex.OBDAREX
                 byte[] bytes = binreader.ReadBytes((int)inFile.Length);
                 info.Historys = new List<CARTRACK>(21);
 
-                tagNAVI_PARAMRESOURCE head = new tagNAVI_PARAMRESOURCE();
+                tagPRISARIX_PARAMRESOURCE head = new tagPRISARIX_PARAMRESOURCE();
                 int startIndex = 0;
                 int indexLength = 0;
                 byte[] buffer;
@@ -486,7 +486,7 @@ namespace GarsaVex.OBDAREX
                 indexLength = 0 + startIndex;
                 buffer = new byte[Marshal.SizeOf(info.GalvoRio_FileHead)];
                 Array.Copy(bytes, indexLength, buffer, 0, Marshal.SizeOf(info.GalvoRio_FileHead));
-                info.GalvoRio_FileHead = info.GalvoRio_FileHead.GetStruct<tagNAVI_GALVORIO_PARAMRESOURCE>(buffer);
+                info.GalvoRio_FileHead = info.GalvoRio_FileHead.GetStruct(buffer);
 
                 // DateLength, DatePtr and FileSize all take the GalvoRio FileSize. IsUnicode is
                 // forced to 1.
@@ -507,8 +507,8 @@ namespace GarsaVex.OBDAREX
                 for (int i = 0; i < count; ++i)
                 {
                     CARTRACK tmp = new CARTRACK();
-                    __NAVI_CARTRACK_ITEM _tmp = new __NAVI_CARTRACK_ITEM();
-                    __NAVI_GALVORIO_CARTRACK_ITEM att = new __NAVI_GALVORIO_CARTRACK_ITEM();
+                    __PRISARIX_CARTRACK_ITEM _tmp = new __PRISARIX_CARTRACK_ITEM();
+                    __PRISARIX_GALVORIO_CARTRACK_ITEM att = new __PRISARIX_GALVORIO_CARTRACK_ITEM();
                     tmp.Points = new List<__COOD_PAIR>();
                     // The GalvoRio slots are 40048 bytes. For example, slot 1 has its head at
                     // 40116 and its points at 40164.
@@ -516,7 +516,7 @@ namespace GarsaVex.OBDAREX
                     buffer = new byte[48];
                     Array.Copy(bytes, indexLength, buffer, 0, 48);
 
-                    att = att.GetStruct<__NAVI_GALVORIO_CARTRACK_ITEM>(buffer);
+                    att = att.GetStruct(buffer);
                     // Only IsDisplayTrack, Name and NumOfPoints carry over into the common track
                     // head. Other GalvoRio head fields are dropped, and GalvoRio_FileAtt stays
                     // unset.
@@ -578,16 +578,16 @@ namespace GarsaVex.OBDAREX
     [Serializable()]
     public class CARTRACK
     {
-        private __NAVI_GALVORIO_CARTRACK_ITEM m_GalvoRio_FileAtt;
-        public __NAVI_GALVORIO_CARTRACK_ITEM GalvoRio_FileAtt
+        private __PRISARIX_GALVORIO_CARTRACK_ITEM m_GalvoRio_FileAtt;
+        public __PRISARIX_GALVORIO_CARTRACK_ITEM GalvoRio_FileAtt
         {
             get { return m_GalvoRio_FileAtt; }
             set { m_GalvoRio_FileAtt = value; }
         }
 
 
-        private __NAVI_CARTRACK_ITEM m_FileAtt;
-        public __NAVI_CARTRACK_ITEM FileAtt
+        private __PRISARIX_CARTRACK_ITEM m_FileAtt;
+        public __PRISARIX_CARTRACK_ITEM FileAtt
         {
             get { return m_FileAtt; }
             set { m_FileAtt = value; }
@@ -608,8 +608,8 @@ namespace GarsaVex.OBDAREX
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct _AddressInfo
     {
-        tagNAVI_RESOURCEFILEHEADER header;
-        tagNAVI_PARAMETERSADDRESS address;
+        tagPRISARIX_RESOURCEFILEHEADER header;
+        tagPRISARIX_PARAMETERSADDRESS address;
     }
 
 

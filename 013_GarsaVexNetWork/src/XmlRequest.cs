@@ -10,7 +10,7 @@ namespace GarsaVex.NetWork
     /// <summary>
     /// 请求服务器：正文为空时GET，否则以CodeName编码POST正文；返回Result 1和服务器回复，失败时负数和错误信息
     /// </summary>
-    public class XmlRequest
+    public partial class XmlRequest
     {
         /// <summary>
         /// 请求与回复的编码
@@ -21,6 +21,11 @@ namespace GarsaVex.NetWork
 
         public ResultInfo RequestWeb(string body)
         {
+            return Request(body, "text/xml");
+        }
+
+        private ResultInfo Request(string body, string contentType)
+        {
             Encoding encoding = Encoding.GetEncoding(CodeName);
             try
             {
@@ -29,7 +34,7 @@ namespace GarsaVex.NetWork
                 {
                     byte[] data = encoding.GetBytes(body);
                     request.Method = "POST";
-                    request.ContentType = "text/xml";
+                    request.ContentType = contentType;
                     request.ContentLength = data.Length;
                     using (Stream stream = request.GetRequestStream())
                         stream.Write(data, 0, data.Length);

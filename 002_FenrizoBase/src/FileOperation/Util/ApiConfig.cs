@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
+using GarsaVex.Control;
 namespace Fenrizo.Base.FileOperation.Util
 {
     /// <summary>

@@ -8,7 +8,6 @@ using System.Net;
 using System.Security.Cryptography;
 using System.Diagnostics;
 using System.Xml;
-using MyRunTime;
 using System.Management;
 
 

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Management;
 
+using GarsaVex.Control;
 namespace Fenrizo.Base.FileOperation.Util
 {
     /// <summary>

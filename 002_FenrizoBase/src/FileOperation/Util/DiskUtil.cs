@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Management;
 
+using GarsaVex.Control;
 namespace Fenrizo.Base.FileOperation.Util
 {
     /// <summary>

@@ -3,6 +3,7 @@ using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 
+using GarsaVex.Control;
 namespace Fenrizo.Base.FileOperation.Util
 {
     /// <summary>

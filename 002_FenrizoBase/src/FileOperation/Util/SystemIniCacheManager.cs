@@ -1,3 +1,4 @@
+using GarsaVex.Control;
 namespace Fenrizo.Base.FileOperation.Util
 {
     using System;
