@@ -6,6 +6,10 @@
 //   <data>/<host>/getclient/<App>.xml    a client's /root/NewVersion; its Files list is made
 //                                        here from the release folder that DownFileUrl names,
 //                                        with the MD5 of each file
+//   <data>/<host>/pc_api/users.xml       <users><user uid name password ukey uimagehead/></users>:
+//                                        sign-in accepts these users (a plain stand-in)
+//   <data>/<host>/pc_api/devices.xml     the users' devices, kept as adddevice sends them
+//   <data>/<host>/getmodel/<tno>.json    a device model's data
 // Usage: server.exe <data folder> <port>   (listens on 127.0.0.1)
 using System;
 using System.Collections.Generic;
@@ -14,6 +18,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Security;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -46,7 +51,11 @@ namespace Stubs.Server
         static string data;
         static readonly Dictionary<string, Func<Request, Response>> actions = new Dictionary<string, Func<Request, Response>>
         {
-            { "getclient", GetClient },
+            { "nav/getclient", GetClient },
+            { "pc_api/login", Login },
+            { "pc_api/deviceinfo", DeviceList },
+            { "pc_api/adddevice", AddDevice },
+            { "nav/getmodel", GetModel },
         };
 
         public static void Main(string[] args)
@@ -127,7 +136,7 @@ namespace Stubs.Server
         static Response Answer(Request request)
         {
             Func<Request, Response> action;
-            if (request.Query["ac"] != null && actions.TryGetValue(request.Query["ac"], out action))
+            if (actions.TryGetValue(request.Query["mod"] + "/" + request.Query["ac"], out action))
                 return action(request);
             string file = HostFile(request.Host, request.Path);
             if (file == null || !File.Exists(file))
@@ -148,6 +157,94 @@ namespace Stubs.Server
             using (MD5 md5 = MD5.Create())
             using (FileStream stream = File.OpenRead(file))
                 return BitConverter.ToString(md5.ComputeHash(stream)).Replace("-", "");
+        }
+
+        static readonly object store = new object();
+
+        static XmlDocument Body(Request request)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(Encoding.UTF8.GetString(request.Body));
+            return doc;
+        }
+
+        static XmlDocument Load(Request request, string path, string root)
+        {
+            XmlDocument doc = new XmlDocument();
+            string file = HostFile(request.Host, path);
+            if (File.Exists(file)) doc.Load(file);
+            else doc.AppendChild(doc.CreateElement(root));
+            return doc;
+        }
+
+        static Response Xml(string xml)
+        {
+            return new Response { Body = Encoding.UTF8.GetBytes("<?xml version='1.0' encoding='utf-8' ?><root>" + xml + "</root>") };
+        }
+
+        static string Text(string text)
+        {
+            return SecurityElement.Escape(text ?? "");
+        }
+
+        /// <summary>pc_api ac=login: the user whose name and password match.</summary>
+        static Response Login(Request request)
+        {
+            XmlDocument body = Body(request);
+            string name = body.SelectSingleNode("/root/login/id").InnerText, password = body.SelectSingleNode("/root/login/password").InnerText;
+            XmlElement user = Load(request, "pc_api/users.xml", "users").SelectNodes("/users/user").OfType<XmlElement>()
+                .FirstOrDefault(u => u.GetAttribute("name") == name && u.GetAttribute("password") == password);
+            if (user == null)
+                return Xml("<result><status>1</status><msg></msg></result><login><status>0</status><msg>用户名或密码错误</msg></login>");
+            return Xml("<result><status>1</status><msg></msg></result><login><status>1</status><msg>登录成功</msg><userinfo>"
+                + "<uid>" + Text(user.GetAttribute("uid")) + "</uid><uname>" + Text(name) + "</uname><ukey>" + Text(user.GetAttribute("ukey"))
+                + "</ukey><uimagehead>" + Text(user.GetAttribute("uimagehead")) + "</uimagehead></userinfo></login>");
+        }
+
+        /// <summary>pc_api ac=deviceinfo: the devices of a user.</summary>
+        static Response DeviceList(Request request)
+        {
+            string uid = Body(request).SelectSingleNode("/root/uid").InnerText;
+            StringBuilder devices = new StringBuilder();
+            lock (store)
+                foreach (XmlElement device in Load(request, "pc_api/devices.xml", "devices").SelectNodes("/devices/device").OfType<XmlElement>().Where(d => d.GetAttribute("uid") == uid))
+                    devices.Append(device.OuterXml);
+            return Xml("<results><status>1</status><msg></msg></results><devices>" + devices + "</devices>");
+        }
+
+        /// <summary>pc_api ac=adddevice: keeps each device sent for the user, with a new id.</summary>
+        static Response AddDevice(Request request)
+        {
+            XmlDocument body = Body(request);
+            string uid = body.SelectSingleNode("/root/uid").InnerText;
+            lock (store)
+            {
+                XmlDocument devices = Load(request, "pc_api/devices.xml", "devices");
+                foreach (XmlElement sent in body.SelectNodes("/root/device"))
+                {
+                    XmlElement device = (XmlElement)devices.ImportNode(sent, true);
+                    device.SetAttribute("uid", uid);
+                    XmlElement id = devices.CreateElement("id");
+                    id.InnerText = (devices.DocumentElement.ChildNodes.Count + 1).ToString();
+                    device.PrependChild(id);
+                    device.AppendChild(devices.CreateElement("upstatus")).InnerText = "0";
+                    devices.DocumentElement.AppendChild(device);
+                }
+                string file = HostFile(request.Host, "pc_api/devices.xml");
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                devices.Save(file);
+            }
+            return Xml("<results><status>1</status><msg>新增成功</msg></results>");
+        }
+
+        /// <summary>nav ac=getmodel&amp;tno=: the model's data, as JSON.</summary>
+        static Response GetModel(Request request)
+        {
+            string file = HostFile(request.Host, "getmodel/" + Path.GetFileName(request.Query["tno"] ?? "") + ".json");
+            string json = File.Exists(file)
+                ? "{\"result\":1,\"msg\":\"\",\"data\":" + File.ReadAllText(file) + "}"
+                : "{\"result\":0,\"msg\":\"没有该机型\",\"data\":null}";
+            return new Response { ContentType = "application/json; charset=utf-8", Body = Encoding.UTF8.GetBytes(json) };
         }
 
         /// <summary>ac=getclient&amp;entrypoint=App.exe: the client's version, with its release files and their MD5s.</summary>

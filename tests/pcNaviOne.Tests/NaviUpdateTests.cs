@@ -1,3 +1,4 @@
+extern alias NaviUpdate;
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -5,7 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
-using Fenrizo.LiveUpdate;
+using NaviUpdate::Fenrizo.LiveUpdate;
 using Xunit;
 
 namespace pcNaviOne.Tests
@@ -14,7 +15,8 @@ namespace pcNaviOne.Tests
     /// NaviUpdate.exe as a user starts it: Program.Main with the app names, against the stand-in
     /// server. The install folder is the updater's own folder, this test output folder.
     /// </summary>
-    public class NaviUpdateTests : IClassFixture<Server>, IDisposable
+    [Collection("server")]
+    public class NaviUpdateTests
     {
         static readonly string Install = AppDomain.CurrentDomain.BaseDirectory;
         readonly Server server;
@@ -27,8 +29,6 @@ namespace pcNaviOne.Tests
                 File.Delete(Path.Combine(Install, name));
             if (Directory.Exists(Path.Combine(Install, "data"))) Directory.Delete(Path.Combine(Install, "data"), true);
         }
-
-        public void Dispose() { }
 
         /// <summary>A client App on the host: App.exe (a program that leaves started.txt) and data\readme.txt.</summary>
         void Release(string host = "update.example", string entryPoint = "App.exe", string extra = "")

@@ -13,6 +13,10 @@ using Xunit;
 
 namespace pcNaviOne.Tests
 {
+    /// <summary>One stand-in server for all tests: the proxy setting is read once per process.</summary>
+    [CollectionDefinition("server")]
+    public class ServerCollection : ICollectionFixture<Server> { }
+
     /// <summary>The stand-in server (stubs/server) on a free port, reached as the README runs it: through http_proxy.</summary>
     public sealed class Server : IDisposable
     {
@@ -93,8 +97,8 @@ namespace pcNaviOne.Tests
 
         void Answer(Form form)
         {
-            Fenrizo.LiveUpdate.MsgBox.frmMessages message = form as Fenrizo.LiveUpdate.MsgBox.frmMessages;
-            if (message == null)
+            // frmMessages, the one message box, is compiled into both programs.
+            if (form.GetType().Name != "frmMessages")
             {
                 Control state = form.Controls.Find("lblState", true).FirstOrDefault();
                 if (state == null) return;
@@ -102,10 +106,11 @@ namespace pcNaviOne.Tests
                 state.TextChanged += (s, e) => Note(state.Text);
                 return;
             }
-            Note(message.MsgText);
-            Button left = message.Controls.OfType<Button>().FirstOrDefault(b => b.Tag.ToString() == "Left");
-            if (left != null && clickLeftOn != null && message.MsgText.Contains(clickLeftOn)) left.PerformClick();
-            else message.Close();
+            string text = (string)form.GetType().GetProperty("MsgText").GetValue(form);
+            Note(text);
+            Button left = form.Controls.OfType<Button>().FirstOrDefault(b => b.Tag.ToString() == "Left");
+            if (left != null && clickLeftOn != null && text.Contains(clickLeftOn)) left.PerformClick();
+            else form.Close();
         }
 
         void Note(string text)

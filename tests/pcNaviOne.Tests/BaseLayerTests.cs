@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Threading;
+using Fenrizo.Base.FileOperation;
+using Fenrizo.Base.FileOperation.Operation;
+using Fenrizo.Base.FileOperation.ParaInfo;
+using Fenrizo.Base.FileOperation.Util;
+using Fenrizo.Base.SeviceProxy;
+using GarsaVex.Control;
+using GarsaVex.NetWork;
+using Xunit;
+
+namespace pcNaviOne.Tests
+{
+    /// <summary>pcNaviOne's base services, as its forms call them, against the stand-in server.</summary>
+    [Collection("server")]
+    public class BaseLayerTests
+    {
+        static readonly string SystemIni = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "system.ini");
+        readonly Server server;
+        readonly string folder = Path.Combine(Path.GetTempPath(), "pcnavione-" + Guid.NewGuid().ToString("N"));
+
+        public BaseLayerTests(Server server)
+        {
+            this.server = server;
+            server.Clear();
+            File.Delete(SystemIni);
+            Directory.CreateDirectory(folder);
+        }
+
+        [Fact]
+        public void IniValuesAreWrittenAndReadBack()
+        {
+            string ini = Path.Combine(folder, "system.ini");
+            File.WriteAllText(ini, "[Config]\r\nServer = 33\r\nfiledown=D:\\down\r\n[Other]\r\nServer=1\r\n");
+            IniFile.IniWriteValue(ini, "config", "Server", "88");
+            IniFile.IniWriteValue(ini, "Config", "isSaveLog", "33");
+            IniFile.IniWriteValue(ini, "New", "key", "值");
+
+            Assert.Equal("88", IniFile.IniReadValue(ini, "Config", "server"));
+            Assert.Equal("D:\\down", IniFile.IniReadValue(ini, "Config", "filedown"));
+            Assert.Equal("33", IniFile.IniReadValue(ini, "Config", "isSaveLog"));
+            Assert.Equal("1", IniFile.IniReadValue(ini, "Other", "Server"));
+            Assert.Equal("值", IniFile.IniReadValue(ini, "New", "key"));
+            Assert.Equal("", IniFile.IniReadValue(ini, "Config", "missing"));
+            Assert.Equal("", IniFile.IniReadValue(Path.Combine(folder, "none.ini"), "Config", "Server"));
+        }
+
+        [Fact]
+        public void ApiConfigPicksTheServerFromSystemIni()
+        {
+            Assert.Equal("http://api.navi.example/index.php", ApiConfig.urlhead);
+            IniFile.IniWriteValue(SystemIni, "Config", "Server", "33");
+            Assert.Equal("http://test.navi.example/navapi/www/index.php", ApiConfig.urlhead);
+            IniFile.IniWriteValue(SystemIni, "Config", "Server", "88");
+            Assert.Equal("http://localhost/navapi/www/index.php", ApiConfig.urlhead);
+        }
+
+        static string PcApi(string ac)
+        {
+            return ApiConfig.urlhead + "?mod=pc_api&ac=" + ac;
+        }
+
+        [Fact]
+        public void LoginAcceptsOnlyTheRightPassword()
+        {
+            server.Put("api.navi.example/pc_api/users.xml", "<users><user uid=\"7\" name=\"张三\" password=\"secret\" ukey=\"k+1/2\" uimagehead=\"http%3A%2F%2Fimg%2F7.png\" /></users>");
+
+            GarsaVex.NetWork.UserInfo user = new GarsaVex.NetWork.UserInfo();
+            GarsaVex.NetWork.ResultInfo ok = user.Login(PcApi("login"), "张三", "secret");
+            Assert.Equal(1, ok.Result);
+            Assert.Equal(7, user.id);
+            Assert.Equal("张三", user.username);
+            Assert.Equal("k%2b1%2f2", user.key);
+            Assert.Equal("http://img/7.png", user.imageurl);
+
+            GarsaVex.NetWork.ResultInfo refused = new GarsaVex.NetWork.UserInfo().Login(PcApi("login"), "张三", "wrong");
+            Assert.Equal(0, refused.Result);
+            Assert.Equal("用户名或密码错误", refused.Message);
+        }
+
+        [Fact]
+        public void AnAddedDeviceIsListedForItsUser()
+        {
+            List<DeviceInfo> added = new List<DeviceInfo> { new DeviceInfo { name = "我的导航", SN = "SN001", version = "K530", ASN = "ASN001" } };
+            Assert.Equal(1, new DeviceInfo().AddDevice(PcApi("adddevice"), "7", ref added).Result);
+            Assert.Equal("1", added[0].flag);
+
+            List<DeviceInfo> devices;
+            Assert.Equal(1, new DeviceInfo().GetDevice(PcApi("deviceinfo"), "7", out devices).Result);
+            DeviceInfo device = Assert.Single(devices);
+            Assert.Equal(new[] { "我的导航", "SN001", "K530", "ASN001" }, new[] { device.name, device.SN, device.version, device.ASN });
+            new DeviceInfo().GetDevice(PcApi("deviceinfo"), "8", out devices);
+            Assert.Empty(devices);
+        }
+
+        [Fact]
+        public void TheModelOfADeviceIsFetched()
+        {
+            server.Put("api.navi.example/getmodel/K530.json", "{\"tno\":\"K530\",\"modelName\":\"凯立德K530\",\"modelType\":\"1\",\"image\":\"k530.png\"}");
+            NaviModelInfo model = JsonSeviceProxy.GetNaviModelInfo("1.0", "K530", "key");
+            Assert.Equal("凯立德K530", model.modelName);
+            Assert.Equal("k530.png", model.image);
+            Assert.Null(JsonSeviceProxy.GetNaviModelInfo("1.0", "X1", "key"));
+        }
+
+        [Fact]
+        public void APageIsRead()
+        {
+            server.Put("www.navi.example/notice.html", "<html>通知</html>");
+            Assert.Equal("<html>通知</html>", OBDAREXMethod.getHtmlInfo("http://www.navi.example/notice.html"));
+            Assert.Equal("", OBDAREXMethod.getHtmlInfo("http://www.navi.example/missing.html"));
+            Assert.Equal("", OBDAREXMethod.getHtmlInfo("www.navi.example/notice.html"));
+        }
+
+        [Fact]
+        public void AFolderIsCopiedWithProgressAndACopyErrorIsReported()
+        {
+            string source = Directory.CreateDirectory(Path.Combine(folder, "src/NaviOne/sub")).Parent.Parent.FullName;
+            File.WriteAllText(Path.Combine(source, "NaviOne/a.txt"), "a");
+            File.WriteAllBytes(Path.Combine(source, "NaviOne/sub/b.dat"), new byte[200000]);
+            string target = Path.Combine(folder, "dst");
+            List<string> copied = new List<string>();
+            List<long> progress = new List<long>();
+            bool complete = false;
+            WindowFileCopy copy = new WindowFileCopy { isThread = false, Overwrite = true };
+            copy.ItemCopied += (s, e) => { copied.Add(Path.GetFileName(e.Destination)); progress.Add(e.CopyFizeSize); };
+            copy.CopyComplete += (s, e) => complete = true;
+            copy.CopyFiles(source, target);
+
+            Assert.True(complete);
+            Assert.Equal("a", File.ReadAllText(Path.Combine(target, "NaviOne/a.txt")));
+            Assert.Equal(200000, new FileInfo(Path.Combine(target, "NaviOne/sub/b.dat")).Length);
+            Assert.Contains("b.dat", copied);
+            Assert.Equal(200001, progress.Max());
+
+            // A file where the copy needs a folder
+            string blocked = Path.Combine(folder, "blocked");
+            Directory.CreateDirectory(Path.Combine(blocked, "NaviOne"));
+            File.WriteAllText(Path.Combine(blocked, "NaviOne/sub"), "");
+            List<string> errors = new List<string>();
+            copy = new WindowFileCopy { isThread = false, Overwrite = true };
+            copy.CopyError += (s, e) => errors.Add(e.Message);
+            copy.CopyFiles(source, blocked);
+            Assert.Equal(new[] { "创建文件夹出错！" }, errors);
+        }
+
+        [Fact]
+        public void AnArchiveIsExtracted()
+        {
+            string archive = Path.Combine(folder, "update.zip");
+            using (ZipArchive zip = ZipFile.Open(archive, ZipArchiveMode.Create))
+            {
+                using (StreamWriter w = new StreamWriter(zip.CreateEntry("NaviOne/map.dat").Open())) w.Write("地图");
+                using (StreamWriter w = new StreamWriter(zip.CreateEntry("readme.txt").Open())) w.Write("说明");
+            }
+            string target = Directory.CreateDirectory(Path.Combine(folder, "out")).FullName;
+            ManualResetEvent finished = new ManualResetEvent(false);
+            List<string> errors = new List<string>();
+            Compress compress = new Compress();
+            compress.ExtractionFinished += (s, e) => finished.Set();
+            compress.ExtractError += (s, e) => { errors.Add(e.errMsg); finished.Set(); };
+            compress.Extract(archive, target);
+
+            Assert.True(finished.WaitOne(20000));
+            Assert.Empty(errors);
+            Assert.Equal("地图", File.ReadAllText(Path.Combine(target, "NaviOne/map.dat")));
+            Assert.Equal(12, Compress.getFileSize(archive));
+
+            finished.Reset();
+            compress.Extract(Path.Combine(folder, "none.zip"), target);
+            Assert.True(finished.WaitOne(20000));
+            Assert.Equal(new[] { "解压文件不存在！" }, errors);
+        }
+    }
+}
