@@ -175,5 +175,54 @@ namespace pcNaviOne.Tests
             Assert.True(finished.WaitOne(20000));
             Assert.Equal(new[] { "解压文件不存在！" }, errors);
         }
+
+        /// <summary>
+        /// A parameter file as a restore and a backup carry it: the server's XML read in, written
+        /// to the device file, read back from it and turned into XML again.
+        /// </summary>
+        static void RoundTrip<T>(T filled, string name, string file) where T : FenrizoParams, new()
+        {
+            string xml = filled.ToXML("7", "1", "SN001", "utf-8");
+            Assert.Contains(name, xml);
+            string msg;
+            T restored = new T();
+            Assert.True(restored.AnalyticXML(xml.Replace("<root>", "<root><results><status>1</status></results>"), out msg), msg);
+            restored.WriteFile(file);
+            // WriteFile writes on a thread of its own.
+            string read = "";
+            for (int i = 0; i < 100 && read != xml; i++)
+            {
+                Thread.Sleep(100);
+                T device = new T();
+                try { device.readFile(file); } catch (IOException) { continue; }
+                read = device.ToXML("7", "1", "SN001", "utf-8");
+            }
+            Assert.Equal(xml, read);
+        }
+
+        [Fact]
+        public void ParameterFilesGoThroughXmlAndTheDeviceFile()
+        {
+            AddrParams book = new AddrParams();
+            book.adds.Add(new AddrParams.AddrInfo { name = "公司", x = 113300000, y = 23100000, Phone = "020-1234", Address = "天河路1号", GroupCode = 1, typecode = 2 });
+            book.adds.Add(new AddrParams.AddrInfo { name = "家", x = 113400000, y = 23200000, Phone = "", Address = "", GroupCode = 0 });
+            book.Groups.Add(new AddrParams.GroupInfo { GroupCode = 1, GroupName = "工作" });
+            RoundTrip(book, "公司", Path.Combine(folder, "addressbook.obdarex"));
+
+            CustomCamera cameras = new CustomCamera();
+            cameras.Items.Add(new CustomCamera.CameraItem { type = 1, x = 113300000, y = 23100000, direction = 90, rate = 60, distance = 300, name = "测速点", tipdistance = 500 });
+            RoundTrip(cameras, "测速点", Path.Combine(folder, "customcamera.obdarex"));
+
+            HisTrackParams tracks = new HisTrackParams();
+            HisTrackParams.HisTrackInfo track = new HisTrackParams.HisTrackInfo();
+            HisTrackParams.HisTrackParamsInfo head = track.HisTrackParams;
+            head.name = "上班";
+            head.num = 2;
+            track.HisTrackParams = head;
+            track.Points.Add(new HisTrackParams.HisTrackPoint { x = 1, y = 2 });
+            track.Points.Add(new HisTrackParams.HisTrackPoint { x = 3, y = 4 });
+            tracks.Hiss.Add(track);
+            RoundTrip(tracks, "上班", Path.Combine(folder, "histrack.obdarex"));
+        }
     }
 }
