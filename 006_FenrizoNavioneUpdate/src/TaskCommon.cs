@@ -11,6 +11,7 @@ using Fenrizo.Base.Update.Task;
 using Fenrizo.Base.Update.Task.Interface;
 using GarsaVex.ADB;
 using GarsaVex.Control;
+using Fenrizo.LiveUpdate.MsgBox;
 using GarsaVex.Down;
 using GarsaVex.NaviOneDetector;
 using GarsaVex.NetWork;

@@ -108,7 +108,7 @@ namespace pcNaviOne.Tests
             }
             string text = (string)form.GetType().GetProperty("MsgText").GetValue(form);
             Note(text);
-            Button left = form.Controls.OfType<Button>().FirstOrDefault(b => b.Tag.ToString() == "Left");
+            Button left = form.Controls.OfType<Button>().FirstOrDefault(b => Convert.ToInt32(b.Tag) == 1); // MsgResult.Left
             if (left != null && clickLeftOn != null && text.Contains(clickLeftOn)) left.PerformClick();
             else form.Close();
         }

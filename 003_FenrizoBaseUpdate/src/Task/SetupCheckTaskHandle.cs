@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using Fenrizo.Base.OpLog;
 using Fenrizo.Base.CommonLib;
 using GarsaVex.Control;
-using GarsaVex.Control.enums;
+using Fenrizo.LiveUpdate.MsgBox;
 using GarsaVex.NetWork;
 using Fenrizo.Base.SeviceProxy;
 using System.Drawing;
@@ -291,7 +291,7 @@ namespace Fenrizo.Base.Update.Task
                         if (YJSJPercentage > 0 && YJSJPercentage < 100)
                         {
                             string msg = string.Format("检测到设备正在一键升级【已完成{0}%】，是否结束当\r\n前下载，使用导航助手重新升级？", YJSJPercentage);
-                            MsgResult mrlt = GarsaVex.Control.OBDAREXMessageBoxCustom.Shows(msg, "提示", "是", MsgButtonsStyle.Yes, "否", MsgButtonsStyle.Yes, item.ParentForm);
+                            MsgResult mrlt = OBDAREXMessageBoxCustom.Shows(msg, "提示", "是", MsgButtonsStyle.Yes, "否", MsgButtonsStyle.Yes, item.ParentForm);
                             if (mrlt == MsgResult.Yes)
                             {
                                 GarsaVex.ADB.ADBOperation.KillObdarexNaviUpdata();

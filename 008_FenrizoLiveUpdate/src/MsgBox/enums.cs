@@ -7,7 +7,11 @@ namespace Fenrizo.LiveUpdate.MsgBox
     {
         None,
         Left,
-        Right
+        Right,
+        /// <summary>左按钮（是）</summary>
+        Yes = Left,
+        /// <summary>右按钮（取消、忽略）</summary>
+        Cancel = Right
     }
 
     /// <summary>
@@ -16,7 +20,8 @@ namespace Fenrizo.LiveUpdate.MsgBox
     public enum MsgButtonsStyle
     {
         None,
-        GreenButton
+        GreenButton,
+        Yes = GreenButton
     }
 
     /// <summary>

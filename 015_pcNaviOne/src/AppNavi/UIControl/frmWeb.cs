@@ -11,6 +11,7 @@ using Fenrizo.Base.Core;
 using GarsaVex.Navione;
 using GarsaVex.ADB;
 using GarsaVex.Control;
+using Fenrizo.LiveUpdate.MsgBox;
 using Fenrizo.Navione.Update;
 using Fenrizo.Base.Update;
 using Fenrizo.Base.Model.Enums;
@@ -148,7 +149,7 @@ namespace AppNavi.UIControl
                 {
                     // Choosing Ignore returns at once, leaving the device state and page step
                     // unchanged.
-                    if (OBDAREXMessageBoxCustom.Shows("端口被占用，是否关闭其他应用？", "端口占用", "关闭应用", "忽略", this) == GarsaVex.Control.enums.MsgResult.Cancel)
+                    if (OBDAREXMessageBoxCustom.Shows("端口被占用，是否关闭其他应用？", "端口占用", "关闭应用", "忽略", this) == MsgResult.Cancel)
                         return;
 
                     ADBManage.KillPort(portUsedList);
