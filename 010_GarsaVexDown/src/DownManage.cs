@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Net;
 using GarsaVex.Core;
+using GarsaVex.NetWork;
 using GarsaVex.Core.Extensions;
 using GarsaVex.Core.UI;
 using GarsaVex.Extension.Protocols;

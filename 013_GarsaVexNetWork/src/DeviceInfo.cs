@@ -1,4 +1,5 @@
 using System;
+using System.Security;
 using System.Text;
 using System.Collections;
 using System.Collections.Generic;
@@ -1960,6 +1961,62 @@ namespace GarsaVex.NetWork
             catch (Exception exp)
             {
                 return false;
+            }
+        }
+
+        /// <summary>
+        /// 副版本号
+        /// </summary>
+        public string spVer = "";
+        /// <summary>
+        /// 电子眼版本
+        /// </summary>
+        public int CameraVersion = 0;
+        /// <summary>
+        /// 全部地图版本
+        /// </summary>
+        public string allMapVersion = "";
+        /// <summary>
+        /// 导航类型
+        /// </summary>
+        public int naviType = 0;
+
+        /// <summary>
+        /// 把设备的序列号、激活码和版本报给服务器
+        /// </summary>
+        public static ResultInfo UpdateDevice(string urlhead, string key, DeviceInfo info)
+        {
+            try
+            {
+                StringBuilder xmlBuilder = new StringBuilder();
+                xmlBuilder.Append("<?xml version='1.0' encoding='" + _codeName + "' ?>");
+                xmlBuilder.Append("<root><device>");
+                xmlBuilder.Append("<id>" + info.id + "</id>");
+                xmlBuilder.Append("<feature>" + SecurityElement.Escape(info.SN) + "</feature>");
+                xmlBuilder.Append("<version>" + SecurityElement.Escape(info.version) + "</version>");
+                xmlBuilder.Append("<activatid>" + SecurityElement.Escape(info.ASN) + "</activatid>");
+                xmlBuilder.Append("<spver>" + SecurityElement.Escape(info.spVer) + "</spver>");
+                xmlBuilder.Append("<cameraver>" + info.CameraVersion + "</cameraver>");
+                xmlBuilder.Append("<allmapversion>" + SecurityElement.Escape(info.allMapVersion) + "</allmapversion>");
+                xmlBuilder.Append("</device></root>");
+                XmlRequest xr = new XmlRequest();
+                xr.Url = urlhead + "?mod=pc_api&ac=updatedevice&key=" + key;
+                ResultInfo ri = xr.RequestWeb(xmlBuilder.ToString());
+                if (ri.Result < 1)
+                    return ri;
+                XmlDocument xd = new XmlDocument();
+                xd.XmlResolver = null;
+                xd.LoadXml(ri.Message.Trim());
+                XmlNode node = xd.SelectSingleNode("/root/results");
+                if (node == null)
+                    return new ResultInfo(-100, "返回XML出错");
+                if (node.ChildNodes[0].InnerText == "1")
+                    return new ResultInfo(1, "更新成功");
+                return new ResultInfo(0, node.ChildNodes[1].InnerText);
+            }
+            catch (Exception exp)
+            {
+                return new ResultInfo(-100, exp.Message);
             }
         }
     }

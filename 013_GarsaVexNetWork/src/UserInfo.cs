@@ -463,6 +463,43 @@ namespace GarsaVex.NetWork
         }
          
         //获取各种消息的个数
+        /// <summary>
+        /// 获取用户设备的免费升级期限：名称、台数与时间
+        /// </summary>
+        public ResultInfo GetFreeTime(string url, string key, out List<Fenrizo.Base.SeviceProxy.UserMachineFreetime> lstFree)
+        {
+            lstFree = new List<Fenrizo.Base.SeviceProxy.UserMachineFreetime>();
+            try
+            {
+                XmlRequest xr = new XmlRequest();
+                xr.Url = url + "key=" + key;
+                ResultInfo ri = xr.RequestWeb("<?xml version='1.0' encoding='utf-8' ?><root><key>" + XmlText(key) + "</key></root>");
+                if (ri.Result < 1) return ri;
+
+                XmlDocument xmldoc = new XmlDocument();
+                xmldoc.XmlResolver = null;
+                xmldoc.LoadXml(ri.Message.Trim());
+                XmlNode xmlnode = xmldoc.SelectSingleNode("/root/results");
+                if (xmlnode == null)
+                    return new ResultInfo(-100, "返回XML出错");
+                if (xmlnode.ChildNodes[0].InnerText != "1")
+                    return new ResultInfo(0, xmlnode.ChildNodes[1].InnerText);
+                foreach (XmlNode item in xmldoc.SelectNodes("/root/machines/*"))
+                {
+                    Fenrizo.Base.SeviceProxy.UserMachineFreetime free = new Fenrizo.Base.SeviceProxy.UserMachineFreetime();
+                    free.name = item["name"].InnerText;
+                    free.count = int.Parse(item["count"].InnerText);
+                    free.time = item["time"].InnerText;
+                    lstFree.Add(free);
+                }
+                return new ResultInfo(1, "获取成功");
+            }
+            catch (Exception Err)
+            {
+                return new ResultInfo(-100, Err.Message);
+            }
+        }
+
         public ResultInfo GetMsgCount(string url, string uid, out List<UserMsgTypeInfo> lstMsg)
         {
             lstMsg = new List<UserMsgTypeInfo>();

@@ -225,7 +225,7 @@ namespace GarsaVex.Navione
                     // read.
                     byte[] input1 = Encoding.Unicode.GetBytes(tempFile);
                     byte[] output = new byte[0x100];
-                    long ret = LoadConfig.GetManifest(input1, output);
+                    long ret = Fenrizo.Base.FileOperation.ParaInfo.LoadConfig.GetManifest(input1, output);
                     string outputinfo = Encoding.Unicode.GetString(output);
 
 

@@ -18,7 +18,7 @@ using System.Web;
 using GarsaVex.Control;
 using GarsaVex.NetWork;
 using GarsaVex.Navione;
-using GarsaVex.Method;
+using Fenrizo.Base.FileOperation.Operation;
 using GarsaVex.Down;
 using ResultInfo = GarsaVex.NetWork.ResultInfo;
 
@@ -1909,7 +1909,7 @@ namespace pcNaviOne
                     info.Name = addDownInfo.Name;
                     info.Caption = addDownInfo.Caption;
                     info.Remark = addDownInfo.Remark;
-                    GarsaVex.Down.ResultInfo r = DownManage.Add(info);
+                    GarsaVex.NetWork.ResultInfo r = DownManage.Add(info);
 
                     if (r.Result == 1)
                     {
@@ -1963,7 +1963,7 @@ namespace pcNaviOne
                     info.Name = addDownInfo.Name;
                     info.Caption = addDownInfo.Caption;
                     info.Remark = addDownInfo.Remark;
-                    GarsaVex.Down.ResultInfo r = DownManage.Add(info);
+                    GarsaVex.NetWork.ResultInfo r = DownManage.Add(info);
                     if (r.Result == 1)
                     {
                         return true;

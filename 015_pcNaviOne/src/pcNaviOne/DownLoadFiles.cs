@@ -1,7 +1,7 @@
 using System;
 using System.Net;
 using System.IO;
-using GarsaVex.Method;
+using Fenrizo.Base.FileOperation.Operation;
 namespace pcNaviOne
 {
     public class DownLoadFiles

@@ -7,7 +7,7 @@ using System.Security.Principal;
 using GarsaVex.Control;
 using System.IO;
 using Navi.Control.Autoupdate;
-using GarsaVex.Method;
+using Fenrizo.Base.FileOperation.Operation;
 using System.Reflection;
 using System.Net;
 using System.Threading;

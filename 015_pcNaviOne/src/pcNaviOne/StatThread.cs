@@ -20,7 +20,7 @@ namespace pcNaviOne
         }
         public void run()
         {
-            GarsaVex.NetWork.Common.ReqLog("Thread", "StatThread");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("Thread", "StatThread");
             while (!isStop)
             {
                 if (Common.StatInfoQueue.Count > 0)

@@ -3,10 +3,10 @@ using System.Threading;
 using System.Windows.Forms;
 
 using GarsaVex.NetWork;
-using Fenrizo.Navione.MyNavi;
-using GarsaVex.CopyFile;
+using Fenrizo.Navione.Back;
+using Fenrizo.Base.FileOperation;
 using GarsaVex.Navione;
-using GarsaVex.Method;
+using Fenrizo.Base.FileOperation.Operation;
 using GarsaVex.Control;
 
 namespace pcNaviOne
@@ -28,7 +28,7 @@ namespace pcNaviOne
         /// 取消升级
         /// </summary>
         private Thread cancelUpdateTh = null;
-        private OBDAREXCopyFile cancelCopyFile = new OBDAREXCopyFile();
+        private WindowFileCopy cancelCopyFile = new WindowFileCopy();
         
         private ItemCopiedEventArgs item;
 

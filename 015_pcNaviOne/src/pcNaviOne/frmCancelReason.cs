@@ -10,7 +10,7 @@ using System.Web;
 using Fenrizo.Navione.store;
 using System.Threading;
 using GarsaVex.Control;
-using GarsaVex.Method;
+using Fenrizo.Base.FileOperation.Operation;
 using GarsaVex.Down;
 using GarsaVex.Navione;
 

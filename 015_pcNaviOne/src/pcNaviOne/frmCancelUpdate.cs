@@ -6,9 +6,9 @@ using System.Text;
 using System.Windows.Forms;
 using System.IO;
 using System.Threading;
-using GarsaVex.Method;
+using Fenrizo.Base.FileOperation.Operation;
 using GarsaVex.Control;
-using GarsaVex.CopyFile;
+using Fenrizo.Base.FileOperation;
 namespace pcNaviOne
 {
     public class frmCancelUpdate : Form
@@ -29,7 +29,7 @@ namespace pcNaviOne
         private double setup_pcnt = 0;
         private SetupPara para = null;
         private Thread cancelUpdateTh = null;
-        OBDAREXCopyFile cancelCopyFile = new OBDAREXCopyFile();
+        WindowFileCopy cancelCopyFile = new WindowFileCopy();
         private bool isOpt = false;
         public delegate void ChangeLabelText(Label lbl,string str);
         public delegate void ChangeProgressValue(ProgressBar pbr, int va);

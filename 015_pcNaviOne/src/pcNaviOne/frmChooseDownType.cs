@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using GarsaVex.NetWork;
-using GarsaVex.Method;
+using Fenrizo.Base.FileOperation.Operation;
 using IniFile = GarsaVex.Control.IniFile;
 
 namespace pcNaviOne

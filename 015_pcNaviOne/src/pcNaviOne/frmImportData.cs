@@ -4,8 +4,8 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using GarsaVex.Control;
-using GarsaVex.CopyFile;
-using GarsaVex.Method;
+using Fenrizo.Base.FileOperation;
+using Fenrizo.Base.FileOperation.Operation;
 using GarsaVex.NetWork;
 using System;
 using System.Threading;
@@ -28,7 +28,7 @@ namespace pcNaviOne
         /// <summary>
         /// 拷贝文件类
         /// </summary>
-        public static OBDAREXCopyFile dataCopyFile = new OBDAREXCopyFile();
+        public static WindowFileCopy dataCopyFile = new WindowFileCopy();
 
         /// <summary>
         /// 当前拷贝项信息

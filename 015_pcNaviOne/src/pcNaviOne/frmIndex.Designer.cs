@@ -87,7 +87,7 @@ namespace pcNaviOne
             }
             // 引导页修改为显示新帐号中心只在操作的网页
             indexpage.Navigate(indexpageurl);
-            GarsaVex.NetWork.Common.WriteLog("frmIndex_Load", indexpageurl.Substring(0, indexpageurl.IndexOf("&key=") + 5));
+            Fenrizo.Base.FileOperation.Util.FileLog.WriteLog("frmIndex_Load", indexpageurl.Substring(0, indexpageurl.IndexOf("&key=") + 5));
             indexpage.Navigating += new System.Windows.Forms.WebBrowserNavigatingEventHandler(this.obdarexWebBrowserSelect_Navigating);
         }
 
@@ -107,7 +107,7 @@ namespace pcNaviOne
                 string orgURL = e.Url.ToString() == null ? "" : e.Url.ToString();
                 if (orgURL != null && orgURL != "")
                 {
-                    GarsaVex.NetWork.Common.WriteLog("AnalyticUrl", orgURL);
+                    Fenrizo.Base.FileOperation.Util.FileLog.WriteLog("AnalyticUrl", orgURL);
                     int PosOBDAREX = orgURL.IndexOf("?OBDAREX://");
                     if (PosOBDAREX > 0)
                     {

@@ -37,7 +37,7 @@ namespace pcNaviOne
         {
             AutoScaleMode = AutoScaleMode.Dpi;
             InitializeComponent();
-            GarsaVex.NetWork.Common.ReqLog("frmMacInfoNew.cs", "frmMacInfoNew()");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMacInfoNew.cs", "frmMacInfoNew()");
             // These handlers are attached to static events on Common, which outlive this form.
             // frmMacInfo_Disposed must detach every one of them, or a disposed form keeps
             // receiving callbacks.
@@ -60,7 +60,7 @@ namespace pcNaviOne
         {
             // Runs after an SP update. It refreshes the camera version and the version label from
             // Common.LinkDevice.
-            GarsaVex.NetWork.Common.ReqLog("frmMacInfoNew.cs", "Common_SPUpdateEvent()");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMacInfoNew.cs", "Common_SPUpdateEvent()");
             //固件版本
             CameraVer = Common.LinkDevice.CameraVersion;
 
@@ -99,7 +99,7 @@ namespace pcNaviOne
         /// </summary>
         private void LoadData()
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMacInfoNew.cs", "LoadData Begin");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMacInfoNew.cs", "LoadData Begin");
             try
             {
                 if (Common.LinkDevice == null)
@@ -172,14 +172,14 @@ namespace pcNaviOne
             catch
             {
             }
-            GarsaVex.NetWork.Common.ReqLog("frmMacInfoNew.cs", "LoadData End");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMacInfoNew.cs", "LoadData End");
         }
         /// <summary>
         /// 获取设备信息并 上传
         /// </summary>
         private void AddDevices()
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMacInfoNew.cs", "AddDevices()");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMacInfoNew.cs", "AddDevices()");
             try
             {
                 // Nothing is registered or displayed unless a user is logged in.
@@ -347,7 +347,7 @@ namespace pcNaviOne
         /// </summary>
         private void CheckDeviceStatus()
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMacInfoNew.cs", "CheckDeviceStatus()");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMacInfoNew.cs", "CheckDeviceStatus()");
             // flag decides whether monthly content (SP) updates are fetched at the end; each
             // status branch below may clear it.
             bool flag = true;
@@ -509,7 +509,7 @@ namespace pcNaviOne
         /// </summary>
         public void addSPControl(VersionSP spInfo)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMacInfoNew.cs", "addSPControl()");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMacInfoNew.cs", "addSPControl()");
             if (this.InvokeRequired)
             {
                 addSPControlDelegate add = new addSPControlDelegate(addSPControl);
@@ -732,7 +732,7 @@ namespace pcNaviOne
 
         private void frmMacInfoNew_Load(object sender, EventArgs e)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMacInfoNew.cs", "frmMacInfoNew_Load()");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMacInfoNew.cs", "frmMacInfoNew_Load()");
             Inits();
             _isFlag = 1;
             LoadData();
@@ -773,7 +773,7 @@ namespace pcNaviOne
                         {
                             var url = "";
                             url = Common.updateUrl + "UID=" + Common.loginuser.id + "&SoftVer=" + Common.SOFTVER + "&DeviceId=" + item.id + "&OrderId=&CMD=cancel&CancelReason=&time=" + DateTime.Now.ToString("yyyyMMddhhmmssfffffff") + "&key=" + Common.loginuser.key;
-                            GarsaVex.Method.OBDAREXMethod.getHtmlInfo(url);
+                            Fenrizo.Base.FileOperation.Operation.OBDAREXMethod.getHtmlInfo(url);
 
                             Common.RefreshDevice();
                             flag = true;
@@ -821,7 +821,7 @@ namespace pcNaviOne
 
         private void timer1_Tick(object sender, EventArgs e)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMacInfoNew.cs", "timer1_Tick()");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMacInfoNew.cs", "timer1_Tick()");
             // Stops the timer first, so one arrival causes one reload.
             SetTimeVisible(false);
             if (_isFlag == 1)

@@ -1710,7 +1710,7 @@ namespace pcNaviOne
         //初始化默认值
         private void InitEvent()
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "InitEvent");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "InitEvent");
 
             GarsaVex.Down.DownManage.OnDownloadEnded += new GarsaVex.Down.EventDownloadEnded(DownManage_OnDownloadEnded);
 
@@ -1747,7 +1747,7 @@ namespace pcNaviOne
 
         void Common_onStartCheck()
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "Common_onStartCheck");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "Common_onStartCheck");
             CheckMoveDiskForThread();
         }
         /// <summary>
@@ -1773,7 +1773,7 @@ namespace pcNaviOne
         /// </summary>
         private void LoadOther()
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "LoadOther");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "LoadOther");
 
             try
             {
@@ -1804,7 +1804,7 @@ namespace pcNaviOne
 
         private void _shell_onGotoModule(string shellAppName, Fenrizo.Navione.Baseinfo.parameterEventArgs Args)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "_shell_onGotoModule " + shellAppName);
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "_shell_onGotoModule " + shellAppName);
             switch (shellAppName)
             {
                 case "Login":
@@ -1873,7 +1873,7 @@ namespace pcNaviOne
         {
             string txt = "_shell_onComponentEvent " + eventName + " " + instatus.opCaption;
 
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", txt);
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", txt);
             switch (eventName)
             {
                 case Fenrizo.Navione.Baseinfo.EventName.BIND:
@@ -1905,7 +1905,7 @@ namespace pcNaviOne
                     }
             }
 
-            GarsaVex.NetWork.Common.WriteLog("_shell_onComponentEvent", "eventName " + eventName + " StatusInfo " + instatus.opStatus.ToString());
+            Fenrizo.Base.FileOperation.Util.FileLog.WriteLog("_shell_onComponentEvent", "eventName " + eventName + " StatusInfo " + instatus.opStatus.ToString());
             status = instatus;
             SetLableState(instatus.opCaption);
         }
@@ -1915,7 +1915,7 @@ namespace pcNaviOne
         /// </summary>
         private void Common_onUserLogin()
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "Common_onUserLogin ");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "Common_onUserLogin ");
 
             if (Common.loginuser != null)
             {
@@ -1956,14 +1956,14 @@ namespace pcNaviOne
 
 
                 GarsaVex.NetWork.UserInfo user = new GarsaVex.NetWork.UserInfo();
-                List<GarsaVex.NetWork.UserMachineFreetime> listFree = new List<GarsaVex.NetWork.UserMachineFreetime>();
+                List<Fenrizo.Base.SeviceProxy.UserMachineFreetime> listFree = new List<Fenrizo.Base.SeviceProxy.UserMachineFreetime>();
                 GarsaVex.NetWork.ResultInfo r = user.GetFreeTime(Common.freeupdateUrl, Common.loginuser.key, out listFree);
                 if (listFree != null && listFree.Count > 0)
                 {
                     string time = "";
                     string name = "";
                     int DeviceCount = 0;
-                    foreach (GarsaVex.NetWork.UserMachineFreetime item in listFree)
+                    foreach (Fenrizo.Base.SeviceProxy.UserMachineFreetime item in listFree)
                     {
                         DeviceCount = item.count;
                         time = item.time;
@@ -1999,7 +1999,7 @@ namespace pcNaviOne
 			if(Common.LinkDevice != null){
 				linkDeviceStr = " DevId " + Common.LinkDevice.id + " SN " + Common.LinkDevice.SN + " ASN " + Common.LinkDevice.ASN +" Ver " + Common.LinkDevice.Verno + " spVer " + Common.LinkDevice.spVer;
 			}
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "SetAuthority " + linkDeviceStr);
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "SetAuthority " + linkDeviceStr);
 
             try
             {
@@ -2080,7 +2080,7 @@ namespace pcNaviOne
         /// <param name="remove">是否移出已经存在的相同名称的窗体</param>
         private void GotoModule(string ModuleName, bool visible, bool remove)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "GotoModule Beigin " + ModuleName);
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "GotoModule Beigin " + ModuleName);
             if (frmUpdate.state == 0 || frmUpdate.state > 60)
             { }
             else
@@ -2159,7 +2159,7 @@ namespace pcNaviOne
                 }
                 ShowForm_new(ModuleName, visible, remove);
 
-                GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "GotoModule End " + ModuleName);
+                Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "GotoModule End " + ModuleName);
             }
         }
 
@@ -2172,7 +2172,7 @@ namespace pcNaviOne
         /// <returns></returns>
         private bool GotoModule_Check(string ModuleName, bool visible, bool remove)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "GotoModule_Check " + ModuleName);
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "GotoModule_Check " + ModuleName);
 
             switch (ModuleName)
             {
@@ -2232,7 +2232,7 @@ namespace pcNaviOne
         /// <param name="remove">是否移出相同窗体名的窗体</param>
         private void ShowForm_new(string formName, bool visible, bool remove)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "ShowForm_new " + formName);
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "ShowForm_new " + formName);
             switch (formName)
             {
                 case "frmIndex":
@@ -2288,7 +2288,7 @@ namespace pcNaviOne
         /// <param name="visible"></param>
         private void AddForm_new(string formName, bool visible)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "AddForm_new " + formName);
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "AddForm_new " + formName);
 
             string filedown = GarsaVex.Control.IniFile.IniReadValue(Application.StartupPath + "\\system.ini", "Config", "filedown");
             switch (formName)
@@ -2503,7 +2503,7 @@ namespace pcNaviOne
         /// </summary>
         private void picMyNavi_DoubleClick(object sender, EventArgs e)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "picMyNavi_DoubleClick");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "picMyNavi_DoubleClick");
         }
         /// <summary>
         /// 我的设备图标鼠标按下
@@ -2861,7 +2861,7 @@ namespace pcNaviOne
         {
             if (!checkNavione)
             {
-                GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "CheckMoveDiskForThread");
+                Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "CheckMoveDiskForThread");
                 _checkNaviMain.StartCheck();
                 checkNavione = true;
             }
@@ -2898,7 +2898,7 @@ namespace pcNaviOne
 
         private void Common_OnInNavione(GarsaVex.NetWork.DeviceInfo item)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "Common_OnInNavione");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "Common_OnInNavione");
             try
             {
                 Common.GetDeviceIfno();
@@ -2970,7 +2970,7 @@ namespace pcNaviOne
 
         private void Common_OnOutNavione(GarsaVex.NetWork.DeviceInfo item)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "Common_OnOutNavione");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "Common_OnOutNavione");
             try
             {
                 if (item == null)
@@ -3044,7 +3044,7 @@ namespace pcNaviOne
         /// <param name="selItem"></param>
         private void _checkNaviMain_OutNavioneEvent(object sender, GarsaVex.Navione.ckNavioneEventArgs selItem)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "_checkNaviMain_OutNavioneEvent");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "_checkNaviMain_OutNavioneEvent");
             Common.OutNavione(Common.LinkDevice);
         }
 
@@ -3055,7 +3055,7 @@ namespace pcNaviOne
         /// <param name="selItem"></param>
         private void _checkNaviMain_InNavioneEvent(object sender, GarsaVex.Navione.ckNavioneEventArgs selItem)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "_checkNaviMain_InNavioneEvent");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "_checkNaviMain_InNavioneEvent");
             //插入导航后发生的事件
             if (Common.LinkDevice != null && Common.LinkDevice.id > 0)
             {
@@ -3074,7 +3074,7 @@ namespace pcNaviOne
         /// <param name="selAuNavione">外层方法是指的导航</param>
         private void _checkNaviMain_onCheckNavione(object sender, GarsaVex.Navione.readBase sourceItem, ref GarsaVex.Navione.readBase selAuNavione)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "_checkNaviMain_onCheckNavione");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "_checkNaviMain_onCheckNavione");
             bool isFind = false;//是否匹配相应设备
 
             if (Common.Devices != null && Common.Devices.Count > 0)
@@ -3227,7 +3227,7 @@ namespace pcNaviOne
 
         private bool CheckOtherUpdate()
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "CheckOtherUpdate");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "CheckOtherUpdate");
             bool falg = false;
             GarsaVex.NetWork.DeviceInfo item = Common.isOtherUpdate(Common.LinkDevice);
 
@@ -3247,7 +3247,7 @@ namespace pcNaviOne
                     //发送取消升级命令
                     string ur = "";
                     ur = Common.updateUrl + "UID=" + Common.loginuser.id.ToString() + "&SoftVer=" + Common.SOFTVER + "&DeviceId=" + item.id + "&OrderId=&CMD=cancel&CancelReason=&time=" + DateTime.Now.ToString("yyyyMMddhhmmssfffffff");
-                    GarsaVex.Method.OBDAREXMethod.getHtmlInfo(ur);
+                    Fenrizo.Base.FileOperation.Operation.OBDAREXMethod.getHtmlInfo(ur);
                     Common.RefreshDevice();
                     falg = true;
                 }
@@ -3333,13 +3333,13 @@ namespace pcNaviOne
                 string downFilePath = "";
                 if (fileDown.Length > 0)
                 {
-                    fileDown = GarsaVex.Method.OBDAREXMethod.getDirPath(fileDown);
+                    fileDown = Fenrizo.Base.FileOperation.Operation.OBDAREXMethod.getDirPath(fileDown);
                     downFilePath = fileDown + "DownLoad\\";
-                    GarsaVex.Method.OBDAREXMethod.DeleteFile(downFilePath + "data.rar.dlbt");
-                    GarsaVex.Method.OBDAREXMethod.DeleteFile(downFilePath + "data.zip.dlbt");
-                    GarsaVex.Method.OBDAREXMethod.DeleteFile(downFilePath + "APP.ZIP.dlbt");
-                    GarsaVex.Method.OBDAREXMethod.DeleteFile(downFilePath + "map.rar.dlbt");
-                    GarsaVex.Method.OBDAREXMethod.DeleteFile(downFilePath + "map.zip.dlbt");
+                    Fenrizo.Base.FileOperation.Operation.OBDAREXMethod.DeleteFile(downFilePath + "data.rar.dlbt");
+                    Fenrizo.Base.FileOperation.Operation.OBDAREXMethod.DeleteFile(downFilePath + "data.zip.dlbt");
+                    Fenrizo.Base.FileOperation.Operation.OBDAREXMethod.DeleteFile(downFilePath + "APP.ZIP.dlbt");
+                    Fenrizo.Base.FileOperation.Operation.OBDAREXMethod.DeleteFile(downFilePath + "map.rar.dlbt");
+                    Fenrizo.Base.FileOperation.Operation.OBDAREXMethod.DeleteFile(downFilePath + "map.zip.dlbt");
                 }
             }
             catch (Exception ex)
@@ -3393,7 +3393,7 @@ namespace pcNaviOne
 
             try
             {
-                GarsaVex.NetWork.Common.WriteLog("Quit", "先把相关进程关闭 " + System.Windows.Forms.Application.ProductName);
+                Fenrizo.Base.FileOperation.Util.FileLog.WriteLog("Quit", "先把相关进程关闭 " + System.Windows.Forms.Application.ProductName);
                 System.Diagnostics.Process myproc = System.Diagnostics.Process.GetProcessById(System.Diagnostics.Process.GetCurrentProcess().Id);
                 //进程结束前将该进程的所有线程氛围停止事件制空
                 for (int i = 0; i < myproc.Threads.Count; i++)
@@ -3403,7 +3403,7 @@ namespace pcNaviOne
 
                 base.Dispose();
                 this.Close();
-                GarsaVex.NetWork.Common.WriteLog("Quit", "强行关闭进程，Process.GetCurrentProcess().Kill()");
+                Fenrizo.Base.FileOperation.Util.FileLog.WriteLog("Quit", "强行关闭进程，Process.GetCurrentProcess().Kill()");
                 System.Diagnostics.Process.GetCurrentProcess().Kill();
               
                 Environment.Exit(Environment.ExitCode);
@@ -3423,7 +3423,7 @@ namespace pcNaviOne
                 {
                     if (p.ProcessName.ToLower() + ".exe" == mainAppExe.ToLower())
                     {
-                        GarsaVex.NetWork.Common.WriteLog("KillAppExe", "p.ProcessName" + p.ProcessName);
+                        Fenrizo.Base.FileOperation.Util.FileLog.WriteLog("KillAppExe", "p.ProcessName" + p.ProcessName);
 
                         for (int j = 0; j < p.Threads.Count; j++)
                         {
@@ -3447,7 +3447,7 @@ namespace pcNaviOne
         /// </summary>
         private void frmMain_Load(object sender, EventArgs e)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "frmMain_Load");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "frmMain_Load");
             
             timer1.Enabled = false;
             Inits();//初始化窗体
@@ -3582,7 +3582,7 @@ namespace pcNaviOne
         /// <param name="did"></param>
         private void Common_OnAddDevice(int did)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "Common_OnAddDevice");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "Common_OnAddDevice");
             //刷新功能权限
             SetAuthority();
         }
@@ -3591,7 +3591,7 @@ namespace pcNaviOne
         /// </summary>
         private void Common_OnMyNaviEquipment()
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "Common_OnMyNaviEquipment");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "Common_OnMyNaviEquipment");
             GotoModule("frmMyNaviEquipment", true, true);
         }
 
@@ -3600,7 +3600,7 @@ namespace pcNaviOne
         /// </summary>
         private void Common_OnIndex()
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "Common_OnIndex");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "Common_OnIndex");
             GotoModule("frmIndex", true, true);
         }
 
@@ -3612,12 +3612,12 @@ namespace pcNaviOne
         /// <param name="isNewForm"></param>
         private void Common_OnSelfUpdate(int did, bool isContinue, bool isNewForm)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "Common_OnSelfUpdate");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "Common_OnSelfUpdate");
             GotoModule("frmUpdate", true, false);
         }
         private void Common_OnChangeState(int state, string text)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "Common_OnChangeState " + text);
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "Common_OnChangeState " + text);
         }
 
         private void frmMyNaviEquipment_OnPicEnable()
@@ -3644,7 +3644,7 @@ namespace pcNaviOne
 
         private void Common_OnChangeTimer(string timerName, bool flag)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "Common_OnChangeTimer");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "Common_OnChangeTimer");
             if (timerName == "timer1")
             {
             }
@@ -3663,7 +3663,7 @@ namespace pcNaviOne
         /// </summary>
         private void Common_onGetDeviceInfo()
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "Common_onGetDeviceInfo");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "Common_onGetDeviceInfo");
             try
             {
                 Common.ChangeState(0, "正在同步设备");
@@ -3724,12 +3724,12 @@ namespace pcNaviOne
         /// </summary>
         private void Common_OnShowUpgrade()
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "Common_OnShowUpgrade");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "Common_OnShowUpgrade");
         }
 
         private void ChangeMessageCount()
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "ChangeMessageCount");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "ChangeMessageCount");
             if (Common.Userinfolist != null && Common.Userinfolist.Count > 0)
             {
                 labHomeMsgNum.Text = "0";
@@ -3791,7 +3791,7 @@ namespace pcNaviOne
 
         private void Common_OnChangeMessage()
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "Common_OnChangeMessage");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "Common_OnChangeMessage");
             GarsaVex.NetWork.UserInfo user = new GarsaVex.NetWork.UserInfo();
             List<GarsaVex.NetWork.UserMsgTypeInfo> list = new List<GarsaVex.NetWork.UserMsgTypeInfo>();
             GarsaVex.NetWork.ResultInfo r = user.GetMsgCount(Common.ApiUrl + "ac=messagetype&key=" + Common.loginuser.key, Common.loginuser.id.ToString(), out list);
@@ -3842,7 +3842,7 @@ namespace pcNaviOne
         /// <param name="item"></param>
         private void DownManage_OnDownloadEnded(GarsaVex.Down.BaseDownInfo item)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMain.cs", "DownManage_OnDownloadEnded");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "DownManage_OnDownloadEnded");
             try
             {
                 string key = "";
@@ -3894,8 +3894,8 @@ namespace pcNaviOne
                         {
                             newlocalfile = localfile.Replace(".dcld", "");
 
-                            GarsaVex.Method.OBDAREXMethod.DeleteFile(newlocalfile);
-                            GarsaVex.Method.OBDAREXMethod.ReName(localfile, newlocalfile);
+                            Fenrizo.Base.FileOperation.Operation.OBDAREXMethod.DeleteFile(newlocalfile);
+                            Fenrizo.Base.FileOperation.Operation.OBDAREXMethod.ReName(localfile, newlocalfile);
                             item.LocalFile = newlocalfile;
                         }
                         //下载完成后加入到传输列表中

@@ -24,7 +24,7 @@ namespace pcNaviOne
         {
             InitializeComponent();
 
-            GarsaVex.NetWork.Common.ReqLog("frmMyNaviEquipment.cs" ,"frmMyNaviEquipment()");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMyNaviEquipment.cs" ,"frmMyNaviEquipment()");
 
             // Static Common events hold a reference to this form. frmMyNaviEquipment_Disposed
             // removes the same handlers so a disposed form is not called or kept alive.
@@ -42,7 +42,7 @@ namespace pcNaviOne
         /// <param name="tourl"></param>
         public frmMyNaviEquipment(string tourl)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMyNaviEquipment.cs","frmMyNaviEquipment()" + tourl);
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMyNaviEquipment.cs","frmMyNaviEquipment()" + tourl);
             gotoUrl = tourl;
             InitializeComponent();
 
@@ -54,7 +54,7 @@ namespace pcNaviOne
         /// </summary>
         private void frmMyNaviEquipment_Disposed(object sender, EventArgs e)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMyNaviEquipment.cs", "frmMyNaviEquipment_Disposed");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMyNaviEquipment.cs", "frmMyNaviEquipment_Disposed");
 
             this.wbDevice.Navigating -= new WebBrowserNavigatingEventHandler(obdarexWebBrowserSelect_Navigating);
             // Removing a handler that was never added does nothing. This also covers the tourl
@@ -102,7 +102,7 @@ namespace pcNaviOne
         /// <param name="url"></param>
         private void Navigate(string url)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMyNaviEquipment.cs","Navigate");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMyNaviEquipment.cs","Navigate");
             Random rd = new Random();
 
             if (url.IndexOf('?',0) < 0)
@@ -112,7 +112,7 @@ namespace pcNaviOne
             url = url + "&SoftVer=" + Common.SOFTVER+"&temp=" + rd.Next();
 
             // The URL carries the login key, so it is logged only through MaskKey.
-            GarsaVex.NetWork.Common.WriteLog("frmMyNaviEquipment.cs Navigate", MaskKey(url));
+            Fenrizo.Base.FileOperation.Util.FileLog.WriteLog("frmMyNaviEquipment.cs Navigate", MaskKey(url));
 
             // Device events may call this off the UI thread. Invoke passes the call to the UI
             // thread and waits for it to finish.
@@ -143,7 +143,7 @@ namespace pcNaviOne
         /// <param name="item"></param>
         private void Common_OnOutNavione(DeviceInfo item)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMyNaviEquipment.cs","Common_OnOutNavione");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMyNaviEquipment.cs","Common_OnOutNavione");
             try
             {
                 Common.Devices.Remove(Common.LinkDevice);
@@ -162,7 +162,7 @@ namespace pcNaviOne
             }
             catch (AccessViolationException ex)
             {
-                GarsaVex.NetWork.Common.SaveLog(ex);
+                Fenrizo.Base.FileOperation.Util.FileLog.SaveLog(ex);
             }
         }
 
@@ -172,7 +172,7 @@ namespace pcNaviOne
         /// <param name="item"></param>
         private void Common_OnInNavione(DeviceInfo item)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMyNaviEquipment.cs", "Common_OnInNavione");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMyNaviEquipment.cs", "Common_OnInNavione");
             try
             {
                 if (Common.loginuser != null)
@@ -192,7 +192,7 @@ namespace pcNaviOne
             }
             catch (Exception ex)
             {
-                GarsaVex.NetWork.Common.SaveLog(ex);
+                Fenrizo.Base.FileOperation.Util.FileLog.SaveLog(ex);
             }
         }
 
@@ -201,7 +201,7 @@ namespace pcNaviOne
         /// </summary>
         private void Common_OnUpdateEnded()
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMyNaviEquipment.cs","Common_OnUpdateEnded");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMyNaviEquipment.cs","Common_OnUpdateEnded");
             if (Common.loginuser != null)
             {
                 if (this.wbDevice != null)
@@ -224,7 +224,7 @@ namespace pcNaviOne
         /// <param name="flag"></param>
         private void Common_SPUpdateEvent(bool flag)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMyNaviEquipment.cs","Common_SPUpdateEvent()");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMyNaviEquipment.cs","Common_SPUpdateEvent()");
             GarsaVex.Navione.readBase b= GarsaVex.Navione.checkNaviMain.linkDevice;
 
             if (b != null && flag)
@@ -243,7 +243,7 @@ namespace pcNaviOne
         /// </summary>
         private void Common_OnUpdating()
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMyNaviEquipment.cs","Common_OnUpdating");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMyNaviEquipment.cs","Common_OnUpdating");
             if (Common.loginuser != null)
             {
                 if (this.wbDevice != null)
@@ -265,7 +265,7 @@ namespace pcNaviOne
         /// </summary>
         private void LoadData()
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMyNaviEquipment.cs","LoadData");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMyNaviEquipment.cs","LoadData");
             if (Common.LinkDevice != null)
             {
                 Random rd = new Random();
@@ -311,14 +311,14 @@ namespace pcNaviOne
         /// </summary>
         private void obdarexWebBrowserSelect_Navigating(object sender, WebBrowserNavigatingEventArgs e)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMyNaviEquipment.cs", "obdarexWebBrowserSelect_Navigating");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMyNaviEquipment.cs", "obdarexWebBrowserSelect_Navigating");
             try
             {
                 string baseurl = e.Url.ToString() == null ? "" : e.Url.ToString();
 
                 if (baseurl != null && baseurl != "")
                 {
-                    GarsaVex.NetWork.Common.WriteLog("AnalyticUrl", MaskKey(baseurl));
+                    Fenrizo.Base.FileOperation.Util.FileLog.WriteLog("AnalyticUrl", MaskKey(baseurl));
 
                     int in_use = baseurl.IndexOf("?OBDAREX://");
 
@@ -429,7 +429,7 @@ namespace pcNaviOne
                                                 // update, then refreshes the device list before
                                                 // starting this one.
                                                 url = Common.updateUrl + "UID=" + Common.loginuser.id.ToString() + "&SoftVer=" + Common.SOFTVER + "&DeviceId=" + otheritem.id.ToString() + "&OrderId=&CMD=cancel&CancelReason=&time=" + DateTime.Now.ToString("yyyyMMddhhmmssfffffff") + "&key=" + Common.loginuser.key;
-                                                GarsaVex.Method.OBDAREXMethod.getHtmlInfo(url);
+                                                Fenrizo.Base.FileOperation.Operation.OBDAREXMethod.getHtmlInfo(url);
 
                                                 Common.RefreshDevice();
                                                 startupdate = true;
@@ -594,7 +594,7 @@ namespace pcNaviOne
         /// </summary>
         private List<VersionSP> getSP(string type)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMyNaviEquipment.cs","getSP");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMyNaviEquipment.cs","getSP");
             List<VersionSP> lvsp = new List<VersionSP>();
 
             if (Common.loginuser != null && Common.LinkDevice != null)
@@ -638,7 +638,7 @@ namespace pcNaviOne
         /// </summary>
         private void wbDevice_Navigated(object sender, WebBrowserNavigatedEventArgs e)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMyNaviEquipment.cs","wbDevice_Navigated");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMyNaviEquipment.cs","wbDevice_Navigated");
             try
             {
                 // The device list is fetched again after every completed page load, so the checks
@@ -691,7 +691,7 @@ namespace pcNaviOne
 
         private void wbDevice_NavigateError(object sender, WebBrowserNavigateErrorEventArgs e)
         {
-            GarsaVex.NetWork.Common.ReqLog("frmMyNaviEquipment.cs","wbDevice_NavigateError");
+            Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMyNaviEquipment.cs","wbDevice_NavigateError");
 
             // The URL is masked so the login key is not written to the log.
             Common.SaveLog("我的导航地址出错",

@@ -289,7 +289,7 @@ namespace pcNaviOne
                                 url += "&ctrl=upgrade";
                             }
                                 // The key is masked before the URL is written to the log.
-                                GarsaVex.NetWork.Common.WriteLog("frmSPSingle", "OrderOverForSP " + url.Replace("&key=" + _key, "&key=***"));
+                                Fenrizo.Base.FileOperation.Util.FileLog.WriteLog("frmSPSingle", "OrderOverForSP " + url.Replace("&key=" + _key, "&key=***"));
                             GarsaVex.NetWork.shellNetWork.OrderOverForSP(url);
                         }
                     }

@@ -9,11 +9,11 @@ using GarsaVex.Control;
 using Fenrizo.Navione.Update;
 using System.Threading;
 using GarsaVex.NetWork;
-using GarsaVex.Method;
+using Fenrizo.Base.FileOperation.Operation;
 using GarsaVex.Down;
 using System.IO;
 using System.Web;
-using Fenrizo.Navione.MyNavi;
+using Fenrizo.Navione.Back;
 using Fenrizo.Api.Baseinfo;
 using GarsaVex.Navione;
 using Fenrizo.Api.Store;
@@ -285,7 +285,7 @@ namespace pcNaviOne
 
                 string value = OBDAREXMethod.GetPatternContent(htmlStr, patStart, 1);
 
-                GarsaVex.NetWork.Common.WriteLog("AnalyticUrl",value);
+                Fenrizo.Base.FileOperation.Util.FileLog.WriteLog("AnalyticUrl",value);
                 int index = value.IndexOf("?OBDAREX://");
                 if (index > -1)
                 {
@@ -716,7 +716,7 @@ namespace pcNaviOne
 
         private bool checkDiskSpace()
         {
-            GarsaVex.NetWork.Common.WriteLog("frmUpdate.cs 硬盘空间是否够用 checkDiskSpace", this.DownloadPath);
+            Fenrizo.Base.FileOperation.Util.FileLog.WriteLog("frmUpdate.cs 硬盘空间是否够用 checkDiskSpace", this.DownloadPath);
             long freespace = Common.GetHardDiskFreeSpace(Common.getDriverName(DownloadPath));//下载分区剩余空间
             if ((double)freespace / 1024 / 1024 / 1024 < 6)
             {
@@ -855,7 +855,7 @@ namespace pcNaviOne
             {
                 string url = e.Url == null ? "" : e.Url.ToString();
                 url = OBDAREXMethod.ReplaceContent(url, "key=[^&]*", "key=" + Common.loginuser.key);
-                GarsaVex.NetWork.Common.WriteLog("AnalyticUrl", OBDAREXMethod.ReplaceContent(url, "key=[^&]*", "key=***"));
+                Fenrizo.Base.FileOperation.Util.FileLog.WriteLog("AnalyticUrl", OBDAREXMethod.ReplaceContent(url, "key=[^&]*", "key=***"));
                 int index = url.IndexOf("?OBDAREX://");
                 if (index > 0)
                 {
@@ -1790,7 +1790,7 @@ namespace pcNaviOne
                 if (Common.LinkDevice != null)
                     SN = Common.LinkDevice.SN == null ? "" : Common.LinkDevice.SN;
                 string url = Common.updateUrl + "UID=" + Common.loginuser.id.ToString() + "&SoftVer=" + Common.SOFTVER + "&DeviceId=" + deviceId + "&LinkDeviceId=" + deviceId + "&OrderId=" + "&CMD=install&SDSize=" + freeG + "&ChangeCard=" + ChangeCard + "&SN=" + SN + "&key=" + Common.loginuser.key;
-                GarsaVex.NetWork.Common.WriteLog("pcNaviOne.frmUpdate.Common_OnSetupEnded()", OBDAREXMethod.ReplaceContent(url, "key=[^&]*", "key=***"));
+                Fenrizo.Base.FileOperation.Util.FileLog.WriteLog("pcNaviOne.frmUpdate.Common_OnSetupEnded()", OBDAREXMethod.ReplaceContent(url, "key=[^&]*", "key=***"));
                 DevicePath devicePath = null;
                 if (Common.LinkDevice != null && Common.LinkDevice.Path != null) devicePath = Common.LinkDevice.Path;
                 string shtml = OBDAREXMethod.getHtmlInfo(url);
@@ -1832,8 +1832,8 @@ namespace pcNaviOne
                         if (Common.LinkDevice != null)
                             dev.GetNaviConfigInfo(url, Common.LinkDevice.id.ToString(), out dev);
                         else
-                            GarsaVex.NetWork.Common.WriteLog("pcNaviOne.frmUpdate.Common_OnSetupEnded()", "Common.LinkDevice == null");
-                        GarsaVex.NetWork.Common.WriteLog("pcNaviOne.frmUpdate.Common_OnSetupEnded()", OBDAREXMethod.ReplaceContent(url, "key=[^&]*", "key=***"));
+                            Fenrizo.Base.FileOperation.Util.FileLog.WriteLog("pcNaviOne.frmUpdate.Common_OnSetupEnded()", "Common.LinkDevice == null");
+                        Fenrizo.Base.FileOperation.Util.FileLog.WriteLog("pcNaviOne.frmUpdate.Common_OnSetupEnded()", OBDAREXMethod.ReplaceContent(url, "key=[^&]*", "key=***"));
                         if (dev == null || (dev.BaudRate == -1 && dev.EncryptID == -1 && dev.Port == ""))
                         {
                             // 进入不处理   
@@ -1892,7 +1892,7 @@ namespace pcNaviOne
                 { }
                 finally
                 {
-                    GarsaVex.NetWork.Common.WriteLog("frmUpdate.Common_OnSetupEnded() finally", OBDAREXMethod.ReplaceContent(url, "key=[^&]*", "key=***"));
+                    Fenrizo.Base.FileOperation.Util.FileLog.WriteLog("frmUpdate.Common_OnSetupEnded() finally", OBDAREXMethod.ReplaceContent(url, "key=[^&]*", "key=***"));
                     if (url.IndexOf("mod=pc_api&ac=getmachineinfo") == -1)
                         Common.NavigateUrl(url);
                     Common.ShowSetuping(false);

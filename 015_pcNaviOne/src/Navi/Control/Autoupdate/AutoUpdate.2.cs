@@ -1,11 +1,11 @@
-using GarsaVex.CopyFile;
+using Fenrizo.Base.FileOperation;
 using System.Windows.Forms;
 using GarsaVex.NetWork;
 using System.Collections;
 using GarsaVex.Down;
-using GarsaVex.Method;
+using Fenrizo.Base.FileOperation.Operation;
 using System.Web;
-using Fenrizo.Navione.MyNavi;
+using Fenrizo.Navione.Back;
 using GarsaVex.Navione;
 using ICSharpCode.SharpZipLib.Zip;
 

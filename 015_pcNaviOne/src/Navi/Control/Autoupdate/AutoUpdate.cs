@@ -651,7 +651,7 @@ namespace Navi.Control.Autoupdate
                 {
                     if (p.ProcessName.ToLower() + ".exe" == mainAppExe.ToLower())
                     {
-                        GarsaVex.NetWork.Common.WriteLog("KillAppExe", "p.ProcessName" + p.ProcessName);
+                        Fenrizo.Base.FileOperation.Util.FileLog.WriteLog("KillAppExe", "p.ProcessName" + p.ProcessName);
 
                         for (int i = 0; i < p.Threads.Count; i++)
                             p.Threads[i].Dispose();

@@ -710,7 +710,7 @@ namespace Navi.Control.Autoupdate
             }
             catch (Exception ex)
             {
-                GarsaVex.NetWork.Common.WriteLog("Autoupdate.cs", "FileName " + FileName + " ex.Message" + ex.Message);
+                Fenrizo.Base.FileOperation.Util.FileLog.WriteLog("Autoupdate.cs", "FileName " + FileName + " ex.Message" + ex.Message);
                 return "";
             }
             XmlNode node = xmlDoc.SelectSingleNode(xPath);

@@ -452,7 +452,7 @@ namespace Navi.Control.Autoupdate
                 {
                     if (p.ProcessName.ToLower() + ".exe" == mainAppExe.ToLower())
                     {
-                        GarsaVex.NetWork.Common.WriteLog("KillAppExe", "p.ProcessName" + p.ProcessName);
+                        Fenrizo.Base.FileOperation.Util.FileLog.WriteLog("KillAppExe", "p.ProcessName" + p.ProcessName);
                         for (int j = 0; j < p.Threads.Count; j++)
                             p.Threads[j].Dispose();
                         p.Kill();
