@@ -9,7 +9,13 @@
 //   <data>/<host>/pc_api/users.xml       <users><user uid name password ukey uimagehead/></users>:
 //                                        sign-in accepts these users (a plain stand-in)
 //   <data>/<host>/pc_api/devices.xml     the users' devices, kept as adddevice sends them
-//   <data>/<host>/getmodel/<tno>.json    a device model's data
+//   <data>/<host>/pc_api/versions.xml    <versions><version name resolution verno vername verlink
+//                                        maxcapacity upgradesize …/></versions>: the map versions
+//   <data>/<host>/pc_api/messages.xml    <messages><message uid typename count/></messages>
+//   <data>/<host>/pc_api/freetime.xml    <machines><machine ukey name count time/></machines>
+//   <data>/<host>/pc_api/kept/<ac>.xml   what the reports (speeds, card sizes, logs) sent, kept
+//   <data>/<host>/<ac>/<key>.json        the data of nav/api getmodel (tno) and getnavionefiles (ver)
+//   <data>/<host>/getmapconfig/<id>/     a map config's files, listed with their sizes and MD5s
 // Usage: server.exe <data folder> <port>   (listens on 127.0.0.1)
 using System;
 using System.Collections.Generic;
@@ -55,7 +61,25 @@ namespace Stubs.Server
             { "pc_api/login", Login },
             { "pc_api/deviceinfo", DeviceList },
             { "pc_api/adddevice", AddDevice },
-            { "nav/getmodel", GetModel },
+            { "nav/getmodel", r => JsonData(r, "getmodel", r.Query["tno"]) },
+            { "nav/getnavionefiles", r => JsonData(r, "getnavionefiles", r.Query["ver"]) },
+            { "nav/getmapconfig", MapConfig },
+            { "nav/updateorder", r => Json("{\"result\":1,\"msg\":\"\",\"data\":[]}") },
+            { "pc_api/getuserinfo", UserScore },
+            { "pc_api/messagetype", Messages },
+            { "pc_api/getfreetip", FreeTime },
+            { "pc_api/getupinfo", UpInfo },
+            { "pc_api/checkstate", r => DeviceFields(r, "/root/machineid", "state=upstatus") },
+            { "pc_api/getmachineinfo", r => DeviceFields(r, "/root/deviceid", "resolution", "gpsport", "baudrate", "encryptid", "volumetype") },
+            { "pc_api/newverinfo", r => VersionFields(r, Body(r).SelectSingleNode("/root/version").InnerText, "verno", "vername", "verlink", "subversionname", "subverurl", "subdownurl", "subnum") },
+            { "pc_api/getmaxcapacity", r => VersionFields(r, Body(r).SelectSingleNode("/root/version").InnerText, "maxcapacity") },
+            { "pc_api/getupfilesize", UpgradeSize },
+            { "pc_api/downmethod", DownMethod },
+            { "pc_api/updatedevice", UpdateDevice },
+            { "pc_api/newcardsize", Keep },
+            { "pc_api/downloadspeed", Keep },
+            { "pc_api/downloadspeeddetail", Keep },
+            { "pc_api/savelog", Keep },
         };
 
         public static void Main(string[] args)
@@ -205,11 +229,8 @@ namespace Stubs.Server
         static Response DeviceList(Request request)
         {
             string uid = Body(request).SelectSingleNode("/root/uid").InnerText;
-            StringBuilder devices = new StringBuilder();
-            lock (store)
-                foreach (XmlElement device in Load(request, "pc_api/devices.xml", "devices").SelectNodes("/devices/device").OfType<XmlElement>().Where(d => d.GetAttribute("uid") == uid))
-                    devices.Append(device.OuterXml);
-            return Xml("<results><status>1</status><msg></msg></results><devices>" + devices + "</devices>");
+            return Ok("<devices>" + Devices(request, d => string.Concat(d.SelectNodes("/devices/device").OfType<XmlElement>()
+                .Where(device => device.GetAttribute("uid") == uid).Select(device => device.OuterXml))) + "</devices>");
         }
 
         /// <summary>pc_api ac=adddevice: keeps each device sent for the user, with a new id.</summary>
@@ -217,34 +238,198 @@ namespace Stubs.Server
         {
             XmlDocument body = Body(request);
             string uid = body.SelectSingleNode("/root/uid").InnerText;
-            lock (store)
+            Devices(request, devices =>
             {
-                XmlDocument devices = Load(request, "pc_api/devices.xml", "devices");
                 foreach (XmlElement sent in body.SelectNodes("/root/device"))
                 {
                     XmlElement device = (XmlElement)devices.ImportNode(sent, true);
                     device.SetAttribute("uid", uid);
-                    XmlElement id = devices.CreateElement("id");
-                    id.InnerText = (devices.DocumentElement.ChildNodes.Count + 1).ToString();
-                    device.PrependChild(id);
-                    device.AppendChild(devices.CreateElement("upstatus")).InnerText = "0";
+                    device.PrependChild(devices.CreateElement("id")).InnerText = (devices.DocumentElement.ChildNodes.Count + 1).ToString();
+                    Set(device, "upstatus", "0");
                     devices.DocumentElement.AppendChild(device);
                 }
-                string file = HostFile(request.Host, "pc_api/devices.xml");
-                Directory.CreateDirectory(Path.GetDirectoryName(file));
-                devices.Save(file);
-            }
+                return true;
+            });
             return Xml("<results><status>1</status><msg>新增成功</msg></results>");
         }
 
-        /// <summary>nav ac=getmodel&amp;tno=: the model's data, as JSON.</summary>
-        static Response GetModel(Request request)
+        static Response Json(string json)
         {
-            string file = HostFile(request.Host, "getmodel/" + Path.GetFileName(request.Query["tno"] ?? "") + ".json");
-            string json = File.Exists(file)
-                ? "{\"result\":1,\"msg\":\"\",\"data\":" + File.ReadAllText(file) + "}"
-                : "{\"result\":0,\"msg\":\"没有该机型\",\"data\":null}";
             return new Response { ContentType = "application/json; charset=utf-8", Body = Encoding.UTF8.GetBytes(json) };
+        }
+
+        /// <summary>nav/api data kept by key (a model's tno, a version): {result, msg, data}.</summary>
+        static Response JsonData(Request request, string ac, string key)
+        {
+            string file = HostFile(request.Host, ac + "/" + Path.GetFileName(key ?? "") + ".json");
+            return Json(File.Exists(file)
+                ? "{\"result\":1,\"msg\":\"\",\"data\":" + File.ReadAllText(file) + "}"
+                : "{\"result\":0,\"msg\":\"没有数据\",\"data\":null}");
+        }
+
+        /// <summary>nav ac=getmapconfig&amp;mapconfigid=: the files of a map config, with sizes and MD5s.</summary>
+        static Response MapConfig(Request request)
+        {
+            string folder = HostFile(request.Host, "getmapconfig/" + Path.GetFileName(request.Query["mapconfigid"] ?? ""));
+            if (!Directory.Exists(folder))
+                return Json("{\"result\":0,\"msg\":\"没有该配置\",\"data\":null}");
+            IEnumerable<string> files = Directory.GetFiles(folder).OrderBy(f => f, StringComparer.Ordinal).Select(f =>
+                "{\"FileName\":\"" + Path.GetFileName(f) + "\",\"FileSize\":\"" + new FileInfo(f).Length + "\",\"FileMd5\":\"" + Md5(f) + "\"}");
+            return Json("{\"result\":1,\"msg\":\"\",\"data\":[" + string.Join(",", files) + "]}");
+        }
+
+        static Response Ok(string xml)
+        {
+            return Xml("<results><status>1</status><msg></msg></results>" + xml);
+        }
+
+        static Response Refuse(string msg)
+        {
+            return Xml("<results><status>0</status><msg>" + Text(msg) + "</msg></results>");
+        }
+
+        static XmlElement User(Request request, Func<XmlElement, bool> match)
+        {
+            return Load(request, "pc_api/users.xml", "users").SelectNodes("/users/user").OfType<XmlElement>().FirstOrDefault(match);
+        }
+
+        /// <summary>pc_api ac=getuserinfo: a user's group, score, prestige, money and contribution.</summary>
+        static Response UserScore(Request request)
+        {
+            string uid = Body(request).SelectSingleNode("/root/uid").InnerText;
+            XmlElement user = User(request, u => u.GetAttribute("uid") == uid);
+            if (user == null) return Refuse("没有该用户");
+            return Ok("<userinfos>" + string.Concat(new[] { "group", "score", "prestige", "kmoney", "gongxian" }
+                .Select(n => "<" + n + ">" + Text(user.GetAttribute(n)) + "</" + n + ">")) + "</userinfos>");
+        }
+
+        /// <summary>pc_api ac=messagetype: a user's message counts by type.</summary>
+        static Response Messages(Request request)
+        {
+            string uid = Body(request).SelectSingleNode("/root/getmsglist/id").InnerText;
+            return Ok("<messages>" + string.Concat(Load(request, "pc_api/messages.xml", "messages").SelectNodes("/messages/message").OfType<XmlElement>()
+                .Where(m => m.GetAttribute("uid") == uid)
+                .Select(m => "<message><typename>" + Text(m.GetAttribute("typename")) + "</typename><count>" + Text(m.GetAttribute("count")) + "</count></message>")) + "</messages>");
+        }
+
+        /// <summary>pc_api ac=getfreetip&amp;key=: the free upgrade terms of the user with that key.</summary>
+        static Response FreeTime(Request request)
+        {
+            string key = request.Query["key"];
+            return Ok("<machines>" + string.Concat(Load(request, "pc_api/freetime.xml", "machines").SelectNodes("/machines/machine").OfType<XmlElement>()
+                .Where(m => m.GetAttribute("ukey") == key)
+                .Select(m => "<machine><name>" + Text(m.GetAttribute("name")) + "</name><count>" + Text(m.GetAttribute("count")) + "</count><time>" + Text(m.GetAttribute("time")) + "</time></machine>")) + "</machines>");
+        }
+
+        /// <summary>Runs change against the kept devices (under the store lock) and saves them.</summary>
+        static T Devices<T>(Request request, Func<XmlDocument, T> change)
+        {
+            lock (store)
+            {
+                XmlDocument devices = Load(request, "pc_api/devices.xml", "devices");
+                T result = change(devices);
+                string file = HostFile(request.Host, "pc_api/devices.xml");
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                devices.Save(file);
+                return result;
+            }
+        }
+
+        static XmlElement Device(XmlDocument devices, string child, string value)
+        {
+            return devices.SelectNodes("/devices/device").OfType<XmlElement>().FirstOrDefault(d => d[child] != null && d[child].InnerText == value);
+        }
+
+        /// <summary>pc_api ac=getupinfo: the SN and update state of the device with that activation id.</summary>
+        static Response UpInfo(Request request)
+        {
+            string asn = Body(request).SelectSingleNode("/root/activatid").InnerText;
+            XmlElement device = Devices(request, d => Device(d, "activatid", asn));
+            if (device == null) return Refuse("没有找到该设备");
+            return Ok("<feature>" + Text(device["feature"].InnerText) + "</feature><upstatus>" + Text(device["upstatus"].InnerText)
+                + "</upstatus><version>" + Text(device["version"].InnerText) + "</version><subupstatus>0</subupstatus>");
+        }
+
+        /// <summary>Fields of the device that the body's idPath names; "a=b" answers a with the device's b.</summary>
+        static Response DeviceFields(Request request, string idPath, params string[] fields)
+        {
+            string id = Body(request).SelectSingleNode(idPath).InnerText;
+            XmlElement device = Devices(request, d => Device(d, "id", id));
+            if (device == null) return Refuse("没有找到该设备");
+            return Ok(string.Concat(fields.Select(f =>
+            {
+                string name = f.Split('=')[0], from = f.Split('=').Last();
+                return "<" + name + ">" + Text(device[from] == null ? "" : device[from].InnerText) + "</" + name + ">";
+            })));
+        }
+
+        /// <summary>Fields of a map version from versions.xml.</summary>
+        static Response VersionFields(Request request, string version, params string[] fields)
+        {
+            XmlElement found = Load(request, "pc_api/versions.xml", "versions").SelectNodes("/versions/version").OfType<XmlElement>()
+                .FirstOrDefault(v => v.GetAttribute("name") == version);
+            if (found == null) return Refuse("没有该版本");
+            return Ok(string.Concat(fields.Select(f => "<" + f + ">" + Text(found.GetAttribute(f)) + "</" + f + ">")));
+        }
+
+        /// <summary>pc_api ac=getupfilesize: the upgrade size of the device's version.</summary>
+        static Response UpgradeSize(Request request)
+        {
+            string id = Body(request).SelectSingleNode("/root/deviceid").InnerText;
+            XmlElement device = Devices(request, d => Device(d, "id", id));
+            if (device == null) return Refuse("没有找到该设备");
+            return VersionFields(request, device["version"].InnerText, "upgradesize");
+        }
+
+        static void Set(XmlElement device, string name, string value)
+        {
+            XmlElement field = device[name] ?? (XmlElement)device.AppendChild(device.OwnerDocument.CreateElement(name));
+            field.InnerText = value;
+        }
+
+        /// <summary>pc_api ac=downmethod: keeps the device's download method.</summary>
+        static Response DownMethod(Request request)
+        {
+            XmlDocument body = Body(request);
+            string id = body.SelectSingleNode("/root/machineid").InnerText;
+            bool found = Devices(request, d =>
+            {
+                XmlElement device = Device(d, "id", id);
+                if (device != null) Set(device, "method", body.SelectSingleNode("/root/method").InnerText);
+                return device != null;
+            });
+            return found ? Ok("") : Refuse("没有找到该设备");
+        }
+
+        /// <summary>pc_api ac=updatedevice: keeps what the device reports (SN, versions, ASN).</summary>
+        static Response UpdateDevice(Request request)
+        {
+            XmlElement sent = (XmlElement)Body(request).SelectSingleNode("/root/device");
+            bool found = Devices(request, d =>
+            {
+                XmlElement device = Device(d, "id", sent["id"].InnerText);
+                if (device != null)
+                    foreach (XmlElement field in sent.ChildNodes.OfType<XmlElement>().Where(f => f.Name != "id"))
+                        Set(device, field.Name, field.InnerText);
+                return device != null;
+            });
+            return found ? Ok("") : Refuse("没有找到该设备");
+        }
+
+        /// <summary>Reports (speeds, card sizes, logs): each body is kept under kept/&lt;ac&gt;.xml.</summary>
+        static Response Keep(Request request)
+        {
+            lock (store)
+            {
+                XmlDocument kept = Load(request, "pc_api/kept/" + request.Query["ac"] + ".xml", "kept");
+                XmlElement item = kept.CreateElement("sent");
+                item.InnerText = Encoding.UTF8.GetString(request.Body);
+                kept.DocumentElement.AppendChild(item);
+                string file = HostFile(request.Host, "pc_api/kept/" + request.Query["ac"] + ".xml");
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                kept.Save(file);
+            }
+            return Ok("");
         }
 
         /// <summary>ac=getclient&amp;entrypoint=App.exe: the client's version, with its release files and their MD5s.</summary>

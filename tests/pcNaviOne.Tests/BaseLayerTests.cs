@@ -83,9 +83,10 @@ namespace pcNaviOne.Tests
         }
 
         [Fact]
-        public void AnAddedDeviceIsListedForItsUser()
+        public void ADeviceIsAddedListedAndItsStateAndVersionsRead()
         {
-            List<DeviceInfo> added = new List<DeviceInfo> { new DeviceInfo { name = "我的导航", SN = "SN001", version = "K530", ASN = "ASN001" } };
+            server.Put("api.navi.example/pc_api/versions.xml", "<versions><version name=\"K530\" resolution=\"800x480\" verno=\"12\" vername=\"K530 春季版\" verlink=\"http://www.navi.example/k530\" maxcapacity=\"8\" upgradesize=\"4 GB\" /></versions>");
+            List<DeviceInfo> added = new List<DeviceInfo> { new DeviceInfo { name = "我的导航", SN = "SN001", version = "K530", ASN = "ASN001", Pixel = "800x480", Port = "COM2" } };
             Assert.Equal(1, new DeviceInfo().AddDevice(PcApi("adddevice"), "7", ref added).Result);
             Assert.Equal("1", added[0].flag);
 
@@ -95,6 +96,46 @@ namespace pcNaviOne.Tests
             Assert.Equal(new[] { "我的导航", "SN001", "K530", "ASN001" }, new[] { device.name, device.SN, device.version, device.ASN });
             new DeviceInfo().GetDevice(PcApi("deviceinfo"), "8", out devices);
             Assert.Empty(devices);
+
+            DeviceInfo checker = new DeviceInfo();
+            Assert.Equal(1, checker.GetSNandGetUpdate(PcApi("getupinfo"), "7", "K530", "ASN001").Result);
+            Assert.Equal(0, checker.GetSNandGetUpdate(PcApi("getupinfo"), "7", "K530", "ASN404").Result);
+            Assert.Equal(1, checker.UpdateDownType(PcApi("downmethod"), device.id.ToString(), "BT").Result);
+            DeviceInfo config;
+            Assert.Equal(1, checker.GetNaviConfigInfo(PcApi("getmachineinfo"), device.id.ToString(), out config).Result);
+            Assert.Equal("800x480", config.Pixel);
+            double size;
+            Assert.Equal(1, checker.GetUpgradeSize(PcApi("getupfilesize"), device.id.ToString(), out size).Result);
+            Assert.Equal(4, size);
+            Assert.Equal(8, checker.GetCardMaxCapacity(PcApi("getmaxcapacity"), "K530"));
+            DeviceInfo newest;
+            Assert.Equal(1, checker.GetUpdateVerInfo(PcApi("newverinfo"), "K530", "800x480", out newest).Result);
+
+            device.SN = "SN002";
+            Assert.Equal(1, DeviceInfo.UpdateDevice(ApiConfig.urlhead, "key", device).Result);
+            new DeviceInfo().GetDevice(PcApi("deviceinfo"), "7", out devices);
+            Assert.Equal("SN002", Assert.Single(devices).SN);
+        }
+
+        [Fact]
+        public void AUsersScoreMessagesAndFreeUpgradesAreRead()
+        {
+            server.Put("api.navi.example/pc_api/users.xml", "<users><user uid=\"7\" name=\"张三\" ukey=\"k7\" group=\"会员\" score=\"120\" prestige=\"3\" kmoney=\"50\" gongxian=\"9\" /></users>");
+            server.Put("api.navi.example/pc_api/messages.xml", "<messages><message uid=\"7\" typename=\"系统消息\" count=\"2\" /><message uid=\"8\" typename=\"系统消息\" count=\"5\" /></messages>");
+            server.Put("api.navi.example/pc_api/freetime.xml", "<machines><machine ukey=\"k7\" name=\"K530\" count=\"1\" time=\"2027-01-01\" /></machines>");
+            GarsaVex.NetWork.UserInfo user = new GarsaVex.NetWork.UserInfo();
+
+            GarsaVex.NetWork.UserScoreInfo score;
+            Assert.Equal(1, user.GetUserScoreInfo(PcApi("getuserinfo"), "7", out score).Result);
+            Assert.Equal("会员", score.Group);
+            Assert.Equal(120, score.Score);
+            Assert.Equal(50, score.KMoney);
+            List<UserMsgTypeInfo> messages;
+            Assert.Equal(1, user.GetMsgCount(PcApi("messagetype"), "7", out messages).Result);
+            Assert.Equal(2, Assert.Single(messages).count);
+            List<UserMachineFreetime> free;
+            Assert.Equal(1, user.GetFreeTime(ApiConfig.urlhead + "?mod=pc_api&ac=getfreetip&", "k7", out free).Result);
+            Assert.Equal("2027-01-01", Assert.Single(free).time);
         }
 
         [Fact]
