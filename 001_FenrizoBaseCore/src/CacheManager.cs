@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using Fenrizo.Base.FileOperation.Util;
+using GarsaVex.Control;
 using System.Xml;
 
 namespace Fenrizo.Base.Core
