@@ -141,7 +141,7 @@ namespace GarsaVex.NaviOneDetector
                 // Here the reader is filled with fixed Android defaults, and getAll reads the
                 // current unit. The clone is taken so later reads do not change it.
                 NaviReader.NaviDevice.NaviPath = "/tflash/NaviOne/";
-                NaviReader.NaviDevice.NaviSysType = EnumNaviSysType.Andriod;
+                NaviReader.NaviDevice.NaviSysType = EnumNaviSysType.Android;
                 NaviReader.NaviDevice.IsGALNOTEC = true;
                 NaviReader.NaviDevice.IsAndorid = true;
                 NaviReader.NaviDevice.DevType = "KPND";

@@ -10,9 +10,8 @@ using Fenrizo.Base.FileOperation;
 using Fenrizo.Base.Model.Enums;
 using System.Management;
 using System.Text.RegularExpressions;
-using Fenrizo.Base.ServiceProxy;
-using Fenrizo.Base.FileOperation.Net;
 using System.Runtime.InteropServices;
+using GarsaVex.ADB;
 
 
 namespace GarsaVex.Navione
@@ -29,7 +28,7 @@ namespace GarsaVex.Navione
             : base()
         {
             NaviDevice.NaviPath = "/tflash/NaviOne/";
-            NaviDevice.NaviSysType = EnumNaviSysType.Andorid;
+            NaviDevice.NaviSysType = EnumNaviSysType.Android;
         }
         /// <summary>
         /// 
@@ -491,7 +490,7 @@ namespace GarsaVex.Navione
         /// 
         /// </summary>
         /// <returns></returns>
-        public override NaviBackupTip GetNavibackupTip()
+        public override pcNaviParams.tagNaviInfo GetNavibackupTip()
         {
             try
             {
@@ -503,12 +502,12 @@ namespace GarsaVex.Navione
 
 
                 }
-                return new NaviBackupTip();
+                return new pcNaviParams.tagNaviInfo();
             }
             catch (Exception ex)
             {
                 FileLog.SaveLog(ex);
-                return new NaviBackupTip();
+                return new pcNaviParams.tagNaviInfo();
             }
 
         }
@@ -524,7 +523,7 @@ namespace GarsaVex.Navione
                 byte[] navibackupTipByte;
                 if (ReadFile(NaviDevice.NaviPath + "navibackuptip.obdarex", out navibackupTipByte))
                 {
-                    NaviBackupTip tip = getNavibackupTip(navibackupTipByte);
+                    pcNaviParams.tagNaviInfo tip = getNavibackupTip(navibackupTipByte);
                     tip = SetNaviDeviceByBackupTip(NaviDevice, tip);
                     return true;
                 }

@@ -16,8 +16,6 @@ using GarsaVex.NaviOneDetector;
 using ICSharpCode.SharpZipLib;
 using ICSharpCode.SharpZipLib.Zip;
 
-using Fenrizo.Base.FileOperation.ParaHandler;
-using Fenrizo.Base.FileOperation.Update;
 using Fenrizo.Base.Model.Enums;
 
 
@@ -82,7 +80,7 @@ namespace GarsaVex.Navione {
             return Path.Combine(NaviDevice.NaviPath, "Naviasn.obdarex");
         }
 
-		public override NaviBackupTip GetNavibackupTip()
+		public override pcNaviParams.tagNaviInfo GetNavibackupTip()
 		{
 			try
 			{
@@ -92,35 +90,35 @@ namespace GarsaVex.Navione {
 				{
 					return getNavibackupTip(data);
 				}
-				return new NaviBackupTip();
+				return new pcNaviParams.tagNaviInfo();
 			}
 			catch (System.Exception e)
 			{
 				FileLog.SaveLog(e);
-				return new NaviBackupTip();
+				return new pcNaviParams.tagNaviInfo();
 			}
 		}
 
-        public NaviBackupTip GetByNavibackupTip(string NavibackupTipFile)
+        public pcNaviParams.tagNaviInfo GetByNavibackupTip(string NavibackupTipFile)
         {
             try
             {
                 // The file name must contain "navibackuptip.obdarex", in any case, or an empty tip is
                 // returned without reading the file.
                 if (string.IsNullOrEmpty(NavibackupTipFile) || NavibackupTipFile.ToLower().IndexOf(CostNavibackuptip)==-1)
-                    return new NaviBackupTip();
+                    return new pcNaviParams.tagNaviInfo();
                 byte[] data;
                 string strFile = NavibackupTipFile;
                 if (ReadFile(strFile, out data))
                 {
                     return getNavibackupTip(data);
                 }
-                return new NaviBackupTip();
+                return new pcNaviParams.tagNaviInfo();
             }
             catch (System.Exception e)
             {
                 FileLog.SaveLog(e);
-                return new NaviBackupTip();
+                return new pcNaviParams.tagNaviInfo();
             }
         }        
         /// <summary>
@@ -135,7 +133,7 @@ namespace GarsaVex.Navione {
                     Path.Combine(NaviDevice.NaviPath, CostNavibackuptip);
                 if (ReadFile(strFile, out data))
                 {
-                    NaviBackupTip navibackuptip = getNavibackupTip(data);
+                    pcNaviParams.tagNaviInfo navibackuptip = getNavibackupTip(data);
                     SetNaviDeviceByBackupTip(NaviDevice, navibackuptip);
                     // A missing navibackuptip.obdarex still returns true. Only an exception returns
                     // false.
@@ -163,7 +161,7 @@ namespace GarsaVex.Navione {
                 {
                     dblCapacity = DiskUtil.GetHardDiskSpace(Path.GetPathRoot
                                                             (NaviDevice.NaviPath));
-                    NaviDevice.CardCapacity = CommonUtil.FileSizeConvert(dblCapacity, Fenrizo.Base.FileOperation.Util.FileSizeUnit.Byte, Fenrizo.Base.FileOperation.Util.FileSizeUnit.GB).ToString("0.00") + "GB";
+                    NaviDevice.CardCapacity = CommonUtil.FileSizeConvert(dblCapacity, Fenrizo.Base.FileOperation.Util.FileSizeUnit.Bytes, Fenrizo.Base.FileOperation.Util.FileSizeUnit.GB).ToString("0.00") + "GB";
                 }
             }
             catch (System.Exception e)
@@ -203,7 +201,7 @@ namespace GarsaVex.Navione {
                         // empty or "UNKN0WN". Later sources are then never tried.
                         return updateinfo.Updateinfo.sn;
                     }
-                    NaviBackupTip ret = GetNavibackupTip();//读取 navibackuptip.obdarex
+                    pcNaviParams.tagNaviInfo ret = GetNavibackupTip();//读取 navibackuptip.obdarex
                     if (!string.IsNullOrEmpty(ret.SN))
                     {
                         return ret.SN;

@@ -48,6 +48,16 @@ namespace GarsaVex.ADB
         NotAndroid = 5,
         Unknown = 6,
         Error = 7,
-        Dead = 8
+        Dead = 8,
+        // 检测器读取的名称：ADBManage.Init 返回上面的值
+        Device = CLDPND,
+        Online = CLDPNDOnline,
+        Offline = CLDPNDOffline,
+        MultiDevice = MultiAndroid,
+        NotSupport = NotAndroid,
+        None = Unknown,
+        Recovery = 9,
+        ADB = 10,
+        AOAUpdater = 11
     }
 }

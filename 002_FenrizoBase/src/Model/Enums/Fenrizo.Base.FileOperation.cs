@@ -45,7 +45,11 @@ namespace Fenrizo.Base.Model.Enums
 		SD,
 		GALNOTEC,
 		Android,
-		IOS
+		IOS,
+		// 卡（WinCE）与导航盘（KLDDHZS）按SD读取，KPND为安卓设备（参数文件经ADB读写）
+		WinCE = SD,
+		KLDDHZS = SD,
+		KPND = Android
 	}
 	#endregion
 
@@ -64,7 +68,12 @@ namespace Fenrizo.Base.Model.Enums
 		MultiAndroid = 6,
 		Dead = 7,
 		Conflict = 8,
-		NotValid = 15
+		NotValid = 15,
+		Normal = 16,
+		PullOuted = 17,
+		adbPort = 18,
+		APPUpgrade = 19,
+		OSUpgrade = 20
 	}
 	#endregion
 
