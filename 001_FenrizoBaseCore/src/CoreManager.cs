@@ -362,9 +362,9 @@ namespace Fenrizo.Base.Core
                         foreach (var item in linkNaviones)
                         {
                             NavioneInfo oneNaviOne = item;
-                            if (oneNaviOne.DeviceState == EnumDeviceState.OffLine)
+                            if (oneNaviOne.DeviceState == EnumDeviceState.Offline)
                             {
-                                dstate = EnumDeviceState.OffLine;
+                                dstate = EnumDeviceState.Offline;
                                 oneNaviOne.DeviceStateDescription = "设备已离线";
                             }
                             else
@@ -418,8 +418,8 @@ namespace Fenrizo.Base.Core
                             if (e.mNotfiyType == NotfiyType.OffLine)
                             {
 
-                                dstate = EnumDeviceState.OffLine;
-                                curNaviOne.DeviceState = EnumDeviceState.OffLine;
+                                dstate = EnumDeviceState.Offline;
+                                curNaviOne.DeviceState = EnumDeviceState.Offline;
                                 curNaviOne.DeviceStateDescription = "设备已离线";
                             }
                             else
@@ -520,7 +520,7 @@ namespace Fenrizo.Base.Core
         /// </summary>
         public WorkStatus GetWorkStatus()
         {
-            WorkStatus work = WorkStatus.Noting;
+            WorkStatus work = WorkStatus.None;
             if (SetupStatus == EnumSetupStatus.DOWNLOAD_PAUSE)
             {
                 work = WorkStatus.Pause;

@@ -1,8 +1,6 @@
 using GarsaVex.Down;
 using System.Windows.Forms;
 using System.Drawing;
-using Fenrizo.Base.SeviceProxy.Models;
-using LocalResourceDownloadResult = Fenrizo.Base.SeviceProxy.Models.LocalResourceDownloadResult;
 
 namespace Fenrizo.Base.Core
 {

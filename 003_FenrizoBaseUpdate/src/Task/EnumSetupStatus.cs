@@ -112,5 +112,13 @@ namespace Fenrizo.Base.Update.Task
         /// 不是有效的UUID
         /// </summary>
         NotUIID = 1026,
+
+        // 下载的状态
+        NEDD_DOWNLOAD = 1027,
+        DOWNLOAD_IDLE = 1028,
+        DOWNLOAD_PAUSE = 1029,
+        DOWNLOAD_FAILED = 1030,
+        VERSION_DETAIL = 1031,
+        NEDD_INSTALL = 1032,
     }
 }

@@ -13,6 +13,8 @@ namespace Fenrizo.Base.Update.Task
         /// 更新状态
         /// </summary>
         Update = 1,
-        KcloudUpdate =2
+        KcloudUpdate =2,
+        Pause = 3,
+        Download = 4
     }
 }

@@ -20,6 +20,11 @@ namespace GarsaVex.NaviOneDetector
         Add = 0,
         Remove = 1,
         Offline = 2,
-        Multi = 3
+        Multi = 3,
+        // CoreManager 读取的名称
+        Changed = Add,
+        Outing = Remove,
+        OffLine = Offline,
+        NoConectedDevice = 4
     }
 }

@@ -116,7 +116,8 @@ namespace Fenrizo.Base.FileOperation.Enums
         Home = 201001,
         Mall = 201002,
         NaviOne = 201003,
-        KeyUpgrade = 201004
+        KeyUpgrade = 201004,
+        Click = 201005
     }
 
     public enum UserOpstatModuleEnum

@@ -17,7 +17,9 @@ namespace Fenrizo.Base.Model.Enums
 		Firstaid,
 		UpdateRemind,
 		End,
-		UserInfo
+		UserInfo,
+		Start,
+		AutoDownload
 	}
 	#endregion
 	
@@ -73,7 +75,11 @@ namespace Fenrizo.Base.Model.Enums
 		PullOuted = 17,
 		adbPort = 18,
 		APPUpgrade = 19,
-		OSUpgrade = 20
+		OSUpgrade = 20,
+		DisConnect = 21,
+		DeviceChanged = 22,
+		Multiple = MultiDevice,
+		Outed = Out
 	}
 	#endregion
 
