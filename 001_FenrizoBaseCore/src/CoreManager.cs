@@ -104,9 +104,17 @@ namespace Fenrizo.Base.Core
         }
         void Init()
         {
-            AppEnvironment.CheckNetState();
-            _MacAddress = AppEnvironment.MacAddressStr;
-            _IPAddress = Fenrizo.Base.FileOperation.Env.AppEnvironment.IPAddressStr;
+            // The lookups read WMI, which Mono does not implement: a failure is logged, not left to end the process.
+            try
+            {
+                AppEnvironment.CheckNetState();
+                _MacAddress = AppEnvironment.MacAddressStr;
+                _IPAddress = Fenrizo.Base.FileOperation.Env.AppEnvironment.IPAddressStr;
+            }
+            catch (Exception ex)
+            {
+                Fenrizo.Base.FileOperation.Util.FileLog.SaveLog(ex);
+            }
         }
         #endregion
 

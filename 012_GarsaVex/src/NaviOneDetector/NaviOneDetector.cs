@@ -145,6 +145,8 @@ namespace GarsaVex.NaviOneDetector
                 }
             }
 
+            // Each pass first reports the units that are gone, then the ones attached.
+            CheckDeivceOut();
             // StopCheck pauses detection only. The driver check above and the ADB shutdown below
             // still run.
             if (mIsEnableCheck)

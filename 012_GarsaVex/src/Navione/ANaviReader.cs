@@ -105,17 +105,19 @@ namespace GarsaVex.Navione
         }
 
         /// <summary>
-        /// 读取设备的全部信息
+        /// 读取设备的全部信息：设备自己的文件为先，navibackuptip 补上其余
         /// </summary>
         public void getAll()
         {
             Inits();
-            GetByNavibackupTip();
             GetByUpdateInfo();
             GetMapVer();
             GetASN();
-            GetSN();
-            GetAppVer();
+            string sn = GetSN();
+            if (!string.IsNullOrEmpty(sn)) NaviDevice.SN = sn;
+            string ver = GetAppVer();
+            if (!string.IsNullOrEmpty(ver)) NaviDevice.Ver = ver;
+            GetByNavibackupTip();
             GetCardCapacity();
             GetParamsPath();
         }
@@ -161,23 +163,26 @@ namespace GarsaVex.Navione
 
         protected pcNaviParams.tagNaviInfo getNavibackupTip(byte[] data)
         {
-            return new pcNaviParams.tagNaviInfo().GetStruct(data);
+            // The first 16 bytes hold the raw MD5 over the rest, not text: they are not read.
+            byte[] record = (byte[])data.Clone();
+            Array.Clear(record, 0, Math.Min(16, record.Length));
+            return new pcNaviParams.tagNaviInfo().GetStruct(record);
         }
 
         /// <summary>
-        /// 以 navibackuptip 的内容填写设备信息
+        /// 以 navibackuptip 的内容填写设备信息中尚空的项
         /// </summary>
         protected pcNaviParams.tagNaviInfo SetNaviDeviceByBackupTip(NavioneInfo device, pcNaviParams.tagNaviInfo tip)
         {
-            if (!string.IsNullOrEmpty(tip.SN)) device.SN = tip.SN;
-            if (!string.IsNullOrEmpty(tip.Version)) device.Ver = tip.Version;
             string asn = tip.ASN == null ? "" : new string(tip.ASN).Replace('\0', ' ').Trim();
-            if (asn != "") device.ASN = asn;
-            if (!string.IsNullOrEmpty(tip.MapVersion)) device.MapVersion = tip.MapVersion;
-            if (!string.IsNullOrEmpty(tip.Pixel)) device.Pixel = tip.Pixel;
-            if (tip.VerNum != 0) device.VerNum = tip.VerNum;
-            if (!string.IsNullOrEmpty(tip.ConfigFilePath)) device.ConfigFilePath = tip.ConfigFilePath;
-            device.SubjectFileVer = tip.SubjectFileVer;
+            if (string.IsNullOrEmpty(device.SN)) device.SN = tip.SN ?? "";
+            if (string.IsNullOrEmpty(device.Ver)) device.Ver = tip.Version ?? "";
+            if (string.IsNullOrEmpty(device.ASN)) device.ASN = asn;
+            if (string.IsNullOrEmpty(device.MapVersion)) device.MapVersion = tip.MapVersion ?? "";
+            if (string.IsNullOrEmpty(device.Pixel)) device.Pixel = tip.Pixel ?? "";
+            if (device.VerNum == 0) device.VerNum = tip.VerNum;
+            if (string.IsNullOrEmpty(device.ConfigFilePath)) device.ConfigFilePath = tip.ConfigFilePath ?? "";
+            if (device.SubjectFileVer == 0) device.SubjectFileVer = tip.SubjectFileVer;
             return tip;
         }
 

@@ -584,7 +584,7 @@ namespace GarsaVex.Navione
                 string fileName = Path.GetFileName(file);
                 // The file is pulled into FileLog.TempPath under its bare name. Two remote files
                 // with the same name share one local copy, which is deleted after reading.
-                string commandPath = "pull " + file + " " + FileLog.TempPath + fileName;
+                string commandPath = "pull \"" + file + "\" \"" + FileLog.TempPath + fileName + "\"";
                 string filePath = "adb.exe";
                 string errordata = "";
                 try
@@ -1010,7 +1010,7 @@ namespace GarsaVex.Navione
                 File.WriteAllBytes(fileName, fileData); // 为adb执行命令准备
                 if (!File.Exists(fileName))
                     return false;
-                string commandPath = "push " + fileName + " " + file;
+                string commandPath = "push \"" + fileName + "\" \"" + file + "\"";
                 string filePath = "adb.exe";
                 string errordata = "";
                 try
