@@ -1,8 +1,11 @@
 /*
  * Stand-in for the Windows APIs the two programs P/Invoke (kernel32, wininet, user32), which do
- * not exist off Windows. Mono maps those DLL names to this library through the <dllmap> lines of
- * each program's App.config. The ini functions read and write the file for real, the network
- * check asks whether this machine has a network interface up, and window calls do nothing.
+ * not exist off Windows, and for the device maker's MANIFEST.dll and LoadConfig.dll. Mono maps
+ * those DLL names to this library through the <dllmap> lines of each program's App.config. The
+ * ini functions read and write the file for real, the network check asks whether this machine
+ * has a network interface up, and window calls do nothing. The unit's manifest and config files
+ * are read here as text: the manifest's first line is its map version, the config holds
+ * name=value lines (screenWidth, screenHeight, GPS_Port, GPS_BaudRate, encryptID, volumeType).
  */
 #include <ctype.h>
 #include <ifaddrs.h>
@@ -155,3 +158,74 @@ int GetDiskFreeSpaceEx(const char *dir, long long *avail, long long *total, long
 int SendMessage(void *hwnd, int msg, int wParam, int lParam) { (void)hwnd; (void)msg; (void)wParam; (void)lParam; return 0; }
 int ReleaseCapture(void) { return 1; }
 int FlashWindow(void *hwnd, int invert) { (void)hwnd; (void)invert; return 1; }
+
+/* UTF-16LE (as the code passes paths) to UTF-8, for ASCII-range paths and beyond. */
+static void utf16_to_utf8(const unsigned char *in, char *out, size_t size)
+{
+    size_t o = 0;
+    for (; (in[0] || in[1]) && o + 4 < size; in += 2) {
+        unsigned c = in[0] | (in[1] << 8);
+        if (c < 0x80) out[o++] = (char)c;
+        else if (c < 0x800) { out[o++] = 0xC0 | (c >> 6); out[o++] = 0x80 | (c & 0x3F); }
+        else { out[o++] = 0xE0 | (c >> 12); out[o++] = 0x80 | ((c >> 6) & 0x3F); out[o++] = 0x80 | (c & 0x3F); }
+    }
+    out[o] = 0;
+}
+
+/* MANIFEST.dll: the map version (the manifest's first line) into out as UTF-16LE, at most
+ * 127 characters; returns its length, -99 when the manifest can't be read. */
+long Cnv_GetManifest(const unsigned char *manifest_path, unsigned char *out_path)
+{
+    char path[1024], *text, *line, *end;
+    size_t i;
+    utf16_to_utf8(manifest_path, path, sizeof path);
+    /* The caller's buffer holds the path with no terminating NUL: it ends with the file type. */
+    if ((end = strstr(path, ".obdarex"))) end[8] = 0;
+    if (!(text = read_all(path))) return -99;
+    line = strtok(text, "\r\n");
+    line = trim(line ? line : text);
+    for (i = 0; line[i] && i < 127; i++) { out_path[2 * i] = (unsigned char)line[i]; out_path[2 * i + 1] = 0; }
+    out_path[2 * i] = out_path[2 * i + 1] = 0;
+    free(text);
+    return (long)i;
+}
+
+/* LoadConfig.dll's record, laid out as the code's ConfigInfo. */
+struct config_info {
+    int screenWidth, screenHeight;
+    char GPS_Port[8];
+    int GPS_BaudRate, encryptID, volumeType;
+};
+static struct config_info config;
+
+void *GetConfigInfo(const char *path)
+{
+    char *text = read_all(path), *line, *save = NULL;
+    if (!text) return NULL;
+    memset(&config, 0, sizeof config);
+    for (line = strtok_r(text, "\r\n", &save); line; line = strtok_r(NULL, "\r\n", &save)) {
+        char *eq = strchr(line, '='), *key, *value;
+        if (!eq) continue;
+        *eq = 0;
+        key = trim(line);
+        value = trim(eq + 1);
+        if (!strcasecmp(key, "screenWidth")) config.screenWidth = atoi(value);
+        else if (!strcasecmp(key, "screenHeight")) config.screenHeight = atoi(value);
+        else if (!strcasecmp(key, "GPS_Port")) snprintf(config.GPS_Port, sizeof config.GPS_Port, "%s", value);
+        else if (!strcasecmp(key, "GPS_BaudRate")) config.GPS_BaudRate = atoi(value);
+        else if (!strcasecmp(key, "encryptID")) config.encryptID = atoi(value);
+        else if (!strcasecmp(key, "volumeType")) config.volumeType = atoi(value);
+    }
+    free(text);
+    return &config;
+}
+
+int SetConfigInfo(const char *path, const struct config_info *info)
+{
+    FILE *f = fopen(path, "wb");
+    if (!f) return 1;
+    fprintf(f, "screenWidth=%d\r\nscreenHeight=%d\r\nGPS_Port=%.8s\r\nGPS_BaudRate=%d\r\nencryptID=%d\r\nvolumeType=%d\r\n",
+            info->screenWidth, info->screenHeight, info->GPS_Port, info->GPS_BaudRate, info->encryptID, info->volumeType);
+    fclose(f);
+    return 0;
+}

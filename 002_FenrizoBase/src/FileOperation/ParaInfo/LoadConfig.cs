@@ -118,8 +118,7 @@ namespace Fenrizo.Base.FileOperation.ParaInfo
                 ptr = GetConfigInfo(configPath);
                 if (ptr != System.IntPtr.Zero)
                 {
-                    // Truncating the pointer to 32 bits only works in a 32-bit process.
-                    info = (ConfigInfo)Marshal.PtrToStructure(new System.IntPtr(ptr.ToInt32()), typeof(ConfigInfo));
+                    info = (ConfigInfo)Marshal.PtrToStructure(ptr, typeof(ConfigInfo));
                 }
             }
             catch (System.Exception)
