@@ -5,11 +5,11 @@ namespace GarsaVex.Navione
     /// <summary>
     /// Reports the result of checking one path; both values are fixed at construction.
     /// </summary>
-    public class CheckNavioneEventArgs : EventArgs
+    public class ckNavioneEventArgs : EventArgs
     {
         private string _Path;
         private bool _isNavione;
-        public CheckNavioneEventArgs(string path, bool isNavione)
+        public ckNavioneEventArgs(string path, bool isNavione)
         {
             _Path = path;
             _isNavione = isNavione;

@@ -76,6 +76,7 @@ namespace pcNaviOne.Tests
             BackupTip(Path.Combine(unit, "tflash", "NaviOne"), "SN1001", "K6631-B12C3", "ASN1001");
             // WMI, where the program looks for the unit's USB driver, answers nothing here.
             NaviOneDetector.IsAdbRun = true;
+            NaviOneDetector.Instance.StartCheck();
             List<DeviceStateChangeEventArgs> seen = new List<DeviceStateChangeEventArgs>();
             DeviceChangeEventHandler note = (s, e) => seen.Add(e);
             CoreManager.Instance.OnDeviceChange += note;
@@ -105,6 +106,7 @@ namespace pcNaviOne.Tests
             BackupTip(Path.Combine(folder, "devices", "Fenrizo-0001", "tflash", "NaviOne"), "SN1001", "K6631-B12C3", "ASN1001");
             BackupTip(Path.Combine(folder, "devices", "Fenrizo-0002", "tflash", "NaviOne"), "SN1002", "K6631-B12C3", "ASN1002");
             NaviOneDetector.IsAdbRun = true;
+            NaviOneDetector.Instance.StartCheck();
             List<NotfiyType> seen = new List<NotfiyType>();
             NaviOneDetectorEventHandler note = (s, e) => seen.Add(e.mNotfiyType);
             NaviOneDetector.Instance.OnNaviOneChangeEvent += note;
@@ -117,6 +119,36 @@ namespace pcNaviOne.Tests
             finally
             {
                 NaviOneDetector.Instance.OnNaviOneChangeEvent -= note;
+            }
+        }
+
+        [Fact]
+        public void TheOldDetectorPollsAndPassesTheUnitOnAsLinkDevice()
+        {
+            string unit = Path.Combine(folder, "devices", "Fenrizo-0003");
+            BackupTip(Path.Combine(unit, "tflash", "NaviOne"), "SN3001", "K6631-B12C3", "ASN3001");
+            NaviOneDetector.IsAdbRun = true;
+            checkNaviMain check = new checkNaviMain();
+            readBase offered = null;
+            System.Threading.ManualResetEvent attached = new System.Threading.ManualResetEvent(false), detached = new System.Threading.ManualResetEvent(false);
+            check.onCheckNavione += (object sender, readBase source, ref readBase sel) => offered = source;
+            check.InNavioneEvent += (sender, e) => attached.Set();
+            check.OutNavioneEvent += (sender, e) => detached.Set();
+            check.StartCheck();
+            try
+            {
+                Assert.True(attached.WaitOne(30000));
+                Assert.IsType<Android>(offered);
+                Assert.Equal("SN3001", checkNaviMain.linkDevice.SN);
+                Assert.Equal(readBase.naviType.Android, checkNaviMain.linkDevice.type);
+
+                Directory.Delete(unit, true);
+                Assert.True(detached.WaitOne(30000));
+                Assert.Null(checkNaviMain.linkDevice);
+            }
+            finally
+            {
+                check.StopCheck();
             }
         }
     }

@@ -13,17 +13,8 @@ namespace GarsaVex.Navione
     /// <summary>
     /// 导航设备读取器基类：读卡（WinCE）与安卓设备的读取器共用的读取流程与设备文件的解析
     /// </summary>
-    public abstract class ANaviReader
+    public abstract class ANaviReader : readBase
     {
-        private NavioneInfo m_NaviDevice = new NavioneInfo();
-        /// <summary>
-        /// 读到的导航设备信息
-        /// </summary>
-        public NavioneInfo NaviDevice
-        {
-            get { return m_NaviDevice; }
-            set { m_NaviDevice = value; }
-        }
 
         //参数文件名
         protected List<string> m_lstAdd = new List<string>();
@@ -109,6 +100,9 @@ namespace GarsaVex.Navione
         /// </summary>
         public void getAll()
         {
+            // The reader is used for unit after unit: what the last one told is cleared first.
+            NaviDevice.SN = NaviDevice.Ver = NaviDevice.ASN = NaviDevice.MapVersion = NaviDevice.allMapVersion = NaviDevice.spVer = NaviDevice.Pixel = "";
+            NaviDevice.CameraVersion = NaviDevice.VerNum = NaviDevice.DevId = 0;
             Inits();
             GetByUpdateInfo();
             GetMapVer();
@@ -125,7 +119,7 @@ namespace GarsaVex.Navione
         /// <summary>
         /// 把激活码写入设备的 Naviasn.obdarex
         /// </summary>
-        public bool SaveASN()
+        public override bool SaveASN()
         {
             byte[] asn = Encoding.Default.GetBytes(NaviDevice.ASN ?? "");
             AsnInfo head = new AsnInfo();
@@ -138,10 +132,15 @@ namespace GarsaVex.Navione
             return WriteFile(getASNPath(), data);
         }
 
+        public override bool saveNavibackupTip()
+        {
+            return saveNavibackupTip(getNavibackupTipFilePath());
+        }
+
         /// <summary>
-        /// 把设备信息写入 navibackuptip.obdarex（MD5 覆盖其后的内容）
+        /// 把设备信息写入 navibackuptip 文件（MD5 覆盖其后的内容）
         /// </summary>
-        public bool saveNavibackupTip()
+        public bool saveNavibackupTip(string file)
         {
             pcNaviParams.tagNaviInfo tip = GetNavibackupTip();
             tip.SN = NaviDevice.SN;
@@ -153,12 +152,32 @@ namespace GarsaVex.Navione
             tip.ConfigFilePath = NaviDevice.ConfigFilePath;
             tip.SubjectFileVer = NaviDevice.SubjectFileVer;
             tip.Remark = NaviDevice.Remark;
+            tip.ID = NaviDevice.DevId;
+            tip.UpdateTime = int.Parse(NaviDevice.UpdateTime.ToString("yyyyMMdd"));
+            tip.AddTime = int.Parse(NaviDevice.AddTime.ToString("yyyyMMdd"));
+            tip.HisTime = int.Parse(NaviDevice.HisTime.ToString("yyyyMMdd"));
             byte[] data = tip.ToBytes(tip);
             tip.dataLength = data.Length - 16;
             data = tip.ToBytes(tip);
             using (System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create())
                 Array.Copy(md5.ComputeHash(data, 16, data.Length - 16), data, 16);
-            return WriteFile(getNavibackupTipFilePath(), data);
+            return WriteFile(file, data);
+        }
+
+        /// <summary>
+        /// 读取 navibackuptip（旧名）
+        /// </summary>
+        public pcNaviParams.tagNaviInfo getNavibackupTip()
+        {
+            return GetNavibackupTip();
+        }
+
+        /// <summary>
+        /// 以 navibackuptip 填写设备信息（旧名）
+        /// </summary>
+        public bool getByNavibackupTip()
+        {
+            return GetByNavibackupTip();
         }
 
         protected pcNaviParams.tagNaviInfo getNavibackupTip(byte[] data)
@@ -183,6 +202,7 @@ namespace GarsaVex.Navione
             if (device.VerNum == 0) device.VerNum = tip.VerNum;
             if (string.IsNullOrEmpty(device.ConfigFilePath)) device.ConfigFilePath = tip.ConfigFilePath ?? "";
             if (device.SubjectFileVer == 0) device.SubjectFileVer = tip.SubjectFileVer;
+            if (device.DevId == 0) device.DevId = tip.ID;
             return tip;
         }
 
