@@ -112,7 +112,7 @@ namespace Fenrizo.Navione.Update {
             taskPara.httpUrlFile = DownConfig.GetHttpUrl(DownTask.Url);
             // FileSize is parsed as bytes, with 0 if it cannot be parsed, and converted to MB.
             taskPara.fileSize = CommonUtil.FileSizeConvert(DataConvetUtil.TryParseDoble(DownTask.FileSize, 0),
-                 FileSizeUnit.Byte, FileSizeUnit.MB);
+                 FileSizeUnit.Bytes, FileSizeUnit.MB);
             taskPara.bttoHttp = bttoHttp;
             taskPara.Lowspeedtime = lowspeedtime;
             taskPara.Lowspeed = lowspeed;
@@ -145,7 +145,7 @@ namespace Fenrizo.Navione.Update {
             taskPara.btFileUrl = downBtTask.Url;
             taskPara.httpUrlFile = DownConfig.GetHttpUrl(downBtTask.Url);
             taskPara.fileSize = CommonUtil.FileSizeConvert(DataConvetUtil.TryParseDoble(downBtTask.FileSize, 0),
-                FileSizeUnit.Byte, FileSizeUnit.MB);
+                FileSizeUnit.Bytes, FileSizeUnit.MB);
             taskPara.Key = downBtTask.Url;
             taskPara.Caption = downBtTask.TaskName;
             taskPara.BttoHttp = bttoHttp;

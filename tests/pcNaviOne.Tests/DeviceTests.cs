@@ -86,6 +86,8 @@ namespace pcNaviOne.Tests
                 DeviceStateChangeEventArgs attached = Assert.Single(seen);
                 Assert.Equal("SN1001", attached.LinkNaviOne.SN);
                 Assert.Equal("ASN1001", attached.LinkNaviOne.ASN);
+                Assert.Equal("K6631-B12C3", attached.LinkNaviOne.Ver);
+                Assert.NotEqual("", attached.LinkNaviOne.CardCapacity);
                 Assert.True(CoreManager.LinkNaviones.ContainsKey("SN1001"));
 
                 Directory.Delete(unit, true);

@@ -193,7 +193,7 @@ namespace Fenrizo.Base.Update.Task
                     string localPath = item.NavionePath;
                     NaviOneFiles naviOneFiles = JsonSeviceProxy.GetVerFils("", item.Ver);
                     double navioneFreeSpace = DiskUtil.GetNaviSpace(localPath, naviOneFiles.file, naviOneFiles.folder);
-                    double _tempFreeSpace = CommonUtil.FileSizeConvert(DiskUtil.GetHardDiskSpace(tempDrive), FileSizeUnit.BYTE, FileSizeUnit.GB);
+                    double _tempFreeSpace = CommonUtil.FileSizeConvert(DiskUtil.GetHardDiskSpace(tempDrive), FileSizeUnit.Bytes, FileSizeUnit.GB);
                     // !bln is always true here, since every earlier failure has already returned.
                     if (item.NeedSize > navioneFreeSpace && !bln)//容量不足再次显示
                     {
@@ -311,8 +311,8 @@ namespace Fenrizo.Base.Update.Task
                         {
                             double iNaviOneSize = GarsaVex.ADB.ADBOperation.GetNaviOneSize();
                             string iAndroidSize = GarsaVex.ADB.ADBOperation.GetAndroidSpaceSize();
-                            if (!string.IsNullOrEmpty(iAndroidSize)) iNaviOneSize = iNaviOneSize + CommonUtil.FileSizeConvert(iAndroidSize, FileSizeUnit.BYTE);
-                            iNaviOneSize = CommonUtil.FileSizeConvert(iNaviOneSize, FileSizeUnit.BYTE, FileSizeUnit.GB);
+                            if (!string.IsNullOrEmpty(iAndroidSize)) iNaviOneSize = iNaviOneSize + CommonUtil.FileSizeConvert(iAndroidSize, FileSizeUnit.Bytes);
+                            iNaviOneSize = CommonUtil.FileSizeConvert(iNaviOneSize, FileSizeUnit.Bytes, FileSizeUnit.GB);
                             // A total of 0 is taken to mean the device did not answer, not that it
                             // is full.
                             if (iNaviOneSize == 0)

@@ -25,14 +25,19 @@ namespace Fenrizo.Base.FileOperation.Enums
     {
         Error = 0,
         Continue = 1,
-        Skip = 2
+        Skip = 2,
+        YES = Continue
     }
 
     public enum TaskErrorDetailBusinessEnum
     {
         PhysicalExam = 401001,
         Upgrade = 401002,
-        None = 401003
+        None = 401003,
+        更新升级2002 = Upgrade,
+        更新升级操作 = Upgrade,
+        Download = 401004,
+        下载文件 = Download
     }
 
     public enum TaskErrorDetailOperationEnum
@@ -42,7 +47,12 @@ namespace Fenrizo.Base.FileOperation.Enums
         Decompression = 402003,
         BatchDown = 402004,
         HttpDown = 402005,
-        None = 402006
+        None = 402006,
+        Download = Down,
+        下载失败 = Down,
+        文件拷贝3002 = Copy,
+        文件解压3003 = Decompression,
+        设置下载任务参数 = 402007
     }
 
     public enum TaskErrorErrorEnum
@@ -64,7 +74,20 @@ namespace Fenrizo.Base.FileOperation.Enums
         /// These two values have seven digits, unlike the six-digit codes around them.
         /// </summary>
         None = 3020011,
-        PhysicalExam = 3020012
+        PhysicalExam = 3020012,
+        SpaceNoEnough = DiskNoSpace,
+        ZipFileNotExists = FileNoExist,
+        NaviNotExists = NavioneNoExist,
+        NaviWrited = NavioneNoWrite,
+        ADB文件拷贝失败 = AndroidError,
+        CopyFileFailed = 3020013,
+        拷贝文件失败0002 = CopyFileFailed,
+        DownloadFileFailed = 3020014,
+        HTTP下载失败 = DownloadFileFailed,
+        HTTP添加下载任务失败 = 3020015,
+        获取本次要下载的文件信息失败 = 3020016,
+        升级任务已经存在 = 3020017,
+        解压文件失败0011 = 3020018
     }
 
     public enum TaskErrorOperationEnum
@@ -81,7 +104,19 @@ namespace Fenrizo.Base.FileOperation.Enums
         ServerData = 301010,
         AddDownTask = 301011,
         NoExist7z = 301012,
-        None = 301013
+        None = 301013,
+        DisKCheck = Check,
+        检查安装环境 = Check,
+        Download = Down,
+        启动下载 = Down,
+        下载失败 = Down,
+        UnZipFile = Decompression,
+        请解压文件1006 = Decompression,
+        请拷贝文件1007 = Copy,
+        文件安装与拷贝 = Copy,
+        执行更新操作 = Install,
+        预置更新包资源 = 301014,
+        创建批处理命令的脚本 = 301015
     }
 
     public enum UserOpstatFunctionEnum

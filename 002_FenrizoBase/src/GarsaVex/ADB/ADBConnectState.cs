@@ -17,7 +17,22 @@ namespace GarsaVex.ADB
         NotADB = 6,
         ADBErr = 7,
         KPNDAndroidSystemErr = 8,
-        Dead = 9
+        Dead = 9,
+        // 升级任务读取的名称：GetADBState 返回上面的值
+        NA = Unknown,
+        None = Unknown,
+        ADBDebug = KPNDAndroidOnline,
+        OK = KPNDAndroidOnline,
+        OffLine = KPNDAndroidOffline,
+        UN_FIND_DEVICE = KPNDAndroidOffline,
+        Multiple = MultiAndroid,
+        ADB_MULT_DEVICE = MultiAndroid,
+        EmulationDriverException = NotADB,
+        ADB_OFFLINE = NotADB,
+        NaviONEDriverException = ADBErr,
+        ADB_DRIVER_ERROR = ADBErr,
+        KPND_OTHER = Dead,
+        ANDRIOD_DEVICE_WaitFor = Dead
     }
 
     /// <summary>

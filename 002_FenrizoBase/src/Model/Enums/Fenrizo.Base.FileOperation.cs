@@ -51,7 +51,9 @@ namespace Fenrizo.Base.Model.Enums
 		// 卡（WinCE）与导航盘（KLDDHZS）按SD读取，KPND为安卓设备（参数文件经ADB读写）
 		WinCE = SD,
 		KLDDHZS = SD,
-		KPND = Android
+		KPND = Android,
+		DeviceType_WinCE = SD,
+		DeviceType_Andorid = Android
 	}
 	#endregion
 
