@@ -16,6 +16,8 @@
 //   <data>/<host>/pc_api/kept/<ac>.xml   what the reports (speeds, card sizes, logs) sent, kept
 //   <data>/<host>/<ac>/<key>.json        the data of nav/api getmodel (tno) and getnavionefiles (ver)
 //   <data>/<host>/getmapconfig/<id>/     a map config's files, listed with their sizes and MD5s
+//   <data>/<host>/gethead.txt            the HTTP seed head that pc_api gethead and getHead.php
+//                                        give, packed as the clients unpack it
 // Usage: server.exe <data folder> <port>   (listens on 127.0.0.1)
 using System;
 using System.Collections.Generic;
@@ -80,6 +82,7 @@ namespace Stubs.Server
             { "pc_api/downloadspeed", Keep },
             { "pc_api/downloadspeeddetail", Keep },
             { "pc_api/savelog", Keep },
+            { "pc_api/gethead", Head },
         };
 
         public static void Main(string[] args)
@@ -162,6 +165,8 @@ namespace Stubs.Server
             Func<Request, Response> action;
             if (actions.TryGetValue(request.Query["mod"] + "/" + request.Query["ac"], out action))
                 return action(request);
+            if (request.Path.EndsWith("/getHead.php"))
+                return Head(request);
             string file = HostFile(request.Host, request.Path);
             if (file == null || !File.Exists(file))
                 return Response.Text(404, "没有找到文件：" + request.Path);
@@ -414,6 +419,23 @@ namespace Stubs.Server
                 return device != null;
             });
             return found ? Ok("") : Refuse("没有找到该设备");
+        }
+
+        /// <summary>
+        /// The HTTP seed head: its Base64 with two digits giving the length of the first part, and
+        /// the head's MD5 (32 hex digits) between that part and the rest.
+        /// </summary>
+        static Response Head(Request request)
+        {
+            string file = HostFile(request.Host, "gethead.txt");
+            if (!File.Exists(file)) return Response.Text(404, "没有找到文件：" + request.Path);
+            string head = File.ReadAllText(file).Trim();
+            string packed = Convert.ToBase64String(Encoding.UTF8.GetBytes(head));
+            int first = Math.Min(packed.Length / 2, 99);
+            string md5;
+            using (MD5 hash = MD5.Create())
+                md5 = BitConverter.ToString(hash.ComputeHash(Encoding.UTF8.GetBytes(head))).Replace("-", "").ToLower();
+            return new Response { ContentType = "text/plain; charset=utf-8", Body = Encoding.UTF8.GetBytes(first.ToString("00") + packed.Substring(0, first) + md5 + packed.Substring(first)) };
         }
 
         /// <summary>Reports (speeds, card sizes, logs): each body is kept under kept/&lt;ac&gt;.xml.</summary>

@@ -149,6 +149,17 @@ namespace pcNaviOne.Tests
         }
 
         [Fact]
+        public void TheHttpSeedOfATorrentIsBuiltFromTheServersHead()
+        {
+            const string torrent = "http://bt.navi.example/torrent/map/K530/data.zip.torrent";
+            server.Put("update.example/gethead.txt", "http://seed.update.example/");
+            Assert.Equal("http://seed.update.example/map/K530/data.zip", DownConfig.GetHttpUrl(torrent));
+            // The api server's own head comes first.
+            server.Put("api.navi.example/gethead.txt", "http://seed.navi.example/");
+            Assert.Equal("http://seed.navi.example/map/K530/data.zip", DownConfig.GetHttpUrl(torrent));
+        }
+
+        [Fact]
         public void APageIsRead()
         {
             server.Put("www.navi.example/notice.html", "<html>通知</html>");
