@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.RegularExpressions;
 using Fenrizo.Base.FileOperation.ParaInfo;
@@ -127,7 +126,7 @@ namespace GarsaVex.Navione
             head.FileSize = 54 + asn.Length;
             head.asnlen = (ushort)asn.Length;
             byte[] data = new byte[54 + asn.Length];
-            Array.Copy(StructToBytes(head, 54), data, 54);
+            Array.Copy(new pcNaviParams().StructToBytes(head, 54), data, 54);
             Array.Copy(asn, 0, data, 54, asn.Length);
             return WriteFile(getASNPath(), data);
         }
@@ -274,15 +273,6 @@ namespace GarsaVex.Navione
             return info;
         }
 
-        private static byte[] StructToBytes(object obj, int size)
-        {
-            byte[] bytes = new byte[size];
-            IntPtr buff = Marshal.AllocHGlobal(size);
-            Marshal.StructureToPtr(obj, buff, false);
-            Marshal.Copy(buff, bytes, 0, size);
-            Marshal.FreeHGlobal(buff);
-            return bytes;
-        }
     }
 
     /// <summary>
