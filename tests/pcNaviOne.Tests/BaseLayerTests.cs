@@ -230,26 +230,31 @@ namespace pcNaviOne.Tests
 
         /// <summary>
         /// A parameter file as a restore and a backup carry it: the server's XML read in, written
-        /// to the device file, read back from it and turned into XML again.
+        /// to the device file and read back from it (WriteFile writes on a thread of its own).
         /// </summary>
-        static void RoundTrip<T>(T filled, string name, string file) where T : FenrizoParams, new()
+        static T Restored<T>(string xml, string file, Func<T, bool> written) where T : FenrizoParams, new()
         {
-            string xml = filled.ToXML("7", "1", "SN001", "utf-8");
-            Assert.Contains(name, xml);
             string msg;
             T restored = new T();
             Assert.True(restored.AnalyticXML(xml.Replace("<root>", "<root><results><status>1</status></results>"), out msg), msg);
             restored.WriteFile(file);
-            // WriteFile writes on a thread of its own.
-            string read = "";
-            for (int i = 0; i < 100 && read != xml; i++)
+            T device = new T();
+            for (int i = 0; i < 100; i++)
             {
                 Thread.Sleep(100);
-                T device = new T();
+                device = new T();
                 try { device.readFile(file); } catch (IOException) { continue; }
-                read = device.ToXML("7", "1", "SN001", "utf-8");
+                if (written(device)) break;
             }
-            Assert.Equal(xml, read);
+            return device;
+        }
+
+        /// <summary>The same, turned into XML again: it is the XML the server sent.</summary>
+        static void RoundTrip<T>(T filled, string name, string file) where T : FenrizoParams, new()
+        {
+            string xml = filled.ToXML("7", "1", "SN001", "utf-8");
+            Assert.Contains(name, xml);
+            Assert.Equal(xml, Restored<T>(xml, file, d => d.ToXML("7", "1", "SN001", "utf-8") == xml).ToXML("7", "1", "SN001", "utf-8"));
         }
 
         [Fact]
@@ -275,6 +280,22 @@ namespace pcNaviOne.Tests
             track.Points.Add(new HisTrackParams.HisTrackPoint { x = 3, y = 4 });
             tracks.Hiss.Add(track);
             RoundTrip(tracks, "上班", Path.Combine(folder, "histrack.obdarex"));
+
+            RPParams routes = new RPParams();
+            RPParams.planInfo plan = new RPParams.planInfo();
+            plan.Name = new RPParams.RPParamsName { name = "回家" };
+            plan.start = new RPParams.RPParamsRouteplan { name = "公司", x = 1, y = 2, isSet = 1 };
+            plan.end = new RPParams.RPParamsRouteplan { name = "家", x = 3, y = 4, isSet = 1 };
+            plan.Through = new RPParams.RPParamsThrough { Num = 1 };
+            plan.ThroughPoints.Add(new RPParams.RPParamsRouteplan { name = "学校", x = 5, y = 6, isSet = 1 });
+            plan.Avoid = new RPParams.RPParamsAvoid { Num = 1, SelType = 1, Distances = 500, Times = 2 };
+            plan.AvoidPoints.Add(new RPParams.RPParamsRouteplan { name = "隧道", x = 7, y = 8, isSet = 1 });
+            routes.plans.Add(plan);
+            // The route file keeps 3 through and 5 avoid slots, filled or not.
+            RPParams device = Restored<RPParams>(routes.ToXML("7", "1", "SN001", "utf-8"), Path.Combine(folder, "rpparams.obdarex"), d => d.plans.Count == 1);
+            RPParams.planInfo read = Assert.Single(device.plans);
+            Assert.Equal(new[] { "回家", "公司", "学校", "隧道", "家" }, new[] { read.Name.name, read.start.name, read.ThroughPoints[0].name, read.AvoidPoints[0].name, read.end.name });
+            Assert.Equal(new[] { 5, 8, 500 }, new[] { read.ThroughPoints[0].x, read.AvoidPoints[0].y, read.Avoid.Distances });
         }
     }
 }
