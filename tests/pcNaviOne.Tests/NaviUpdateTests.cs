@@ -92,6 +92,14 @@ namespace pcNaviOne.Tests
             return Run(new[] { app });
         }
 
+        /// <summary>A process of that name (a copy of sleep), running for a minute.</summary>
+        Process RunningAs(string name)
+        {
+            string program = Path.Combine(Directory.CreateDirectory(Path.Combine(server.Data, "bin")).FullName, name);
+            File.Copy("/bin/sleep", program);
+            return Process.Start(program, "60");
+        }
+
         static bool Started()
         {
             for (int i = 0; i < 100 && !File.Exists(Path.Combine(Install, "started.txt")); i++) Thread.Sleep(100);
@@ -120,9 +128,7 @@ namespace pcNaviOne.Tests
         [Fact]
         public void ChangedFilesAreDownloadedAfterClosingKillApp()
         {
-            string helper = Path.Combine(Directory.CreateDirectory(Path.Combine(server.Data, "bin")).FullName, "Helper");
-            File.Copy("/bin/sleep", helper);
-            Process running = Process.Start(helper, "60");
+            Process running = RunningAs("Helper");
             Release(extra: "<KillApp>Helper.exe</KillApp>");
             Directory.CreateDirectory(Path.Combine(Install, "data"));
             File.WriteAllText(Path.Combine(Install, "data/readme.txt"), "版本 1.0");
@@ -164,9 +170,7 @@ namespace pcNaviOne.Tests
         [Fact]
         public void ASecondUpdaterStopsAtOnce()
         {
-            string other = Path.Combine(Directory.CreateDirectory(Path.Combine(server.Data, "bin")).FullName, "NaviUpdate");
-            File.Copy("/bin/sleep", other);
-            Process running = Process.Start(other, "60");
+            Process running = RunningAs("NaviUpdate");
             try
             {
                 Release();
