@@ -116,8 +116,15 @@ namespace Stubs.Server
                     + "Content-Type: " + response.ContentType + "\r\nContent-Length: " + response.Body.Length
                     + "\r\nConnection: close\r\n\r\n";
                 byte[] h = Encoding.ASCII.GetBytes(head);
-                stream.Write(h, 0, h.Length);
-                stream.Write(response.Body, 0, response.Body.Length);
+                try
+                {
+                    stream.Write(h, 0, h.Length);
+                    stream.Write(response.Body, 0, response.Body.Length);
+                }
+                catch (IOException)
+                {
+                    // The client went away before the answer.
+                }
             }
         }
 
