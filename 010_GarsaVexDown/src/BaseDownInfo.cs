@@ -31,6 +31,7 @@ namespace GarsaVex.Down
         /// </summary>
         private StateType m_state = StateType.空;
         private double m_FileSize = 0;
+        private double m_DownFileSize = 0;
         /// <summary>
         /// Reconnect count starts at 1, not 0.
         /// </summary>
@@ -120,6 +121,14 @@ namespace GarsaVex.Down
         {
             get { return m_FileSize; }
             set { m_FileSize = value; }
+        }
+        /// <summary>
+        /// 已下载大小
+        /// </summary>
+        public double DownFileSize
+        {
+            get { return m_DownFileSize; }
+            set { m_DownFileSize = value; }
         }
         public int Times
         {

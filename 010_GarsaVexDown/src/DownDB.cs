@@ -1,5 +1,3 @@
-using GarsaVex.Core;
-using GarsaVex.Core.Misc;
 namespace GarsaVex.Down
 {
     public delegate void EventDownloadAdded(BaseDownInfo item);

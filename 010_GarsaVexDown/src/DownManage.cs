@@ -10,7 +10,6 @@ using System.Net;
 using GarsaVex.Core;
 using GarsaVex.NetWork;
 using GarsaVex.Core.Extensions;
-using GarsaVex.Core.UI;
 using GarsaVex.Extension.Protocols;
 using GarsaVex.Extension.WindowsIntegration;
 using GarsaVex.Extension.PersistedList;
@@ -322,6 +321,7 @@ namespace GarsaVex.Down
             switch (item.DownType)
             {
                 case DownType.FTP:
+                case DownType.HTTP:
                     result = AddFTPTask((FTPDownInfo)item);
                     // Result 1 also comes back when the key already exists. In that case the add
                     // event fires again for a task that was not newly added.
@@ -346,12 +346,33 @@ namespace GarsaVex.Down
                     else
                         return result;
                 default:
-                    // Any DownType other than FTP or P2P is rejected without touching the table.
                     return new ResultInfo(0, "类型错误！");
             }
         }
 
 
+
+        /// <summary>
+        /// 新增P2P下载任务（本地种子文件）
+        /// </summary>
+        public static ResultInfo AddBt(P2PDownInfo item)
+        {
+            return Add(item);
+        }
+
+        /// <summary>
+        /// 清空下载任务：停止并删除所有任务
+        /// </summary>
+        public static void Clear()
+        {
+            foreach (string key in new ArrayList(m_downloaderTable.Keys))
+            {
+                if (m_downloaderTable[key] is FTPDownInfo)
+                    ((FTPDownInfo)m_downloaderTable[key]).Downloader.Pause();
+                Remove(key);
+            }
+            m_downloaderTable.Clear();
+        }
 
         /// <summary>
         /// 根据key查询下载信息，用于获取下载进度等，建议只做删除和暂停等操作用！
@@ -374,18 +395,26 @@ namespace GarsaVex.Down
                         switch (data.DownType)
                         {
                             case DownType.FTP:
+                            case DownType.HTTP:
                                 FTPDownInfo info = (FTPDownInfo)data;
                                 info.Progress = info.Downloader.Progress;
                                 info.Rate = info.Downloader.Rate;
                                 info.FileSize = info.Downloader.FileSize;
+                                info.DownFileSize = info.Downloader.Transfered;
                                 info.state = GetState(key);
+                                if (info is HttpDownInfo)
+                                {
+                                    ((HttpDownInfo)info).HttpDownloadParameter.TotalLength = info.Downloader.FileSize;
+                                    ((HttpDownInfo)info).HttpDownloadParameter.DoneBytes = info.Downloader.Transfered;
+                                }
                                 data = info;
                                 break;
                             case DownType.P2P:
                                 P2PDownInfo p2pinfo = (P2PDownInfo)data;
                                 p2pinfo.Progress = DLBT.DLBT_Downloader_GetProgress(p2pinfo.hDownloader);
                                 p2pinfo.Rate = DLBT.DLBT_Downloader_GetDownloadSpeed(p2pinfo.hDownloader);
-                                p2pinfo.FileSize = DLBT.DLBT_Downloader_GetDownloadedBytes(p2pinfo.hDownloader);
+                                p2pinfo.FileSize = DLBT.DLBT_Downloader_GetTotalFileSize(p2pinfo.hDownloader);
+                                p2pinfo.DownFileSize = DLBT.DLBT_Downloader_GetDownloadedBytes(p2pinfo.hDownloader);
                                 p2pinfo.state = GetState(key);
                                 data = p2pinfo;
                                 break;
@@ -443,6 +472,12 @@ namespace GarsaVex.Down
                         // the result still says the removal succeeded.
                         case DownType.FTP:
                             break;
+                        case DownType.HTTP:
+                            ((HttpDownInfo)data).Downloader.Pause();
+                            m_downloaderTable.Remove(data.Key);
+                            if (m_removeDown != null)
+                                m_removeDown(data);
+                            break;
                         case DownType.P2P:
                             P2PDownInfo infop2p = (P2PDownInfo)data;
                             // A zero handle means the task was never set up. Clearing the handle
@@ -487,6 +522,7 @@ namespace GarsaVex.Down
                     switch (data.DownType)
                     {
                         case DownType.FTP:
+                        case DownType.HTTP:
                             FTPDownInfo infoftp = (FTPDownInfo)data;
                             infoftp.Downloader.Pause();
                             break;
@@ -522,6 +558,7 @@ namespace GarsaVex.Down
                         switch (data.DownType)
                         {
                             case DownType.FTP:
+                            case DownType.HTTP:
                                 FTPDownInfo infoftp = (FTPDownInfo)data;
                                 infoftp.Downloader.Pause();
                                 break;
@@ -556,6 +593,7 @@ namespace GarsaVex.Down
                     switch (data.DownType)
                     {
                         case DownType.FTP:
+                        case DownType.HTTP:
                             FTPDownInfo infoftp = (FTPDownInfo)data;
                             // For FTP, resuming means starting the downloader again.
                             infoftp.Downloader.Start();
@@ -594,6 +632,7 @@ namespace GarsaVex.Down
                         switch (data.DownType)
                         {
                             case DownType.FTP:
+                            case DownType.HTTP:
                                 FTPDownInfo infoftp = (FTPDownInfo)data;
                                 infoftp.Downloader.Start();
                                 break;
@@ -728,8 +767,8 @@ namespace GarsaVex.Down
                     {
                         case DownType.FTP:
                             FTPDownInfo info = (FTPDownInfo)data;
-                            // Bytes transferred so far. The FileSize field cached elsewhere holds
-                            // the total size for FTP but the downloaded bytes for P2P.
+                            // Bytes transferred so far; the FileSize field cached elsewhere holds
+                            // the total size, DownFileSize these bytes.
                             filesize = info.Downloader.Transfered;
                             break;
                         case DownType.P2P:
@@ -802,6 +841,7 @@ namespace GarsaVex.Down
                     switch (data.DownType)
                     {
                         case DownType.FTP:
+                        case DownType.HTTP:
                             FTPDownInfo info = (FTPDownInfo)data;
                             switch (info.Downloader.State)
                             {
@@ -982,10 +1022,12 @@ namespace GarsaVex.Down
                     switch (data.DownType)
                     {
                         case DownType.FTP:
+                        case DownType.HTTP:
                             info = (FTPDownInfo)data;
                             info.Progress = info.Downloader.Progress;
                             info.Rate = info.Downloader.Rate;
                             info.FileSize = info.Downloader.FileSize;
+                            info.DownFileSize = info.Downloader.Transfered;
                             info.state = GetState(info.Key);
                             //判断是否完成
                             if ((info.state == StateType.下载完成 || info.state == StateType.供种中) && info.Times > 0)
@@ -1000,7 +1042,8 @@ namespace GarsaVex.Down
                             p2pinfo = (P2PDownInfo)data;
                             p2pinfo.Progress = DLBT.DLBT_Downloader_GetProgress(p2pinfo.hDownloader);
                             p2pinfo.Rate = DLBT.DLBT_Downloader_GetDownloadSpeed(p2pinfo.hDownloader);
-                            p2pinfo.FileSize = DLBT.DLBT_Downloader_GetDownloadedBytes(p2pinfo.hDownloader);
+                            p2pinfo.FileSize = DLBT.DLBT_Downloader_GetTotalFileSize(p2pinfo.hDownloader);
+                            p2pinfo.DownFileSize = DLBT.DLBT_Downloader_GetDownloadedBytes(p2pinfo.hDownloader);
                             p2pinfo.state = GetState(p2pinfo.Key);
                             //判断是否完成
                             if ((p2pinfo.state == StateType.下载完成 || p2pinfo.state == StateType.供种中) && p2pinfo.Times > 0)

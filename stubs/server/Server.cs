@@ -2,7 +2,10 @@
 // through the standard http_proxy variable, so every URL in their code stays as written: each
 // request comes with its full URL, and the answer is chosen by host, path and the ac query,
 // from the data folder given on the command line:
-//   <data>/<host>/<path>                 files, served as they are
+//   <data>/<host>/<path>                 files, served as they are (with byte ranges); a
+//                                        missing <path>.torrent is made from <path>: a
+//                                        single-file torrent with its pieces' SHA-1s
+//   <data>/<host>/speed.txt              bytes a second at which the host sends (none: at once)
 //   <data>/<host>/getclient/<App>.xml    a client's /root/NewVersion; its Files list is made
 //                                        here from the release folder that DownFileUrl names,
 //                                        with the MD5 of each file
@@ -37,7 +40,7 @@ namespace Stubs.Server
 {
     public class Request
     {
-        public string Method, Host, Path;
+        public string Method, Host, Path, Range;
         public NameValueCollection Query;
         public byte[] Body;
     }
@@ -47,6 +50,8 @@ namespace Stubs.Server
         public int Status = 200;
         public string ContentType = "text/xml; charset=utf-8";
         public byte[] Body = new byte[0];
+        public string Headers = "";
+        public int Speed;
 
         public static Response Text(int status, string text)
         {
@@ -104,22 +109,29 @@ namespace Stubs.Server
             using (NetworkStream stream = client.GetStream())
             {
                 Response response;
+                Request request = null;
                 try
                 {
-                    response = Answer(Read(stream));
+                    request = Read(stream);
+                    response = Answer(request);
                 }
                 catch (Exception ex)
                 {
                     response = Response.Text(500, ex.Message);
                 }
-                string head = "HTTP/1.1 " + response.Status + " " + (response.Status == 200 ? "OK" : "Error") + "\r\n"
+                string head = "HTTP/1.1 " + response.Status + " " + (response.Status / 100 == 2 ? "OK" : "Error") + "\r\n"
                     + "Content-Type: " + response.ContentType + "\r\nContent-Length: " + response.Body.Length
-                    + "\r\nConnection: close\r\n\r\n";
+                    + "\r\n" + response.Headers + "Connection: close\r\n\r\n";
                 byte[] h = Encoding.ASCII.GetBytes(head);
                 try
                 {
                     stream.Write(h, 0, h.Length);
-                    stream.Write(response.Body, 0, response.Body.Length);
+                    int chunk = response.Speed > 0 ? Math.Max(response.Speed / 10, 1) : Math.Max(response.Body.Length, 1);
+                    for (int at = 0; (request == null || request.Method != "HEAD") && at < response.Body.Length; at += chunk)
+                    {
+                        stream.Write(response.Body, at, Math.Min(chunk, response.Body.Length - at));
+                        if (response.Speed > 0) Thread.Sleep(100);
+                    }
                 }
                 catch (IOException)
                 {
@@ -160,6 +172,7 @@ namespace Stubs.Server
             return new Request
             {
                 Method = first[0],
+                Range = headers.TryGetValue("Range", out length) ? length : null,
                 Host = url.Host,
                 Path = Uri.UnescapeDataString(url.AbsolutePath),
                 Query = HttpUtility.ParseQueryString(url.Query),
@@ -175,9 +188,43 @@ namespace Stubs.Server
             if (request.Path.EndsWith("/getHead.php"))
                 return Head(request);
             string file = HostFile(request.Host, request.Path);
-            if (file == null || !File.Exists(file))
+            byte[] body;
+            if (file != null && File.Exists(file))
+                body = File.ReadAllBytes(file);
+            else if (file != null && file.EndsWith(".torrent") && File.Exists(file.Substring(0, file.Length - 8)))
+                body = Torrent(file.Substring(0, file.Length - 8));
+            else
                 return Response.Text(404, "没有找到文件：" + request.Path);
-            return new Response { ContentType = "application/octet-stream", Body = File.ReadAllBytes(file) };
+            Response response = new Response { ContentType = "application/octet-stream", Body = body, Headers = "Accept-Ranges: bytes\r\n" };
+            string speed = HostFile(request.Host, "speed.txt");
+            if (File.Exists(speed)) response.Speed = int.Parse(File.ReadAllText(speed).Trim());
+            if (request.Range != null && request.Range.StartsWith("bytes="))
+            {
+                string[] range = request.Range.Substring(6).Split('-');
+                long from = long.Parse(range[0]), to = range[1] == "" ? body.Length - 1 : Math.Min(long.Parse(range[1]), body.Length - 1);
+                response.Status = 206;
+                response.Headers += "Content-Range: bytes " + from + "-" + to + "/" + body.Length + "\r\n";
+                response.Body = body.Skip((int)from).Take((int)(to - from + 1)).ToArray();
+            }
+            return response;
+        }
+
+        /// <summary>A single-file torrent of the file: its name, length and pieces' SHA-1s.</summary>
+        static byte[] Torrent(string file)
+        {
+            const int pieceLength = 1 << 18;
+            byte[] data = File.ReadAllBytes(file), name = Encoding.UTF8.GetBytes(Path.GetFileName(file));
+            MemoryStream torrent = new MemoryStream();
+            Action<string> put = text => torrent.Write(Encoding.ASCII.GetBytes(text), 0, text.Length);
+            put("d4:infod6:lengthi" + data.Length + "e4:name" + name.Length + ":");
+            torrent.Write(name, 0, name.Length);
+            int pieces = (data.Length + pieceLength - 1) / pieceLength;
+            put("12:piece lengthi" + pieceLength + "e6:pieces" + pieces * 20 + ":");
+            using (SHA1 sha1 = SHA1.Create())
+                for (int i = 0; i < pieces; i++)
+                    torrent.Write(sha1.ComputeHash(data, i * pieceLength, Math.Min(pieceLength, data.Length - i * pieceLength)), 0, 20);
+            put("ee");
+            return torrent.ToArray();
         }
 
         /// <summary>The data file of a host and path; null when the path leaves the host's folder.</summary>

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -97,6 +98,13 @@ namespace pcNaviOne.Tests
 
         void Answer(Form form)
         {
+            if (form.GetType().Name == "MessageBoxForm")
+            {
+                // A plain MessageBox.Show, as Mono draws it.
+                Note((string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
+                form.Close();
+                return;
+            }
             // frmMessages, the one message box, is compiled into both programs.
             if (form.GetType().Name != "frmMessages")
             {
