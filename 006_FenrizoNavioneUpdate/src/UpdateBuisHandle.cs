@@ -405,7 +405,7 @@ namespace Fenrizo.Navione.Update
                                 string rr = RunCommand(Path.Combine(updateParameters.TempPath, "installAPK.bat"), updateParameters.TempPath, true);
                                 // The server log entry is sent whether or not the batch file
                                 // succeeded.
-                                DeviceUtilServiceProxy.PostServerLog(updateParameters.UrlHead, "Update installAPK", "安装apk", "1", "");
+                                DownServiceProxy.PostServerLog(updateParameters.UrlHead, "Update installAPK", "安装apk", "1", "");
                                 FileLog.WriteLog("frmFenrizoUpdate installAPK.bat", "\r\n\r\n执行批处理命令，实现安装APK。返回信息： \r\n\r\n" + rr);
                                 if (FileLog.isCheckLoss)
                                 {

@@ -5,7 +5,6 @@ using GarsaVex.NaviOneDetector;
 using System.Windows.Forms;
 using Fenrizo.Base.SeviceProxy;
 using Fenrizo.Base.FileOperation.Util;
-using Fenrizo.Base.FileOperation.Entity;
 using GarsaVex.NetWork;
 using System.Text.RegularExpressions;
 using System.Diagnostics.Contracts;

@@ -798,7 +798,7 @@ namespace Fenrizo.Base.Update.Task
                             FileLog.WriteLog("ucSetup RunCommand 文件拷贝失败！", msgerror + " " + reModel);
                             this.TaskInfo.TaskHandleStatus = TaskHandleStatus.出现错误;
                             // The "2" argument is passed as it stands. Its meaning isn't shown.
-                            DeviceUtilServiceProxy.PostServerLog("", "frmFenrizoUpdate RunCommand", msgerror + " " + reModel, "2", "");
+                            DownServiceProxy.PostServerLog("", "frmFenrizoUpdate RunCommand", msgerror + " " + reModel, "2", "");
                             try
                             {
                                 proc.Close();

@@ -194,11 +194,11 @@ namespace Fenrizo.Base.Update.Task
                         this.RefreshTaskHandleInfo();
 
                         // State 尝试 at 100 percent is counted as finished as well as 完成.
-                        if (downInfo.Progress == 100 && (downInfo.state == StateType.完成 || downInfo.state == StateType.尝试))
+                        if (downInfo.Progress == 100 && (downInfo.state == StateType.下载完成 || downInfo.state == StateType.供种中))
                         {
                             successNum++;
                         }
-                        else if (downInfo.state == StateType.错误)
+                        else if (downInfo.state == StateType.出错)
                         {
                             success = false;
                             bolno = false;

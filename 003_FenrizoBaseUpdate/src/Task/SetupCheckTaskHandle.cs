@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using Fenrizo.Base.OpLog;
-using Fenrizo.Base.CommonLib;
 using GarsaVex.Control;
 using Fenrizo.LiveUpdate.MsgBox;
 using GarsaVex.NetWork;
@@ -11,6 +9,7 @@ using System.Drawing;
 using Fenrizo.Base.FileOperation.Util;
 using Fenrizo.Base.FileOperation.Model;
 using System.Diagnostics;
+using Fenrizo.Base.Update.Task.Interface;
 
 namespace Fenrizo.Base.Update.Task
 {

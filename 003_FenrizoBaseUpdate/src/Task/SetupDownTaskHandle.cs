@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Fenrizo.Base.OpLog;
-using Fenrizo.Base.CommonLib;
+using GarsaVex.NetWork;
 using GarsaVex.Down;
 using Fenrizo.Base.Update.Task.Interface;
 using Fenrizo.Base.FileOperation.Util;
@@ -148,7 +147,7 @@ namespace Fenrizo.Base.Update.Task
                     if (curSetupExecStatus == EnumSetupExecStatus.Normal)
                     {
                         curSetupExecStatus = EnumSetupExecStatus.Suspend;
-                        if (!(BTDown.state == StateType.Pause))
+                        if (!(BTDown.state == StateType.暂停))
                         {
                             DownManage.Pause(BTDown.Key);
                         }
@@ -169,7 +168,7 @@ namespace Fenrizo.Base.Update.Task
                     if (curSetupExecStatus == EnumSetupExecStatus.Suspend)
                     {
                         curSetupExecStatus = EnumSetupExecStatus.Normal;
-                        if (BTDown.state == StateType.Pause)
+                        if (BTDown.state == StateType.暂停)
                         {
                             DownManage.Resume(BTDown.Key);
                         }
@@ -187,12 +186,12 @@ namespace Fenrizo.Base.Update.Task
                     RefreshTaskHandleInfo();
                     // Needs both 100% and a finished or seeding state. Progress 100 alone in
                     // another state keeps polling.
-                    if (BTDown.Progress == 100 && (BTDown.state == StateType.Completed || BTDown.state == StateType.Seed))
+                    if (BTDown.Progress == 100 && (BTDown.state == StateType.下载完成 || BTDown.state == StateType.供种中))
                     {
                         bolBTDown = true;
                         bolDowning = false;
                     }
-                    else if (BTDown.state == StateType.Error)
+                    else if (BTDown.state == StateType.出错)
                     {
                         bolDowning = false;
                     }
@@ -357,7 +356,7 @@ namespace Fenrizo.Base.Update.Task
             }
             // Reads back the manager's own entry for this key, which may already be complete.
             BTDown = (P2PDownInfo)DownManage.Downloads[BTDown.Key];
-            if (BTDown.state == StateType.Completed || BTDown.state == StateType.Seed)
+            if (BTDown.state == StateType.下载完成 || BTDown.state == StateType.供种中)
             {
                 msg = "下载完成(" + item.btFileUrl + ")";
             }

@@ -105,7 +105,7 @@ namespace Fenrizo.Base.Update.Task
                         {
                             this.curSetupExecStatus = EnumSetupExecStatus.Suspend;
 
-                            if (info.state != StateType.暫停)
+                            if (info.state != StateType.暂停)
                             {
                                 DownManage.Pause(info.Key);
                             }
@@ -119,7 +119,7 @@ namespace Fenrizo.Base.Update.Task
                         if (this.curSetupExecStatus == EnumSetupExecStatus.Suspend)
                         {
                             this.curSetupExecStatus = EnumSetupExecStatus.Normal;
-                            if (info.state == StateType.暫停)
+                            if (info.state == StateType.暂停)
                             {
                                 DownManage.Resume(info.Key);
                             }
@@ -144,7 +144,7 @@ namespace Fenrizo.Base.Update.Task
                             needDeleteFile = true;
                             isTasking = false;
                         }
-                        else if (info.state == StateType.錯誤)
+                        else if (info.state == StateType.出错)
                         {
                             isTasking = false;
                         }

@@ -6,7 +6,7 @@ using System.ComponentModel;
 using Fenrizo.Base.FileOperation.Util;
 using Fenrizo.Base.FileOperation.Model;
 using Fenrizo.Base.FileOperation.Enums;
-using Fenrizo.Base.ServiceProxy;
+using Fenrizo.Base.SeviceProxy;
 
 namespace Fenrizo.Base.Update.Task
 {

@@ -6,10 +6,7 @@ using System.Diagnostics;
 
 using Fenrizo.Base.FileOperation;
 using Fenrizo.Base.FileOperation.Operation;
-using Fenrizo.Base.FileOperation.Persistence;
-using Fenrizo.Base.FileOperation.IO;
 using Fenrizo.Base.FileOperation.Util;
-using Fenrizo.Base.FileOperation.Data;
 using Fenrizo.Base.FileOperation.Model;
 using Fenrizo.Base.FileOperation.Enums;
 

@@ -4,15 +4,6 @@ using Fenrizo.Base.FileOperation.Enums;
 
 namespace Fenrizo.Base.Update.Task
 {
-    /// <summary>
-    /// Steup is spelled this way in the type names, and renaming it breaks callers.
-    /// </summary>
-    public delegate void SetupStatusChangeHandler(object sender, SetupStatusEventArgs item);
-    public delegate void SetupProcessHandler(object sender, SetupProcessEventArgs item);
-    public delegate void SteupEventHandler(object sender, EventArgs item);
-    public delegate void SteupErrorEventHandler(object sender, SetupErrEventArgs item);
-    public delegate void SetupCompressItemHandler(object sender, SetupCompressItemEventArgs item);
-    public delegate void SetupDownItemHandler(object sender, SetupDownItemEventArgs item);
     public delegate bool TaskRunEventHandler(Object para);
     /// <summary>
     /// The single callback shape used by every delegate in DelegateContainer.

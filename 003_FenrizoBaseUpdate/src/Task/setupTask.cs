@@ -272,7 +272,8 @@ namespace Fenrizo.Base.Update.Task
             SD,
             GALNOTEC,
             Android,
-            IOS
+            IOS,
+            winCE
         }
         private string _SN;
 

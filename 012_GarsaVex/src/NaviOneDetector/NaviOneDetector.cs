@@ -147,9 +147,9 @@ namespace GarsaVex.NaviOneDetector
 
             // Each pass first reports the units that are gone, then the ones attached.
             CheckDeivceOut();
-            // StopCheck pauses detection only. The driver check above and the ADB shutdown below
-            // still run.
-            if (mIsEnableCheck)
+            // StopCheck, or the card swap through GlobalSettings, pauses detection only. The driver
+            // check above and the ADB shutdown below still run.
+            if (mIsEnableCheck && GarsaVex.Control.GlobalSettings.GetSettings().IsNaviOneDetector)
             {
                 foreach (ADetectorInteface detector in mDetectorList)
                 {

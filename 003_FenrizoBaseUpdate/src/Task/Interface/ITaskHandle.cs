@@ -105,7 +105,10 @@ namespace Fenrizo.Base.Update.Task.Interface
         正在暂停,
         已经暂停,
         正在检查,
-
+        /// <summary>
+        /// 等待BT下载失败后改用HTTP下载
+        /// </summary>
+        NeedToHttp,
     }
 
     /// <summary>
@@ -128,5 +131,7 @@ namespace Fenrizo.Base.Update.Task.Interface
         BatchDown = 10,  //Http批量下载
         Status = 11, //Status
         InstallAPK = 12 ,//InstallAPK
+        torrent = Down, //BT下载
+        ztorrent = BatchDown, //种子包批量下载
     }
 }
