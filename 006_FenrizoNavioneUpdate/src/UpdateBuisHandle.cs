@@ -601,7 +601,7 @@ namespace Fenrizo.Navione.Update
                 if (!File.Exists(batFile)) return "";
                 if (string.IsNullOrEmpty(batFile)) return "";
 
-                ProcessStartInfo psi = new ProcessStartInfo(batFile);
+                ProcessStartInfo psi = new ProcessStartInfo("cmd.exe", "/c \"" + batFile + "\"");
                 psi.CreateNoWindow = true;
                 psi.ErrorDialog = false;
                 // Redirecting the output requires UseShellExecute to be false.

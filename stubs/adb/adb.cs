@@ -36,8 +36,11 @@ static class Program
         switch (args[0])
         {
             case "shell": return Shell(args.Skip(1).SelectMany(a => a.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)).ToArray());
-            case "push": return Copy(args[1], Remote(args[2], Path.GetFileName(args[1])));
+            case "push":
+                if (Directory.Exists(args[1])) return CopyFolder(args[1], Remote(args[2]), "pushed");
+                return Copy(args[1], Remote(args[2], Path.GetFileName(args[1])));
             case "pull":
+                if (Directory.Exists(Remote(args[1]))) return CopyFolder(Remote(args[1]), args[2], "pulled");
                 if (!File.Exists(Remote(args[1]))) return Fail("remote object '" + args[1] + "' does not exist");
                 return Copy(Remote(args[1]), Directory.Exists(args[2]) ? Path.Combine(args[2], Path.GetFileName(args[1])) : args[2]);
             case "install":
@@ -72,6 +75,20 @@ static class Program
         File.Copy(from, to, true);
         long size = new FileInfo(to).Length;
         Console.WriteLine(Math.Max(1, size / 1024) + " KB/s (" + size + " bytes in 0.001s)");
+        return 0;
+    }
+
+    /// <summary>A folder's contents into another, as adb pushes and pulls folders.</summary>
+    static int CopyFolder(string from, string to, string done)
+    {
+        string[] files = Directory.GetFiles(from, "*", SearchOption.AllDirectories);
+        foreach (string file in files)
+        {
+            string target = Path.Combine(to, file.Substring(from.TrimEnd('/', '\\').Length + 1));
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(target)));
+            File.Copy(file, target, true);
+        }
+        Console.Error.WriteLine(files.Length + " files " + done + ". 0 files skipped.");
         return 0;
     }
 

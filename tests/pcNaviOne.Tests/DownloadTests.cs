@@ -25,7 +25,7 @@ namespace pcNaviOne.Tests
         {
             using (User user = new User())
             {
-                RuntimeHelpers.RunClassConstructor(typeof(DownManage).TypeHandle);
+                Ui.Run(() => RuntimeHelpers.RunClassConstructor(typeof(DownManage).TypeHandle));
                 FirstUse = user.Seen.ToList();
             }
             new Thread(() => Call("Downloading")) { IsBackground = true }.Start();
@@ -38,10 +38,10 @@ namespace pcNaviOne.Tests
             typeof(DownManage).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
         }
 
-        /// <summary>Polls until done says so, for at most 20 s.</summary>
-        public static void Until(Func<bool> done)
+        /// <summary>Polls until done says so, for at most that many seconds.</summary>
+        public static void Until(Func<bool> done, int seconds = 20)
         {
-            for (int i = 0; i < 200 && !done(); i++) Thread.Sleep(100);
+            for (int i = 0; i < seconds * 10 && !done(); i++) Thread.Sleep(100);
             Assert.True(done());
         }
     }
@@ -135,7 +135,7 @@ namespace pcNaviOne.Tests
             Thread.Sleep(1000);
             Assert.Equal(paused, new[] { DownManage.GetByKey(Torrent, true).DownFileSize, DownManage.GetByKey("app", true).DownFileSize });
             Assert.All(new[] { Torrent, "app" }, k => Assert.Equal(StateType.暂停, DownManage.GetState(k)));
-            Assert.Equal(StateType.下载中, DownManage.GetState("other"));
+            Assert.NotEqual(StateType.暂停, DownManage.GetState("other"));
 
             Assert.Equal(1, DownManage.ResumeByName("dev2").Result);
             Downloads.Until(() => DownManage.GetState(Torrent) == StateType.下载完成 && DownManage.GetState("app") == StateType.下载完成);

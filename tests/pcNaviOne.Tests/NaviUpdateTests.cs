@@ -50,15 +50,6 @@ namespace pcNaviOne.Tests
         static extern int close(int fd);
         const int CLONE_NEWNET = 0x40000000;
 
-        // The updater's UI thread, as a process has one: every run goes through it.
-        static readonly BlockingCollection<Action> ui = new BlockingCollection<Action>();
-        static NaviUpdateTests()
-        {
-            Thread thread = new Thread(() => { foreach (Action work in ui.GetConsumingEnumerable()) work(); }) { IsBackground = true };
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-        }
-
         /// <summary>
         /// Starts the updater with these arguments; offline runs it in a network namespace where
         /// no interface is up.
@@ -66,24 +57,22 @@ namespace pcNaviOne.Tests
         static User Run(string[] args, bool offline = false)
         {
             User user = new User("继续升级");
-            Exception error = null;
-            ManualResetEvent done = new ManualResetEvent(false);
-            ui.Add(() =>
+            try
             {
-                int home = open("/proc/thread-self/ns/net", 0);
-                try
+                Ui.Run(() =>
                 {
-                    // A quit the last run's Application.Exit left behind would end this run's loop at once.
-                    System.Windows.Forms.Application.DoEvents();
-                    if (offline) Assert.Equal(0, unshare(CLONE_NEWNET));
-                    typeof(frmMain).Assembly.EntryPoint.Invoke(null, new object[] { args });
-                }
-                catch (Exception ex) { error = ex; }
-                finally { setns(home, CLONE_NEWNET); close(home); done.Set(); }
-            });
-            done.WaitOne();
-            user.Dispose();
-            if (error != null) throw error;
+                    int home = open("/proc/thread-self/ns/net", 0);
+                    try
+                    {
+                        // A quit the last run's Application.Exit left behind would end this run's loop at once.
+                        System.Windows.Forms.Application.DoEvents();
+                        if (offline) Assert.Equal(0, unshare(CLONE_NEWNET));
+                        typeof(frmMain).Assembly.EntryPoint.Invoke(null, new object[] { args });
+                    }
+                    finally { setns(home, CLONE_NEWNET); close(home); }
+                });
+            }
+            finally { user.Dispose(); }
             return user;
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -6,6 +7,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -60,6 +62,61 @@ namespace pcNaviOne.Tests
         {
             process.Kill();
             Directory.Delete(Data, true);
+        }
+    }
+
+    /// <summary>
+    /// The programs' UI thread, as a process has one: every window of the tests is made on it
+    /// (Mono's WinForms hangs when windows come and go on several threads).
+    /// </summary>
+    static class Ui
+    {
+        static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+
+        static Ui()
+        {
+            Thread thread = new Thread(() => { foreach (Action action in work.GetConsumingEnumerable()) action(); }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+        }
+
+        /// <summary>Runs action on the UI thread and waits for it; its exception is thrown here.</summary>
+        public static void Run(Action action)
+        {
+            Exception error = null;
+            ManualResetEvent done = new ManualResetEvent(false);
+            work.Add(() =>
+            {
+                try { action(); }
+                catch (Exception ex) { error = ex is TargetInvocationException ? ex.InnerException : ex; }
+                finally { done.Set(); }
+            });
+            done.WaitOne();
+            if (error != null) throw error;
+        }
+    }
+
+    /// <summary>
+    /// The test process as a user starts bin/pcNaviOne.exe, until disposed: Application.StartupPath,
+    /// which the program reads its files (Template\, system.ini …) beside, is the test output
+    /// folder. The process then also counts as pcNaviOne, which the updater closes: the tests of the
+    /// updater run without it.
+    /// </summary>
+    sealed class Program : IDisposable
+    {
+        [DllImport("__Internal")]
+        static extern int mono_runtime_set_main_args(int argc, string[] argv);
+
+        readonly string[] args = Environment.GetCommandLineArgs();
+
+        public Program()
+        {
+            mono_runtime_set_main_args(1, new[] { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "pcNaviOne.exe") });
+        }
+
+        public void Dispose()
+        {
+            mono_runtime_set_main_args(args.Length, args);
         }
     }
 

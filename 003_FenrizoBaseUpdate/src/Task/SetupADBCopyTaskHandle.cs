@@ -683,7 +683,7 @@ namespace Fenrizo.Base.Update.Task
                 {
                     return  "";
                 }
-                ProcessStartInfo startInfo = new ProcessStartInfo(batFile);
+                ProcessStartInfo startInfo = new ProcessStartInfo("cmd.exe", "/c \"" + batFile + "\"");
                 bool success = true;//命令行是否成功
                 startInfo.CreateNoWindow = true;
                 startInfo.ErrorDialog = false;

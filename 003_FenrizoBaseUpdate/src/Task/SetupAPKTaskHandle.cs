@@ -116,7 +116,7 @@ namespace Fenrizo.Base.Update.Task
                                     if (afile.IndexOf("NaviService.apk") > -1 || afile.IndexOf("NaviWatchDog.apk") > -1 || afile.IndexOf("NaviWatchDogK550.apk") > -1)
                                     {
                                         sBat.AppendLine("adb push " + Path.Combine(tempNaviPath, new FileInfo(afile).Name) + " system/app");
-                                        sBat.AppendLine("db shell chmod 644 /system/app/" + new FileInfo(afile).Name);
+                                        sBat.AppendLine("adb shell chmod 644 /system/app/" + new FileInfo(afile).Name);
                                     }
                                     else if (afile.IndexOf(".apk") > -1)
                                     {
@@ -330,7 +330,7 @@ namespace Fenrizo.Base.Update.Task
                 if (String.IsNullOrEmpty(batFile))
                     return "";
                 
-                ProcessStartInfo psi = new ProcessStartInfo(batFile);
+                ProcessStartInfo psi = new ProcessStartInfo("cmd.exe", "/c \"" + batFile + "\"");
 
                 bool runStatus = true;
 

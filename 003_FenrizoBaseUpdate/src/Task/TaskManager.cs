@@ -19,8 +19,9 @@ namespace Fenrizo.Base.Update.Task
 
         public TaskManager()
         {
-            // 错误、明细及速度上报交给上报服务；界面可再挂接其余委托
-            Delegates = new UIDelegateContainer(null, null, null, null, null, ReportError, null, null, ReportDetail, ReportSpeed);
+            // 处理器调用委托前不判空：界面委托先为空操作，界面可再挂接；错误、明细及速度上报交给上报服务
+            TaskDelegate none = p => { };
+            Delegates = new UIDelegateContainer(none, none, none, none, none, ReportError, none, none, ReportDetail, ReportSpeed);
         }
 
         /// <summary>
@@ -155,7 +156,7 @@ namespace Fenrizo.Base.Update.Task
                 handle.OnError += task.Error;
                 task.Handle = handle;
                 _current = handle;
-                if (Delegates.Start != null) Delegates.Start(new ParaStart(task));
+                Delegates.Start(new ParaStart(task));
                 bool ok;
                 try
                 {
@@ -167,12 +168,12 @@ namespace Fenrizo.Base.Update.Task
                     ok = false;
                 }
                 _current = null;
-                // 处理器返回成功即继续（BT失败转HTTP下载时也返回成功）
-                task.TaskHandleStatus = ok ? TaskHandleStatus.执行完成 : TaskHandleStatus.出现错误;
-                if (Delegates.Finish != null) Delegates.Finish(new ParaFinish(task, ok));
+                // 处理器返回失败则停止队列；出错而返回成功的（如BT失败转HTTP下载）继续执行后面的任务
+                task.TaskHandleStatus = !ok || task.TaskHandleStatus == TaskHandleStatus.出现错误 ? TaskHandleStatus.出现错误 : TaskHandleStatus.执行完成;
+                Delegates.Finish(new ParaFinish(task, ok));
                 if (!ok) break;
             }
-            if (Delegates.AllFinished != null) Delegates.AllFinished(new DelegateParameter());
+            Delegates.AllFinished(new DelegateParameter());
         }
 
         private static void ReportError(DelegateParameter para)
