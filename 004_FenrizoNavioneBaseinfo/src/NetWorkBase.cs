@@ -3,6 +3,7 @@ using System.Text;
 using System.Net;
 using System.Xml;
 using System.IO;
+using pcNaviOne;
 
 namespace Fenrizo.Navione.Baseinfo
 {

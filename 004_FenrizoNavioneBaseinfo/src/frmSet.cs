@@ -3,7 +3,6 @@ using System.Data;
 using System.Windows.Forms;
 using System.Drawing;
 using GarsaVex.Control;
-using Fenrizo.Navione.NaviFile;
 using Fenrizo.Navione.ResourceFile;
 
 namespace Fenrizo.Navione.Baseinfo
@@ -218,7 +217,7 @@ namespace Fenrizo.Navione.Baseinfo
                     // Name comes back as e.g. "C:", so this gives "C:\"; the extra backslash on
                     // the next line makes "C:\\" for the free-space call.
                     pathName = _MB["name"].ToString() + @"\";
-                    iTempSpace = NavioneFile.GetDiskFreeSpace(pathName + @"\").TotalFreeBytes;
+                    iTempSpace = Fenrizo.Base.FileOperation.Util.DiskUtil.GetDiskFreeSpace(pathName + @"\").TotalFreeBytes;
                     if (iTempSpace > iSpace)
                     {
                         iSpace = iTempSpace;
@@ -256,7 +255,7 @@ namespace Fenrizo.Navione.Baseinfo
 
         private void configSubtim_Click_1(object sender, EventArgs e)//确定
         {
-            NavioneAction.Action(_userid, "", "设置窗体", "确定");
+            pcNaviOne.Common.stat(_userid, "", "设置窗体", "确定");
             try
             {
                 // The text box is disabled and the folder button hidden, so the user cannot fill
@@ -301,7 +300,7 @@ namespace Fenrizo.Navione.Baseinfo
 
         private void button1_Click(object sender, EventArgs e)//取消
         {
-            NavioneAction.Action(_userid, "", "设置窗体", "取消");
+            pcNaviOne.Common.stat(_userid, "", "设置窗体", "取消");
             // Cancel is refused while no download folder has been saved, so the dialog cannot be
             // dismissed this way until OK has stored one.
             if (IniFile.IniReadValue(_FILELO, "Config", "filedown") == "")
@@ -318,7 +317,7 @@ namespace Fenrizo.Navione.Baseinfo
 
         private void updatecatalog_Click_1(object sender, EventArgs e)//选择更改目录
         {
-            NavioneAction.Action(_userid, "", "设置窗体", "更改目录");
+            pcNaviOne.Common.stat(_userid, "", "设置窗体", "更改目录");
             dfurlselect.ShowDialog();
             // SelectedPath keeps its previous value when the dialog is cancelled, so an earlier
             // choice can be reapplied; the result of ShowDialog is not checked.

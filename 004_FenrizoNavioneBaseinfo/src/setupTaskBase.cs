@@ -1,4 +1,5 @@
 using System.Collections;
+using Fenrizo.Base.Update.Task;
 
 namespace Fenrizo.Navione.Baseinfo
 {
@@ -101,6 +102,15 @@ namespace Fenrizo.Navione.Baseinfo
             get { return _LocalFile; }
             set { _LocalFile = value; }
         }
+        string _httpUrlFile = "";
+        /// <summary>
+        /// HTTP种子地址
+        /// </summary>
+        public string httpUrlFile
+        {
+            get { return _httpUrlFile; }
+            set { _httpUrlFile = value; }
+        }
     }
     /// <summary>
     /// ZIP方式地图安装对象
@@ -125,6 +135,21 @@ namespace Fenrizo.Navione.Baseinfo
             get { return _savePath; }
             set { _savePath = value; }
         }
+    }
+    /// <summary>
+    /// 文件复制任务：安卓设备经ADB拷贝，其它设备为文件夹拷贝
+    /// </summary>
+    public class setupTaskCopy : setupTaskBase
+    {
+        public enum copyType
+        {
+            SD,
+            android,
+        }
+        public copyType copyProject { get; set; }
+        public GarsaVex.ADB.ADBManage adbMain { get; set; }
+        public string source { get; set; } = "";
+        public string target { get; set; } = "";
     }
     /// <summary>
     /// 安装任务信息类

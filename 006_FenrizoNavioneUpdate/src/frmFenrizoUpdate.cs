@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using Fenrizo.Navione.Baseinfo;
 using GarsaVex.Navione;
 using GarsaVex.Control;
-using Fenrizo.Navione.NaviFile;
+using Fenrizo.Base.FileOperation.Operation;
 using System.Text.RegularExpressions;
 using System.Drawing.Printing;
 using System.Net.NetworkInformation;
@@ -20,10 +20,10 @@ namespace Fenrizo.Navione.Update
     {
         private string _asn = "";/// 最新的版本号（导航的）
         private bool _SelfRefresh = false;
-        private Fenrizo.Navione.Baseinfo.webDatainfo _AnalyticItem = null;
+        private Fenrizo.Base.Update.WebDataInfo _AnalyticItem = null;
         private Fenrizo.Navione.Baseinfo.enProject _ProjectType = Fenrizo.Navione.Baseinfo.enProject.Navi;
-        public event Fenrizo.Navione.Baseinfo.EventGotoModule onGotoModule;
-        public event Fenrizo.Navione.Baseinfo.EventComponentEvent onComponentEvent;
+        public event Fenrizo.Base.Model.OBDAREXShell.EventGotoModule onGotoModule;
+        public event Fenrizo.Base.Model.OBDAREXShell.EventComponentEvent onComponentEvent;
         private System.Windows.Forms.WebBrowser webMain;
         private System.ComponentModel.IContainer components = null;//必需的设计器变量。
         private Fenrizo.Navione.Baseinfo.ucSetup ucSetup1;
@@ -74,7 +74,7 @@ namespace Fenrizo.Navione.Update
                     break;
                 case Fenrizo.Navione.Baseinfo.status.已终止:
                     ucSetup1.Visible = false;
-                    if (onComponentEvent != null) onComponentEvent(Fenrizo.Navione.Baseinfo.EventName.升级地图, null, new Fenrizo.Navione.Baseinfo.StatusInfo(Fenrizo.Navione.Baseinfo.StatusInfo.emStatus.Fail, "", false));
+                    if (onComponentEvent != null) onComponentEvent(Fenrizo.Base.Model.OBDAREXShell.EventName.升级地图, null, new Fenrizo.Base.Model.OBDAREXShell.StatusInfo(Fenrizo.Base.Model.OBDAREXShell.StatusInfo.emStatus.Fail, "", false));
                     CancelOrder();
                     break;
                 case Fenrizo.Navione.Baseinfo.status.打开文件失败:
@@ -82,14 +82,14 @@ namespace Fenrizo.Navione.Update
                     break;
                 case Fenrizo.Navione.Baseinfo.status.空间不足:
                     ucSetup1.Visible = false;
-                    if (onComponentEvent != null) onComponentEvent(Fenrizo.Navione.Baseinfo.EventName.升级地图结果, null, new Fenrizo.Navione.Baseinfo.StatusInfo(Fenrizo.Navione.Baseinfo.StatusInfo.emStatus.Fail, "", false));
+                    if (onComponentEvent != null) onComponentEvent(Fenrizo.Base.Model.OBDAREXShell.EventName.SELFUPDATE, null, new Fenrizo.Base.Model.OBDAREXShell.StatusInfo(Fenrizo.Base.Model.OBDAREXShell.StatusInfo.emStatus.Fail, "", false));
                     break;
             }
 
         }
-        public void InNavione(Fenrizo.Navione.Baseinfo.EventName eventName, int deviceid)
+        public void InNavione(Fenrizo.Base.Model.OBDAREXShell.EventName eventName, int deviceid)
         {
-            if (eventName == Fenrizo.Navione.Baseinfo.EventName.返回当前位置)
+            if (eventName == Fenrizo.Base.Model.OBDAREXShell.EventName.返回当前位置)
             {
                 UpdateErr();
             }
@@ -132,11 +132,11 @@ namespace Fenrizo.Navione.Update
         }
         #endregion
         #region 更新程序时使用
-        private void Update(webDatainfo webData)
+        private void Update(Fenrizo.Base.Update.WebDataInfo webData)
         {
             try
             {
-                if (onComponentEvent != null) onComponentEvent(Fenrizo.Navione.Baseinfo.EventName.升级地图, null, new Fenrizo.Navione.Baseinfo.StatusInfo(Fenrizo.Navione.Baseinfo.StatusInfo.emStatus.Succeeded, "升级", true));
+                if (onComponentEvent != null) onComponentEvent(Fenrizo.Base.Model.OBDAREXShell.EventName.升级地图, null, new Fenrizo.Base.Model.OBDAREXShell.StatusInfo(Fenrizo.Base.Model.OBDAREXShell.StatusInfo.emStatus.Succeeded, "升级", true));
                 if (!UpdateCheck()) return;
                 ucSetup1.Init();
                 string[] paths;
@@ -155,7 +155,7 @@ namespace Fenrizo.Navione.Update
                     DataPath = System.IO.Path.GetPathRoot(Fenrizo.Navione.Baseinfo.Common.appPath) + "NewNavione\\" + "Navione\\";
                     try
                     {
-                        Fenrizo.Navione.Baseinfo.NavioneFile.DeleteFolder(NaviPath, true);
+                        Fenrizo.Base.FileOperation.Util.DeleteFileUtil.DeleteFolder(NaviPath, true);
                     }
                     catch
                     {
@@ -266,7 +266,7 @@ namespace Fenrizo.Navione.Update
             catch (Exception er)
             {
                 MessageBox.Show(er.Message, "升级出错", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                Fenrizo.Navione.Baseinfo.NavioneError.SaveLog(new Fenrizo.Navione.Baseinfo.ErrorArgs("Fenrizo.Navione.Update->Update()", "导航设备", "升级事件", er, true, Fenrizo.Navione.Baseinfo.ErrorLevel.Middle));
+                Fenrizo.Navione.Baseinfo.NavioneError.SaveLog(new Fenrizo.Base.FileOperation.Util.ErrorArgs("Fenrizo.Navione.Update->Update()", "导航设备", "升级事件", er, true, Fenrizo.Base.FileOperation.Util.ErrorLevel.Middle));
                 ucSetup1.Visible = false;
             }
 
@@ -293,7 +293,7 @@ namespace Fenrizo.Navione.Update
 
                     if (!Fenrizo.Navione.Baseinfo.Common.isDebug)
                     {
-                        fileWindow.DeleteFile(Application.StartupPath + "\\p2pdown.xml");
+                        WindowFileCopy.DeleteFile(Application.StartupPath + "\\p2pdown.xml");
                         //删除客户定制数据包
                         string dataBTUrl = _AnalyticItem.Items["databturl"] != null ? _AnalyticItem.Items["databturl"].ToString() : "";
                         if (dataBTUrl != "")
@@ -306,9 +306,9 @@ namespace Fenrizo.Navione.Update
                                 path = Fenrizo.Navione.Baseinfo.Common.TempPath + pathFileName + ".dcld";
                             if (!System.IO.File.Exists(path))
                                 path = Fenrizo.Navione.Baseinfo.Common.TempPath + pathFileName + ".kcld";
-                            fileWindow.DeleteFile(path);
-                            fileWindow.DeleteFile(Fenrizo.Navione.Baseinfo.Common.TempPath + pathFileName + ".torrent");
-                            fileWindow.DeleteFile(Fenrizo.Navione.Baseinfo.Common.TempPath + pathFileName + ".dlbt");
+                            WindowFileCopy.DeleteFile(path);
+                            WindowFileCopy.DeleteFile(Fenrizo.Navione.Baseinfo.Common.TempPath + pathFileName + ".torrent");
+                            WindowFileCopy.DeleteFile(Fenrizo.Navione.Baseinfo.Common.TempPath + pathFileName + ".dlbt");
                         }
                         //删除基础包
                         string mapbturl = _AnalyticItem.Items["mapbturl"] != null ? _AnalyticItem.Items["mapbturl"].ToString() : "";
@@ -323,9 +323,9 @@ namespace Fenrizo.Navione.Update
                                 path = Fenrizo.Navione.Baseinfo.Common.TempPath + pathFileName + ".dcld";
                             if (!System.IO.File.Exists(path))
                                 path = Fenrizo.Navione.Baseinfo.Common.TempPath + pathFileName + ".kcld";
-                            fileWindow.DeleteFile(path);
-                            fileWindow.DeleteFile(Fenrizo.Navione.Baseinfo.Common.TempPath + pathFileName + ".torrent");
-                            fileWindow.DeleteFile(Fenrizo.Navione.Baseinfo.Common.TempPath + pathFileName + ".dlbt");
+                            WindowFileCopy.DeleteFile(path);
+                            WindowFileCopy.DeleteFile(Fenrizo.Navione.Baseinfo.Common.TempPath + pathFileName + ".torrent");
+                            WindowFileCopy.DeleteFile(Fenrizo.Navione.Baseinfo.Common.TempPath + pathFileName + ".dlbt");
 
                         }
                         //删除程序包
@@ -341,9 +341,9 @@ namespace Fenrizo.Navione.Update
                                 path = Fenrizo.Navione.Baseinfo.Common.TempPath + pathFileName + ".dcld";
                             if (!System.IO.File.Exists(path))
                                 path = Fenrizo.Navione.Baseinfo.Common.TempPath + pathFileName + ".kcld";
-                            fileWindow.DeleteFile(path);
-                            fileWindow.DeleteFile(Fenrizo.Navione.Baseinfo.Common.TempPath + pathFileName + ".torrent");
-                            fileWindow.DeleteFile(Fenrizo.Navione.Baseinfo.Common.TempPath + pathFileName + ".dlbt");
+                            WindowFileCopy.DeleteFile(path);
+                            WindowFileCopy.DeleteFile(Fenrizo.Navione.Baseinfo.Common.TempPath + pathFileName + ".torrent");
+                            WindowFileCopy.DeleteFile(Fenrizo.Navione.Baseinfo.Common.TempPath + pathFileName + ".dlbt");
                         }
                     }
                 }
@@ -360,7 +360,7 @@ namespace Fenrizo.Navione.Update
         /// </summary>
         private void UpdateErr()
         {
-            if (onComponentEvent != null) onComponentEvent(Fenrizo.Navione.Baseinfo.EventName.升级地图, null, new Fenrizo.Navione.Baseinfo.StatusInfo(Fenrizo.Navione.Baseinfo.StatusInfo.emStatus.Fail, "", false));
+            if (onComponentEvent != null) onComponentEvent(Fenrizo.Base.Model.OBDAREXShell.EventName.升级地图, null, new Fenrizo.Base.Model.OBDAREXShell.StatusInfo(Fenrizo.Base.Model.OBDAREXShell.StatusInfo.emStatus.Fail, "", false));
             ucSetup1.Visible = false;
             ucSetup1.Cancel();
             webMain.Refresh();
@@ -386,8 +386,8 @@ namespace Fenrizo.Navione.Update
         {
             if (!CopyNewNavione()) return;
             string url = Fenrizo.Navione.Baseinfo.Common.UrlHead + "?mod=cldpnd&ctrl=upgrade&CMD=install&deviceId=" + Fenrizo.Navione.Baseinfo.Common.linkDeviceId + "&tno=" + Fenrizo.Navione.Baseinfo.Common.sn + "&ver=" + Fenrizo.Navione.Baseinfo.Common.ver + "&ano=" + Fenrizo.Navione.Baseinfo.Common.asn + "&mcu=" + Fenrizo.Navione.Baseinfo.Common.asn + "&key=" + Fenrizo.Navione.Baseinfo.Common.Key;
-            string htmlTxt = Fenrizo.Navione.Baseinfo.NavioneCommon_Net.getHtmlInfo(url);
-            string strTmp = Fenrizo.Navione.Baseinfo.NavioneCommon.GetPatternContent(htmlTxt, "<input\\s*?type=\"hidden\"\\s*?id=\"hiddenActivateInfoForPC\"\\s*?value=\"(.*?)\"\\s*?/>", 1);
+            string htmlTxt = Fenrizo.Base.FileOperation.Operation.OBDAREXMethod.getHtmlInfo(url);
+            string strTmp = Fenrizo.Base.FileOperation.Operation.OBDAREXMethod.GetPatternContent(htmlTxt, "<input\\s*?type=\"hidden\"\\s*?id=\"hiddenActivateInfoForPC\"\\s*?value=\"(.*?)\"\\s*?/>", 1);
 
             if (strTmp != "")
             {
@@ -420,23 +420,23 @@ namespace Fenrizo.Navione.Update
             try
             {
                 if (_ProjectType != Fenrizo.Navione.Baseinfo.enProject.Navi) return true;
-                Fenrizo.Navione.Baseinfo.NavioneFile.FilterFile.Add("AddrParams.obdarex");
-                Fenrizo.Navione.Baseinfo.NavioneFile.FilterFile.Add("CurPos.obdarex");
-                Fenrizo.Navione.Baseinfo.NavioneFile.FilterFile.Add("CustomCamera.obdarex");
-                Fenrizo.Navione.Baseinfo.NavioneFile.FilterFile.Add("HisTrackParams.obdarex");
-                Fenrizo.Navione.Baseinfo.NavioneFile.FilterFile.Add("MutiRoutes.obdarex");
-                Fenrizo.Navione.Baseinfo.NavioneFile.FilterFile.Add("NaviParams.obdarex");
-                Fenrizo.Navione.Baseinfo.NavioneFile.FilterFile.Add("OldDest.obdarex");
-                Fenrizo.Navione.Baseinfo.NavioneFile.FilterFile.Add("QueryHistory.obdarex");
-                Fenrizo.Navione.Baseinfo.NavioneFile.FilterFile.Add("RouteTemp.obdarex");
-                Fenrizo.Navione.Baseinfo.NavioneFile.FilterFile.Add("RPParams.obdarex");
-                Fenrizo.Navione.Baseinfo.NavioneFile.DeleteFolder(Fenrizo.Navione.Baseinfo.Common.DataPath,false);
+                Fenrizo.Base.FileOperation.Util.DeleteFileUtil.FilterFile.Add("AddrParams.obdarex");
+                Fenrizo.Base.FileOperation.Util.DeleteFileUtil.FilterFile.Add("CurPos.obdarex");
+                Fenrizo.Base.FileOperation.Util.DeleteFileUtil.FilterFile.Add("CustomCamera.obdarex");
+                Fenrizo.Base.FileOperation.Util.DeleteFileUtil.FilterFile.Add("HisTrackParams.obdarex");
+                Fenrizo.Base.FileOperation.Util.DeleteFileUtil.FilterFile.Add("MutiRoutes.obdarex");
+                Fenrizo.Base.FileOperation.Util.DeleteFileUtil.FilterFile.Add("NaviParams.obdarex");
+                Fenrizo.Base.FileOperation.Util.DeleteFileUtil.FilterFile.Add("OldDest.obdarex");
+                Fenrizo.Base.FileOperation.Util.DeleteFileUtil.FilterFile.Add("QueryHistory.obdarex");
+                Fenrizo.Base.FileOperation.Util.DeleteFileUtil.FilterFile.Add("RouteTemp.obdarex");
+                Fenrizo.Base.FileOperation.Util.DeleteFileUtil.FilterFile.Add("RPParams.obdarex");
+                Fenrizo.Base.FileOperation.Util.DeleteFileUtil.DeleteFolder(Fenrizo.Navione.Baseinfo.Common.DataPath,false);
                 if (!Directory.Exists(Fenrizo.Navione.Baseinfo.Common.DataPath))
                     Directory.CreateDirectory(Fenrizo.Navione.Baseinfo.Common.DataPath);
-                fileWindow.MoveFolder(System.IO.Path.GetPathRoot(Fenrizo.Navione.Baseinfo.Common.DataPath) + "NewNavione", System.IO.Path.GetPathRoot(Fenrizo.Navione.Baseinfo.Common.DataPath));
+                WindowFileCopy.MoveFolder(System.IO.Path.GetPathRoot(Fenrizo.Navione.Baseinfo.Common.DataPath) + "NewNavione", System.IO.Path.GetPathRoot(Fenrizo.Navione.Baseinfo.Common.DataPath));
                 try
                 {
-                    fileWindow.DeleteFolder(System.IO.Path.GetPathRoot(Fenrizo.Navione.Baseinfo.Common.DataPath) + "NewNavione");
+                    WindowFileCopy.DeleteFolder(System.IO.Path.GetPathRoot(Fenrizo.Navione.Baseinfo.Common.DataPath) + "NewNavione");
                 }
                 catch (Exception er)
                 {
@@ -446,7 +446,7 @@ namespace Fenrizo.Navione.Update
             }
             catch (Exception er)
             {
-                Fenrizo.Navione.Baseinfo.NavioneError.SaveLog(new Fenrizo.Navione.Baseinfo.ErrorArgs("frmFenrizoUpdate", "升级出错", "移动文件出错", er, true, Fenrizo.Navione.Baseinfo.ErrorLevel.Low));
+                Fenrizo.Navione.Baseinfo.NavioneError.SaveLog(new Fenrizo.Base.FileOperation.Util.ErrorArgs("frmFenrizoUpdate", "升级出错", "移动文件出错", er, true, Fenrizo.Base.FileOperation.Util.ErrorLevel.Low));
                 GarsaVex.Control.OBDAREXMessageBox.Show("移动文件出错", "升级出错", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 UpdateErr();
                 return false;
@@ -496,7 +496,7 @@ namespace Fenrizo.Navione.Update
                 sItem.Add("ver", vercode);
                 sItem.Add("upstatus", "0");
                 sItem.Add("newversion", "");
-                if (onComponentEvent != null) onComponentEvent(Fenrizo.Navione.Baseinfo.EventName.升级地图结果, sItem, new Fenrizo.Navione.Baseinfo.StatusInfo(Fenrizo.Navione.Baseinfo.StatusInfo.emStatus.Fail, "", false));
+                if (onComponentEvent != null) onComponentEvent(Fenrizo.Base.Model.OBDAREXShell.EventName.SELFUPDATE, sItem, new Fenrizo.Base.Model.OBDAREXShell.StatusInfo(Fenrizo.Base.Model.OBDAREXShell.StatusInfo.emStatus.Fail, "", false));
             }
             catch
             {
@@ -520,7 +520,7 @@ namespace Fenrizo.Navione.Update
                 }
                 else
                     _SelfRefresh = false;
-                _AnalyticItem = webDatainfo.AnalyticUrl(e);
+                _AnalyticItem = Fenrizo.Base.Update.WebDataInfo.AnalyticUrl(e);
 
                 if (_AnalyticItem != null)
                 {
@@ -549,13 +549,13 @@ namespace Fenrizo.Navione.Update
                     {
                         Hashtable myitem = new Hashtable();
                         myitem.Add("Source", "shellFenrizoUpdate");
-                        if (onGotoModule != null) onGotoModule("shellMyNavi", new Fenrizo.Navione.Baseinfo.parameterEventArgs(false, myitem));
+                        if (onGotoModule != null) onGotoModule("shellMyNavi", new Fenrizo.Base.Model.OBDAREXShell.parameterEventArgs(false, myitem));
                     }
                 }
             }
             catch (Exception er)
             {
-                Fenrizo.Navione.Baseinfo.NavioneError.SaveLog(new Fenrizo.Navione.Baseinfo.ErrorArgs("Fenrizo.Navione.Update->webMain_Navigating()", "导航设备", "浏览器事件", er, true, Fenrizo.Navione.Baseinfo.ErrorLevel.Middle));
+                Fenrizo.Navione.Baseinfo.NavioneError.SaveLog(new Fenrizo.Base.FileOperation.Util.ErrorArgs("Fenrizo.Navione.Update->webMain_Navigating()", "导航设备", "浏览器事件", er, true, Fenrizo.Base.FileOperation.Util.ErrorLevel.Middle));
             }
         }
 
@@ -564,7 +564,7 @@ namespace Fenrizo.Navione.Update
             try
             {
                 string strTmp = webMain.DocumentText;
-                strTmp = Fenrizo.Navione.Baseinfo.NavioneCommon.GetPatternContent(strTmp, "<input\\s*?type=\"hidden\"\\s*?id=\"hiddenActivateInfoForPC\"\\s*?value=\"(.*?)\"\\s*?/>", 1);
+                strTmp = Fenrizo.Base.FileOperation.Operation.OBDAREXMethod.GetPatternContent(strTmp, "<input\\s*?type=\"hidden\"\\s*?id=\"hiddenActivateInfoForPC\"\\s*?value=\"(.*?)\"\\s*?/>", 1);
                 if (strTmp != "")
                 {
                     string[] arr = strTmp.Split('~');

@@ -3,14 +3,15 @@ using Fenrizo.Base.Model.OBDAREXShell;
 using System.Windows.Forms;
 using Fenrizo.Base.Update;
 using Fenrizo.Base.Update.Task;
+using Fenrizo.Navione.Update;
 
-namespace Fenrizo.Navione.Update
+namespace Fenrizo.Navione.MyNavi
 {
     /// <summary>
     /// Shell module that hosts frmDevice, either docked in a container or as a modal dialog, and
     /// relays stop, refresh and connect events to it.
     /// </summary>
-    public class shellDevice : ShellInterface
+    public class shellFenrizoDevice : ShellInterface
     {
         public override event EventComponentEvent onComponentEvent;
 
@@ -29,8 +30,8 @@ namespace Fenrizo.Navione.Update
             _updateParameters = new UpdateTransferParameters();
             // An empty string or a zero from the parameter keeps the default from a fresh
             // UpdateTransferParameters, so a missing key never clears a value.
-            _updateParameters.UrlHead = (this.parameterToString("urlHead", _parameters) != "" ? this.parameterToString("urlHead", _parameters) : _updateParameters.UrlHead);
-            _updateParameters.UrlApiHead = (this.parameterToString("UrlApiHead", _parameters) != "" ? this.parameterToString("UrlApiHead", _parameters) : _updateParameters.UrlApiHead);
+            _updateParameters.UrlHead = (!string.IsNullOrEmpty(this.parameterToString("urlHead", _parameters)) ? this.parameterToString("urlHead", _parameters) : _updateParameters.UrlHead);
+            _updateParameters.UrlApiHead = (!string.IsNullOrEmpty(this.parameterToString("UrlApiHead", _parameters)) ? this.parameterToString("UrlApiHead", _parameters) : _updateParameters.UrlApiHead);
             _updateParameters.linkDeviceId = (this.parameterToInt("linkdeviceid", _parameters) != 0 ? this.parameterToInt("linkdeviceid", _parameters) : _updateParameters.linkDeviceId);
 
             // The as casts leave DevItem or CurrUser null when the stored object has another type.
@@ -73,7 +74,10 @@ namespace Fenrizo.Navione.Update
             getParameter();
             if (this.m_frmMain == null)
             {
-                this.m_frmMain = new frmDevice();
+                frmDevice form = new frmDevice();
+                form.onGotoModule += (name, parameters) => { if (onGotoModule != null) onGotoModule(name, parameters); };
+                form.onComponentEvent += (name, parameters, status) => { if (onComponentEvent != null) onComponentEvent(name, parameters, status); };
+                this.m_frmMain = form;
                 // Clearing m_frmMain on dispose lets the next Shell call build a new form instead
                 // of reusing a disposed one.
                 this.m_frmMain.Disposed += new EventHandler(m_frmMain_Disposed);
@@ -138,12 +142,14 @@ namespace Fenrizo.Navione.Update
             switch (eventName)
             {
                 case EventName.InNavione:
+                case EventName.LOGIN:
                     // Parameters are reread so the device id passed on connect is current;
                     // m_frmMain must exist here or the cast call throws.
                     getParameter();
                     ((frmDevice)this.m_frmMain).InNavione(eventName, _updateParameters.linkDeviceId);
                     break;
                 case EventName.OutNavione:
+                case EventName.DEVICEREFRESH:
                     // Disconnect resets the linked id to 0, the same value getParameter treats as
                     // unset.
                     _updateParameters.linkDeviceId = 0;

@@ -67,7 +67,7 @@ namespace pcNaviOne.Tests
                         // A quit the last run's Application.Exit left behind would end this run's loop at once.
                         System.Windows.Forms.Application.DoEvents();
                         if (offline) Assert.Equal(0, unshare(CLONE_NEWNET));
-                        typeof(frmMain).Assembly.EntryPoint.Invoke(null, new object[] { args });
+                        typeof(NaviUpdate::Fenrizo.LiveUpdate.frmMain).Assembly.EntryPoint.Invoke(null, new object[] { args });
                     }
                     finally { setns(home, CLONE_NEWNET); close(home); }
                 });

@@ -24,6 +24,7 @@ namespace Fenrizo.Base.Update.UIForm
         private PictureBox picIco;
         private int retry;
         private string ver;
+        private bool remeasure = true;
 
         public frmCardSize()
         {
@@ -52,6 +53,21 @@ namespace Fenrizo.Base.Update.UIForm
             }
         }
 
+        /// <summary>
+        /// 升级页面检查出卡容量不足时：大于2G的卡删除文件后重试，否则换卡；消息由ShowMsg给出，
+        /// 按钮返回Retry，由调用方重新检查
+        /// </summary>
+        public frmCardSize(double m_rarFileSize, bool bigCard) : this(m_rarFileSize, bigCard ? 1 : 2, null, null)
+        {
+            this.remeasure = false;
+        }
+
+        public void ShowMsg(string title, string msg)
+        {
+            this.Text = title;
+            this.lblMsg.Text = msg;
+        }
+
         private void AreaCode(double CardSize)
         {
             // The shortfall uses the same unit as both inputs and is shown with three decimals.
@@ -63,6 +79,12 @@ namespace Fenrizo.Base.Update.UIForm
 
         private void btnBak_Click(object sender, EventArgs e)
         {
+            if (!this.remeasure)
+            {
+                base.DialogResult = DialogResult.Retry;
+                base.Close();
+                return;
+            }
             // Each click refetches the version's file list and measures again, so space freed
             // after the dialog opened is counted.
             NaviOneFiles verFils = JsonSeviceProxy.GetVerFils("", this.ver);
@@ -113,6 +135,7 @@ namespace Fenrizo.Base.Update.UIForm
 
         private void frmCardSize_Load(object sender, EventArgs e)
         {
+            if (!this.remeasure) return;
             // The first message uses the same measurement a retry would, so both report the same
             // figure.
             NaviOneFiles verFils = JsonSeviceProxy.GetVerFils("", this.ver);

@@ -195,7 +195,7 @@ namespace Fenrizo.Navione.Add
                 ResultInfo ret = request.RequestWeb("");
                 if (ret.Result > 0)
                 {
-                    JsonReader json = new JsonReader(new StringReader(ret.Message));
+                    JsonReader json = new JsonTextReader(new StringReader(ret.Message));
                     Boolean blTemp = false;
                     // Only the first token after the opening '[' is returned. A null value there
                     // throws, and the catch turns that into "".

@@ -4,6 +4,9 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using Fenrizo.Navione.Baseinfo;
+using Fenrizo.Base.Model.OBDAREXShell;
+using Fenrizo.Base.FileOperation.ParaInfo;
+using Fenrizo.Base.FileOperation.Util;
 using System.Collections;
 using GarsaVex.Control;
 
@@ -120,7 +123,7 @@ namespace Fenrizo.Navione.Add
                                 h = new Hashtable();
                                 h.Add("binduid", Common.UserId);
                                 h.Add("bindusername", Common.UserName);
-                                if (onComponentEvent != null) onComponentEvent(EventName.BeginBind, h, new StatusInfo(StatusInfo.emStatus.BindUser, "",false));
+                                if (onComponentEvent != null) onComponentEvent(EventName.BIND, h, new StatusInfo(StatusInfo.emStatus.BindUser, "",false));
                                 GarsaVex.Control.OBDAREXMessageBox.Show("设备与当前帐号【" + Common.UserName + "】绑定成功。！", "绑定成功", MessageBoxButtons.OK, MessageBoxIcon.Information);
                             }
                             else

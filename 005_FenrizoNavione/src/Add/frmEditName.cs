@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Fenrizo.Navione.Baseinfo;
+using Fenrizo.Base.FileOperation.ParaInfo;
 using GarsaVex.Control;
 
 namespace Fenrizo.Navione.Add

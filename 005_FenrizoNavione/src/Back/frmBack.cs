@@ -6,10 +6,10 @@ using System.IO;
 using System.Windows.Forms;
 using Fenrizo.Navione.ResourceFile;
 using GarsaVex.Control;
-using Fenrizo.Navione.NaviFile;
 using GarsaVex.NetWork;
 using Fenrizo.Navione.Back;
 using Fenrizo.Navione.Baseinfo;
+using Fenrizo.Base.FileOperation.Util;
 using GarsaVex.Navione;
 using GarsaVex.OBDAREX;
 
@@ -224,7 +224,7 @@ namespace Fenrizo.Navione.Back
         private void labControl1_Click(object sender, EventArgs e)
         {
             // Both tab handlers log the action under the same label.
-            NavioneAction.Action(Common.UserId, Common.linkDeviceId, "备份窗体", "手动备份");
+            pcNaviOne.Common.stat(Common.UserId, Common.linkDeviceId, "备份窗体", "手动备份");
             labControl2.Image = ResourceFile.ResourceFile.autoUpdateBackHui;
             labControl1.Image = ResourceFile.ResourceFile.Myback;
             // The offsets 17 and 16 shift the label next to the tab art. The two tabs use
@@ -237,7 +237,7 @@ namespace Fenrizo.Navione.Back
 
         private void labControl2_Click(object sender, EventArgs e)
         {
-            NavioneAction.Action(Common.UserId, Common.linkDeviceId, "备份窗体", "手动备份");
+            pcNaviOne.Common.stat(Common.UserId, Common.linkDeviceId, "备份窗体", "手动备份");
             labControl2.Image = ResourceFile.ResourceFile.autoUpdateBack;
             labControl1.Image = ResourceFile.ResourceFile.MybackHui;
             picTop.Image = ResourceFile.ResourceFile.升级备份top选中;

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using Fenrizo.Navione.Back;
 using Fenrizo.Navione.Baseinfo;
+using Fenrizo.Base.Model.OBDAREXShell;
 using Fenrizo.Navione.Add;
 
 namespace Fenrizo.Navione.Back

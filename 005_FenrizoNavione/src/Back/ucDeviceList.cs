@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Fenrizo.Navione.Baseinfo;
 using Fenrizo.Navione.ResourceFile;
-using Fenrizo.Navione.NaviFile;
+using Fenrizo.Base.FileOperation.Operation;
 using System.IO;
 using System.Text.RegularExpressions;
 using GarsaVex.NetWork;
@@ -352,7 +352,7 @@ namespace Fenrizo.Navione.Back
                 {
 
                     sourcePath = NavioneBackParent;//备份文件路径
-                    aimPath = fileWindow.getUpPath(_Device.device.Path.Programpath);//目标导航盘路径
+                    aimPath = WindowFileCopy.getUpPath(_Device.device.Path.Programpath);//目标导航盘路径
                     message = "还原";
                 }
 
@@ -386,8 +386,8 @@ namespace Fenrizo.Navione.Back
                         }
 
                         //从配置文件里面获取需要备份的文件信息
-                        fileWindow fw = new fileWindow();
-                        ((fileBaseInterface)fw).isThread = false;
+                        WindowFileCopy fw = new WindowFileCopy();
+                        ((ACopyInterface)fw).isThread = false;
                         // isThread is false, so each item is copied before the loop moves on. Only
                         // a backup runs these extra copies; a restore moves only the NaviOne tree.
                         foreach (cfgFileInfo item in Common.configFile)

@@ -12,6 +12,11 @@ namespace GarsaVex.Control
             return Show(text);
         }
 
+        public static DialogResult Shows(bool isTop, bool isCenter, bool isDelay, string text, string caption, MessageBoxButtons buttons)
+        {
+            return Show(text, caption, buttons);
+        }
+
         public static DialogResult Shows(bool isTop, bool isCenter, bool isDelay, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
         {
             return Show(text, caption, buttons, icon);

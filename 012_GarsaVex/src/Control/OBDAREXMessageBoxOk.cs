@@ -13,19 +13,40 @@ namespace GarsaVex.Control
             return Show(text, "提示", MessageBoxButtons.OK, MessageBoxIcon.None);
         }
 
+        public static DialogResult Show(string text, string caption, MessageBoxButtons buttons)
+        {
+            return Show(text, caption, buttons, MessageBoxIcon.None);
+        }
+
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
+        {
+            return Show(text, caption, buttons, icon, null, null);
+        }
+
+        /// <summary>
+        /// 对话框的所有者不影响对话框
+        /// </summary>
+        public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
+        {
+            return Show(text, caption, buttons, icon);
+        }
+
+        /// <summary>
+        /// left、right为左右按钮的文字，为null时用按钮组合的文字
+        /// </summary>
+        public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, string left, string right)
         {
             // 左按钮的结果、右按钮（或关闭）的结果及按钮文字
             switch (buttons)
             {
                 case MessageBoxButtons.OKCancel:
-                    return Ask(text, caption, "确定", DialogResult.OK, "取消", DialogResult.Cancel);
+                    return Ask(text, caption, left ?? "确定", DialogResult.OK, right ?? "取消", DialogResult.Cancel);
                 case MessageBoxButtons.YesNo:
-                    return Ask(text, caption, "是", DialogResult.Yes, "否", DialogResult.No);
+                    return Ask(text, caption, left ?? "是", DialogResult.Yes, right ?? "否", DialogResult.No);
                 case MessageBoxButtons.RetryCancel:
-                    return Ask(text, caption, "重试", DialogResult.Retry, "取消", DialogResult.Cancel);
+                    return Ask(text, caption, left ?? "重试", DialogResult.Retry, right ?? "取消", DialogResult.Cancel);
                 default:
-                    OBDAREXMessageBoxCustom.Shows(text, caption, "确定");
+                    OBDAREXMessageBoxCustom.Shows(text, caption, left ?? "确定");
                     return DialogResult.OK;
             }
         }

@@ -152,6 +152,7 @@ namespace GarsaVex.Navione
             tip.SubjectFileVer = NaviDevice.SubjectFileVer;
             tip.Remark = NaviDevice.Remark;
             tip.ID = NaviDevice.DevId;
+            tip.PndIsSelect = NaviDevice.PndIsSelect;
             tip.UpdateTime = int.Parse(NaviDevice.UpdateTime.ToString("yyyyMMdd"));
             tip.AddTime = int.Parse(NaviDevice.AddTime.ToString("yyyyMMdd"));
             tip.HisTime = int.Parse(NaviDevice.HisTime.ToString("yyyyMMdd"));
@@ -202,6 +203,7 @@ namespace GarsaVex.Navione
             if (string.IsNullOrEmpty(device.ConfigFilePath)) device.ConfigFilePath = tip.ConfigFilePath ?? "";
             if (device.SubjectFileVer == 0) device.SubjectFileVer = tip.SubjectFileVer;
             if (device.DevId == 0) device.DevId = tip.ID;
+            device.PndIsSelect = tip.PndIsSelect;
             return tip;
         }
 

@@ -20,6 +20,7 @@ using GarsaVex.NetWork;
 using GarsaVex.Navione;
 using Fenrizo.Base.FileOperation.Operation;
 using GarsaVex.Down;
+using Fenrizo.Navione.Back;
 using ResultInfo = GarsaVex.NetWork.ResultInfo;
 
 
@@ -300,9 +301,9 @@ namespace pcNaviOne
             set { m_userinfolist = value; }
         }
 
-          private static List<UserMachineFreetime> m_timelist = new List<UserMachineFreetime>();
+          private static List<Fenrizo.Base.SeviceProxy.UserMachineFreetime> m_timelist = new List<Fenrizo.Base.SeviceProxy.UserMachineFreetime>();
 
-        public static List<UserMachineFreetime> MTimelist
+        public static List<Fenrizo.Base.SeviceProxy.UserMachineFreetime> MTimelist
         {
             get { return m_timelist; }
             set { m_timelist = value; }
@@ -328,7 +329,7 @@ namespace pcNaviOne
             try
             {
                 UserInfo info = new UserInfo();
-                List<UserMachineFreetime> list = new List<UserMachineFreetime>();
+                List<Fenrizo.Base.SeviceProxy.UserMachineFreetime> list = new List<Fenrizo.Base.SeviceProxy.UserMachineFreetime>();
                 ResultInfo r = info.GetFreeTime(freeupdateUrl, loginuser.key, out list);
                 m_timelist = list;
             }

@@ -407,8 +407,8 @@ namespace pcNaviOne
         /// </summary>
         private static void ClearData()
         {
-            Fenrizo.Navione.NaviFile.fileWindow.DeleteFile(Application.StartupPath + "\\p2pdown.xml");
-            Fenrizo.Navione.NaviFile.fileWindow.DeleteFile(Application.StartupPath + "\\downloads.xml");
+            Fenrizo.Base.FileOperation.Operation.WindowFileCopy.DeleteFile(Application.StartupPath + "\\p2pdown.xml");
+            Fenrizo.Base.FileOperation.Operation.WindowFileCopy.DeleteFile(Application.StartupPath + "\\downloads.xml");
 
         }
         #endregion

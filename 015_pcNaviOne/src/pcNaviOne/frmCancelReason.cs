@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using GarsaVex.NetWork;
 using System.Net.Sockets;
 using System.Web;
-using Fenrizo.Navione.store;
 using System.Threading;
 using GarsaVex.Control;
 using Fenrizo.Base.FileOperation.Operation;

@@ -12,7 +12,7 @@ using Fenrizo.Base.FileOperation.Operation;
 using GarsaVex.NetWork;
 using Fenrizo.Base.FileOperation;
 using Navi.Control.Autoupdate;
-using ADBLib;
+using Fenrizo.Navione.Back;
 using GarsaVex.Down;
 
 namespace pcNaviOne

@@ -822,7 +822,7 @@ namespace pcNaviOne
         public static bool isMin = false;
         public static bool isShowAd = false;
         
-        private Fenrizo.Navione.Baseinfo.StatusInfo _status = new Fenrizo.Navione.Baseinfo.StatusInfo(Fenrizo.Navione.Baseinfo.StatusInfo.emStatus.FrmMain, "", false);
+        private Fenrizo.Base.Model.OBDAREXShell.StatusInfo _status = new Fenrizo.Base.Model.OBDAREXShell.StatusInfo(Fenrizo.Base.Model.OBDAREXShell.StatusInfo.emStatus.FrmMain, "", false);
 
         bool isMouseDown = false;
         bool _inNavioneflag = false;
@@ -1634,7 +1634,7 @@ namespace pcNaviOne
         }
 
         //设备识别状态
-        public Fenrizo.Navione.Baseinfo.StatusInfo status
+        public Fenrizo.Base.Model.OBDAREXShell.StatusInfo status
         {
             get { return _status; }
             set { _status = value; }
@@ -1731,13 +1731,13 @@ namespace pcNaviOne
             Common.OnOutNavione += new EventOutNavione(Common_OnOutNavione);
             Common.onStartCheck += new EventStartCheck(Common_onStartCheck);
 
-            _shellBack.onComponentEvent += new Fenrizo.Navione.Baseinfo.EventComponentEvent(_shell_onComponentEvent);
-            _shellFenrizoDevice.onComponentEvent += new Fenrizo.Navione.Baseinfo.EventComponentEvent(_shell_onComponentEvent);
-            _shellFenrizoDevice.onGotoModule += new Fenrizo.Navione.Baseinfo.EventGotoModule(_shell_onGotoModule);
-            _shellFenrizoUpdate.onGotoModule += new Fenrizo.Navione.Baseinfo.EventGotoModule(_shell_onGotoModule);
-            _shellFenrizoUpdate.onComponentEvent += new Fenrizo.Navione.Baseinfo.EventComponentEvent(_shell_onComponentEvent);
-            _shellAdd.onGotoModule += new Fenrizo.Navione.Baseinfo.EventGotoModule(_shell_onGotoModule);
-            _shellAdd.onComponentEvent += new Fenrizo.Navione.Baseinfo.EventComponentEvent(_shell_onComponentEvent);
+            _shellBack.onComponentEvent += new Fenrizo.Base.Model.OBDAREXShell.EventComponentEvent(_shell_onComponentEvent);
+            _shellFenrizoDevice.onComponentEvent += new Fenrizo.Base.Model.OBDAREXShell.EventComponentEvent(_shell_onComponentEvent);
+            _shellFenrizoDevice.onGotoModule += new Fenrizo.Base.Model.OBDAREXShell.EventGotoModule(_shell_onGotoModule);
+            _shellFenrizoUpdate.onGotoModule += new Fenrizo.Base.Model.OBDAREXShell.EventGotoModule(_shell_onGotoModule);
+            _shellFenrizoUpdate.onComponentEvent += new Fenrizo.Base.Model.OBDAREXShell.EventComponentEvent(_shell_onComponentEvent);
+            _shellAdd.onGotoModule += new Fenrizo.Base.Model.OBDAREXShell.EventGotoModule(_shell_onGotoModule);
+            _shellAdd.onComponentEvent += new Fenrizo.Base.Model.OBDAREXShell.EventComponentEvent(_shell_onComponentEvent);
 
             _checkNaviMain.onCheckNavione += new GarsaVex.Navione.CheckNavioneEventHandler(_checkNaviMain_onCheckNavione);
             _checkNaviMain.InNavioneEvent += new GarsaVex.Navione.NavioneInEventHandler(_checkNaviMain_InNavioneEvent);
@@ -1802,7 +1802,7 @@ namespace pcNaviOne
                 return false;
         }
 
-        private void _shell_onGotoModule(string shellAppName, Fenrizo.Navione.Baseinfo.parameterEventArgs Args)
+        private void _shell_onGotoModule(string shellAppName, Fenrizo.Base.Model.OBDAREXShell.parameterEventArgs Args)
         {
             Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "_shell_onGotoModule " + shellAppName);
             switch (shellAppName)
@@ -1829,7 +1829,7 @@ namespace pcNaviOne
                             _shellFenrizoDevice.AddParameter("linkDeviceId", Common.LinkDevice != null ? Common.LinkDevice.id : 0);
                             _shellFenrizoDevice.AddParameter("key", Common.loginuser.key);
                             _shellFenrizoDevice.AddParameter("userid", Common.loginuser.id);
-                            _shellFenrizoDevice.ShellEvent(Fenrizo.Navione.Baseinfo.EventName.LOGIN);
+                            _shellFenrizoDevice.ShellEvent(Fenrizo.Base.Model.OBDAREXShell.EventName.LOGIN);
                         }
                     }
                     break;
@@ -1869,14 +1869,14 @@ namespace pcNaviOne
         /// </summary>
         /// <param name="eventName"></param>
         /// <param name="parameters"></param>
-        private void _shell_onComponentEvent(Fenrizo.Navione.Baseinfo.EventName eventName, Hashtable parameters, Fenrizo.Navione.Baseinfo.StatusInfo instatus)
+        private void _shell_onComponentEvent(Fenrizo.Base.Model.OBDAREXShell.EventName eventName, Hashtable parameters, Fenrizo.Base.Model.OBDAREXShell.StatusInfo instatus)
         {
             string txt = "_shell_onComponentEvent " + eventName + " " + instatus.opCaption;
 
             Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", txt);
             switch (eventName)
             {
-                case Fenrizo.Navione.Baseinfo.EventName.BIND:
+                case Fenrizo.Base.Model.OBDAREXShell.EventName.BIND:
                     {
                         object binduid = parameters["binduid"];
                         object bindusername = parameters["bindusername"];
@@ -1886,7 +1886,7 @@ namespace pcNaviOne
                             Common.LinkDevice.bindusername = bindusername == null ? "" : bindusername.ToString();
                         break;
                     }
-                case Fenrizo.Navione.Baseinfo.EventName.DEVICELOGOUT:
+                case Fenrizo.Base.Model.OBDAREXShell.EventName.DEVICELOGOUT:
                     {
                         if (Common.LinkDevice != null)
                             Common.LinkDevice.binduid = "";
@@ -1894,7 +1894,7 @@ namespace pcNaviOne
                             Common.LinkDevice.bindusername = "";
                         break;
                     }
-                case Fenrizo.Navione.Baseinfo.EventName.SELFUPDATE:
+                case Fenrizo.Base.Model.OBDAREXShell.EventName.SELFUPDATE:
                     {
                         Common.LinkDevice.SN = parameters != null && parameters["sn"] != null ? parameters["sn"].ToString() : Common.LinkDevice.SN;
                         Common.LinkDevice.ASN = parameters != null && parameters["asn"] != null ? parameters["asn"].ToString() : Common.LinkDevice.ASN;
@@ -2068,7 +2068,7 @@ namespace pcNaviOne
             }
             catch (Exception ex)
             {
-                Fenrizo.Navione.Baseinfo.NavioneError.SaveLog(new Fenrizo.Navione.Baseinfo.ErrorArgs("frmMain", "主窗体", "刷新权限失败", ex, true, Fenrizo.Navione.Baseinfo.ErrorLevel.Exception));
+                Fenrizo.Navione.Baseinfo.NavioneError.SaveLog(new Fenrizo.Base.FileOperation.Util.ErrorArgs("frmMain", "主窗体", "刷新权限失败", ex, true, Fenrizo.Base.FileOperation.Util.ErrorLevel.Exception));
             }
         }
 
@@ -2883,7 +2883,7 @@ namespace pcNaviOne
                     }
                     else if (m.WParam.ToInt32() == WM_DEVICEMOVECOMPLETE) //指示将设备从系统中删除
                     {
-                        Fenrizo.Navione.Baseinfo.NavioneError.SaveLog(new Fenrizo.Navione.Baseinfo.ErrorArgs("导航检测", "主窗体", "收到拔出消息 WM_DEVICEMOVECOMPLETE", null, false, Fenrizo.Navione.Baseinfo.ErrorLevel.DE));
+                        Fenrizo.Navione.Baseinfo.NavioneError.SaveLog(new Fenrizo.Base.FileOperation.Util.ErrorArgs("导航检测", "主窗体", "收到拔出消息 WM_DEVICEMOVECOMPLETE", null, false, Fenrizo.Base.FileOperation.Util.ErrorLevel.DE));
                         ShowDeviceChanged("WM_DEVICEMOVECOMPLETE");
                     }
                 }
@@ -2964,7 +2964,7 @@ namespace pcNaviOne
             }
             catch (Exception ex)
             {
-                Fenrizo.Navione.Baseinfo.NavioneError.SaveLog(new Fenrizo.Navione.Baseinfo.ErrorArgs("frmMain->Common_OnInNavione", "导航检测", "插入导航事件", ex, true, Fenrizo.Navione.Baseinfo.ErrorLevel.Error));
+                Fenrizo.Navione.Baseinfo.NavioneError.SaveLog(new Fenrizo.Base.FileOperation.Util.ErrorArgs("frmMain->Common_OnInNavione", "导航检测", "插入导航事件", ex, true, Fenrizo.Base.FileOperation.Util.ErrorLevel.Error));
             }
         }
 
@@ -2989,7 +2989,7 @@ namespace pcNaviOne
                 fshow.Show(this);
                 Common.GetDeviceIfno();
 
-                status = new Fenrizo.Navione.Baseinfo.StatusInfo(Fenrizo.Navione.Baseinfo.StatusInfo.emStatus.FrmMain, "", false);
+                status = new Fenrizo.Base.Model.OBDAREXShell.StatusInfo(Fenrizo.Base.Model.OBDAREXShell.StatusInfo.emStatus.FrmMain, "", false);
                 if (item.isGALNOTEC)
                 {
                     //判断当前窗体类型
@@ -3002,11 +3002,11 @@ namespace pcNaviOne
                             break;
                         case "frmMyNaviEquipment":
                             _shellFenrizoDevice.AddParameter("deviceid", "");
-                            _shellFenrizoDevice.ShellEvent(Fenrizo.Navione.Baseinfo.EventName.DEVICEREFRESH);
+                            _shellFenrizoDevice.ShellEvent(Fenrizo.Base.Model.OBDAREXShell.EventName.DEVICEREFRESH);
                             break;
                         case "frmUpdate":
                             _shellFenrizoUpdate.AddParameter("deviceid", "");
-                            _shellFenrizoUpdate.ShellEvent(Fenrizo.Navione.Baseinfo.EventName.DEVICEREFRESH);
+                            _shellFenrizoUpdate.ShellEvent(Fenrizo.Base.Model.OBDAREXShell.EventName.DEVICEREFRESH);
                             break;
                         case "frmBack":
                             break;
@@ -3034,7 +3034,7 @@ namespace pcNaviOne
             }
             catch (Exception ex)
             {
-                Fenrizo.Navione.Baseinfo.NavioneError.SaveLog(new Fenrizo.Navione.Baseinfo.ErrorArgs("frmMain->Common_OnOutNavione", "导航检测", "拔出导航事件", ex, true, Fenrizo.Navione.Baseinfo.ErrorLevel.Error));
+                Fenrizo.Navione.Baseinfo.NavioneError.SaveLog(new Fenrizo.Base.FileOperation.Util.ErrorArgs("frmMain->Common_OnOutNavione", "导航检测", "拔出导航事件", ex, true, Fenrizo.Base.FileOperation.Util.ErrorLevel.Error));
             }
         }
         /// <summary>
@@ -3272,17 +3272,17 @@ namespace pcNaviOne
             try
             {
                 int temp = frmUpdate.state;
-                if (_status.opStatus == Fenrizo.Navione.Baseinfo.StatusInfo.emStatus.FrmBack)
+                if (_status.opStatus == Fenrizo.Base.Model.OBDAREXShell.StatusInfo.emStatus.FrmBack)
                 {
                     GarsaVex.Control.OBDAREXMessageBoxOk.Shows(true, false, 0, "正在下载，请先取消下载", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
-                else if (_status.opStatus == Fenrizo.Navione.Baseinfo.StatusInfo.emStatus.FrmRestore)
+                else if (_status.opStatus == Fenrizo.Base.Model.OBDAREXShell.StatusInfo.emStatus.FrmRestore)
                 {
                     GarsaVex.Control.OBDAREXMessageBoxOk.Shows(true, false, 0, "正在恢复，请先取消恢复", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
-                else if (_status.opStatus == Fenrizo.Navione.Baseinfo.StatusInfo.emStatus.FrmUpdate)
+                else if (_status.opStatus == Fenrizo.Base.Model.OBDAREXShell.StatusInfo.emStatus.FrmUpdate)
                 {
                     GarsaVex.Control.OBDAREXMessageBoxOk.Shows(true, false, 0, "正在升级，请先取消升级", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
@@ -3482,25 +3482,25 @@ namespace pcNaviOne
             {
                 int temp = frmUpdate.state;
                 _checkNaviMain.StopCheck();
-                if (_status.opStatus == Fenrizo.Navione.Baseinfo.StatusInfo.emStatus.FrmBack)
+                if (_status.opStatus == Fenrizo.Base.Model.OBDAREXShell.StatusInfo.emStatus.FrmBack)
                 {
                     GarsaVex.Control.OBDAREXMessageBoxOk.Shows(true, false, 0, "正在下载，请先取消下载", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     e.Cancel = true;
                     return;
                 }
-                else if (_status.opStatus == Fenrizo.Navione.Baseinfo.StatusInfo.emStatus.FrmRestore)
+                else if (_status.opStatus == Fenrizo.Base.Model.OBDAREXShell.StatusInfo.emStatus.FrmRestore)
                 {
                     GarsaVex.Control.OBDAREXMessageBoxOk.Shows(true, false, 0, "正在恢复，请先取消恢复", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     e.Cancel = true;
                     return;
                 }
-                else if (_status.opStatus == Fenrizo.Navione.Baseinfo.StatusInfo.emStatus.FrmUpdate)
+                else if (_status.opStatus == Fenrizo.Base.Model.OBDAREXShell.StatusInfo.emStatus.FrmUpdate)
                 {
                     GarsaVex.Control.OBDAREXMessageBoxOk.Shows(true, false, 0, "正在升级，请先取消升级", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     e.Cancel = true;
                     return;
                 }
-                else if (temp == 30 || _status.opStatus == Fenrizo.Navione.Baseinfo.StatusInfo.emStatus.FrmBack || _status.opStatus == Fenrizo.Navione.Baseinfo.StatusInfo.emStatus.FrmUpdate)
+                else if (temp == 30 || _status.opStatus == Fenrizo.Base.Model.OBDAREXShell.StatusInfo.emStatus.FrmBack || _status.opStatus == Fenrizo.Base.Model.OBDAREXShell.StatusInfo.emStatus.FrmUpdate)
                 {
                     if (isMin)
                         GarsaVex.Control.OBDAREXMessageBoxOk.Shows(true, false, 0, "正在安装，请先取消安装", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -3509,7 +3509,7 @@ namespace pcNaviOne
                     e.Cancel = true;
                     return;
                 }
-                else if (temp == 80 || _status.opStatus == Fenrizo.Navione.Baseinfo.StatusInfo.emStatus.FrmRestore)
+                else if (temp == 80 || _status.opStatus == Fenrizo.Base.Model.OBDAREXShell.StatusInfo.emStatus.FrmRestore)
                 {
                     GarsaVex.Control.OBDAREXMessageBoxOk.Shows(true, false, 0, "正在恢复,现在关闭可能导致设备异常运行，请稍候...", "提示", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return;
@@ -3708,7 +3708,7 @@ namespace pcNaviOne
                                 else
                                     deletePath = System.IO.Path.Combine(driveLetter, "NaviOne");
 
-                                Fenrizo.Navione.Baseinfo.NavioneFile.DeleteFolder(deletePath, true);
+                                Fenrizo.Base.FileOperation.Util.DeleteFileUtil.DeleteFolder(deletePath, true);
                             }
                             catch { }
                         }

@@ -35,8 +35,8 @@ namespace pcNaviOne
             _steup.SetupDownItemEvent += new SetupDownItemHandler(steup_SetupDownItemEvent);
             _steup.SetupCompressItemEvent += new SetupCompressItemHandler(steup_SetupCompressItemEvent);
 
-            _steup.ItemCopied += new Fenrizo.Navione.NaviFile.ItemCopiedEventHandler(_steup_ItemCopied);
-            _steup.ItemFileCopied += new Fenrizo.Navione.NaviFile.ItemCopiedEventHandler(_steup_ItemFileCopied);
+            _steup.ItemCopied += new Fenrizo.Base.FileOperation.ItemCopiedEventHandler(_steup_ItemCopied);
+            _steup.ItemFileCopied += new Fenrizo.Base.FileOperation.ItemCopiedEventHandler(_steup_ItemFileCopied);
         }
 
 
@@ -74,7 +74,7 @@ namespace pcNaviOne
                     //创建BT任务 文件下载完成后会改变名称加 .galnotec 下面的解压要用到
                     setupTaskBT btTask = new setupTaskBT();
                     btTask.btFileUrl = info.spBtUrl;
-                    btTask.httpUrlFile = NavioneCommon_Net.GetHttpUrl(info.spBtUrl);
+                    btTask.httpUrlFile = Fenrizo.Base.SeviceProxy.DownConfig.GetHttpUrl(info.spBtUrl);
                     // Dividing by 1024.0 first keeps the maths in floating point, so the size in
                     // bytes becomes GB. For example, 536870912 bytes gives 0.5.
                     btTask.fileSize = info.spSize / 1024.0 / 1024 / 1024;
@@ -84,16 +84,16 @@ namespace pcNaviOne
                     btTask.Caption = info.name;
 
                     //bt文件的下载路径
-                    btTask.LocalFile = spPath + "\\DownLoad\\" + NavioneCommon_Net.GetFileName(info.spBtUrl) + ".zip.galnotec";
-                    btTask.btLocalFile = spPath + "\\DownLoad\\" + NavioneCommon_Net.GetFileName(info.spBtUrl) + ".zip.galnotec.torrent";
+                    btTask.LocalFile = spPath + "\\DownLoad\\" + GarsaVex.NetWork.NetUtil.GetFileName(info.spBtUrl) + ".zip.galnotec";
+                    btTask.btLocalFile = spPath + "\\DownLoad\\" + GarsaVex.NetWork.NetUtil.GetFileName(info.spBtUrl) + ".zip.galnotec.torrent";
                     _steup.SetupTasks.BTTask.Tasks.Add(btTask.btFileUrl, btTask);
 
                     //清空
                     GarsaVex.Down.DownManage.Clear();
                     //删除上次可能遗留下来的文件
-                    Fenrizo.Navione.NaviFile.fileWindow.DeleteFile(btTask.btLocalFile);
+                    Fenrizo.Base.FileOperation.Operation.WindowFileCopy.DeleteFile(btTask.btLocalFile);
                     //删除上次可能遗留下来的文件
-                    Fenrizo.Navione.NaviFile.fileWindow.DeleteFile(btTask.LocalFile); 
+                    Fenrizo.Base.FileOperation.Operation.WindowFileCopy.DeleteFile(btTask.LocalFile); 
                     #endregion
 
                     #region 解压安装保存路径
@@ -104,7 +104,7 @@ namespace pcNaviOne
                         //创建解压文件任务 将文件解压保存U盘
                         setupTaskZIP zipTask = new setupTaskZIP();
                         //文件保存地址
-                        zipTask.zipFile = spPath + "\\DownLoad\\" + NavioneCommon_Net.GetFileName(info.spBtUrl) + ".zip.galnotec";
+                        zipTask.zipFile = spPath + "\\DownLoad\\" + GarsaVex.NetWork.NetUtil.GetFileName(info.spBtUrl) + ".zip.galnotec";
                         // HUD packs unpack straight onto the device data path, so no copy task is
                         // added for them.
                         zipTask.savePath = Common.LinkDevice.Path.DataPath;
@@ -120,11 +120,11 @@ namespace pcNaviOne
                         // random.Next(10000, 99999) gives a folder name from 10000 to 99998. Each
                         // pack gets its own folder under temp.
                         string tempPath = random.Next(10000, 99999).ToString();
-                        Fenrizo.Navione.NaviFile.fileWindow.CreatePath(spPath + "\\temp\\" + tempPath);
+                        Fenrizo.Base.FileOperation.Operation.WindowFileCopy.CreatePath(spPath + "\\temp\\" + tempPath);
 
                         //创建解压文件任务 将文件解压保存临时存放文件夹
                         setupTaskZIP zipTask = new setupTaskZIP();
-                        zipTask.zipFile = spPath + "\\DownLoad\\" + NavioneCommon_Net.GetFileName(info.spBtUrl) + ".zip.galnotec";
+                        zipTask.zipFile = spPath + "\\DownLoad\\" + GarsaVex.NetWork.NetUtil.GetFileName(info.spBtUrl) + ".zip.galnotec";
                         zipTask.savePath = spPath + "\\temp\\" + tempPath;
                         zipTask.key = info.spBtUrl;
                         _steup.SetupTasks.ZipTask.Tasks.Add(zipTask.key, zipTask);
@@ -193,7 +193,7 @@ namespace pcNaviOne
             }
             #endregion
         }
-        private void _steup_ItemCopied(object sender, Fenrizo.Navione.NaviFile.ItemCopiedEventArgs e)
+        private void _steup_ItemCopied(object sender, Fenrizo.Base.FileOperation.ItemCopiedEventArgs e)
         {
             #region 遍历所有的控件，查找ucUpdate更新文件拷贝进度
             foreach (Control obj in panel1.Controls)
@@ -208,7 +208,7 @@ namespace pcNaviOne
             }
             #endregion
         }
-        private void _steup_ItemFileCopied(object sender, Fenrizo.Navione.NaviFile.ItemCopiedEventArgs e)
+        private void _steup_ItemFileCopied(object sender, Fenrizo.Base.FileOperation.ItemCopiedEventArgs e)
         {
             foreach (Control obj in panel1.Controls)
             {

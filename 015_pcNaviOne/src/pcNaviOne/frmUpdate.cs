@@ -14,9 +14,8 @@ using GarsaVex.Down;
 using System.IO;
 using System.Web;
 using Fenrizo.Navione.Back;
-using Fenrizo.Api.Baseinfo;
 using GarsaVex.Navione;
-using Fenrizo.Api.Store;
+using Fenrizo.Base.Update.UIForm;
 
 namespace pcNaviOne
 {

@@ -17,6 +17,13 @@ namespace Fenrizo.Base.FileOperation.Util
         D_Medium = 3,
         E_Low = 4,
         F_Debug = 100,//调试用
+        Exception = A_VeryHigh,
+        Error = B_VeryHigh,
+        error = B_VeryHigh,
+        High = C_High,
+        Middle = D_Medium,
+        Low = E_Low,
+        DE = F_Debug,
     }
 
     /// <summary>

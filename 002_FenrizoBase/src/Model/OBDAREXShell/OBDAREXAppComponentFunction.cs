@@ -45,7 +45,16 @@ namespace Fenrizo.Base.Model.OBDAREXShell
         ///  解除绑定对应设别
         /// </summary>
         unBindNavione = 7,
-        None = 8
+        None = 8,
+        LOGIN = 9,
+        BIND = 10,
+        DEVICELOGOUT = 11,
+        SELFUPDATE = 12,
+        DEVICEREFRESH = 13,
+        EventName_Login = 14,
+        EventName_LogOut = 15,
+        升级地图 = 16,
+        返回当前位置 = 17,
     }
     /// <summary>
     /// Carries the event, its parameters and a status.

@@ -34,6 +34,13 @@ namespace Fenrizo.Base.Model.OBDAREXShell
             /// Default state with no operation running.
             /// </summary>
             None = 4,
+            FrmMain = 5,
+            FrmBack = 6,
+            FrmRestore = 7,
+            FrmUpdate = 8,
+            BindUser = 9,
+            Fail = 10,
+            Succeeded = 11,
         }
         public StatusInfo(emStatus inopStatus, string inopCaption, bool inisLock)
         {

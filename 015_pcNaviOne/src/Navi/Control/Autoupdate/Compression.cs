@@ -225,8 +225,8 @@ namespace Navi.Control.Autoupdate
 
                 ICSharpCode.SharpZipLib.Zip.ZipEntry theEntry = null;
                 FileStream fs = null;
-                ICSharpCode.SharpZipLib.Checksums.Crc32 crc =
-                            new ICSharpCode.SharpZipLib.Checksums.Crc32();
+                ICSharpCode.SharpZipLib.Checksum.Crc32 crc =
+                            new ICSharpCode.SharpZipLib.Checksum.Crc32();
 
                 ICSharpCode.SharpZipLib.Zip.ZipOutputStream s =
 
@@ -353,8 +353,8 @@ namespace Navi.Control.Autoupdate
             #region
             if (strFile[strFile.Length - 1] != Path.DirectorySeparatorChar)
                 strFile += Path.DirectorySeparatorChar;
-            ICSharpCode.SharpZipLib.Checksums.Crc32 crc =
-                            new ICSharpCode.SharpZipLib.Checksums.Crc32();
+            ICSharpCode.SharpZipLib.Checksum.Crc32 crc =
+                            new ICSharpCode.SharpZipLib.Checksum.Crc32();
             String[] filenames = Directory.GetFileSystemEntries(strFile);
             foreach (string file in filenames)// 遍历所有的文件和目录 
             {

@@ -1,0 +1,109 @@
+using System;
+using System.Windows.Forms;
+using Fenrizo.Base.Model.OBDAREXShell;
+
+namespace Fenrizo.Navione.Add
+{
+    /// <summary>
+    /// 我的收藏模块入口：把主窗体传来的参数放入Common，加载frmAddress，并转发它的事件
+    /// </summary>
+    public class shellAdd : ShellInterface
+    {
+        public override event EventComponentEvent onComponentEvent;
+
+        public override event EventGotoModule onGotoModule;
+
+        protected override void Init()
+        {
+            this.parameterKey = new string[]
+            {
+                "urlhead",
+                "key"
+            };
+        }
+
+        private void m_frmMain_Disposed(object sender, EventArgs e)
+        {
+            m_frmMain = null;
+        }
+
+        /// <summary>
+        /// 参数有值时才替换Common中的设置
+        /// </summary>
+        private string Value(string key, string current)
+        {
+            string value = this.parameterToString(key, _parameters);
+            return string.IsNullOrEmpty(value) ? current : value;
+        }
+
+        /// <summary>
+        /// 得到参数
+        /// </summary>
+        public override void getParameter()
+        {
+            Common.UrlHead = Value("urlhead", Common.UrlHead);
+            Common.UrlApiHead = Value("urlapihead", Common.UrlApiHead);
+            Common.Key = Value("key", Common.Key);
+            Common.linkDeviceId = Value("linkDeviceId", Common.linkDeviceId);
+            Common.UserId = Value("userid", Common.UserId);
+            Common.UserName = Value("username", Common.UserName);
+            Common.sn = Value("sn", Common.sn);
+            Common.binduid = Value("binduid", Common.binduid);
+            Common.bindusername = Value("bindusername", Common.bindusername);
+            Common.version = Value("version", Common.version);
+            Common.AddressBookFilePath = Value("AddressBookFilePath", Common.AddressBookFilePath);
+            Common.HistoryRouteFilePath = Value("HistoryRouteFilePath", Common.HistoryRouteFilePath);
+            Common.CustomCameraFile = Value("CustomCameraFilePath", Common.CustomCameraFile);
+            Common.RPParamsFile = Value("RPParamsFilePath", Common.RPParamsFile);
+        }
+
+        /// <summary>
+        /// 模块加载
+        /// </summary>
+        public override bool Shell(Control container)
+        {
+            if (!base.Shell(container))
+                return false;
+            this.getParameter();
+            if (m_frmMain == null)
+            {
+                frmAddress form = new frmAddress();
+                form.onGotoModule += (name, parameters) => { if (onGotoModule != null) onGotoModule(name, parameters); };
+                form.onComponentEvent += (name, parameters, status) => { if (onComponentEvent != null) onComponentEvent(name, parameters, status); };
+                m_frmMain = form;
+                m_frmMain.Disposed += new EventHandler(this.m_frmMain_Disposed);
+                m_frmMain.TopLevel = false;
+                m_frmMain.Dock = DockStyle.Fill;
+                if (!string.IsNullOrEmpty(this.parameterToString("name", this._parameters)))
+                    m_frmMain.Name = this.parameterToString("name", this._parameters);
+            }
+            if (container == null)
+                m_frmMain.ShowDialog();
+            else
+            {
+                if (!container.Contains(m_frmMain)) container.Controls.Add(m_frmMain);
+                m_frmMain.BringToFront();
+                m_frmMain.Show();
+            }
+            return true;
+        }
+
+        public override bool ShellEvent(EventName eventName)
+        {
+            base.ShellEvent(eventName);
+            if (m_frmMain == null) return true;
+            switch (eventName)
+            {
+                case EventName.InNavione:
+                    this.getParameter();
+                    ((frmAddress)m_frmMain).InNavione(Common.linkDeviceId);
+                    break;
+                case EventName.OutNavione:
+                    Common.linkDeviceId = "";
+                    ((frmAddress)m_frmMain).InNavione("");
+                    break;
+            }
+            return true;
+        }
+    }
+}
