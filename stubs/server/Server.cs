@@ -19,6 +19,8 @@
 //   <data>/<host>/pc_api/kept/<ac>.xml   what the reports (speeds, card sizes, logs) sent, kept
 //   <data>/<host>/<ac>/<key>.json        the data of nav/api getmodel (tno) and getnavionefiles (ver)
 //   <data>/<host>/getmapconfig/<id>/     a map config's files, listed with their sizes and MD5s
+//   <data>/<host>/<mod>.html             the page of index.php?mod=<mod> (pc_hot …)
+//   <data>/<host>/kept/pc_count.txt      the statistics sent (mod=pc_count), a query a line
 //   <data>/<host>/gethead.txt            the HTTP seed head that pc_api gethead and getHead.php
 //                                        give, packed as the clients unpack it
 // Usage: server.exe <data folder> <port>   (listens on 127.0.0.1)
@@ -88,6 +90,7 @@ namespace Stubs.Server
             { "pc_api/downloadspeeddetail", Keep },
             { "pc_api/savelog", Keep },
             { "pc_api/gethead", Head },
+            { "pc_count/", Count },
         };
 
         public static void Main(string[] args)
@@ -187,6 +190,9 @@ namespace Stubs.Server
                 return action(request);
             if (request.Path.EndsWith("/getHead.php"))
                 return Head(request);
+            string page = request.Query["mod"] == null ? null : HostFile(request.Host, request.Query["mod"] + ".html");
+            if (page != null && File.Exists(page))
+                return new Response { ContentType = "text/html; charset=utf-8", Body = File.ReadAllBytes(page) };
             string file = HostFile(request.Host, request.Path);
             byte[] body;
             if (file != null && File.Exists(file))
@@ -276,12 +282,27 @@ namespace Stubs.Server
             XmlDocument body = Body(request);
             string name = body.SelectSingleNode("/root/login/id").InnerText, password = body.SelectSingleNode("/root/login/password").InnerText;
             XmlElement user = Load(request, "pc_api/users.xml", "users").SelectNodes("/users/user").OfType<XmlElement>()
-                .FirstOrDefault(u => u.GetAttribute("name") == name && u.GetAttribute("password") == password);
+                .FirstOrDefault(u => u.GetAttribute("name") == name && Password(u.GetAttribute("password"), password));
             if (user == null)
                 return Xml("<result><status>1</status><msg></msg></result><login><status>0</status><msg>用户名或密码错误</msg></login>");
             return Xml("<result><status>1</status><msg></msg></result><login><status>1</status><msg>登录成功</msg><userinfo>"
                 + "<uid>" + Text(user.GetAttribute("uid")) + "</uid><uname>" + Text(name) + "</uname><ukey>" + Text(user.GetAttribute("ukey"))
                 + "</ukey><uimagehead>" + Text(user.GetAttribute("uimagehead")) + "</uimagehead></userinfo></login>");
+        }
+
+        /// <summary>
+        /// Whether a sign-in's password is the user's: sent as it is, as its MD5 (hex), or as the MD5
+        /// with "AA" put in at the place that its two leading digits give.
+        /// </summary>
+        static bool Password(string kept, string sent)
+        {
+            string md5;
+            using (MD5 hash = MD5.Create())
+                md5 = BitConverter.ToString(hash.ComputeHash(Encoding.UTF8.GetBytes(kept))).Replace("-", "").ToLower();
+            int at;
+            if (sent.Length == 36 && int.TryParse(sent.Substring(0, 2), out at) && at >= 1 && at <= 33 && sent.Substring(at + 1, 2) == "AA")
+                sent = sent.Substring(2).Remove(at - 1, 2);
+            return sent == kept || sent == md5;
         }
 
         /// <summary>pc_api ac=deviceinfo: the devices of a user.</summary>
@@ -490,6 +511,18 @@ namespace Stubs.Server
             using (MD5 hash = MD5.Create())
                 md5 = BitConverter.ToString(hash.ComputeHash(Encoding.UTF8.GetBytes(head))).Replace("-", "").ToLower();
             return new Response { ContentType = "text/plain; charset=utf-8", Body = Encoding.UTF8.GetBytes(first.ToString("00") + packed.Substring(0, first) + md5 + packed.Substring(first)) };
+        }
+
+        /// <summary>pc_count: each statistic's query is kept, a line each, in kept/pc_count.txt.</summary>
+        static Response Count(Request request)
+        {
+            lock (store)
+            {
+                string file = HostFile(request.Host, "kept/pc_count.txt");
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                File.AppendAllText(file, HttpUtility.UrlDecode(request.Query.ToString()) + "\n");
+            }
+            return Response.Text(200, "1");
         }
 
         /// <summary>Reports (speeds, card sizes, logs): each body is kept under kept/&lt;ac&gt;.xml.</summary>

@@ -7,6 +7,11 @@ namespace GarsaVex.Control
     /// </summary>
     public class LoadingProgress : System.Windows.Forms.Control
     {
+        public LoadingProgress()
+        {
+            SetStyle(System.Windows.Forms.ControlStyles.SupportsTransparentBackColor, true);
+        }
+
         public Color BaseColor { get; set; }
     }
 }

@@ -28,7 +28,8 @@ namespace pcNaviOne
             Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
             AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(CurrentDomain_UnhandledException);
             Inits();
-            Thread.CurrentThread.TrySetApartmentState(ApartmentState.STA);
+            // Mono refuses the call on a running thread; [STAThread] has set the apartment already.
+            try { Thread.CurrentThread.TrySetApartmentState(ApartmentState.STA); } catch (ThreadStateException) { }
             string setUpStatFlag = "";
             try
             {
@@ -83,16 +84,16 @@ namespace pcNaviOne
 
                     Application.EnableVisualStyles();
                     Application.SetCompatibleTextRenderingDefault(false);
+                    try
+                    {
+                        StatThread statT = new StatThread();
+                        statT.start();
+                    }
+                    catch
+                    {
+                    }
                     if (setUpStatFlag == "1")
                     {
-                        try
-                        {
-                            StatThread statT = new StatThread();
-                            statT.start();
-                        }
-                        catch
-                        {
-                        }
                         Common.stat("", "", "安装量统计", "1");
                         IniFile.IniWriteValue(filePath, "System", "setupstatflag", "");
                     }

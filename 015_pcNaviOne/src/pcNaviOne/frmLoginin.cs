@@ -10,6 +10,7 @@ namespace pcNaviOne
         public frmLoginin()
         {
             FormBorderStyle = FormBorderStyle.None;
+            StartPosition = FormStartPosition.Manual;
             Name = "frmLoginin";
         }
     }

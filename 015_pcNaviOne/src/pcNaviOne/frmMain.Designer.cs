@@ -2975,7 +2975,6 @@ namespace pcNaviOne
             {
                 if (item == null)
                     item = new GarsaVex.NetWork.DeviceInfo();
-                timer1.Enabled = false;
                     item.Link = false;
                     lblDevice.Text = "设备未连接";
                     picDevice.Image = global::pcNaviOne.Resource1.Device1;
@@ -3449,7 +3448,7 @@ namespace pcNaviOne
         {
             Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "frmMain_Load");
             
-            timer1.Enabled = false;
+            timer1.Enabled = true;
             Inits();//初始化窗体
             LoadData();
             try
@@ -3570,7 +3569,6 @@ namespace pcNaviOne
             if (_inNavioneflag && Common.LinkDevice != null && Common.LinkDevice.isGALNOTEC)
             {
                 _inNavioneflag = false;
-                timer1.Enabled = false;
                 GotoModule("frmMyNaviEquipment", true, true);
             }
             else

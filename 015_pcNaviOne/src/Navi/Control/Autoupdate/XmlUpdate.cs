@@ -437,7 +437,7 @@ namespace Navi.Control.Autoupdate
      
         private static string GetTargetPath(string basePath, string target)
         {
-            string root = Path.GetFullPath(basePath.Length == 0 ? "\\" : basePath).TrimEnd('\\', '/') + "\\";
+            string root = Path.GetFullPath(basePath.Length == 0 ? "\\" : basePath).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
             if (!Path.GetFullPath(target).StartsWith(root, StringComparison.OrdinalIgnoreCase))
                 throw new IOException("Invalid file name: " + target);
             return target;
