@@ -11,7 +11,8 @@
 //                                        with the MD5 of each file
 //   <data>/<host>/pc_api/users.xml       <users><user uid name password ukey uimagehead/></users>:
 //                                        sign-in accepts these users (a plain stand-in)
-//   <data>/<host>/pc_api/devices.xml     the users' devices, kept as adddevice sends them
+//   <data>/<host>/pc_api/devices.xml     the users' devices, kept as adddevice sends them (also
+//                                        cldpnd get-navigator-info by SN and bind-navigator)
 //   <data>/<host>/pc_api/versions.xml    <versions><version name resolution verno vername verlink
 //                                        maxcapacity upgradesize …/></versions>: the map versions
 //   <data>/<host>/pc_api/messages.xml    <messages><message uid typename count/></messages>
@@ -91,6 +92,8 @@ namespace Stubs.Server
             { "pc_api/savelog", Keep },
             { "pc_api/gethead", Head },
             { "pc_count/", Count },
+            { "cldpnd/get-navigator-info", NavigatorInfo },
+            { "cldpnd/bind-navigator", BindNavigator },
         };
 
         public static void Main(string[] args)
@@ -511,6 +514,43 @@ namespace Stubs.Server
             using (MD5 hash = MD5.Create())
                 md5 = BitConverter.ToString(hash.ComputeHash(Encoding.UTF8.GetBytes(head))).Replace("-", "").ToLower();
             return new Response { ContentType = "text/plain; charset=utf-8", Body = Encoding.UTF8.GetBytes(first.ToString("00") + packed.Substring(0, first) + md5 + packed.Substring(first)) };
+        }
+
+        static NameValueCollection Form(Request request)
+        {
+            return HttpUtility.ParseQueryString(Encoding.UTF8.GetString(request.Body));
+        }
+
+        static string Field(XmlElement device, string name)
+        {
+            return device[name] == null ? "" : device[name].InnerText;
+        }
+
+        /// <summary>cldpnd ac=get-navigator-info (a form with sn …): the kept device with that SN, as JSON.</summary>
+        static Response NavigatorInfo(Request request)
+        {
+            string sn = Form(request)["sn"];
+            XmlElement device = Devices(request, d => Device(d, "feature", sn));
+            if (device == null) return Json("{\"result\":0,\"msg\":\"没有找到该设备\",\"data\":null}");
+            XmlElement user = User(request, u => u.GetAttribute("uid") == Field(device, "binduid"));
+            return Json("{\"result\":1,\"msg\":\"\",\"data\":{\"id\":" + Field(device, "id") + string.Concat(new[] { "name", "version", "newversion", "newversionname", "newversionurl", "binduid" }
+                .Select(n => ",\"" + n + "\":\"" + HttpUtility.JavaScriptStringEncode(Field(device, n)) + "\""))
+                + ",\"asn\":\"" + HttpUtility.JavaScriptStringEncode(Field(device, "activatid")) + "\",\"bindusername\":\""
+                + HttpUtility.JavaScriptStringEncode(user == null ? "" : user.GetAttribute("name")) + "\"}}");
+        }
+
+        /// <summary>cldpnd ac=bind-navigator&amp;key= (a form with deviceId, bind): binds the device to the key's user, or unbinds it.</summary>
+        static Response BindNavigator(Request request)
+        {
+            NameValueCollection form = Form(request);
+            XmlElement user = User(request, u => u.GetAttribute("ukey") == request.Query["key"]);
+            bool found = user != null && Devices(request, d =>
+            {
+                XmlElement device = Device(d, "id", form["deviceId"]);
+                if (device != null) Set(device, "binduid", form["bind"] == "1" ? user.GetAttribute("uid") : "");
+                return device != null;
+            });
+            return Json(found ? "{\"result\":1,\"msg\":\"\"}" : "{\"result\":0,\"msg\":\"绑定失败\"}");
         }
 
         /// <summary>pc_count: each statistic's query is kept, a line each, in kept/pc_count.txt.</summary>

@@ -25,10 +25,25 @@ static char *trim(char *s)
     return s;
 }
 
+/* A Windows path as this machine names it: '\\' separates folders there as '/' does. */
+static const char *unix_path(const char *path, char *buf, size_t size)
+{
+    size_t i;
+    for (i = 0; path[i] && i + 1 < size; i++) buf[i] = path[i] == '\\' ? '/' : path[i];
+    buf[i] = 0;
+    return buf;
+}
+
+static FILE *open_file(const char *path, const char *mode)
+{
+    char buf[4096];
+    return fopen(unix_path(path, buf, sizeof buf), mode);
+}
+
 /* Reads the whole file; NULL when it can't be read. */
 static char *read_all(const char *path)
 {
-    FILE *f = fopen(path, "rb");
+    FILE *f = open_file(path, "rb");
     long n;
     char *buf;
     if (!f) return NULL;
@@ -95,7 +110,7 @@ int WritePrivateProfileString(const char *section, const char *key, const char *
     FILE *out;
     int in = 0, done = 0;
     if (!section) { free(text); return 0; }
-    out = fopen(path, "wb");
+    out = open_file(path, "wb");
     if (!out) { free(text); return 0; }
     for (line = text ? strtok_r(text, "\r\n", &save) : NULL; line; line = strtok_r(NULL, "\r\n", &save)) {
         char *t = trim(line);
@@ -147,7 +162,8 @@ int InternetSetCookie(const char *url, const char *name, const char *data)
 int GetDiskFreeSpaceEx(const char *dir, long long *avail, long long *total, long long *totalFree)
 {
     struct statvfs s;
-    if (statvfs(dir, &s) != 0) return 0;
+    char buf[4096];
+    if (statvfs(unix_path(dir, buf, sizeof buf), &s) != 0) return 0;
     if (avail) *avail = (long long)s.f_bavail * s.f_frsize;
     if (total) *total = (long long)s.f_blocks * s.f_frsize;
     if (totalFree) *totalFree = (long long)s.f_bfree * s.f_frsize;
@@ -222,7 +238,7 @@ void *GetConfigInfo(const char *path)
 
 int SetConfigInfo(const char *path, const struct config_info *info)
 {
-    FILE *f = fopen(path, "wb");
+    FILE *f = open_file(path, "wb");
     if (!f) return 1;
     fprintf(f, "screenWidth=%d\r\nscreenHeight=%d\r\nGPS_Port=%.8s\r\nGPS_BaudRate=%d\r\nencryptID=%d\r\nvolumeType=%d\r\n",
             info->screenWidth, info->screenHeight, info->GPS_Port, info->GPS_BaudRate, info->encryptID, info->volumeType);

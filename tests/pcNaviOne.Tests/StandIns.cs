@@ -128,6 +128,8 @@ namespace pcNaviOne.Tests
     public sealed class User : IDisposable
     {
         public readonly List<string> Seen = new List<string>();
+        /// <summary>What the user does with a window that is no message box (a dialog to fill in).</summary>
+        public Action<Form> Other;
         readonly string clickLeftOn;
         readonly HashSet<Form> known = new HashSet<Form>();
         readonly Thread thread;
@@ -165,6 +167,7 @@ namespace pcNaviOne.Tests
             // frmMessages, the one message box, is compiled into both programs.
             if (form.GetType().Name != "frmMessages")
             {
+                if (Other != null) Other(form);
                 Control state = form.Controls.Find("lblState", true).FirstOrDefault();
                 if (state == null) return;
                 Note(state.Text);

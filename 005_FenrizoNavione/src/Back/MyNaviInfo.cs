@@ -294,7 +294,10 @@ namespace Fenrizo.Navione.Back
             }
         }
 
-        private static string _key = "FILE_ENCRYPTION_KEY_PLACEHOLDER";
+        /// <summary>
+        /// navi.obdarex 的密钥：读写该文件的各处共用
+        /// </summary>
+        public static string _key = "FILE_ENCRYPTION_KEY_PLACEHOLDER";
 
         /// <summary>
         /// Replaces only the user record. Existing devices are kept, and an unreadable or missing

@@ -32,6 +32,11 @@ namespace GarsaVex.Navione
         private Timer timer;
         private readonly object sync = new object();
 
+        /// <summary>
+        /// 启动检测的线程（窗体的界面线程）：插入、拔出事件在此线程上触发
+        /// </summary>
+        private SynchronizationContext context;
+
         public checkNaviMain()
         {
             NaviOneDetector.NaviOneDetector.Instance.OnNaviOneChangeEvent += Detector_OnNaviOneChangeEvent;
@@ -39,6 +44,7 @@ namespace GarsaVex.Navione
 
         public void StartCheck()
         {
+            context = SynchronizationContext.Current;
             NaviOneDetector.NaviOneDetector.Instance.StartCheck();
             lock (sync)
                 if (timer == null)
@@ -92,8 +98,8 @@ namespace GarsaVex.Navione
                     if (onCheckNavione != null)
                         onCheckNavione(this, source, ref sel);
                     linkDevice = sel;
-                    if (InNavioneEvent != null)
-                        InNavioneEvent(this, new ckNavioneEventArgs(device.NaviPath, true));
+                    string path = device.NaviPath;
+                    Raise(() => { if (InNavioneEvent != null) InNavioneEvent(this, new ckNavioneEventArgs(path, true)); });
                 }
             }
             else if (e.mNotfiyType == NotfiyType.Remove && linkDevice != null)
@@ -102,10 +108,18 @@ namespace GarsaVex.Navione
                 {
                     if (device.SN != linkDevice.SN) continue;
                     linkDevice = null;
-                    if (OutNavioneEvent != null)
-                        OutNavioneEvent(this, new ckNavioneEventArgs(device.NaviPath, false));
+                    string path = device.NaviPath;
+                    Raise(() => { if (OutNavioneEvent != null) OutNavioneEvent(this, new ckNavioneEventArgs(path, false)); });
                 }
             }
+        }
+
+        private void Raise(System.Action raise)
+        {
+            if (context != null)
+                context.Post(state => raise(), null);
+            else
+                raise();
         }
     }
 }

@@ -3379,7 +3379,7 @@ namespace pcNaviOne
 
                         CfgFile.NaviInfo = new List<MyNaviInfo.tagNAVI_Info>(20);
 
-                        MyNaviInfo.DecryptFile(denfilepath, enfilepath, "FILE_KEY_PLACEHOLDER");
+                        MyNaviInfo.DecryptFile(denfilepath, enfilepath, MyNaviInfo._key);
 
                         CfgFile = CfgFile.ReadCFGInfo(Application.StartupPath + "\\naviInfo.obdarex");
                         MyNaviInfo.tagNAVI_Info lclTagNavi_Info = new MyNaviInfo.tagNAVI_Info();
@@ -3426,7 +3426,7 @@ namespace pcNaviOne
                         }
                         CfgFile.NaviInfo.Add(lclTagNavi_Info);
                         File.WriteAllBytes(enfilepath, CfgFile.GetBytesByNaviInfo(CfgFile, lclTagUser_Info));
-                        MyNaviInfo.EncryptFile(enfilepath, denfilepath, "FILE_KEY_PLACEHOLDER");
+                        MyNaviInfo.EncryptFile(enfilepath, denfilepath, MyNaviInfo._key);
                         File.Delete(enfilepath);
                         return true;
                     }

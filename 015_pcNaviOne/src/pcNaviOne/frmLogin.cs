@@ -150,7 +150,7 @@ namespace pcNaviOne
                         if (System.IO.File.Exists(System.Windows.Forms.Application.StartupPath + "\\naviInfo.obdarex"))
                             System.IO.File.Delete(System.Windows.Forms.Application.StartupPath + "\\naviInfo.obdarex");
                         System.IO.File.WriteAllBytes(System.Windows.Forms.Application.StartupPath + "\\naviInfo.obdarex", this.info.GetBytesByNaviInfo(this.info, users));
-                        MyNaviInfo.EncryptFile(enfilepath, denfilepath, "ENCRYPTION_KEY_PLACEHOLDER");
+                        MyNaviInfo.EncryptFile(enfilepath, denfilepath, MyNaviInfo._key);
                         System.IO.File.Delete(enfilepath);
                     }
                     catch (Exception ex)

@@ -102,7 +102,7 @@ namespace pcNaviOne
                     bool returnValue = InternetGetConnectedState(out connectionDescription, 0);
                     if (File.Exists(denfilepath))
                     {
-                        MyNaviInfo.DecryptFile(denfilepath, enfilepath, "<navi-file-key>");
+                        MyNaviInfo.DecryptFile(denfilepath, enfilepath, MyNaviInfo._key);
                         info = info.ReadCFGInfo(enfilepath);
                         File.Delete(enfilepath);
                     }
@@ -386,7 +386,7 @@ namespace pcNaviOne
                         }
                     }
                     File.WriteAllBytes(Application.StartupPath + "\\naviInfo.obdarex", info.GetBytesByNaviInfo(info, m_user_info));
-                    MyNaviInfo.EncryptFile(enfilepath, denfilepath, "<navi-file-key>");
+                    MyNaviInfo.EncryptFile(enfilepath, denfilepath, MyNaviInfo._key);
                     File.Delete(enfilepath);
                     //设置当前在线用户对象
                     Common.loginuser = loginuser;

@@ -1,0 +1,286 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using GarsaVex.Control;
+using GarsaVex.Navione;
+using GarsaVex.NaviOneDetector;
+using Xunit;
+
+namespace pcNaviOne.Tests
+{
+    /// <summary>
+    /// pcNaviOne.exe started once, as a user starts it (Program.Main on the UI thread), for the
+    /// tests of its main window. Closing it runs Quit, which ends the process, the test host here:
+    /// the window is closed without it when the tests are done, and what it left listening (its
+    /// device check, its download handler) is let go.
+    /// </summary>
+    public sealed class Running : IDisposable
+    {
+        public static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "pcnavione-start-" + Guid.NewGuid().ToString("N"));
+        public readonly User User = new User();
+        public DateTime Started;
+        public frmMain Main;
+        Program program;
+        Task run;
+
+        public static void Serve(Server server)
+        {
+            server.Put("navione.navisite.example/pc_api/users.xml", "<users><user uid=\"7\" name=\"demo\" password=\"secret\" ukey=\"K7\" kmoney=\"5\" /></users>");
+            server.Put("navione.navisite.example/pc_api/messages.xml", "<messages><message uid=\"7\" typename=\"system\" count=\"3\" /></messages>");
+            server.Put("navione.navisite.example/pc_api/devices.xml", "<devices><device uid=\"7\"><id>1</id><name>车载一号</name><feature>SN9</feature><version>K5301-A12B3</version><activatid>ASN9</activatid><upstatus>0</upstatus></device></devices>");
+            server.Put("update.example/pcliveupdate/liveUpdate.xml", "<AutoUpdater><Url>http://update.example/pcliveupdate/</Url><Application><EntryPoint>NaviUpdate.exe</EntryPoint></Application><Files><File Name=\"NaviUpdate.exe\" Ver=\"2\" ZIPFILE=\"\" /></Files></AutoUpdater>");
+            File.Copy(Path.Combine(Bin, "NaviUpdate.exe"), Path.Combine(server.Data, "update.example/pcliveupdate/NaviUpdate.exe"));
+        }
+
+        public void Start(Server server)
+        {
+            if (Main != null) return;
+            server.Clear();
+            Serve(server);
+            Directory.CreateDirectory(Folder);
+            Environment.CurrentDirectory = Bin;
+            Environment.SetEnvironmentVariable("ADB_DEVICES", Path.Combine(Folder, "devices"));
+            File.WriteAllText(Path.Combine(Bin, "system.ini"), "[Config]\r\nfiledown=" + Folder + "\r\n");
+            foreach (string file in new[] { "liveUpdate.xml", "navi.obdarex" })
+                File.Delete(Path.Combine(Bin, file));
+            // DownManage's first use is the download tests' (the BT SDK's licence message).
+            Assert.NotNull(Downloads.FirstUse);
+            program = new Program();
+            Started = DateTime.UtcNow.AddSeconds(-1);
+            run = Task.Run(() => Ui.Run(() => typeof(frmMain).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] })));
+            Downloads.Until(() => (Main = Application.OpenForms.OfType<frmMain>().FirstOrDefault(f => f.IsHandleCreated && f.Visible)) != null);
+        }
+
+        public T On<T>(Func<T> action)
+        {
+            return (T)Main.Invoke(action);
+        }
+
+        public object Call(object target, string method, params object[] args)
+        {
+            MethodInfo found = null;
+            for (Type type = target.GetType(); found == null; type = type.BaseType)
+                found = type.GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+            return On(() => found.Invoke(target, args));
+        }
+
+        public T Find<T>(string name) where T : Control
+        {
+            return On(() => (T)Main.Controls.Find(name, true).FirstOrDefault());
+        }
+
+        /// <summary>A click on a control of the main window, as the mouse gives it.</summary>
+        public void Click(string name)
+        {
+            Control control = Find<Control>(name);
+            On(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty }));
+        }
+
+        static Delegate Handler(Type type, object target, string method)
+        {
+            return Delegate.CreateDelegate(type, target, target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance));
+        }
+
+        public void Dispose()
+        {
+            if (Main == null) return;
+            On(() =>
+            {
+                Main.FormClosing -= (FormClosingEventHandler)Handler(typeof(FormClosingEventHandler), Main, "frmMain_FormClosing");
+                Main.FormClosed -= (FormClosedEventHandler)Handler(typeof(FormClosedEventHandler), Main, "frmMain_FormClosed");
+                GarsaVex.Down.DownManage.OnDownloadEnded -= (GarsaVex.Down.EventDownloadEnded)Handler(typeof(GarsaVex.Down.EventDownloadEnded), Main, "DownManage_OnDownloadEnded");
+                checkNaviMain check = (checkNaviMain)typeof(frmMain).GetField("_checkNaviMain", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Main);
+                check.StopCheck();
+                NaviOneDetector.Instance.OnNaviOneChangeEvent -= (NaviOneDetectorEventHandler)Handler(typeof(NaviOneDetectorEventHandler), check, "Detector_OnNaviOneChangeEvent");
+                Main.Close();
+                return 0;
+            });
+            run.Wait();
+            NaviOneDetector.IsAdbRun = false;
+            User.Dispose();
+            program.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// The jobs of pcNaviOne's start and main window: the start, login, the menus and a unit coming
+    /// and going, with the stand-in server and the adb stand-in.
+    /// </summary>
+    [Collection("server")]
+    public class StartTests : IClassFixture<Running>
+    {
+        readonly Running app;
+        readonly Server server;
+        static readonly Type common = typeof(frmMain).Assembly.GetType("pcNaviOne.Common");
+
+        /// <summary>The signed-in user (Common, internal to the program).</summary>
+        static GarsaVex.NetWork.UserInfo LoginUser
+        {
+            get { return (GarsaVex.NetWork.UserInfo)common.GetProperty("loginuser").GetValue(null); }
+            set { common.GetProperty("loginuser").SetValue(null, value); }
+        }
+
+        public StartTests(Server server, Running app)
+        {
+            this.server = server;
+            this.app = app;
+            app.Start(server);
+        }
+
+        string Ini(string section, string key)
+        {
+            return IniFile.IniReadValue(Path.Combine(Running.Bin, "system.ini"), section, key);
+        }
+
+        void SetIni(string section, string key, string value)
+        {
+            IniFile.IniWriteValue(Path.Combine(Running.Bin, "system.ini"), section, key, value);
+        }
+
+        bool Seen(string text)
+        {
+            lock (app.User.Seen) return app.User.Seen.Any(s => s != null && s.Contains(text));
+        }
+
+        /// <summary>Signs in through the home page's login panel, as typed there.</summary>
+        void LogIn(string name, string password)
+        {
+            app.Call(app.Main, "GotoModule", "frmIndex", true, true);
+            frmLoginin panel = app.Find<frmLoginin>("frmLoginin");
+            app.On(() => panel.Controls.Find("txtUserName", true)[0].Text = name);
+            app.On(() => panel.Controls.Find("txtPassWord", true)[0].Text = password);
+            app.Call(panel, "picLogin_Click", null, EventArgs.Empty);
+        }
+
+        [Fact]
+        public void TheStartRefreshesTheUpdaterShowsTheHomePageAndASecondStartRaisesIt()
+        {
+            // NaviUpdate.exe and the list it came from, taken from the server's liveUpdate.xml.
+            Assert.True(File.GetLastWriteTimeUtc(Path.Combine(Running.Bin, "NaviUpdate.exe")) >= app.Started);
+            Assert.True(File.Exists(Path.Combine(Running.Bin, "liveUpdate.xml")));
+            Assert.NotNull(app.Find<frmLoginMain>("frmIndex"));
+
+            app.On(() => app.Main.WindowState = FormWindowState.Minimized);
+            // A second start, while two processes go by the program's name (Mono names the first
+            // one mono): it leaves the flag for the first to come forward, and ends.
+            string copy = Path.Combine(app.Folder, "pcNaviOne");
+            File.Copy("/bin/sleep", copy, true);
+            Process[] running = { Process.Start(copy, "60"), Process.Start(copy, "60") };
+            try
+            {
+                Process second = Process.Start(new ProcessStartInfo("mono", "pcNaviOne.exe") { WorkingDirectory = Running.Bin, UseShellExecute = false });
+                Assert.True(second.WaitForExit(60000));
+                Downloads.Until(() => Ini("SoftWare", "AppOpenFlag") == "0");
+                Assert.Equal(FormWindowState.Normal, app.On(() => app.Main.WindowState));
+            }
+            finally
+            {
+                foreach (Process process in running) process.Kill();
+            }
+        }
+
+        [Fact]
+        public void LoginChecksItsFieldsShowsTheUserAndLogsInAgainByItself()
+        {
+            LogIn("demo", "");
+            Assert.True(Seen("请输入密码！"));
+            LogIn("demo", "wrong");
+            Assert.True(Seen("帐号或密码错误"));
+            Assert.Null(LoginUser);
+
+            LogIn("demo", "secret");
+            Downloads.Until(() => app.Find<Label>("lblUserName").Text == "demo");
+            Assert.Equal("K币:5", app.Find<Label>("kmoney").Text);
+            Assert.Equal("3", app.Find<Label>("labHomeMsgNum").Text);
+            Assert.Equal("车载一号", Assert.Single((System.Collections.Generic.List<GarsaVex.NetWork.DeviceInfo>)common.GetProperty("Devices").GetValue(null)).name);
+            Assert.NotNull(app.Find<frmMacInfoNew>("frmMacInfoNew"));
+
+            // Auto-login: the account kept in navi.obdarex signs in when the home page opens.
+            SetIni("Config", "itemlogin", "true");
+            LoginUser = null;
+            app.Call(app.Main, "GotoModule", "frmIndex", true, true);
+            Downloads.Until(() => LoginUser != null);
+            Assert.Equal("demo", LoginUser.username);
+            SetIni("Config", "itemlogin", "false");
+        }
+
+        [Fact]
+        public void TheMenusSaveTheSettingsShowAboutCheckForUpdatesAndGoToTheTray()
+        {
+            app.User.Other = form =>
+            {
+                if (form.Name == "frmSet")
+                {
+                    ((CheckBox)form.Controls.Find("openItemLogin", true)[0]).Checked = true;
+                    ((Button)form.Controls.Find("configSubtim", true)[0]).PerformClick();
+                }
+                if (form is frmExit)
+                {
+                    ((CheckBox)form.Controls[2]).Checked = true;
+                    ((Button)form.Controls[3]).PerformClick();
+                }
+            };
+            try
+            {
+                app.Call(app.Main, "tsmiSet_Click_1", null, EventArgs.Empty);
+                Assert.Equal("true", Ini("Config", "itemlogin"));
+                SetIni("Config", "itemlogin", "false");
+
+                app.Call(app.Main, "tsmiAbout_Click", null, EventArgs.Empty);
+                Assert.True(Seen("版本"));
+
+                server.Put("update.example/pcliveupdate/UpdateList.xml", File.ReadAllText(Path.Combine(Running.Bin, "UpdateList.xml")));
+                app.Call(app.Main, "tsmiUpdate_Click", null, EventArgs.Empty);
+                Assert.True(Seen("当前为最新版本"));
+                server.Put("update.example/pcliveupdate/UpdateList.xml", File.ReadAllText(Path.Combine(Running.Bin, "UpdateList.xml")).Replace("Ver=\"1.0.1.16\"", "Ver=\"1.0.1.17\""));
+                app.Call(app.Main, "tsmiUpdate_Click", null, EventArgs.Empty);
+                Assert.True(Seen("存在新版本"));
+
+                // Closing asks first (frmExit): to the tray, and not again.
+                SetIni("Config", "istip", "");
+                app.Click("picMax");
+                Assert.Equal(new[] { "false", "true" }, new[] { Ini("Config", "isclose"), Ini("Config", "istip") });
+                Assert.False(app.On(() => app.Main.Visible));
+                app.Call(app.Main, "notifyMain_MouseDoubleClick", null, null);
+                Assert.True(app.On(() => app.Main.Visible));
+            }
+            finally
+            {
+                app.User.Other = null;
+            }
+        }
+
+        [Fact]
+        public void AnAndroidUnitIsAnnouncedEnablesTheToolbarAndItsRemovalGoesHome()
+        {
+            if (LoginUser == null)
+            {
+                LogIn("demo", "secret");
+                Downloads.Until(() => LoginUser != null);
+            }
+            string unit = Path.Combine(app.Folder, "devices", "Fenrizo-0007");
+            Directory.CreateDirectory(Path.Combine(unit, "tflash", "NaviOne"));
+            new pcNaviParams().SaveNaviInfo(new pcNaviParams.tagNaviInfo { SN = "SN9", Version = "K5301-A12B3", ASN = "ASN9".PadRight(16, '\0').ToCharArray() },
+                Path.Combine(unit, "tflash", "NaviOne", "navibackuptip.obdarex"));
+            // WMI, where the program looks for the unit's USB driver, answers nothing here.
+            NaviOneDetector.IsAdbRun = true;
+            for (int i = 0; i < 400 && app.Find<Label>("lblDevice").Text != "车载一号已连接"; i++) Thread.Sleep(100);
+            Assert.Equal("车载一号已连接", app.Find<Label>("lblDevice").Text);
+            Assert.Contains(Application.OpenForms.OfType<frmShowMsg>().ToArray(), f => f.Text == "设备连接成功");
+            Assert.True(app.Find<Control>("picMyDevice").Enabled);
+            Assert.True(app.Find<Control>("picUpload").Enabled);
+
+            Directory.Delete(unit, true);
+            Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接", 40);
+            Assert.Contains(Application.OpenForms.OfType<frmShowMsg>().ToArray(), f => f.Text == "设备拔出");
+            Assert.NotNull(app.Find<frmLoginMain>("frmIndex"));
+            Assert.False(app.Find<Control>("picUpload").Enabled);
+        }
+    }
+}
