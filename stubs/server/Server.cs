@@ -20,6 +20,7 @@
 //   <data>/<host>/pc_api/kept/<ac>.xml   what the reports (speeds, card sizes, logs) sent, kept
 //   <data>/<host>/<ac>/<key>.json        the data of nav/api getmodel (tno) and getnavionefiles (ver)
 //   <data>/<host>/getmapconfig/<id>/     a map config's files, listed with their sizes and MD5s
+//   <data>/<host>/favourites/<uid>-<deviceid>-<list>.xml  the favourites kept (cldpnd upload-X)
 //   <data>/<host>/<mod>.html             the page of index.php?mod=<mod> (pc_hot …)
 //   <data>/<host>/kept/pc_count.txt      the statistics sent (mod=pc_count), a query a line
 //   <data>/<host>/gethead.txt            the HTTP seed head that pc_api gethead and getHead.php
@@ -94,6 +95,14 @@ namespace Stubs.Server
             { "pc_count/", Count },
             { "cldpnd/get-navigator-info", NavigatorInfo },
             { "cldpnd/bind-navigator", BindNavigator },
+            { "cldpnd/upload-address-book", Favourites },
+            { "cldpnd/download-address-book", Favourites },
+            { "cldpnd/upload-history-tracks", Favourites },
+            { "cldpnd/download-history-tracks", Favourites },
+            { "cldpnd/upload-rutes", Favourites },
+            { "cldpnd/download-rutes", Favourites },
+            { "cldpnd/upload-custom-cameras", Favourites },
+            { "cldpnd/download-custom-cameras", Favourites },
         };
 
         public static void Main(string[] args)
@@ -189,11 +198,11 @@ namespace Stubs.Server
         static Response Answer(Request request)
         {
             Func<Request, Response> action;
-            if (actions.TryGetValue(request.Query["mod"] + "/" + request.Query["ac"], out action))
+            if (actions.TryGetValue(Last(request.Query, "mod") + "/" + request.Query["ac"], out action))
                 return action(request);
             if (request.Path.EndsWith("/getHead.php"))
                 return Head(request);
-            string page = request.Query["mod"] == null ? null : HostFile(request.Host, request.Query["mod"] + ".html");
+            string page = request.Query["mod"] == null ? null : HostFile(request.Host, Last(request.Query, "mod") + ".html");
             if (page != null && File.Exists(page))
                 return new Response { ContentType = "text/html; charset=utf-8", Body = File.ReadAllBytes(page) };
             string file = HostFile(request.Host, request.Path);
@@ -216,6 +225,13 @@ namespace Stubs.Server
                 response.Body = body.Skip((int)from).Take((int)(to - from + 1)).ToArray();
             }
             return response;
+        }
+
+        /// <summary>A query key's value, the last when it is repeated, as PHP takes it.</summary>
+        static string Last(NameValueCollection query, string key)
+        {
+            string[] values = query.GetValues(key);
+            return values == null ? null : values.Last();
         }
 
         /// <summary>A single-file torrent of the file: its name, length and pieces' SHA-1s.</summary>
@@ -551,6 +567,28 @@ namespace Stubs.Server
                 return device != null;
             });
             return Json(found ? "{\"result\":1,\"msg\":\"\"}" : "{\"result\":0,\"msg\":\"绑定失败\"}");
+        }
+
+        /// <summary>
+        /// cldpnd ac=upload-X / download-X: a list of favourites (address book, tracks, routes,
+        /// cameras) kept per user and device: an upload keeps what the body holds beside its uid,
+        /// deviceid and devicemark, a download answers it.
+        /// </summary>
+        static Response Favourites(Request request)
+        {
+            XmlDocument body = Body(request);
+            string[] ac = request.Query["ac"].Split(new[] { '-' }, 2);
+            string file = HostFile(request.Host, "favourites/" + Path.GetFileName(body.SelectSingleNode("/root/uid").InnerText) + "-"
+                + Path.GetFileName(body.SelectSingleNode("/root/deviceid").InnerText) + "-" + ac[1] + ".xml");
+            lock (store)
+            {
+                if (ac[0] == "download")
+                    return Ok(File.Exists(file) ? File.ReadAllText(file) : "");
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                File.WriteAllText(file, string.Concat(body.DocumentElement.ChildNodes.OfType<XmlElement>()
+                    .Where(e => e.Name != "uid" && e.Name != "deviceid" && e.Name != "devicemark").Select(e => e.OuterXml)));
+            }
+            return Ok("");
         }
 
         /// <summary>pc_count: each statistic's query is kept, a line each, in kept/pc_count.txt.</summary>

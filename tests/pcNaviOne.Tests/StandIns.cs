@@ -130,14 +130,15 @@ namespace pcNaviOne.Tests
         public readonly List<string> Seen = new List<string>();
         /// <summary>What the user does with a window that is no message box (a dialog to fill in).</summary>
         public Action<Form> Other;
-        readonly string clickLeftOn;
+        /// <summary>The message boxes whose text holds this are answered with their left button.</summary>
+        public string ClickLeftOn;
         readonly HashSet<Form> known = new HashSet<Form>();
         readonly Thread thread;
         volatile bool stop;
 
         public User(string clickLeftOn = null)
         {
-            this.clickLeftOn = clickLeftOn;
+            ClickLeftOn = clickLeftOn;
             thread = new Thread(Watch) { IsBackground = true };
             thread.Start();
         }
@@ -177,7 +178,7 @@ namespace pcNaviOne.Tests
             string text = (string)form.GetType().GetProperty("MsgText").GetValue(form);
             Note(text);
             Button left = form.Controls.OfType<Button>().FirstOrDefault(b => Convert.ToInt32(b.Tag) == 1); // MsgResult.Left
-            if (left != null && clickLeftOn != null && text.Contains(clickLeftOn)) left.PerformClick();
+            if (left != null && ClickLeftOn != null && text.Contains(ClickLeftOn)) left.PerformClick();
             else form.Close();
         }
 

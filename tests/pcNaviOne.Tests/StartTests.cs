@@ -46,6 +46,8 @@ namespace pcNaviOne.Tests
             Directory.CreateDirectory(Folder);
             Environment.CurrentDirectory = Bin;
             Environment.SetEnvironmentVariable("ADB_DEVICES", Path.Combine(Folder, "devices"));
+            // The folder Windows names in Temp, where the live update keeps its downloads.
+            Environment.SetEnvironmentVariable("Temp", Folder);
             File.WriteAllText(Path.Combine(Bin, "system.ini"), "[Config]\r\nfiledown=" + Folder + "\r\n");
             foreach (string file in new[] { "liveUpdate.xml", "navi.obdarex" })
                 File.Delete(Path.Combine(Bin, file));
@@ -113,7 +115,7 @@ namespace pcNaviOne.Tests
     /// and going, with the stand-in server and the adb stand-in.
     /// </summary>
     [Collection("server")]
-    public class StartTests : IClassFixture<Running>
+    public partial class StartTests : IClassFixture<Running>
     {
         readonly Running app;
         readonly Server server;
@@ -148,9 +150,10 @@ namespace pcNaviOne.Tests
             lock (app.User.Seen) return app.User.Seen.Any(s => s != null && s.Contains(text));
         }
 
-        /// <summary>Signs in through the home page's login panel, as typed there.</summary>
+        /// <summary>Signs in (again) through the home page's login panel, as typed there.</summary>
         void LogIn(string name, string password)
         {
+            LoginUser = null;
             app.Call(app.Main, "GotoModule", "frmIndex", true, true);
             frmLoginin panel = app.Find<frmLoginin>("frmLoginin");
             app.On(() => panel.Controls.Find("txtUserName", true)[0].Text = name);
@@ -259,11 +262,7 @@ namespace pcNaviOne.Tests
         [Fact]
         public void AnAndroidUnitIsAnnouncedEnablesTheToolbarAndItsRemovalGoesHome()
         {
-            if (LoginUser == null)
-            {
-                LogIn("demo", "secret");
-                Downloads.Until(() => LoginUser != null);
-            }
+            OwnDevice("1", "车载一号", "SN9", "K5301-A12B3");
             string unit = Path.Combine(app.Folder, "devices", "Fenrizo-0007");
             Directory.CreateDirectory(Path.Combine(unit, "tflash", "NaviOne"));
             new pcNaviParams().SaveNaviInfo(new pcNaviParams.tagNaviInfo { SN = "SN9", Version = "K5301-A12B3", ASN = "ASN9".PadRight(16, '\0').ToCharArray() },

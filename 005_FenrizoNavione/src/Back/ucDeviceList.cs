@@ -392,10 +392,14 @@ namespace Fenrizo.Navione.Back
                         // a backup runs these extra copies; a restore moves only the NaviOne tree.
                         foreach (cfgFileInfo item in Common.configFile)
                         {
+                            // #root# is the device's root, the parent of the program folder; an aim
+                            // starting with "\" is inside the backup folder.
+                            string source = item.sourcePath.Replace("#root#", WindowFileCopy.getUpPath(sourcePath).TrimEnd('\\'));
+                            string aim = item.aimPath.StartsWith("\\") ? tfile + item.aimPath.Substring(1) : item.aimPath;
                             if (item.fileType == fileType.File)
-                                fw.CopyFile(item.sourcePath, item.aimPath);
+                                fw.CopyFile(source, aim);
                             else
-                                fw.CopyFiles(item.sourcePath, item.aimPath);
+                                fw.CopyFiles(source, aim);
                         }
                     }
 
@@ -695,9 +699,9 @@ namespace Fenrizo.Navione.Back
                             string tfile1 = GarsaVex.Control.IniFile.IniReadValue(Application.StartupPath + "\\system.ini", "Config", "filedown");
                             string tfile = "";
                             if (_BackType == embackType.手动)
-                                tfile = tfile1 + "\\BackUp\\" + _Device.device.id.ToString() + "\\Navione\\";
+                                tfile = tfile1 + "\\BackUp\\" + _Device.device.id.ToString() + "\\NaviOne\\";
                             else
-                                tfile = tfile1 + "\\UpdateBak\\" + _Device.device.id.ToString() + "\\Navione\\";
+                                tfile = tfile1 + "\\UpdateBak\\" + _Device.device.id.ToString() + "\\NaviOne\\";
                             if (Directory.Exists(tfile))
                             {
                                 frmDeleteing frm = new frmDeleteing("删除备份", "删除备份", tfile);

@@ -699,6 +699,8 @@ namespace Fenrizo.Base.FileOperation.Operation
                 // character is returned with a backslash added.
                 if (path.Length > 1)
                 {
+                    // '/' separates folders as '\' does (a Mono path).
+                    path = path.Replace('/', '\\');
                     if (path.LastIndexOf("\\") == path.Length - 1)
                     {
                         //去除最后的'\'

@@ -207,9 +207,9 @@ namespace Fenrizo.Base.Model.OBDAREXShell
         {
             key = key.ToLower();
             if (parameters == null)
-                return null;
+                return "";
             if (parameters[key] == null)
-                return null;
+                return "";
             try
             {
                 return parameters[key].ToString();

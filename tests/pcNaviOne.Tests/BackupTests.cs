@@ -1,0 +1,100 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Fenrizo.Base.FileOperation.Util;
+using GarsaVex.Navione;
+using GarsaVex.NaviOneDetector;
+using Xunit;
+
+namespace pcNaviOne.Tests
+{
+    /// <summary>Backup and favourites (005) from the main window's toolbar, with a card attached.</summary>
+    public partial class StartTests
+    {
+        /// <summary>
+        /// A card attached: its folder laid out as a card, reported as the WinCE detector reports
+        /// a removable drive holding it (no removable drive can appear here).
+        /// </summary>
+        NavioneInfo AttachCard()
+        {
+            string card = Path.Combine(app.Folder, "card"), navi = Path.Combine(card, "NaviOne");
+            Directory.CreateDirectory(Path.Combine(navi, "NaviParamsFile"));
+            File.WriteAllText(Path.Combine(navi, "NaviOne.exe"), "program");
+            File.WriteAllText(Path.Combine(navi, "NaviOne.dll"), "library");
+            File.WriteAllText(Path.Combine(card, "NAVISYSINFO.txt"), "deviceID=SN5");
+            new pcNaviParams().SaveNaviInfo(new pcNaviParams.tagNaviInfo { SN = "SN5", Version = "P5301-A12B3", ASN = "ASN5".PadRight(16, '\0').ToCharArray() },
+                Path.Combine(navi, "navibackuptip.obdarex"));
+            OwnDevice("5", "卡一号", "SN5", "P5301-A12B3");
+            NavioneInfo unit = new WinCENaviDetector().GetNaviOne(card);
+            Report(unit, NotfiyType.Add);
+            Downloads.Until(() => app.Find<Label>("lblDevice").Text == "卡一号已连接");
+            return unit;
+        }
+
+        /// <summary>The detector's report of a card that came or went.</summary>
+        static void Report(NavioneInfo unit, NotfiyType change)
+        {
+            FieldInfo changes = typeof(NaviOneDetector).GetField("OnNaviOneChangeEvent", BindingFlags.NonPublic | BindingFlags.Instance);
+            ((NaviOneDetectorEventHandler)changes.GetValue(NaviOneDetector.Instance))(NaviOneDetector.Instance,
+                new NaviOneDetectorEventArgs(new List<NavioneInfo> { unit }, new List<DiskInfo>(), change));
+        }
+
+        /// <summary>The user signed in with one device of theirs on the server.</summary>
+        void OwnDevice(string id, string name, string sn, string version)
+        {
+            server.Put("navione.navisite.example/pc_api/devices.xml", "<devices><device uid=\"7\"><id>" + id + "</id><name>" + name + "</name><feature>" + sn
+                + "</feature><version>" + version + "</version><activatid>ASN" + id + "</activatid><upstatus>0</upstatus></device></devices>");
+            if (LoginUser == null || Devices.Count != 1 || Devices[0].SN != sn)
+            {
+                LogIn("demo", "secret");
+                Downloads.Until(() => LoginUser != null && Devices.Count == 1 && Devices[0].SN == sn);
+            }
+        }
+
+        static List<GarsaVex.NetWork.DeviceInfo> Devices
+        {
+            get { return (List<GarsaVex.NetWork.DeviceInfo>)common.GetProperty("Devices").GetValue(null); }
+        }
+
+        [Fact]
+        public void ACardIsBackedUpRestoredAndItsBackupDeleted()
+        {
+            NavioneInfo card = AttachCard();
+            string navi = card.NaviPath;
+            app.Click("picBack");
+            Control row = app.Find<Control>("local5");
+            string backup = Path.Combine(app.Folder, "BackUp", "5");
+
+            app.Call(row, "btnBack_Click", null, System.EventArgs.Empty);
+            Assert.True(Seen("备份成功!"));
+            Assert.Equal("program", File.ReadAllText(Path.Combine(backup, "NaviOne", "NaviOne", "NaviOne.exe")));
+            Assert.Equal("deviceID=SN5", File.ReadAllText(Path.Combine(backup, "NaviParas", "NAVISYSINFO.txt")));
+            Assert.NotEqual("-- : -- : --", app.On(() => row.Controls.Find("labBackTime", true)[0].Text));
+            Assert.Equal(5, Assert.Single(Fenrizo.Navione.Back.MyNaviInfo._ReadNaviFile(Path.Combine(Running.Bin, "navi.obdarex")).NaviInfo).strID);
+
+            File.Delete(Path.Combine(navi, "NaviOne.exe"));
+            app.Call(row, "btnRes_Click", null, System.EventArgs.Empty);
+            Assert.True(Seen("还原成功!"));
+            Assert.Equal("program", File.ReadAllText(Path.Combine(navi, "NaviOne.exe")));
+
+            app.User.ClickLeftOn = "删除备份文件";
+            app.Call(row, "btnDel_Click", null, System.EventArgs.Empty);
+            app.User.ClickLeftOn = null;
+            Assert.True(Seen("删除备份文件成功!"));
+            Assert.False(Directory.Exists(Path.Combine(backup, "NaviOne")));
+
+            // No backup folder: the settings are opened.
+            bool settings = false;
+            app.User.Other = form => { if (form.Name == "frmSet") { settings = true; form.Close(); } };
+            SetIni("Config", "filedown", Path.Combine(app.Folder, "gone"));
+            app.Call(row, "btnBack_Click", null, System.EventArgs.Empty);
+            SetIni("Config", "filedown", app.Folder);
+            app.User.Other = null;
+            Assert.True(Seen("请设置备份文件的路径!"));
+            Assert.True(settings);
+            Report(card, NotfiyType.Remove);
+            Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接");
+        }
+    }
+}
