@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using Fenrizo.Base.FileOperation.ParaInfo;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -18,8 +20,16 @@ namespace pcNaviOne.Tests
         /// </summary>
         NavioneInfo AttachCard()
         {
-            string card = Path.Combine(app.Folder, "card"), navi = Path.Combine(card, "NaviOne");
-            Directory.CreateDirectory(Path.Combine(navi, "NaviParamsFile"));
+            string card = Path.Combine(app.Folder, "card"), navi = Path.Combine(card, "NaviOne"), parameters = Path.Combine(navi, "NaviParamsFile");
+            Directory.CreateDirectory(parameters);
+            // The unit's favourites, written by the program's own writers (on a thread of theirs).
+            AddrParams book = new AddrParams();
+            book.adds = new List<AddrParams.AddrInfo> { new AddrParams.AddrInfo { name = "家", x = 1, y = 2, Address = "一号路" }, new AddrParams.AddrInfo { name = "公司", x = 3, y = 4, Address = "二号路" } };
+            book.WriteFile(Path.Combine(parameters, "AddrParams.obdarex"));
+            new HisTrackParams().WriteFile(Path.Combine(parameters, "HisTrackParams.obdarex"));
+            new RPParams().WriteFile(Path.Combine(parameters, "RPParams.obdarex"));
+            new CustomCamera().WriteFile(Path.Combine(parameters, "CustomCamera.obdarex"));
+            Downloads.Until(() => Addresses(Path.Combine(parameters, "AddrParams.obdarex")).Length == 2);
             File.WriteAllText(Path.Combine(navi, "NaviOne.exe"), "program");
             File.WriteAllText(Path.Combine(navi, "NaviOne.dll"), "library");
             File.WriteAllText(Path.Combine(card, "NAVISYSINFO.txt"), "deviceID=SN5");
@@ -32,6 +42,13 @@ namespace pcNaviOne.Tests
             return unit;
         }
 
+        static string[] Addresses(string file)
+        {
+            AddrParams book = new AddrParams();
+            book.readFile(file);
+            return book.adds.Select(a => a.name).ToArray();
+        }
+
         /// <summary>The detector's report of a card that came or went.</summary>
         static void Report(NavioneInfo unit, NotfiyType change)
         {
@@ -41,15 +58,21 @@ namespace pcNaviOne.Tests
         }
 
         /// <summary>The user signed in with one device of theirs on the server.</summary>
-        void OwnDevice(string id, string name, string sn, string version)
+        void OwnDevice(string id, string name, string sn, string version, string binduid = "")
         {
-            server.Put("navione.navisite.example/pc_api/devices.xml", "<devices><device uid=\"7\"><id>" + id + "</id><name>" + name + "</name><feature>" + sn
-                + "</feature><version>" + version + "</version><activatid>ASN" + id + "</activatid><upstatus>0</upstatus></device></devices>");
+            PutDevice(id, name, sn, version, binduid);
             if (LoginUser == null || Devices.Count != 1 || Devices[0].SN != sn)
             {
                 LogIn("demo", "secret");
                 Downloads.Until(() => LoginUser != null && Devices.Count == 1 && Devices[0].SN == sn);
             }
+        }
+
+        /// <summary>The user's one device on the server.</summary>
+        void PutDevice(string id, string name, string sn, string version, string binduid = "")
+        {
+            server.Put("navione.navisite.example/pc_api/devices.xml", "<devices><device uid=\"7\"><id>" + id + "</id><name>" + name + "</name><feature>" + sn
+                + "</feature><version>" + version + "</version><activatid>ASN" + id + "</activatid><upstatus>0</upstatus><binduid>" + binduid + "</binduid></device></devices>");
         }
 
         static List<GarsaVex.NetWork.DeviceInfo> Devices
@@ -93,6 +116,46 @@ namespace pcNaviOne.Tests
             app.User.Other = null;
             Assert.True(Seen("请设置备份文件的路径!"));
             Assert.True(settings);
+            Report(card, NotfiyType.Remove);
+            Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接");
+        }
+
+        [Fact]
+        public void TheAddressBookIsUploadedClearedDownloadedRenamedAndDeleted()
+        {
+            NavioneInfo card = AttachCard();
+            string file = Path.Combine(card.NaviPath, "NaviParamsFile", "AddrParams.obdarex");
+            app.Click("picUpload");
+            Form favourites = app.Find<Form>("frmRestore");
+            app.Call(favourites, "upLoadAddress");
+            Assert.True(Seen("上传址簿成功."));
+
+            app.User.ClickLeftOn = "删除";
+            app.Call(favourites, "btnDelAllAdd_Click", null, System.EventArgs.Empty);
+            Downloads.Until(() => Addresses(file).Length == 0);
+            app.Call(favourites, "DownAddress");
+            Downloads.Until(() => Addresses(file).SequenceEqual(new[] { "家", "公司" }));
+
+            // A new name left empty is refused, then given.
+            Control home = app.On(() => favourites.Controls.Find("0", true)[0]);
+            app.User.Other = form =>
+            {
+                if (form.Name != "frmEditName") return;
+                Control name = form.Controls.Find("tbName", true)[0];
+                Button ok = (Button)form.Controls.Find("btnOk", true)[0];
+                name.Text = "";
+                ok.PerformClick();
+                name.Text = "老家";
+                ok.PerformClick();
+            };
+            app.Call(home, "Edit");
+            Assert.True(Seen("请输入名称"));
+            Downloads.Until(() => Addresses(file).SequenceEqual(new[] { "老家", "公司" }));
+            app.Call(app.On(() => favourites.Controls.Find("1", true)[0]), "Delete");
+            Downloads.Until(() => Addresses(file).SequenceEqual(new[] { "老家" }));
+
+            app.User.ClickLeftOn = null;
+            app.User.Other = null;
             Report(card, NotfiyType.Remove);
             Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接");
         }

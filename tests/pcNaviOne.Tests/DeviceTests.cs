@@ -151,6 +151,7 @@ namespace pcNaviOne.Tests
             finally
             {
                 check.StopCheck();
+                NaviOneDetector.Instance.OnNaviOneChangeEvent -= (NaviOneDetectorEventHandler)Running.Handler(typeof(NaviOneDetectorEventHandler), check, "Detector_OnNaviOneChangeEvent");
             }
         }
     }

@@ -33,7 +33,6 @@ namespace pcNaviOne.Tests
         {
             server.Put("navione.navisite.example/pc_api/users.xml", "<users><user uid=\"7\" name=\"demo\" password=\"secret\" ukey=\"K7\" kmoney=\"5\" /></users>");
             server.Put("navione.navisite.example/pc_api/messages.xml", "<messages><message uid=\"7\" typename=\"system\" count=\"3\" /></messages>");
-            server.Put("navione.navisite.example/pc_api/devices.xml", "<devices><device uid=\"7\"><id>1</id><name>车载一号</name><feature>SN9</feature><version>K5301-A12B3</version><activatid>ASN9</activatid><upstatus>0</upstatus></device></devices>");
             server.Put("update.example/pcliveupdate/liveUpdate.xml", "<AutoUpdater><Url>http://update.example/pcliveupdate/</Url><Application><EntryPoint>NaviUpdate.exe</EntryPoint></Application><Files><File Name=\"NaviUpdate.exe\" Ver=\"2\" ZIPFILE=\"\" /></Files></AutoUpdater>");
             File.Copy(Path.Combine(Bin, "NaviUpdate.exe"), Path.Combine(server.Data, "update.example/pcliveupdate/NaviUpdate.exe"));
         }
@@ -84,7 +83,7 @@ namespace pcNaviOne.Tests
             On(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty }));
         }
 
-        static Delegate Handler(Type type, object target, string method)
+        public static Delegate Handler(Type type, object target, string method)
         {
             return Delegate.CreateDelegate(type, target, target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance));
         }
@@ -191,6 +190,7 @@ namespace pcNaviOne.Tests
         [Fact]
         public void LoginChecksItsFieldsShowsTheUserAndLogsInAgainByItself()
         {
+            PutDevice("1", "车载一号", "SN9", "K5301-A12B3");
             LogIn("demo", "");
             Assert.True(Seen("请输入密码！"));
             LogIn("demo", "wrong");
@@ -262,7 +262,7 @@ namespace pcNaviOne.Tests
         [Fact]
         public void AnAndroidUnitIsAnnouncedEnablesTheToolbarAndItsRemovalGoesHome()
         {
-            OwnDevice("1", "车载一号", "SN9", "K5301-A12B3");
+            OwnDevice("1", "车载一号", "SN9", "K5301-A12B3", "8");
             string unit = Path.Combine(app.Folder, "devices", "Fenrizo-0007");
             Directory.CreateDirectory(Path.Combine(unit, "tflash", "NaviOne"));
             new pcNaviParams().SaveNaviInfo(new pcNaviParams.tagNaviInfo { SN = "SN9", Version = "K5301-A12B3", ASN = "ASN9".PadRight(16, '\0').ToCharArray() },
@@ -274,6 +274,20 @@ namespace pcNaviOne.Tests
             Assert.Contains(Application.OpenForms.OfType<frmShowMsg>().ToArray(), f => f.Text == "设备连接成功");
             Assert.True(app.Find<Control>("picMyDevice").Enabled);
             Assert.True(app.Find<Control>("picUpload").Enabled);
+
+            // Its favourites: the unit is bound to another account; signed out, the login is asked for.
+            app.Click("picUpload");
+            app.Call(app.Find<Form>("frmRestore"), "upLoadAddress");
+            Assert.True(Seen("您的绑定帐号与当前登录帐号不同"));
+            bool login = false;
+            app.User.Other = form => { if (form is frmLogin) { login = true; form.Close(); } };
+            app.User.ClickLeftOn = "尚未登录";
+            LoginUser = null;
+            app.Click("picUpload");
+            app.Call(app.Find<Form>("frmRestore"), "upLoadAddress");
+            app.User.ClickLeftOn = null;
+            app.User.Other = null;
+            Assert.True(login);
 
             Directory.Delete(unit, true);
             Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接", 40);

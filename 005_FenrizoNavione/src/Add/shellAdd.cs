@@ -27,13 +27,9 @@ namespace Fenrizo.Navione.Add
             m_frmMain = null;
         }
 
-        /// <summary>
-        /// 参数有值时才替换Common中的设置
-        /// </summary>
-        private string Value(string key, string current)
+        private string Value(string key)
         {
-            string value = this.parameterToString(key, _parameters);
-            return string.IsNullOrEmpty(value) ? current : value;
+            return this.parameterToString(key, _parameters);
         }
 
         /// <summary>
@@ -41,20 +37,20 @@ namespace Fenrizo.Navione.Add
         /// </summary>
         public override void getParameter()
         {
-            Common.UrlHead = Value("urlhead", Common.UrlHead);
-            Common.UrlApiHead = Value("urlapihead", Common.UrlApiHead);
-            Common.Key = Value("key", Common.Key);
-            Common.linkDeviceId = Value("linkDeviceId", Common.linkDeviceId);
-            Common.UserId = Value("userid", Common.UserId);
-            Common.UserName = Value("username", Common.UserName);
-            Common.sn = Value("sn", Common.sn);
-            Common.binduid = Value("binduid", Common.binduid);
-            Common.bindusername = Value("bindusername", Common.bindusername);
-            Common.version = Value("version", Common.version);
-            Common.AddressBookFilePath = Value("AddressBookFilePath", Common.AddressBookFilePath);
-            Common.HistoryRouteFilePath = Value("HistoryRouteFilePath", Common.HistoryRouteFilePath);
-            Common.CustomCameraFile = Value("CustomCameraFilePath", Common.CustomCameraFile);
-            Common.RPParamsFile = Value("RPParamsFilePath", Common.RPParamsFile);
+            Common.UrlHead = Value("urlhead");
+            Common.UrlApiHead = Value("urlapihead");
+            Common.Key = Value("key");
+            Common.linkDeviceId = Value("linkDeviceId");
+            Common.UserId = Value("userid");
+            Common.UserName = Value("username");
+            Common.sn = Value("sn");
+            Common.binduid = Value("binduid");
+            Common.bindusername = Value("bindusername");
+            Common.version = Value("version");
+            Common.AddressBookFilePath = Value("AddressBookFilePath");
+            Common.HistoryRouteFilePath = Value("HistoryRouteFilePath");
+            Common.CustomCameraFile = Value("CustomCameraFilePath");
+            Common.RPParamsFile = Value("RPParamsFilePath");
         }
 
         /// <summary>
