@@ -18,7 +18,7 @@ namespace pcNaviOne.Tests
         /// A card attached: its folder laid out as a card, reported as the WinCE detector reports
         /// a removable drive holding it (no removable drive can appear here).
         /// </summary>
-        NavioneInfo AttachCard()
+        NavioneInfo AttachCard(bool registered = true)
         {
             string card = Path.Combine(app.Folder, "card"), navi = Path.Combine(card, "NaviOne"), parameters = Path.Combine(navi, "NaviParamsFile");
             Directory.CreateDirectory(parameters);
@@ -35,10 +35,11 @@ namespace pcNaviOne.Tests
             File.WriteAllText(Path.Combine(card, "NAVISYSINFO.txt"), "deviceID=SN5");
             new pcNaviParams().SaveNaviInfo(new pcNaviParams.tagNaviInfo { SN = "SN5", Version = "P5301-A12B3", ASN = "ASN5".PadRight(16, '\0').ToCharArray() },
                 Path.Combine(navi, "navibackuptip.obdarex"));
-            OwnDevice("5", "卡一号", "SN5", "P5301-A12B3");
+            if (registered)
+                OwnDevice("5", "卡一号", "SN5", "P5301-A12B3");
             NavioneInfo unit = new WinCENaviDetector().GetNaviOne(card);
             Report(unit, NotfiyType.Add);
-            Downloads.Until(() => app.Find<Label>("lblDevice").Text == "卡一号已连接");
+            Downloads.Until(() => app.Find<Label>("lblDevice").Text.EndsWith((registered ? "卡一号" : "]") + "已连接"));
             return unit;
         }
 

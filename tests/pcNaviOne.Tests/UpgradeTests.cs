@@ -1,0 +1,37 @@
+using System.IO;
+using System.Windows.Forms;
+using GarsaVex.Navione;
+using GarsaVex.NaviOneDetector;
+using Xunit;
+
+namespace pcNaviOne.Tests
+{
+    /// <summary>My device and the map upgrade (frmMacInfoNew, frmUpdate), with a card attached.</summary>
+    public partial class StartTests
+    {
+        [Fact]
+        public void AnUnregisteredCardIsRegisteredAndItsUpgradeShown()
+        {
+            server.Put("navione.navisite.example/pc_api/devices.xml", "<devices />");
+            server.Put("navione.navisite.example/pc_api/versions.xml", "<versions><version name=\"P5301-A12B3\" verno=\"P5301-A13B3\" vername=\"十三版\" verlink=\"http://navione.navisite.example/ver\" /></versions>");
+            LogIn("demo", "secret");
+            Downloads.Until(() => LoginUser != null);
+            NavioneInfo card = AttachCard(false);
+            // frmMacInfoNew registers it through adddevice, under the name it gives.
+            Downloads.Until(() => File.ReadAllText(Path.Combine(server.Data, "navione.navisite.example/pc_api/devices.xml")).Contains("<name>我的导航设备</name>"));
+            Form info = app.Find<Form>("frmMacInfoNew");
+            Downloads.Until(() => app.On(() => info.Controls.Find("labMacName", true)[0].Text) == "我的导航设备/已连接");
+
+            // Upgradable on the server: the new version and the upgrade button.
+            server.Put("navione.navisite.example/pc_api/devices.xml", File.ReadAllText(Path.Combine(server.Data, "navione.navisite.example/pc_api/devices.xml")).Replace("<upstatus>0</upstatus>", "<upstatus>2</upstatus>"));
+            app.Call(info, "cldbtnRe1_Click", null, System.EventArgs.Empty);
+            Assert.Equal("您可以升级到：十三版", app.On(() => info.Controls.Find("labVerName", true)[0].Text));
+            Control upgrade = app.On(() => info.Controls.Find("btnMain1", true)[0]);
+            Assert.Equal("开始升级", app.On(() => upgrade.Text));
+            Assert.True(app.On(() => upgrade.Visible));
+
+            Report(card, NotfiyType.Remove);
+            Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接");
+        }
+    }
+}
