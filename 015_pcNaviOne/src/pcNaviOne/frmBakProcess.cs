@@ -41,6 +41,7 @@ namespace pcNaviOne
         public frmBakProcess(SetupPara para1)
         {
             this.InitializeComponent();
+            para = para1;
             // The handler is on a static event, so it is removed again on Disposed. Without that,
             // the event would keep this form alive and call it after it closes.
             this.Load();

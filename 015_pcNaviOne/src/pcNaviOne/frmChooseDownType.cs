@@ -1376,7 +1376,7 @@ namespace pcNaviOne
                                         }
 
                                         //del data.rar.dlbt
-                                        OBDAREXMethod.DeleteFile(DownloadPath + "data." + (_exdataName != "" ? _exdataName : ".rar") + ".dlbt");
+                                        OBDAREXMethod.DeleteFile(DownloadPath + "data" + (_exdataName != "" ? _exdataName : ".rar") + ".dlbt");
                                         //del data.rar.torrent
                                         OBDAREXMethod.DeleteFile(itemFile + ".torrent");
 
@@ -1521,7 +1521,7 @@ namespace pcNaviOne
                                         }
 
                                         //del map.rar.dlbt
-                                        OBDAREXMethod.DeleteFile(DownloadPath + "map." + (_exmapName != "" ? _exmapName : ".rar") + ".dlbt");
+                                        OBDAREXMethod.DeleteFile(DownloadPath + "map" + (_exmapName != "" ? _exmapName : ".rar") + ".dlbt");
                                         //del map.rar.torrent
                                         OBDAREXMethod.DeleteFile(itemFile + ".torrent");
 

@@ -3612,6 +3612,9 @@ namespace pcNaviOne
         {
             Fenrizo.Base.FileOperation.Util.FileLog.ReqLog("frmMain.cs", "Common_OnSelfUpdate");
             GotoModule("frmUpdate", true, false);
+            frmUpdate update = panel1.Controls["frmUpdate"] as frmUpdate;
+            if (isContinue && update != null)
+                update.selfUpdate(did, true, isNewForm);
         }
         private void Common_OnChangeState(int state, string text)
         {

@@ -326,7 +326,7 @@ namespace pcNaviOne
                     {
 
                         string[] array = { "@@" };
-                        baseurl = baseurl.Substring(in_use + 7, baseurl.Length - in_use - 7);
+                        baseurl = baseurl.Substring(in_use + 11, baseurl.Length - in_use - 11);
 
                         // Up to three "@@" fields are used; missing ones stay empty, so a short
                         // link is not an error.

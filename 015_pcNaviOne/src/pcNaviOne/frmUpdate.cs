@@ -289,7 +289,7 @@ namespace pcNaviOne
                 if (index > -1)
                 {
                     getBasePath();
-                    value = value.Substring(index + 7, value.Length - index - 7);
+                    value = value.Substring(index + 11, value.Length - index - 11);
                     string[] cmd;
                     string cmdType, cmdKeys, cmdKeyValues, str1, str2;
                     string[] strArray;
@@ -861,7 +861,7 @@ namespace pcNaviOne
                     if (Common.LinkDevice != null && Common.LinkDevice.id > 0)
                     {
                         getBasePath();
-                        url = url.Substring(index + 7, url.Length - index - 7);
+                        url = url.Substring(index + 11, url.Length - index - 11);
                         string[] cmd;
                         string cmdType, cmdKeys, cmdKeyValues, str1, str2;
                         string[] strArray;
