@@ -25,7 +25,7 @@ namespace Fenrizo.Base.Update
                     string str4 = "";
                     string str5 = "";
                     string[] separator = new string[] { "@@" };
-                    str2 = str2.Substring(index + 7, str2.Length - (index + 7));
+                    str2 = str2.Substring(index + 11, str2.Length - (index + 11));
                     string[] strArray2 = str2.Split(separator, StringSplitOptions.None);
                     // Missing segments stay empty, and any segments after the third are ignored.
                     if (strArray2.Length >= 1)
@@ -91,7 +91,7 @@ namespace Fenrizo.Base.Update
                     string str3 = "";
                     string str4 = "";
                     string[] separator = new string[] { "@@" };
-                    url = url.Substring(index + 7, url.Length - (index + 7));
+                    url = url.Substring(index + 11, url.Length - (index + 11));
                     string[] strArray2 = url.Split(separator, StringSplitOptions.None);
                     if (strArray2.Length >= 1)
                     {

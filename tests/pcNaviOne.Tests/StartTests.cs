@@ -259,18 +259,24 @@ namespace pcNaviOne.Tests
             }
         }
 
-        [Fact]
-        public void AnAndroidUnitIsAnnouncedEnablesTheToolbarAndItsRemovalGoesHome()
+        /// <summary>The user's Android unit (bound to binduid) attached, as the adb stand-in serves it.</summary>
+        string AttachAndroid(string binduid)
         {
-            OwnDevice("1", "车载一号", "SN9", "K5301-A12B3", "8");
+            OwnDevice("1", "车载一号", "SN9", "K5301-A12B3", binduid);
             string unit = Path.Combine(app.Folder, "devices", "Fenrizo-0007");
             Directory.CreateDirectory(Path.Combine(unit, "tflash", "NaviOne"));
             new pcNaviParams().SaveNaviInfo(new pcNaviParams.tagNaviInfo { SN = "SN9", Version = "K5301-A12B3", ASN = "ASN9".PadRight(16, '\0').ToCharArray() },
                 Path.Combine(unit, "tflash", "NaviOne", "navibackuptip.obdarex"));
             // WMI, where the program looks for the unit's USB driver, answers nothing here.
             NaviOneDetector.IsAdbRun = true;
-            for (int i = 0; i < 400 && app.Find<Label>("lblDevice").Text != "车载一号已连接"; i++) Thread.Sleep(100);
-            Assert.Equal("车载一号已连接", app.Find<Label>("lblDevice").Text);
+            Downloads.Until(() => app.Find<Label>("lblDevice").Text == "车载一号已连接", 40);
+            return unit;
+        }
+
+        [Fact]
+        public void AnAndroidUnitIsAnnouncedEnablesTheToolbarAndItsRemovalGoesHome()
+        {
+            string unit = AttachAndroid("8");
             Assert.Contains(Application.OpenForms.OfType<frmShowMsg>().ToArray(), f => f.Text == "设备连接成功");
             Assert.True(app.Find<Control>("picMyDevice").Enabled);
             Assert.True(app.Find<Control>("picUpload").Enabled);

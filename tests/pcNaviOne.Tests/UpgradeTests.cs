@@ -1,4 +1,7 @@
+using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using GarsaVex.Navione;
 using GarsaVex.NaviOneDetector;
@@ -24,7 +27,7 @@ namespace pcNaviOne.Tests
 
             // Upgradable on the server: the new version and the upgrade button.
             server.Put("navione.navisite.example/pc_api/devices.xml", File.ReadAllText(Path.Combine(server.Data, "navione.navisite.example/pc_api/devices.xml")).Replace("<upstatus>0</upstatus>", "<upstatus>2</upstatus>"));
-            app.Call(info, "cldbtnRe1_Click", null, System.EventArgs.Empty);
+            app.Call(info, "cldbtnRe1_Click", null, EventArgs.Empty);
             Assert.Equal("您可以升级到：十三版", app.On(() => info.Controls.Find("labVerName", true)[0].Text));
             Control upgrade = app.On(() => info.Controls.Find("btnMain1", true)[0]);
             Assert.Equal("开始升级", app.On(() => upgrade.Text));
@@ -32,6 +35,38 @@ namespace pcNaviOne.Tests
 
             Report(card, NotfiyType.Remove);
             Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接");
+        }
+
+        [Fact]
+        public void AGalnotecUnitsPageAsksForTheLoginAgainAndTurnsToTheUser()
+        {
+            string unit = AttachAndroid("7");
+            // Its device page: frmDevice, through shellFenrizoDevice, showing frmWeb.
+            Form page = null;
+            Downloads.Until(() => (page = app.Find<Form>("frmMyNaviEquipment")) is Fenrizo.Navione.Update.frmDevice);
+            Control web = app.On(() => page.Controls.OfType<AppNavi.UIControl.frmWeb>().First());
+            bool asked = false;
+            app.User.Other = form =>
+            {
+                if (!(form is frmLogin)) return;
+                asked = true;
+                form.Controls.Find("txtUserName", true)[0].Text = "demo";
+                form.Controls.Find("txtPassWord", true)[0].Text = "secret";
+                form.GetType().GetMethod("picLogin_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+            };
+            // Signed out, the page shows no unit.
+            Fenrizo.Navione.Update.frmDevice device = (Fenrizo.Navione.Update.frmDevice)page;
+            app.On(() => device._UpdateParameters.linkDeviceId = 0);
+            LoginUser = null;
+            app.Call(web, "webDevice_Navigating", null, new WebBrowserNavigatingEventArgs(new Uri("http://navione.navisite.example/index.php?OBDAREX://cmd=login@@type=relogin"), ""));
+            app.User.Other = null;
+            Assert.True(asked);
+            Assert.Equal("demo", LoginUser.username);
+            // The page was told of the login: it turns to the unit the user signed in with.
+            Assert.Equal(1, app.On(() => device._UpdateParameters.linkDeviceId));
+
+            Directory.Delete(unit, true);
+            Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接", 40);
         }
     }
 }

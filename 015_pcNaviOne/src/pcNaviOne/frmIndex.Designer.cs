@@ -111,7 +111,7 @@ namespace pcNaviOne
                     int PosOBDAREX = orgURL.IndexOf("?OBDAREX://");
                     if (PosOBDAREX > 0)
                     {
-                        orgURL = orgURL.Substring(PosOBDAREX + 7, orgURL.Length - PosOBDAREX - 7);
+                        orgURL = orgURL.Substring(PosOBDAREX + 11, orgURL.Length - PosOBDAREX - 11);
                         if (orgURL.Substring(0, 29) == "OperType=Device@@DataType=Add")
                         {
                             e.Cancel = true;
