@@ -9,8 +9,9 @@ namespace GarsaVex.NetWork
         {
             hud,
             camera,
-            cameraver,
-            spike
+            // The device page and the server name the two packs spike and cameraver.
+            cameraver = camera,
+            spike = hud
         }
 
         public spType Type { get; set; }

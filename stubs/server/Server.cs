@@ -22,7 +22,10 @@
 //   <data>/<host>/getmapconfig/<id>/     a map config's files, listed with their sizes and MD5s
 //   <data>/<host>/favourites/<uid>-<deviceid>-<list>.xml  the favourites kept (cldpnd upload-X)
 //   <data>/<host>/<mod>.html             the page of index.php?mod=<mod> (pc_hot …)
-//   <data>/<host>/kept/pc_count.txt      the statistics sent (mod=pc_count), a query a line
+//   <data>/<host>/kept/<mod>.txt         the statistics (mod=pc_count) and the installs reported
+//                                        (mod=cldpnd, no ac) sent, a query a line
+//   <data>/<host>/pc_api/sps.xml         <sps><sp version type name spbturl spsize spver/></sps>:
+//                                        the packs (spike, cameraver) of each map version
 //   <data>/<host>/gethead.txt            the HTTP seed head that pc_api gethead and getHead.php
 //                                        give, packed as the clients unpack it
 // Usage: server.exe <data folder> <port>   (listens on 127.0.0.1)
@@ -93,6 +96,8 @@ namespace Stubs.Server
             { "pc_api/savelog", Keep },
             { "pc_api/gethead", Head },
             { "pc_count/", Count },
+            { "cldpnd/", Count },
+            { "pc_api/getspversion", SpVersions },
             { "cldpnd/get-navigator-info", NavigatorInfo },
             { "cldpnd/bind-navigator", BindNavigator },
             { "cldpnd/upload-address-book", Favourites },
@@ -574,6 +579,18 @@ namespace Stubs.Server
         /// cameras) kept per user and device: an upload keeps what the body holds beside its uid,
         /// deviceid and devicemark, a download answers it.
         /// </summary>
+        /// <summary>pc_api ac=getspversion: the version's packs newer than those the device has.</summary>
+        static Response SpVersions(Request request)
+        {
+            XmlDocument body = Body(request);
+            string version = body.SelectSingleNode("/root/version").InnerText;
+            Func<string, double> number = text => { double value; return double.TryParse(text, out value) ? value : 0; };
+            double spike = number(body.SelectSingleNode("/root/spver").InnerText), camera = number(body.SelectSingleNode("/root/cameraver").InnerText);
+            return Ok("<sps>" + string.Concat(Load(request, "pc_api/sps.xml", "sps").SelectNodes("/sps/sp").OfType<XmlElement>()
+                .Where(sp => sp.GetAttribute("version") == version && number(sp.GetAttribute("spver")) > (sp.GetAttribute("type") == "spike" ? spike : camera))
+                .Select(sp => "<sp>" + string.Concat(new[] { "type", "name", "spbturl", "spsize", "spver" }.Select(f => "<" + f + ">" + Text(sp.GetAttribute(f)) + "</" + f + ">")) + "</sp>")) + "</sps>");
+        }
+
         static Response Favourites(Request request)
         {
             XmlDocument body = Body(request);
@@ -591,12 +608,12 @@ namespace Stubs.Server
             return Ok("");
         }
 
-        /// <summary>pc_count: each statistic's query is kept, a line each, in kept/pc_count.txt.</summary>
+        /// <summary>pc_count and cldpnd's reports: each query is kept, a line each, in kept/&lt;mod&gt;.txt.</summary>
         static Response Count(Request request)
         {
             lock (store)
             {
-                string file = HostFile(request.Host, "kept/pc_count.txt");
+                string file = HostFile(request.Host, "kept/" + Last(request.Query, "mod") + ".txt");
                 Directory.CreateDirectory(Path.GetDirectoryName(file));
                 File.AppendAllText(file, HttpUtility.UrlDecode(request.Query.ToString()) + "\n");
             }

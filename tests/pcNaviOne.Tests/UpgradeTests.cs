@@ -68,5 +68,37 @@ namespace pcNaviOne.Tests
             Directory.Delete(unit, true);
             Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接", 40);
         }
+    
+        [Fact]
+        public void ACameraPackFromTheHomePageIsDownloadedUnpackedOntoTheUnitAndReported()
+        {
+            // The pack, its torrent made from it on the BT host and its data served by the seed.
+            MemoryStream pack = new MemoryStream();
+            using (System.IO.Compression.ZipArchive zip = new System.IO.Compression.ZipArchive(pack, System.IO.Compression.ZipArchiveMode.Create, true))
+            using (StreamWriter writer = new StreamWriter(zip.CreateEntry("camera.dat").Open()))
+                writer.Write("电子眼数据");
+            File.WriteAllBytes(server.Put("bt.navi.example/torrent/sp/K530/camera.zip", ""), pack.ToArray());
+            File.WriteAllBytes(server.Put("seed.navi.example/sp/K530/camera.zip", ""), pack.ToArray());
+            server.Put("api.navi.example/gethead.txt", "http://seed.navi.example/");
+            server.Put("navione.navisite.example/pc_api/sps.xml", "<sps><sp version=\"K5301-A12B3\" type=\"cameraver\" name=\"电子眼\" spbturl=\"http://bt.navi.example/torrent/sp/K530/camera.zip.torrent\" spsize=\"" + pack.Length + "\" spver=\"3\" /></sps>");
+            string unit = AttachAndroid("7");
+            Form info = app.Find<Form>("frmMacInfoNew");
+            ucSPInfo card = null;
+            Downloads.Until(() => (card = app.On(() => info.Controls.Find("plTh", true)[0].Controls.OfType<ucSPInfo>().FirstOrDefault())) != null, 40);
+
+            // Its update button opens frmSPSingle; once it says it is done, the user clicks OK.
+            app.Main.BeginInvoke(new MethodInvoker(() => card.Controls.OfType<Button>().First().PerformClick()));
+            string reports = Path.Combine(server.Data, "navione.navisite.example/kept/cldpnd.txt");
+            Downloads.Until(() => File.Exists(reports) && File.ReadAllText(reports).Contains("CMD=camerainstalled"), 60);
+            Form installer = null;
+            Downloads.Until(() => (installer = app.On(() => Application.OpenForms.OfType<frmSPSingle>().FirstOrDefault(f => f.Text.StartsWith("更新成功")))) != null);
+            app.Call(installer, "btnOk_Click", null, EventArgs.Empty);
+            Assert.Contains("CameraNO=3", File.ReadAllText(reports));
+            Assert.Equal("电子眼数据", File.ReadAllText(Directory.GetFiles(unit, "camera.dat", SearchOption.AllDirectories).Single()));
+            Downloads.Until(() => app.On(() => info.Controls.Find("plTh", true)[0].Controls.Count) == 0);
+
+            Directory.Delete(unit, true);
+            Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接", 40);
+        }
     }
 }

@@ -3141,6 +3141,7 @@ namespace pcNaviOne
                             d.Path.CustomCameraFilePath = sourceItem.CustomCameraFilePath;
                             d.Path.RPParamsFilePath = sourceItem.RPParamsFilePath;
                             d.Path.Programpath = sourceItem.NaviPath;
+                            d.Path.DataPath = sourceItem.NaviPath;
                         }
                         sourceItem.DevId = d.id;
                         isFind = true;
@@ -3180,6 +3181,7 @@ namespace pcNaviOne
 
                 item.HisTime = sourceItem.HisTime;
                 item.Path.Programpath = sourceItem.NaviPath;
+                item.Path.DataPath = sourceItem.NaviPath;
 
 
                 if (sourceItem.DevId > 0)
