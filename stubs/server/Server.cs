@@ -574,11 +574,6 @@ namespace Stubs.Server
             return Json(found ? "{\"result\":1,\"msg\":\"\"}" : "{\"result\":0,\"msg\":\"绑定失败\"}");
         }
 
-        /// <summary>
-        /// cldpnd ac=upload-X / download-X: a list of favourites (address book, tracks, routes,
-        /// cameras) kept per user and device: an upload keeps what the body holds beside its uid,
-        /// deviceid and devicemark, a download answers it.
-        /// </summary>
         /// <summary>pc_api ac=getspversion: the version's packs newer than those the device has.</summary>
         static Response SpVersions(Request request)
         {
@@ -591,6 +586,11 @@ namespace Stubs.Server
                 .Select(sp => "<sp>" + string.Concat(new[] { "type", "name", "spbturl", "spsize", "spver" }.Select(f => "<" + f + ">" + Text(sp.GetAttribute(f)) + "</" + f + ">")) + "</sp>")) + "</sps>");
         }
 
+        /// <summary>
+        /// cldpnd ac=upload-X / download-X: a list of favourites (address book, tracks, routes,
+        /// cameras) kept per user and device: an upload keeps what the body holds beside its uid,
+        /// deviceid and devicemark, a download answers it.
+        /// </summary>
         static Response Favourites(Request request)
         {
             XmlDocument body = Body(request);
