@@ -54,10 +54,10 @@ static class Program
         return Fail("adb: unknown command " + args[0]);
     }
 
+    /// <summary>An error, on standard error, where adb writes its errors.</summary>
     static int Fail(string message)
     {
         Console.Error.WriteLine(message);
-        Console.WriteLine(message);
         return 1;
     }
 
