@@ -273,6 +273,13 @@ namespace pcNaviOne.Tests
             return unit;
         }
 
+        /// <summary>The unit AttachAndroid gave, unplugged: the main window says no device is connected.</summary>
+        void DetachAndroid(string unit)
+        {
+            Directory.Delete(unit, true);
+            Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接", 40);
+        }
+
         [Fact]
         public void AnAndroidUnitIsAnnouncedEnablesTheToolbarAndItsRemovalGoesHome()
         {
@@ -295,8 +302,7 @@ namespace pcNaviOne.Tests
             app.User.Other = null;
             Assert.True(login);
 
-            Directory.Delete(unit, true);
-            Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接", 40);
+            DetachAndroid(unit);
             Assert.Contains(Application.OpenForms.OfType<frmShowMsg>().ToArray(), f => f.Text == "设备拔出");
             Assert.NotNull(app.Find<frmLoginMain>("frmIndex"));
             Assert.False(app.Find<Control>("picUpload").Enabled);

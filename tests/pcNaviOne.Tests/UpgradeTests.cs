@@ -65,10 +65,9 @@ namespace pcNaviOne.Tests
             // The page was told of the login: it turns to the unit the user signed in with.
             Assert.Equal(1, app.On(() => device._UpdateParameters.linkDeviceId));
 
-            Directory.Delete(unit, true);
-            Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接", 40);
+            DetachAndroid(unit);
         }
-    
+
         [Fact]
         public void ACameraPackFromTheHomePageIsDownloadedUnpackedOntoTheUnitAndReported()
         {
@@ -97,8 +96,7 @@ namespace pcNaviOne.Tests
             Assert.Equal("电子眼数据", File.ReadAllText(Directory.GetFiles(unit, "camera.dat", SearchOption.AllDirectories).Single()));
             Downloads.Until(() => app.On(() => info.Controls.Find("plTh", true)[0].Controls.Count) == 0);
 
-            Directory.Delete(unit, true);
-            Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接", 40);
+            DetachAndroid(unit);
         }
     }
 }
