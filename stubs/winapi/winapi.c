@@ -10,6 +10,7 @@
 #include <ctype.h>
 #include <ifaddrs.h>
 #include <net/if.h>
+#include <pthread.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -78,13 +79,19 @@ static int is_key(const char *line, const char *key)
     return strcasecmp(trim(tmp), key) == 0;
 }
 
+/* The ini calls take turns, as Windows has them do within a process: a read never sees the file
+ * half rewritten, and two writes never drop each other's keys. */
+static pthread_mutex_t ini_lock = PTHREAD_MUTEX_INITIALIZER;
+
 int GetPrivateProfileString(const char *section, const char *key, const char *def,
                             char *ret, int size, const char *path)
 {
-    char *text = read_all(path), *line, *save = NULL;
+    char *text, *line, *save = NULL;
     const char *found = def ? def : "";
     char value[1024] = "";
     int in = 0;
+    pthread_mutex_lock(&ini_lock);
+    text = read_all(path);
     if (text && section && key) {
         for (line = strtok_r(text, "\r\n", &save); line; line = strtok_r(NULL, "\r\n", &save)) {
             char *t = trim(line);
@@ -100,18 +107,21 @@ int GetPrivateProfileString(const char *section, const char *key, const char *de
         snprintf(ret, size, "%s", found);
         size = (int)strlen(ret);
     }
+    pthread_mutex_unlock(&ini_lock);
     free(text);
     return size;
 }
 
 int WritePrivateProfileString(const char *section, const char *key, const char *value, const char *path)
 {
-    char *text = read_all(path), *line, *save = NULL;
+    char *text, *line, *save = NULL;
     FILE *out;
     int in = 0, done = 0;
-    if (!section) { free(text); return 0; }
+    if (!section) return 0;
+    pthread_mutex_lock(&ini_lock);
+    text = read_all(path);
     out = open_file(path, "wb");
-    if (!out) { free(text); return 0; }
+    if (!out) { pthread_mutex_unlock(&ini_lock); free(text); return 0; }
     for (line = text ? strtok_r(text, "\r\n", &save) : NULL; line; line = strtok_r(NULL, "\r\n", &save)) {
         char *t = trim(line);
         if (*t == '[') {
@@ -133,6 +143,7 @@ int WritePrivateProfileString(const char *section, const char *key, const char *
         fprintf(out, "%s=%s\r\n", key, value);
     }
     fclose(out);
+    pthread_mutex_unlock(&ini_lock);
     free(text);
     return 1;
 }
