@@ -40,10 +40,11 @@ namespace pcNaviOne.Tests
         [Fact]
         public void AGalnotecUnitsPageAsksForTheLoginAgainAndTurnsToTheUser()
         {
+            Form earlier = app.Find<Form>("frmMyNaviEquipment");
             string unit = AttachAndroid("7");
-            // Its device page: frmDevice, through shellFenrizoDevice, showing frmWeb.
+            // Its device page, opened anew for it: frmDevice, through shellFenrizoDevice, showing frmWeb.
             Form page = null;
-            Downloads.Until(() => (page = app.Find<Form>("frmMyNaviEquipment")) is Fenrizo.Navione.Update.frmDevice);
+            Downloads.Until(() => (page = app.Find<Form>("frmMyNaviEquipment")) is Fenrizo.Navione.Update.frmDevice && page != earlier);
             Control web = app.On(() => page.Controls.OfType<AppNavi.UIControl.frmWeb>().First());
             bool asked = false;
             app.User.Other = form =>
