@@ -139,9 +139,10 @@ namespace Stubs.Server
                 {
                     response = Response.Text(500, ex.Message);
                 }
+                // A client through a proxy (as the programs reach this server) reads Proxy-Connection, not Connection.
                 string head = "HTTP/1.1 " + response.Status + " " + (response.Status / 100 == 2 ? "OK" : "Error") + "\r\n"
                     + "Content-Type: " + response.ContentType + "\r\nContent-Length: " + response.Body.Length
-                    + "\r\n" + response.Headers + "Connection: close\r\n\r\n";
+                    + "\r\n" + response.Headers + "Connection: close\r\nProxy-Connection: close\r\n\r\n";
                 byte[] h = Encoding.ASCII.GetBytes(head);
                 try
                 {
