@@ -1,16 +1,23 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.IO;
 using System.Windows.Forms;
 using Fenrizo.Base.Core;
+using Fenrizo.Base.FileOperation.Model;
+using Fenrizo.Base.FileOperation.Operation;
+using Fenrizo.Base.FileOperation.Util;
 using Fenrizo.Base.Model.Enums;
 using Fenrizo.Base.Model.OBDAREXShell;
 using Fenrizo.Base.Update;
 using Fenrizo.Base.Update.Task;
+using GarsaVex.NaviOneDetector;
+using Newtonsoft.Json;
 
 namespace Fenrizo.Navione.Update
 {
     /// <summary>
-    /// 我的设备（原厂设备）：显示设备页面（AppNavi的frmWeb），把页面的命令转给主窗体
+    /// 我的设备（原厂设备）：显示设备页面（AppNavi的frmWeb），把页面的命令转给主窗体，页面开始升级时执行升级任务
     /// </summary>
     public class frmDevice : Form
     {
@@ -28,7 +35,70 @@ namespace Fenrizo.Navione.Update
             web.Dock = DockStyle.Fill;
             Controls.Add(web);
             CoreManager.Instance.OnLoginExit += CoreManager_OnLoginExit;
-            Disposed += (s, e) => CoreManager.Instance.OnLoginExit -= CoreManager_OnLoginExit;
+            CoreManager.Instance.OnDocumentCompleted += CoreManager_OnDocumentCompleted;
+            Disposed += (s, e) =>
+            {
+                CoreManager.Instance.OnLoginExit -= CoreManager_OnLoginExit;
+                CoreManager.Instance.OnDocumentCompleted -= CoreManager_OnDocumentCompleted;
+            };
+        }
+
+        /// <summary>
+        /// 页面开始升级：取服务端该设备订单的下载服务包，按任务序号排入升级任务并执行；
+        /// 解压排在“解压中”通知之后，拷贝（及安装程序）排在“拷贝中”通知之后
+        /// </summary>
+        private void CoreManager_OnDocumentCompleted(EnumUpdateUrlType flag)
+        {
+            NavioneInfo navi = _UpdateParameters.DevItem;
+            if (flag != EnumUpdateUrlType.Start || navi == null || (_TaskManager != null && _TaskManager.IsRunning)) return;
+            TaskService service = null;
+            try
+            {
+                service = JsonConvert.DeserializeObject<TaskService>(OBDAREXMethod.getHtmlInfo(UpdateUrlFactory.Instance.GetReqURL(_UpdateParameters, EnumSetupStatus.Start)));
+            }
+            catch (Exception ex)
+            {
+                FileLog.SaveLog(ex);
+            }
+            if (service == null) return;
+            CoreManager.LinkNavione = navi;
+            string naviPathPath = Path.GetFileName(navi.NaviPath.TrimEnd('\\', '/'));
+            string tempPath = Path.Combine(FileLog.TempPath, navi.SN);
+            bool bttoHttp = service.bttohttp == 1;
+            _TaskManager = new TaskManager();
+            TaskCommon common = new TaskCommon(_TaskManager, navi.NaviPath, service, this, tempPath, naviPathPath);
+            List<TaskBase> tasks = new List<TaskBase>();
+            tasks.AddRange(service.TaskCheck);
+            tasks.AddRange(service.TaskStatusNotice);
+            tasks.AddRange(service.TaskDownBatch);
+            tasks.AddRange(service.TaskDownBT);
+            tasks.AddRange(service.TaskAppHttp);
+            tasks.Sort(new TaskSort());
+            foreach (TaskBase task in tasks)
+            {
+                if (task is TaskCheckModel)
+                    common.TaskCheck(task, service.AreaCode, service.ChangeCard, DataConvetUtil.TryParseDoble(service.NeedSize, 0), naviPathPath, service.OrderID, tempPath, service.VerCode, this);
+                else if (task is TaskDownBatchModel)
+                    common.TaskDownBatch(task, tempPath, service.OrderID, service.VerName, naviPathPath, bttoHttp, service.lowspeedtime, service.lowspeed);
+                else if (task is TaskDownBTModel)
+                    common.TaskDownBT(task, service.OrderID, service.VerCode, bttoHttp, service.lowspeedtime, service.lowspeed);
+                else if (task is TaskAppHttpModel)
+                    common.TaskDownHttp(task, service.OrderID, service.VerCode, bttoHttp);
+                else
+                {
+                    common.TaskStatusNotice(task);
+                    EnumSetupStatus status = ((TaskStatusNoticeModel)task).Status;
+                    if (status == EnumSetupStatus.Compressing)
+                        foreach (ZipTaskModel zip in common.zipList) common.TaskZip(zip.FilePath, tempPath, "解压" + Path.GetFileName(zip.FilePath));
+                    if (status == EnumSetupStatus.Copying && navi.IsAndorid)
+                        common.TaskCopyAndroid(service.OnlyAPP, tempPath, false, "拷贝到设备");
+                    else if (status == EnumSetupStatus.Copying)
+                        common.TaskCopyWinCE(Path.Combine(tempPath, naviPathPath), navi.NaviPath, "拷贝到设备");
+                    if (status == EnumSetupStatus.Copying && service.isAPK)
+                        common.TaskInstallAPK(tempPath, "安装程序", service.naviName);
+                }
+            }
+            _TaskManager.Start();
         }
 
         /// <summary>

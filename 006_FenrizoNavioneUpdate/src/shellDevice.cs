@@ -35,13 +35,22 @@ namespace Fenrizo.Navione.MyNavi
             _updateParameters.linkDeviceId = (this.parameterToInt("linkdeviceid", _parameters) != 0 ? this.parameterToInt("linkdeviceid", _parameters) : _updateParameters.linkDeviceId);
 
             // The as casts leave DevItem or CurrUser null when the stored object has another type.
+            // frmMain passes the device as linkNavi (its reader) and the user as userid, key and username.
             if (_parameters != null && _parameters["devitem"] != null)
             {
                 _updateParameters.DevItem = _parameters["devitem"] as GarsaVex.NaviOneDetector.NavioneInfo;
             }
+            else if (_parameters != null && _parameters["linknavi"] is GarsaVex.Navione.readBase)
+            {
+                _updateParameters.DevItem = ((GarsaVex.Navione.readBase)_parameters["linknavi"]).NaviDevice;
+            }
             if (_parameters != null && _parameters["user"] != null)
             {
                 _updateParameters.CurrUser = _parameters["user"] as Fenrizo.Base.SeviceProxy.UserInfo;
+            }
+            else
+            {
+                _updateParameters.CurrUser = new Fenrizo.Base.SeviceProxy.UserInfo { uid = this.parameterToString("userid", _parameters), ukey = this.parameterToString("key", _parameters), username = this.parameterToString("username", _parameters) };
             }
         }
 

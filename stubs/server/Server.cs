@@ -19,6 +19,8 @@
 //   <data>/<host>/pc_api/freetime.xml    <machines><machine ukey name count time/></machines>
 //   <data>/<host>/pc_api/kept/<ac>.xml   what the reports (speeds, card sizes, logs) sent, kept
 //   <data>/<host>/<ac>/<key>.json        the data of nav/api getmodel (tno) and getnavionefiles (ver)
+//   <data>/<host>/upgrade/<tno>.json     the download service of a device's paid order (nav
+//                                        ctrl=upgrade cmd=buy); none: the order is not paid
 //   <data>/<host>/getmapconfig/<id>/     a map config's files, listed with their sizes and MD5s
 //   <data>/<host>/favourites/<uid>-<deviceid>-<list>.xml  the favourites kept (cldpnd upload-X)
 //   <data>/<host>/<mod>.html             the page of index.php?mod=<mod> (pc_hot …)
@@ -78,6 +80,7 @@ namespace Stubs.Server
             { "nav/getmodel", r => JsonData(r, "getmodel", r.Query["tno"]) },
             { "nav/getnavionefiles", r => JsonData(r, "getnavionefiles", r.Query["ver"]) },
             { "nav/getmapconfig", MapConfig },
+            { "nav/", Upgrade },
             { "nav/updateorder", r => Json("{\"result\":1,\"msg\":\"\",\"data\":[]}") },
             { "pc_api/getuserinfo", UserScore },
             { "pc_api/messagetype", Messages },
@@ -370,6 +373,15 @@ namespace Stubs.Server
             return Json(File.Exists(file)
                 ? "{\"result\":1,\"msg\":\"\",\"data\":" + File.ReadAllText(file) + "}"
                 : "{\"result\":0,\"msg\":\"没有数据\",\"data\":null}");
+        }
+
+        /// <summary>nav ctrl=upgrade&amp;cmd=buy&amp;tno=: the download service of the device's order, as kept.</summary>
+        static Response Upgrade(Request request)
+        {
+            string file = HostFile(request.Host, "upgrade/" + Path.GetFileName(request.Query["tno"] ?? "") + ".json");
+            if (request.Query["ctrl"] != "upgrade" || request.Query["cmd"] != "buy" || !File.Exists(file))
+                return Response.Text(404, "订单未支付");
+            return Json(File.ReadAllText(file));
         }
 
         /// <summary>nav ac=getmapconfig&amp;mapconfigid=: the files of a map config, with sizes and MD5s.</summary>

@@ -22,7 +22,8 @@ namespace pcNaviOne.Tests
     public sealed class Running : IDisposable
     {
         public static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
-        public readonly string Folder = Path.Combine(Path.GetTempPath(), "pcnavione-start-" + Guid.NewGuid().ToString("N"));
+        // Not named …navione…: the unit's copy task takes every path holding that word for the map folder.
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "pcnavi-start-" + Guid.NewGuid().ToString("N"));
         public readonly User User = new User();
         public DateTime Started;
         public frmMain Main;

@@ -70,6 +70,37 @@ namespace pcNaviOne.Tests
         }
 
         [Fact]
+        public void AGalnotecUnitsPageStartsTheUpgradeOfItsPaidOrderOntoTheUnit()
+        {
+            // The order's download service, paid: check, the map by BT, unpack, copy onto the unit.
+            MemoryStream package = new MemoryStream();
+            using (System.IO.Compression.ZipArchive zip = new System.IO.Compression.ZipArchive(package, System.IO.Compression.ZipArchiveMode.Create, true))
+                foreach (string name in new[] { "NaviOne/data1.ndz", "安装包/K5301.apk" })
+                    using (StreamWriter writer = new StreamWriter(zip.CreateEntry(name).Open()))
+                        writer.Write("新版本：" + name);
+            File.WriteAllBytes(server.Put("bt.navi.example/torrent/map/K530/data.zip", ""), package.ToArray());
+            File.WriteAllBytes(server.Put("seed.navi.example/map/K530/data.zip", ""), package.ToArray());
+            server.Put("api.navi.example/gethead.txt", "http://seed.navi.example/");
+            server.Put("api.navi.example/upgrade/SN9.json", "{\"OrderID\":\"O9\",\"VerCode\":\"K5301-A13B3\",\"NeedSize\":\"0\","
+                + "\"TaskCheck\":[{\"Number\":1,\"TaskName\":\"升级检测\",\"NavioneCheck\":true}],"
+                + "\"TaskDownBT\":[{\"Number\":2,\"TaskName\":\"下载地图\",\"Url\":\"http://bt.navi.example/torrent/map/K530/data.zip.torrent\"}],"
+                + "\"TaskStatusNotice\":[{\"Number\":3,\"TaskName\":\"解压中\",\"Status\":1006},{\"Number\":4,\"TaskName\":\"拷贝中\",\"Status\":1008},{\"Number\":5,\"TaskName\":\"拷贝完成\",\"Status\":1009}]}");
+            Form earlier = app.Find<Form>("frmMyNaviEquipment");
+            string unit = AttachAndroid("7");
+            Form page = null;
+            Downloads.Until(() => (page = app.Find<Form>("frmMyNaviEquipment")) is Fenrizo.Navione.Update.frmDevice && page != earlier);
+            Control web = app.On(() => page.Controls.OfType<AppNavi.UIControl.frmWeb>().First());
+
+            Fenrizo.Base.Core.CoreManager.SetupStatus = Fenrizo.Base.Update.Task.EnumSetupStatus.None;
+            app.Call(web, "webDevice_Navigating", null, new WebBrowserNavigatingEventArgs(new Uri("http://api.navi.example/index.php?OBDAREX://cmd=update@@type=start"), ""));
+            Downloads.Until(() => Fenrizo.Base.Core.CoreManager.SetupStatus == Fenrizo.Base.Update.Task.EnumSetupStatus.CopyEnd, 120);
+            Assert.Equal("新版本：NaviOne/data1.ndz", File.ReadAllText(Path.Combine(unit, "tflash", "NaviOne", "data1.ndz")));
+            Assert.True(File.Exists(Path.Combine(unit, "data", "app", "K5301.apk")));
+
+            DetachAndroid(unit);
+        }
+
+        [Fact]
         public void ACameraPackFromTheHomePageIsDownloadedUnpackedOntoTheUnitAndReported()
         {
             // The pack, its torrent made from it on the BT host and its data served by the seed.
