@@ -207,8 +207,9 @@ namespace Stubs.Server
         static Response Answer(Request request)
         {
             Func<Request, Response> action;
-            if (actions.TryGetValue(Last(request.Query, "mod") + "/" + request.Query["ac"], out action))
-                return action(request);
+            Response answer;
+            if (actions.TryGetValue(Last(request.Query, "mod") + "/" + request.Query["ac"], out action) && (answer = action(request)) != null)
+                return answer;
             if (request.Path.EndsWith("/getHead.php"))
                 return Head(request);
             string page = request.Query["mod"] == null ? null : HostFile(request.Host, Last(request.Query, "mod") + ".html");
@@ -375,11 +376,13 @@ namespace Stubs.Server
                 : "{\"result\":0,\"msg\":\"没有数据\",\"data\":null}");
         }
 
-        /// <summary>nav ctrl=upgrade&amp;cmd=buy&amp;tno=: the download service of the device's order, as kept.</summary>
+        /// <summary>nav ctrl=upgrade&amp;cmd=buy&amp;tno=: the download service of the device's order, as kept (other nav pages: null, served as pages).</summary>
         static Response Upgrade(Request request)
         {
             string file = HostFile(request.Host, "upgrade/" + Path.GetFileName(request.Query["tno"] ?? "") + ".json");
-            if (request.Query["ctrl"] != "upgrade" || request.Query["cmd"] != "buy" || !File.Exists(file))
+            if (request.Query["ctrl"] != "upgrade" || request.Query["cmd"] != "buy")
+                return null;
+            if (!File.Exists(file))
                 return Response.Text(404, "订单未支付");
             return Json(File.ReadAllText(file));
         }
