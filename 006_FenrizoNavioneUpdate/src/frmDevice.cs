@@ -90,12 +90,15 @@ namespace Fenrizo.Navione.Update
                     EnumSetupStatus status = ((TaskStatusNoticeModel)task).Status;
                     if (status == EnumSetupStatus.Compressing)
                         foreach (ZipTaskModel zip in common.zipList) common.TaskZip(zip.FilePath, tempPath, "解压" + Path.GetFileName(zip.FilePath));
-                    if (status == EnumSetupStatus.Copying && navi.IsAndorid)
-                        common.TaskCopyAndroid(service.OnlyAPP, tempPath, false, "拷贝到设备");
-                    else if (status == EnumSetupStatus.Copying)
-                        common.TaskCopyWinCE(Path.Combine(tempPath, naviPathPath), navi.NaviPath, "拷贝到设备");
-                    if (status == EnumSetupStatus.Copying && service.isAPK)
-                        common.TaskInstallAPK(tempPath, "安装程序", service.naviName);
+                    if (status == EnumSetupStatus.Copying)
+                    {
+                        if (navi.IsAndorid)
+                            common.TaskCopyAndroid(service.OnlyAPP, tempPath, false, "拷贝到设备");
+                        else
+                            common.TaskCopyWinCE(Path.Combine(tempPath, naviPathPath), navi.NaviPath, "拷贝到设备");
+                        if (service.isAPK)
+                            common.TaskInstallAPK(tempPath, "安装程序", service.naviName);
+                    }
                 }
             }
             _TaskManager.Start();
