@@ -14,13 +14,17 @@ namespace Fenrizo.Navione.Baseinfo
     {
         private readonly Label lblTitle = new Label();
         private readonly ProgressBar progress = new ProgressBar();
+        private readonly Button btnCancel = new Button();
         private SteupClass _steup;
 
         public ucSetup()
         {
-            lblTitle.SetBounds(10, 6, 560, 16);
-            progress.SetBounds(10, 26, 560, 16);
-            Controls.AddRange(new Control[] { lblTitle, progress });
+            lblTitle.SetBounds(10, 6, 480, 16);
+            progress.SetBounds(10, 26, 480, 16);
+            btnCancel.SetBounds(500, 12, 80, 26);
+            btnCancel.Text = "取消";
+            btnCancel.Click += btnCancel_Click;
+            Controls.AddRange(new Control[] { lblTitle, progress, btnCancel });
             SetupTasks = new SetupInfo();
         }
 
@@ -72,6 +76,16 @@ namespace Fenrizo.Navione.Baseinfo
         public void Cancel()
         {
             if (_steup != null && _steup.Status != status.空闲) _steup.SetupCancel();
+        }
+
+        /// <summary>
+        /// 用户取消下载：停止任务并报告已终止
+        /// </summary>
+        private void btnCancel_Click(object sender, EventArgs e)
+        {
+            if (Status != status.下载中) return;
+            Cancel();
+            if (SteupEvent != null) SteupEvent(this, new SetupEventArgs(status.已终止));
         }
 
         private void Show(string text, double percent)

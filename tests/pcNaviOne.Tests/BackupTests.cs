@@ -18,7 +18,7 @@ namespace pcNaviOne.Tests
         /// A card attached: its folder laid out as a card, reported as the WinCE detector reports
         /// a removable drive holding it (no removable drive can appear here).
         /// </summary>
-        NavioneInfo AttachCard(bool registered = true)
+        NavioneInfo AttachCard(bool registered = true, string version = "P5301-A12B3", string newversion = "")
         {
             string card = Path.Combine(app.Folder, "card"), navi = Path.Combine(card, "NaviOne"), parameters = Path.Combine(navi, "NaviParamsFile");
             Directory.CreateDirectory(parameters);
@@ -33,10 +33,10 @@ namespace pcNaviOne.Tests
             File.WriteAllText(Path.Combine(navi, "NaviOne.exe"), "program");
             File.WriteAllText(Path.Combine(navi, "NaviOne.dll"), "library");
             File.WriteAllText(Path.Combine(card, "NAVISYSINFO.txt"), "deviceID=SN5");
-            new pcNaviParams().SaveNaviInfo(new pcNaviParams.tagNaviInfo { SN = "SN5", Version = "P5301-A12B3", ASN = "ASN5".PadRight(16, '\0').ToCharArray() },
+            new pcNaviParams().SaveNaviInfo(new pcNaviParams.tagNaviInfo { SN = "SN5", Version = version, ASN = "ASN5".PadRight(16, '\0').ToCharArray() },
                 Path.Combine(navi, "navibackuptip.obdarex"));
             if (registered)
-                OwnDevice("5", "卡一号", "SN5", "P5301-A12B3");
+                OwnDevice("5", "卡一号", "SN5", version, "", newversion);
             NavioneInfo unit = new WinCENaviDetector().GetNaviOne(card);
             Report(unit, NotfiyType.Add);
             Downloads.Until(() => app.Find<Label>("lblDevice").Text.EndsWith((registered ? "卡一号" : "]") + "已连接"));
@@ -59,9 +59,9 @@ namespace pcNaviOne.Tests
         }
 
         /// <summary>The user signed in with one device of theirs on the server.</summary>
-        void OwnDevice(string id, string name, string sn, string version, string binduid = "")
+        void OwnDevice(string id, string name, string sn, string version, string binduid = "", string newversion = "")
         {
-            PutDevice(id, name, sn, version, binduid);
+            PutDevice(id, name, sn, version, binduid, newversion);
             if (LoginUser == null || Devices.Count != 1 || Devices[0].SN != sn)
             {
                 LogIn("demo", "secret");
@@ -70,10 +70,10 @@ namespace pcNaviOne.Tests
         }
 
         /// <summary>The user's one device on the server.</summary>
-        void PutDevice(string id, string name, string sn, string version, string binduid = "")
+        void PutDevice(string id, string name, string sn, string version, string binduid = "", string newversion = "")
         {
             server.Put("navione.navisite.example/pc_api/devices.xml", "<devices><device uid=\"7\"><id>" + id + "</id><name>" + name + "</name><feature>" + sn
-                + "</feature><version>" + version + "</version><activatid>ASN" + id + "</activatid><upstatus>0</upstatus><binduid>" + binduid + "</binduid></device></devices>");
+                + "</feature><version>" + version + "</version><activatid>ASN" + id + "</activatid><upstatus>0</upstatus><binduid>" + binduid + "</binduid><newversion>" + newversion + "</newversion></device></devices>");
         }
 
         static List<GarsaVex.NetWork.DeviceInfo> Devices

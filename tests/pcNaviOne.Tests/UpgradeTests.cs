@@ -70,6 +70,42 @@ namespace pcNaviOne.Tests
         }
 
         [Fact]
+        public void AGalnotecCardsUpgradeCancelledWhileDownloadingDropsItsDownloads()
+        {
+            // Its three packages on the BT host (no peer or HTTP seed serves their data here).
+            string link = "http://navione.navisite.example/index.php?OBDAREX://cmd=update@@type=down@@vercode=K5301-A13B3@deviceid=5@filesize=0.01GB";
+            foreach (string package in new[] { "databturl=data/K530/data.zip", "mapbturl=map/K531/map.zip", "appbturl=app/K5301/A13/app.zip" })
+            {
+                server.Put("bt.navi.example/torrent/" + package.Split('=')[1], "包");
+                link += "@" + package.Replace("=", "=http://bt.navi.example/torrent/") + ".torrent";
+            }
+            NavioneInfo card = AttachCard(true, "K5301-A12B3", "K5301-A13B3");
+            app.Click("picUpgrade");
+            Form upgrade = null;
+            Downloads.Until(() => (upgrade = app.Find<Form>("frmFenrizoUpdate")) != null);
+            string downloads = Path.Combine(app.Folder, "DownLoad");
+            try
+            {
+                app.Call(upgrade, "webMain_Navigating", null, new WebBrowserNavigatingEventArgs(new Uri(link), ""));
+                string[] torrents = new[] { "K530.zip.torrent", "K531.zip.torrent", "K5301-A13.zip.torrent" }.Select(name => Path.Combine(downloads, name)).ToArray();
+                Downloads.Until(() => torrents.All(File.Exists));
+                // The user cancels: the order's downloads are deleted and the bar is hidden.
+                Control bar = app.On(() => upgrade.Controls.Find("ucSetup1", true)[0]);
+                app.On(() => { bar.Controls.OfType<Button>().Single().PerformClick(); return 0; });
+                Assert.DoesNotContain(torrents, File.Exists);
+                Assert.False(app.On(() => bar.Visible));
+            }
+            finally
+            {
+                // The new program's folder, made at the card's drive root: this machine's root here.
+                if (Directory.Exists("/NewNavione")) Directory.Delete("/NewNavione", true);
+            }
+
+            Report(card, NotfiyType.Remove);
+            Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接");
+        }
+
+        [Fact]
         public void AGalnotecUnitsPageStartsTheUpgradeOfItsPaidOrderOntoTheUnit()
         {
             // The order's download service, paid: check, the map by BT, unpack, copy onto the unit.
@@ -98,6 +134,25 @@ namespace pcNaviOne.Tests
             Assert.True(File.Exists(Path.Combine(unit, "data", "app", "K5301.apk")));
 
             DetachAndroid(unit);
+        }
+
+        [Fact]
+        public void AGalnotecCardsUpgradePageKeepsTheActivationCodeItGivesAndTurnsToMyDevice()
+        {
+            // A GALNOTEC card with a new version on the server: 一键升级 opens frmFenrizoUpdate through shellFenrizoUpdate.
+            NavioneInfo card = AttachCard(true, "K5301-A12B3", "K5301-A13B3");
+            app.Click("picUpgrade");
+            Form upgrade = null;
+            Downloads.Until(() => (upgrade = app.Find<Form>("frmFenrizoUpdate")) != null);
+            app.Call(upgrade, "webMain_Navigating", null, new WebBrowserNavigatingEventArgs(new Uri("http://navione.navisite.example/index.php?OBDAREX://cmd=update@@type=finish@@activecode=ACT5ACT5ACT5ACT5"), ""));
+            // The page's finish link: the activation code it gives is kept on the card.
+            Assert.Equal("ACT5ACT5ACT5ACT5", new autoVersion().GetASN(Path.Combine(app.Folder, "card", "NaviOne", "naviasn.obdarex")));
+
+            app.Call(upgrade, "webMain_Navigating", null, new WebBrowserNavigatingEventArgs(new Uri("http://navione.navisite.example/index.php?OBDAREX://cmd=goto@@type=mynav"), ""));
+            Assert.IsType<Fenrizo.Navione.Update.frmDevice>(app.Find<Form>("frmMyNaviEquipment"));
+
+            Report(card, NotfiyType.Remove);
+            Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接");
         }
 
         [Fact]
