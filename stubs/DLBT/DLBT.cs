@@ -2,9 +2,10 @@
 // with only the members DownManage calls. DLBT_Startup is the SDK's licence check: this stand-in
 // holds no licence and refuses it, always. Every other call works whether or not startup
 // succeeded. There are no BT peers here (no tracker, DHT or peer protocol, no Windows firewall or
-// XP connection limit), so a task's data comes from its HTTP seeds: each seed added is downloaded
-// in the background, going on from what is already on disk, and the file is checked against the
-// torrent's piece hashes (single-file torrents).
+// XP connection limit), so a task's data comes from its HTTP seeds: each seed added, and the
+// torrent's own web seed (url-list), is downloaded in the background, going on from what is
+// already on disk, and the file is checked against the torrent's piece hashes (single-file
+// torrents).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -72,7 +73,12 @@ namespace GarsaVex.Down
             try
             {
                 int at = 0;
-                Dictionary<string, object> info = (Dictionary<string, object>)((Dictionary<string, object>)Decode(File.ReadAllBytes(torrentFile), ref at))["info"];
+                Dictionary<string, object> torrent = (Dictionary<string, object>)Decode(File.ReadAllBytes(torrentFile), ref at);
+                Dictionary<string, object> info = (Dictionary<string, object>)torrent["info"];
+                object webSeeds;
+                if (torrent.TryGetValue("url-list", out webSeeds))
+                    foreach (object seed in webSeeds as List<object> ?? new List<object> { webSeeds })
+                        task.Seeds.Add(Encoding.UTF8.GetString((byte[])seed));
                 task.Total = (long)info["length"];
                 task.PieceLength = (long)info["piece length"];
                 task.Pieces = (byte[])info["pieces"];
@@ -92,6 +98,7 @@ namespace GarsaVex.Down
             {
                 IntPtr handle = new IntPtr(++last);
                 tasks[handle] = task;
+                Go(task);
                 return handle;
             }
         }

@@ -5,6 +5,8 @@
 //   <data>/<host>/<path>                 files, served as they are (with byte ranges); a
 //                                        missing <path>.torrent is made from <path>: a
 //                                        single-file torrent with its pieces' SHA-1s
+//   <data>/<host>/webseed.txt            present: the torrents made here name their file's own
+//                                        URL as web seed (url-list)
 //   <data>/<host>/speed.txt              bytes a second at which the host sends (none: at once)
 //   <data>/<host>/getclient/<App>.xml    a client's /root/NewVersion; its Files list is made
 //                                        here from the release folder that DownFileUrl names,
@@ -21,6 +23,8 @@
 //   <data>/<host>/<ac>/<key>.json        the data of nav/api getmodel (tno) and getnavionefiles (ver)
 //   <data>/<host>/upgrade/<tno>.json     the download service of a device's paid order (nav
 //                                        ctrl=upgrade cmd=buy); none: the order is not paid
+//   <data>/<host>/upgrade/<tno>.html     the upgrade page of a GALNOTEC device's paid order
+//                                        (cldpnd ctrl=upgrade, each CMD also kept as a report)
 //   <data>/<host>/getmapconfig/<id>/     a map config's files, listed with their sizes and MD5s
 //   <data>/<host>/favourites/<uid>-<deviceid>-<list>.xml  the favourites kept (cldpnd upload-X)
 //   <data>/<host>/<mod>.html             the page of index.php?mod=<mod> (pc_hot …)
@@ -220,7 +224,7 @@ namespace Stubs.Server
             if (file != null && File.Exists(file))
                 body = File.ReadAllBytes(file);
             else if (file != null && file.EndsWith(".torrent") && File.Exists(file.Substring(0, file.Length - 8)))
-                body = Torrent(file.Substring(0, file.Length - 8));
+                body = Torrent(file.Substring(0, file.Length - 8), File.Exists(HostFile(request.Host, "webseed.txt")) ? "http://" + request.Host + request.Path.Substring(0, request.Path.Length - 8) : null);
             else
                 return Response.Text(404, "没有找到文件：" + request.Path);
             Response response = new Response { ContentType = "application/octet-stream", Body = body, Headers = "Accept-Ranges: bytes\r\n" };
@@ -244,8 +248,8 @@ namespace Stubs.Server
             return values == null ? null : values.Last();
         }
 
-        /// <summary>A single-file torrent of the file: its name, length and pieces' SHA-1s.</summary>
-        static byte[] Torrent(string file)
+        /// <summary>A single-file torrent of the file: its name, length and pieces' SHA-1s, and the web seed when one is given.</summary>
+        static byte[] Torrent(string file, string webSeed)
         {
             const int pieceLength = 1 << 18;
             byte[] data = File.ReadAllBytes(file), name = Encoding.UTF8.GetBytes(Path.GetFileName(file));
@@ -258,7 +262,9 @@ namespace Stubs.Server
             using (SHA1 sha1 = SHA1.Create())
                 for (int i = 0; i < pieces; i++)
                     torrent.Write(sha1.ComputeHash(data, i * pieceLength, Math.Min(pieceLength, data.Length - i * pieceLength)), 0, 20);
-            put("ee");
+            put("e");
+            if (webSeed != null) put("8:url-list" + webSeed.Length + ":" + webSeed);
+            put("e");
             return torrent.ToArray();
         }
 
@@ -624,7 +630,7 @@ namespace Stubs.Server
             return Ok("");
         }
 
-        /// <summary>pc_count and cldpnd's reports: each query is kept, a line each, in kept/&lt;mod&gt;.txt.</summary>
+        /// <summary>pc_count and cldpnd's reports: each query is kept, a line each, in kept/&lt;mod&gt;.txt; cldpnd ctrl=upgrade answers the order's page.</summary>
         static Response Count(Request request)
         {
             lock (store)
@@ -633,6 +639,9 @@ namespace Stubs.Server
                 Directory.CreateDirectory(Path.GetDirectoryName(file));
                 File.AppendAllText(file, HttpUtility.UrlDecode(request.Query.ToString()) + "\n");
             }
+            string page = HostFile(request.Host, "upgrade/" + Path.GetFileName(request.Query["tno"] ?? "") + ".html");
+            if (request.Query["ctrl"] == "upgrade" && File.Exists(page))
+                return new Response { ContentType = "text/html; charset=utf-8", Body = File.ReadAllBytes(page) };
             return Response.Text(200, "1");
         }
 

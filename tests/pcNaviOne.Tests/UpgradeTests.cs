@@ -70,11 +70,53 @@ namespace pcNaviOne.Tests
         }
 
         [Fact]
+        public void AGalnotecCardsPaidUpgradeIsDownloadedUnpackedAndActivated()
+        {
+            // Its packages on a BT host whose torrents name their HTTP seed, and its order's install page.
+            string link = "http://navione.navisite.example/index.php?OBDAREX://cmd=update@@type=down@@vercode=K5301-A13B3@deviceid=5@filesize=0.01GB";
+            server.Put("pnd.navi.example/webseed.txt", "");
+            foreach (string package in new[] { "databturl=data/K530/data.zip=custom.dat", "mapbturl=map/K531/map.zip=map1.ndz", "appbturl=app/K5301/A13/app.zip=NaviOne/NaviOne.exe" })
+            {
+                string[] parts = package.Split('=');
+                MemoryStream zip = new MemoryStream();
+                using (System.IO.Compression.ZipArchive archive = new System.IO.Compression.ZipArchive(zip, System.IO.Compression.ZipArchiveMode.Create, true))
+                using (StreamWriter writer = new StreamWriter(archive.CreateEntry(parts[2]).Open()))
+                    writer.Write("新版本：" + parts[2]);
+                File.WriteAllBytes(server.Put("pnd.navi.example/" + parts[1], ""), zip.ToArray());
+                link += "@" + parts[0] + "=http://pnd.navi.example/" + parts[1] + ".torrent";
+            }
+            server.Put("navione.navisite.example/upgrade/SN5.html", "<html><input type=\"hidden\" id=\"hiddenActivateInfoForPC\" value=\"升级完成~ActiveCode:NEWASN5NEWASN5XY~VerCode=K5301-A13B3-1234567\"/></html>");
+            NavioneInfo card = AttachCard(true, "K5301-A12B3", "K5301-A13B3");
+            app.Click("picUpgrade");
+            Form upgrade = null;
+            Downloads.Until(() => (upgrade = app.Find<Form>("frmFenrizoUpdate")) != null);
+            try
+            {
+                app.Call(upgrade, "webMain_Navigating", null, new WebBrowserNavigatingEventArgs(new Uri(link), ""));
+                // Downloaded and unpacked, its install page's activation code is kept on the card and reaches the main window.
+                GarsaVex.NetWork.DeviceInfo linked = (GarsaVex.NetWork.DeviceInfo)common.GetProperty("LinkDevice").GetValue(null);
+                Downloads.Until(() => linked.ASN == "NEWASN5NEWASN5XY", 60);
+                Assert.Equal("K5301-A13B3-1234567", linked.version);
+                Assert.True(Seen("升级成功"));
+                Assert.Equal("NEWASN5NEWASN5XY", new autoVersion().GetASN(Path.Combine(app.Folder, "card", "NaviOne", "naviasn.obdarex")));
+                Assert.False(Directory.Exists("/NewNavione"));
+            }
+            finally
+            {
+                // The new program's folder, made at the card's drive root: this machine's root here.
+                if (Directory.Exists("/NewNavione")) Directory.Delete("/NewNavione", true);
+            }
+
+            Report(card, NotfiyType.Remove);
+            Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接");
+        }
+
+        [Fact]
         public void AGalnotecCardsUpgradeCancelledWhileDownloadingDropsItsDownloads()
         {
             // Its three packages on the BT host (no peer or HTTP seed serves their data here).
             string link = "http://navione.navisite.example/index.php?OBDAREX://cmd=update@@type=down@@vercode=K5301-A13B3@deviceid=5@filesize=0.01GB";
-            foreach (string package in new[] { "databturl=data/K530/data.zip", "mapbturl=map/K531/map.zip", "appbturl=app/K5301/A13/app.zip" })
+            foreach (string package in new[] { "databturl=data/K630/data.zip", "mapbturl=map/K631/map.zip", "appbturl=app/K6301/A13/app.zip" })
             {
                 server.Put("bt.navi.example/torrent/" + package.Split('=')[1], "包");
                 link += "@" + package.Replace("=", "=http://bt.navi.example/torrent/") + ".torrent";
@@ -87,7 +129,7 @@ namespace pcNaviOne.Tests
             try
             {
                 app.Call(upgrade, "webMain_Navigating", null, new WebBrowserNavigatingEventArgs(new Uri(link), ""));
-                string[] torrents = new[] { "K530.zip.torrent", "K531.zip.torrent", "K5301-A13.zip.torrent" }.Select(name => Path.Combine(downloads, name)).ToArray();
+                string[] torrents = new[] { "K630.zip.torrent", "K631.zip.torrent", "K6301-A13.zip.torrent" }.Select(name => Path.Combine(downloads, name)).ToArray();
                 Downloads.Until(() => torrents.All(File.Exists));
                 // The user cancels: the order's downloads are deleted and the bar is hidden.
                 Control bar = app.On(() => upgrade.Controls.Find("ucSetup1", true)[0]);
