@@ -75,7 +75,7 @@ namespace pcNaviOne.Tests
             // Its packages on a BT host whose torrents name their HTTP seed, and its order's install page.
             string link = "http://navione.navisite.example/index.php?OBDAREX://cmd=update@@type=down@@vercode=K5301-A13B3@deviceid=5@filesize=0.01GB";
             server.Put("pnd.navi.example/webseed.txt", "");
-            foreach (string package in new[] { "databturl=data/K530/data.zip=custom.dat", "mapbturl=map/K531/map.zip=map1.ndz", "appbturl=app/K5301/A13/app.zip=NaviOne/NaviOne.exe" })
+            foreach (string package in new[] { "databturl=data/G530/data.zip=custom.dat", "mapbturl=map/G531/map.zip=map1.ndz", "appbturl=app/G5301/A13/app.zip=NaviOne/NaviOne.exe" })
             {
                 string[] parts = package.Split('=');
                 MemoryStream zip = new MemoryStream();
