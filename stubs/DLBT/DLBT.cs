@@ -185,10 +185,15 @@ namespace GarsaVex.Down
         /// <summary>Fetches the rest of the file from each seed in turn, then checks it.</summary>
         static void Fetch(Task task)
         {
-            string[] seeds;
-            lock (task) seeds = task.Seeds.ToArray();
-            foreach (string seed in seeds)
+            for (int i = 0; ; i++)
             {
+                // A seed added while fetching is tried in turn.
+                string seed;
+                lock (task)
+                {
+                    if (i >= task.Seeds.Count) break;
+                    seed = task.Seeds[i];
+                }
                 try
                 {
                     HttpWebRequest request = (HttpWebRequest)WebRequest.Create(seed);
