@@ -86,13 +86,8 @@ namespace pcNaviOne.Tests
                 link += "@" + parts[0] + "=http://pnd.navi.example/" + parts[1] + ".torrent";
             }
             server.Put("navione.navisite.example/upgrade/SN5.html", "<html><input type=\"hidden\" id=\"hiddenActivateInfoForPC\" value=\"升级完成~ActiveCode:NEWASN5NEWASN5XY~VerCode=K5301-A13B3-1234567\"/></html>");
-            NavioneInfo card = AttachCard(true, "K5301-A12B3", "K5301-A13B3");
-            app.Click("picUpgrade");
-            Form upgrade = null;
-            Downloads.Until(() => (upgrade = app.Find<Form>("frmFenrizoUpdate")) != null);
-            try
+            DownOnCard(link, upgrade =>
             {
-                app.Call(upgrade, "webMain_Navigating", null, new WebBrowserNavigatingEventArgs(new Uri(link), ""));
                 // Downloaded and unpacked, its install page's activation code is kept on the card and reaches the main window.
                 GarsaVex.NetWork.DeviceInfo linked = (GarsaVex.NetWork.DeviceInfo)common.GetProperty("LinkDevice").GetValue(null);
                 Downloads.Until(() => linked.ASN == "NEWASN5NEWASN5XY", 60);
@@ -100,15 +95,7 @@ namespace pcNaviOne.Tests
                 Assert.True(Seen("升级成功"));
                 Assert.Equal("NEWASN5NEWASN5XY", new autoVersion().GetASN(Path.Combine(app.Folder, "card", "NaviOne", "naviasn.obdarex")));
                 Assert.False(Directory.Exists("/NewNavione"));
-            }
-            finally
-            {
-                // The new program's folder, made at the card's drive root: this machine's root here.
-                if (Directory.Exists("/NewNavione")) Directory.Delete("/NewNavione", true);
-            }
-
-            Report(card, NotfiyType.Remove);
-            Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接");
+            });
         }
 
         [Fact]
@@ -121,21 +108,37 @@ namespace pcNaviOne.Tests
                 server.Put("bt.navi.example/torrent/" + package.Split('=')[1], "包");
                 link += "@" + package.Replace("=", "=http://bt.navi.example/torrent/") + ".torrent";
             }
-            NavioneInfo card = AttachCard(true, "K5301-A12B3", "K5301-A13B3");
-            app.Click("picUpgrade");
-            Form upgrade = null;
-            Downloads.Until(() => (upgrade = app.Find<Form>("frmFenrizoUpdate")) != null);
-            string downloads = Path.Combine(app.Folder, "DownLoad");
-            try
+            DownOnCard(link, upgrade =>
             {
-                app.Call(upgrade, "webMain_Navigating", null, new WebBrowserNavigatingEventArgs(new Uri(link), ""));
-                string[] torrents = new[] { "K630.zip.torrent", "K631.zip.torrent", "K6301-A13.zip.torrent" }.Select(name => Path.Combine(downloads, name)).ToArray();
+                string[] torrents = new[] { "K630.zip.torrent", "K631.zip.torrent", "K6301-A13.zip.torrent" }.Select(name => Path.Combine(app.Folder, "DownLoad", name)).ToArray();
                 Downloads.Until(() => torrents.All(File.Exists));
                 // The user cancels: the order's downloads are deleted and the bar is hidden.
                 Control bar = app.On(() => upgrade.Controls.Find("ucSetup1", true)[0]);
                 app.On(() => { bar.Controls.OfType<Button>().Single().PerformClick(); return 0; });
                 Assert.DoesNotContain(torrents, File.Exists);
                 Assert.False(app.On(() => bar.Visible));
+            });
+        }
+
+        /// <summary>A GALNOTEC card with a new version on the server: 一键升级 opens frmFenrizoUpdate through shellFenrizoUpdate.</summary>
+        Form OpenCardUpgrade(out NavioneInfo card)
+        {
+            card = AttachCard(true, "K5301-A12B3", "K5301-A13B3");
+            app.Click("picUpgrade");
+            Form upgrade = null;
+            Downloads.Until(() => (upgrade = app.Find<Form>("frmFenrizoUpdate")) != null);
+            return upgrade;
+        }
+
+        /// <summary>The card's upgrade page's down link followed and what follows checked; then the card is removed.</summary>
+        void DownOnCard(string link, Action<Form> check)
+        {
+            NavioneInfo card;
+            Form upgrade = OpenCardUpgrade(out card);
+            try
+            {
+                app.Call(upgrade, "webMain_Navigating", null, new WebBrowserNavigatingEventArgs(new Uri(link), ""));
+                check(upgrade);
             }
             finally
             {
@@ -181,11 +184,8 @@ namespace pcNaviOne.Tests
         [Fact]
         public void AGalnotecCardsUpgradePageKeepsTheActivationCodeItGivesAndTurnsToMyDevice()
         {
-            // A GALNOTEC card with a new version on the server: 一键升级 opens frmFenrizoUpdate through shellFenrizoUpdate.
-            NavioneInfo card = AttachCard(true, "K5301-A12B3", "K5301-A13B3");
-            app.Click("picUpgrade");
-            Form upgrade = null;
-            Downloads.Until(() => (upgrade = app.Find<Form>("frmFenrizoUpdate")) != null);
+            NavioneInfo card;
+            Form upgrade = OpenCardUpgrade(out card);
             app.Call(upgrade, "webMain_Navigating", null, new WebBrowserNavigatingEventArgs(new Uri("http://navione.navisite.example/index.php?OBDAREX://cmd=update@@type=finish@@activecode=ACT5ACT5ACT5ACT5"), ""));
             // The page's finish link: the activation code it gives is kept on the card.
             Assert.Equal("ACT5ACT5ACT5ACT5", new autoVersion().GetASN(Path.Combine(app.Folder, "card", "NaviOne", "naviasn.obdarex")));
