@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -258,6 +259,48 @@ namespace pcNaviOne.Tests
             {
                 app.User.Other = null;
             }
+        }
+
+        /// <summary>The control a click at the middle of name's designer size lands on.</summary>
+        static Control HitAtMiddle(Form form, string name, int width, int height)
+        {
+            Control control = form.Controls.Find(name, true)[0];
+            Point middle = control.Parent.PointToScreen(control.Location + new Size(width / 2, height / 2));
+            Control hit = form;
+            for (Control child; (child = hit.GetChildAtPoint(hit.PointToClient(middle))) != null;) hit = child;
+            Assert.Equal(name, hit.Name);
+            return hit;
+        }
+
+        [Fact]
+        public void AClickInTheMiddleOfTheMenuAndEachToolbarButtonReachesIt()
+        {
+            string unit = AttachAndroid("7");
+            app.On(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(HitAtMiddle(app.Main, "picLogin", 44, 24), new object[] { EventArgs.Empty }));
+            Assert.True(app.On(() => ((ContextMenuStrip)typeof(frmMain).GetField("cmsSys", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(app.Main)).Visible));
+            // 升级 and 备份 stay disabled for this unit (no upgrade is offered); the others open their screens.
+            foreach (string[] button in new[] { new[] { "picMyDevice", "frmMyNaviEquipment" }, new[] { "picUpload", "frmRestore" }, new[] { "picIndex", "frmIndex" } })
+            {
+                app.On(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(HitAtMiddle(app.Main, button[0], 82, 84), new object[] { EventArgs.Empty }));
+                Assert.True(app.Find<Form>(button[1]).Visible, button[1]);
+            }
+            foreach (string name in new[] { "picUpgrade", "picBack" })
+                app.On(() => HitAtMiddle(app.Main, name, 82, 84));
+            foreach (string name in new[] { "picFeedback", "picMin", "picMax" })
+                app.On(() => HitAtMiddle(app.Main, name, 44, 24));
+            DetachAndroid(unit);
+
+            // The close buttons of the other windows.
+            app.On(() =>
+            {
+                foreach (Form form in new Form[] { new frmLogin(), new frmSelDevice(), new Fenrizo.Navione.Baseinfo.frmSet(), new frmCancelReason(new SetupPara(), false) })
+                    using (form)
+                    {
+                        form.Show();
+                        HitAtMiddle(form, form is frmSelDevice ? "picClose" : "btnExit", form is frmSelDevice ? 44 : 42, form is frmLogin ? 23 : 24);
+                    }
+                return 0;
+            });
         }
 
         /// <summary>The user's Android unit (bound to binduid) attached, as the adb stand-in serves it.</summary>
