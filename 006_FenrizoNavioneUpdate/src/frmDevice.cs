@@ -36,11 +36,64 @@ namespace Fenrizo.Navione.Update
             Controls.Add(web);
             CoreManager.Instance.OnLoginExit += CoreManager_OnLoginExit;
             CoreManager.Instance.OnDocumentCompleted += CoreManager_OnDocumentCompleted;
+            CoreManager.Instance.OnDeviceChange += CoreManager_OnDeviceChange;
+            CoreManager.Instance.OnDeviceShift += CoreManager_OnDeviceShift;
             Disposed += (s, e) =>
             {
                 CoreManager.Instance.OnLoginExit -= CoreManager_OnLoginExit;
                 CoreManager.Instance.OnDocumentCompleted -= CoreManager_OnDocumentCompleted;
+                CoreManager.Instance.OnDeviceChange -= CoreManager_OnDeviceChange;
+                CoreManager.Instance.OnDeviceShift -= CoreManager_OnDeviceShift;
             };
+        }
+
+        /// <summary>
+        /// 设备连接变化（检测线程）：在窗口线程上处理。接入的设备成为连接设备，页面转到该设备；
+        /// 拔出或无设备时清除连接设备；多台设备或换了设备时选择要连接的设备
+        /// </summary>
+        private void CoreManager_OnDeviceChange(object sender, DeviceStateChangeEventArgs e)
+        {
+            if (!IsHandleCreated) return;
+            BeginInvoke(new MethodInvoker(delegate
+            {
+                switch (e.DeviceState)
+                {
+                    case EnumDeviceState.Multiple:
+                    case EnumDeviceState.DeviceChanged:
+                        using (AppNavi.UIForm.formSelDevice select = new AppNavi.UIForm.formSelDevice())
+                            select.ShowDialog(TopLevelControl);
+                        break;
+                    case EnumDeviceState.Outed:
+                    case EnumDeviceState.DisConnect:
+                        CoreManager.LinkNavione = null;
+                        break;
+                    case EnumDeviceState.Offline:
+                        break;
+                    default:
+                        // 设备在连接期间每次检测都会再报告一次：只在连接的设备变了时转到它
+                        if (CoreManager.LinkNavione != null && CoreManager.LinkNavione.SN == e.LinkNaviOne.SN) break;
+                        LinkUnit(e.LinkNaviOne);
+                        InNavione(EventName.InNavione, e.LinkNaviOne.DevId);
+                        break;
+                }
+            }));
+        }
+
+        /// <summary>
+        /// 选择了设备（formSelDevice）：该设备成为连接设备和页面的设备，刷新页面，页面据设备转移开始升级
+        /// </summary>
+        private void CoreManager_OnDeviceShift(NavioneInfo linkInfo, bool isValidate)
+        {
+            LinkUnit(linkInfo);
+            _UpdateParameters.linkDeviceId = linkInfo.DevId;
+            CoreManager.IsDeviceShift = true;
+            web.RefreshWeb();
+        }
+
+        private void LinkUnit(NavioneInfo navi)
+        {
+            CoreManager.LinkNavione = navi;
+            _UpdateParameters.DevItem = navi;
         }
 
         /// <summary>
@@ -61,7 +114,9 @@ namespace Fenrizo.Navione.Update
                 FileLog.SaveLog(ex);
             }
             if (service == null) return;
-            CoreManager.LinkNavione = navi;
+            // 订单的设备：下载完成（1005）后等它接入；设备转移已用于这次开始
+            CoreManager.LinkNavione = CoreManager.UpLinkNavione = navi;
+            CoreManager.IsDeviceShift = false;
             string naviPathPath = Path.GetFileName(navi.NaviPath.TrimEnd('\\', '/'));
             string tempPath = Path.Combine(FileLog.TempPath, navi.SN);
             bool bttoHttp = service.bttohttp == 1;

@@ -41,6 +41,10 @@ namespace pcNaviOne.Tests
             });
             process.StandardOutput.ReadLine();
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+            // Every request goes to this one proxy, and Mono's PictureBox never lets go of the
+            // connection of a picture it loads from a URL (formSelDevice's units): more than the
+            // two connections a client keeps by default.
+            ServicePointManager.DefaultConnectionLimit = 64;
         }
 
         /// <summary>Writes a file of the server's data: a host's page or release file.</summary>

@@ -153,7 +153,7 @@ namespace pcNaviOne.Tests
         [Fact]
         public void AGalnotecUnitsPageStartsTheUpgradeOfItsPaidOrderOntoTheUnit()
         {
-            // The order's download service, paid: check, the map by BT, unpack, copy onto the unit.
+            // The order's download service, paid: check, the map by BT, the order's unit awaited (1005), unpack, copy onto the unit.
             MemoryStream package = new MemoryStream();
             using (System.IO.Compression.ZipArchive zip = new System.IO.Compression.ZipArchive(package, System.IO.Compression.ZipArchiveMode.Create, true))
                 foreach (string name in new[] { "NaviOne/data1.ndz", "安装包/K5301.apk" })
@@ -165,7 +165,7 @@ namespace pcNaviOne.Tests
             server.Put("api.navi.example/upgrade/SN9.json", "{\"OrderID\":\"O9\",\"VerCode\":\"K5301-A13B3\",\"NeedSize\":\"0\","
                 + "\"TaskCheck\":[{\"Number\":1,\"TaskName\":\"升级检测\",\"NavioneCheck\":true}],"
                 + "\"TaskDownBT\":[{\"Number\":2,\"TaskName\":\"下载地图\",\"Url\":\"http://bt.navi.example/torrent/map/K530/data.zip.torrent\"}],"
-                + "\"TaskStatusNotice\":[{\"Number\":3,\"TaskName\":\"解压中\",\"Status\":1006},{\"Number\":4,\"TaskName\":\"拷贝中\",\"Status\":1008},{\"Number\":5,\"TaskName\":\"拷贝完成\",\"Status\":1009}]}");
+                + "\"TaskStatusNotice\":[{\"Number\":3,\"TaskName\":\"下载完成\",\"Status\":1005},{\"Number\":4,\"TaskName\":\"解压中\",\"Status\":1006},{\"Number\":5,\"TaskName\":\"拷贝中\",\"Status\":1008},{\"Number\":6,\"TaskName\":\"拷贝完成\",\"Status\":1009}]}");
             Form earlier = app.Find<Form>("frmMyNaviEquipment");
             string unit = AttachAndroid("7");
             Form page = null;
@@ -178,6 +178,67 @@ namespace pcNaviOne.Tests
             Assert.Equal("新版本：NaviOne/data1.ndz", File.ReadAllText(Path.Combine(unit, "tflash", "NaviOne", "data1.ndz")));
             Assert.True(File.Exists(Path.Combine(unit, "data", "app", "K5301.apk")));
 
+            DetachAndroid(unit);
+        }
+
+        /// <summary>The device page of the Android unit AttachAndroid gave: frmDevice and its frmWeb.</summary>
+        Control OpenUnitsPage(Form earlier, out Fenrizo.Navione.Update.frmDevice device)
+        {
+            Form page = null;
+            Downloads.Until(() => (page = app.Find<Form>("frmMyNaviEquipment")) is Fenrizo.Navione.Update.frmDevice && page != earlier);
+            device = (Fenrizo.Navione.Update.frmDevice)page;
+            return app.On(() => page.Controls.OfType<AppNavi.UIControl.frmWeb>().First());
+        }
+
+        [Fact]
+        public void AGalnotecUnitsPageLinkCommandLinksTheAttachedUnit()
+        {
+            Form earlier = app.Find<Form>("frmMyNaviEquipment");
+            string unit = AttachAndroid("7");
+            Fenrizo.Navione.Update.frmDevice device;
+            Control web = OpenUnitsPage(earlier, out device);
+            Downloads.Until(() => Fenrizo.Base.Core.CoreManager.LinkNavione != null);
+            Fenrizo.Base.Core.CoreManager.LinkNavione = null;
+            // The page's link command: a detection pass, and the unit it finds is the linked one.
+            app.Call(web, "webDevice_Navigating", null, new WebBrowserNavigatingEventArgs(new Uri("http://api.navi.example/index.php?OBDAREX://cmd=nav@@type=link"), ""));
+            Downloads.Until(() => Fenrizo.Base.Core.CoreManager.LinkNavione != null, 20);
+            Assert.Equal("SN9", Fenrizo.Base.Core.CoreManager.LinkNavione.SN);
+            Assert.Equal("SN9", app.On(() => device._UpdateParameters.DevItem.SN));
+
+            DetachAndroid(unit);
+            Downloads.Until(() => Fenrizo.Base.Core.CoreManager.LinkNavione == null);
+        }
+
+        [Fact]
+        public void TwoUnitsOnTheDevicePageAskWhichToLinkAndTheChosenOnesPaidUpgradeStarts()
+        {
+            server.Put("api.navi.example/upgrade/SN8.json", "{\"OrderID\":\"O8\",\"VerCode\":\"K5301-A13B3\",\"NeedSize\":\"0\",\"TaskStatusNotice\":[{\"Number\":1,\"TaskName\":\"解压中\",\"Status\":1006}]}");
+            Form earlier = app.Find<Form>("frmMyNaviEquipment");
+            string unit = AttachAndroid("7");
+            Fenrizo.Navione.Update.frmDevice device;
+            OpenUnitsPage(earlier, out device);
+            Downloads.Until(() => Fenrizo.Base.Core.CoreManager.LinkNavione != null);
+            string[] listed = null;
+            app.User.Other = form =>
+            {
+                if (!(form is AppNavi.UIForm.formSelDevice)) return;
+                AppNavi.UIControl.DeviceControl[] units = form.Controls.Find("pnlDevices", true)[0].Controls.OfType<AppNavi.UIControl.DeviceControl>().ToArray();
+                listed = units.Select(u => ((NavioneInfo)u.Tag).SN).OrderBy(sn => sn).ToArray();
+                typeof(AppNavi.UIControl.DeviceControl).GetMethod("control_MouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(units.First(u => ((NavioneInfo)u.Tag).SN == "SN8"), new object[] { null, null });
+            };
+            Fenrizo.Base.Core.CoreManager.SetupStatus = Fenrizo.Base.Update.Task.EnumSetupStatus.None;
+            NavioneInfo second = new NavioneInfo { SN = "SN8", Ver = "K5301-A12B3", IsAndorid = true, IsGALNOTEC = true, NaviPath = "/tflash/NaviOne/" };
+            Report(second, NotfiyType.Changed);
+            Downloads.Until(() => listed != null);
+            app.User.Other = null;
+            Assert.Equal(new[] { "SN8", "SN9" }, listed);
+            Assert.Same(second, Fenrizo.Base.Core.CoreManager.LinkNavione);
+            Assert.Same(second, app.On(() => device._UpdateParameters.DevItem));
+            // The shift starts the upgrade of SN8's paid order.
+            Downloads.Until(() => Fenrizo.Base.Core.CoreManager.SetupStatus == Fenrizo.Base.Update.Task.EnumSetupStatus.Compressing, 20);
+
+            Report(second, NotfiyType.Outing);
             DetachAndroid(unit);
         }
 
