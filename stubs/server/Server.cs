@@ -25,6 +25,10 @@
 //                                        ctrl=upgrade cmd=buy); none: the order is not paid
 //   <data>/<host>/upgrade/<tno>.html     the upgrade page of a GALNOTEC device's paid order
 //                                        (cldpnd ctrl=upgrade, each CMD also kept as a report)
+//   <data>/<host>/pc_upgrade/<DeviceId>.html  the upgrade page of a card's paid order, with its
+//                                        activation code (mod=pc_upgrade, each CMD also kept as
+//                                        a report in kept/pc_upgrade.txt); none: the order is
+//                                        not paid, and <mod>.html is the page
 //   <data>/<host>/getmapconfig/<id>/     a map config's files, listed with their sizes and MD5s
 //   <data>/<host>/favourites/<uid>-<deviceid>-<list>.xml  the favourites kept (cldpnd upload-X)
 //   <data>/<host>/<mod>.html             the page of index.php?mod=<mod> (pc_hot …)
@@ -104,6 +108,7 @@ namespace Stubs.Server
             { "pc_api/gethead", Head },
             { "pc_count/", Count },
             { "cldpnd/", Count },
+            { "pc_upgrade/", CardUpgrade },
             { "pc_api/getspversion", SpVersions },
             { "cldpnd/get-navigator-info", NavigatorInfo },
             { "cldpnd/bind-navigator", BindNavigator },
@@ -643,6 +648,14 @@ namespace Stubs.Server
             if (request.Query["ctrl"] == "upgrade" && File.Exists(page))
                 return new Response { ContentType = "text/html; charset=utf-8", Body = File.ReadAllBytes(page) };
             return Response.Text(200, "1");
+        }
+
+        /// <summary>pc_upgrade, a card's upgrade pages: each query kept as a report; a paid order's page of the device.</summary>
+        static Response CardUpgrade(Request request)
+        {
+            Count(request);
+            string page = HostFile(request.Host, "pc_upgrade/" + Path.GetFileName(Last(request.Query, "DeviceId") ?? "") + ".html");
+            return File.Exists(page) ? new Response { ContentType = "text/html; charset=utf-8", Body = File.ReadAllBytes(page) } : null;
         }
 
         /// <summary>Reports (speeds, card sizes, logs): each body is kept under kept/&lt;ac&gt;.xml.</summary>

@@ -18,9 +18,10 @@ namespace pcNaviOne.Tests
         /// A card attached: its folder laid out as a card, reported as the WinCE detector reports
         /// a removable drive holding it (no removable drive can appear here).
         /// </summary>
-        NavioneInfo AttachCard(bool registered = true, string version = "P5301-A12B3", string newversion = "")
+        NavioneInfo AttachCard(bool registered = true, string version = "P5301-A12B3", string newversion = "", string card = null)
         {
-            string card = Path.Combine(app.Folder, "card"), navi = Path.Combine(card, "NaviOne"), parameters = Path.Combine(navi, "NaviParamsFile");
+            card = card ?? Path.Combine(app.Folder, "card");
+            string navi = Path.Combine(card, "NaviOne"), parameters = Path.Combine(navi, "NaviParamsFile");
             Directory.CreateDirectory(parameters);
             // The unit's favourites, written by the program's own writers (on a thread of theirs).
             AddrParams book = new AddrParams();

@@ -37,6 +37,133 @@ namespace pcNaviOne.Tests
             Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接");
         }
 
+        /// <summary>
+        /// A card's paid order in frmUpdate, to its choice of download: upgradable on the server
+        /// (upstatus 2), the card at a root folder of two characters, as its drive
+        /// (Programpath.Substring(0, 2)), and its two packages on the server, by BT (behind the
+        /// licence check) with their HTTP seed.
+        /// </summary>
+        Form OpenCardsOrder(out NavioneInfo card, out Form choose)
+        {
+            foreach (string[] package in new[] { new[] { "app.zip", "NaviOne/NaviOne.exe", "新程序" }, new[] { "data.zip", "NaviOne/data1.ndz", "新数据" } })
+            {
+                MemoryStream zip = new MemoryStream();
+                using (System.IO.Compression.ZipArchive archive = new System.IO.Compression.ZipArchive(zip, System.IO.Compression.ZipArchiveMode.Create, true))
+                using (StreamWriter writer = new StreamWriter(archive.CreateEntry(package[1]).Open()))
+                    writer.Write(package[2]);
+                File.WriteAllBytes(server.Put("bt.navi.example/torrent/map/card/" + package[0], ""), zip.ToArray());
+                File.WriteAllBytes(server.Put("seed.navi.example/map/card/" + package[0], ""), zip.ToArray());
+            }
+            server.Put("www.mapshop.example/gethead.txt", "http://seed.navi.example/");
+            PutDevice("5", "卡一号", "SN5", "P5301-A12B3");
+            server.Put("navione.navisite.example/pc_api/devices.xml", File.ReadAllText(Path.Combine(server.Data, "navione.navisite.example/pc_api/devices.xml")).Replace("<upstatus>0</upstatus>", "<upstatus>2</upstatus>"));
+            LogIn("demo", "secret");
+            Downloads.Until(() => LoginUser != null && Devices.Count == 1 && Devices[0].upstatus == "2");
+            card = AttachCard(true, "P5301-A12B3", "", "/E");
+            app.Click("picUpgrade");
+            Form update = app.Find<Form>("frmUpdate");
+            // The page's down link: down() takes the order, then stops at the download drive's
+            // size (DriveInfo by letter); the test goes on behind it, as down() goes on after newOrder.
+            string order = "deviceid=5@orderid=O5@vercode=P5301-A13B3-0800@pixel=48@filesize=1@appbturl=http://bt.navi.example/torrent/map/card/app.zip.torrent@databturl=http://bt.navi.example/torrent/map/card/data.zip.torrent";
+            app.Call(update, "WebUpdate_Navigating", null, new WebBrowserNavigatingEventArgs(new Uri("http://navione.navisite.example/index.php?OBDAREX://cmd=update@@type=down@@" + order), ""));
+            Form chosen = choose = app.On(() => (Form)update.Controls.Find("frmChooseDownType", true)[0]);
+            app.On(() =>
+            {
+                typeof(frmUpdate).GetField("state").SetValue(null, 5);
+                chosen.GetType().GetProperty("UrlContent").SetValue(chosen, order);
+                return chosen.GetType().GetMethod("Init").Invoke(chosen, null);
+            });
+            return update;
+        }
+
+        void RemoveCard(NavioneInfo card)
+        {
+            app.User.Other = null;
+            Report(card, NotfiyType.Remove);
+            Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接");
+            Directory.Delete("/E", true);
+        }
+
+        static int UpdateState
+        {
+            get { return (int)typeof(frmUpdate).GetField("state").GetValue(null); }
+        }
+
+        [Fact]
+        public void ACardsPaidMapUpgradeIsDownloadedBackedUpInstalledAndActivated()
+        {
+            NavioneInfo card;
+            Form choose, update = OpenCardsOrder(out card, out choose);
+            try
+            {
+                bool ended = false;
+                EventUpdateEnded onEnded = () => ended = true;
+                common.GetEvent("OnUpdateEnded").AddEventHandler(null, onEnded);
+                app.User.Other = form => { if (form is frmSetupNext) form.Close(); };
+                app.Call(choose, "dl_linklbl_LinkClicked", null, null);
+                // Downloaded, the card backed up (only then), unpacked and copied onto the card, installed.
+                Downloads.Until(() => UpdateState == 70, 120);
+                Assert.Equal("program", File.ReadAllText(Path.Combine(app.Folder, "UpdateBak", "5", "Card", "NaviOne", "NaviOne.exe")));
+                Assert.Equal("新程序", File.ReadAllText("/E/NaviOne/NaviOne.exe"));
+                Assert.Equal("新数据", File.ReadAllText("/E/NaviOne/data1.ndz"));
+                string kept = Path.Combine(server.Data, "navione.navisite.example/kept/pc_upgrade.txt");
+                Assert.Contains("CMD=down", File.ReadAllText(kept));
+                Assert.Contains("CMD=install", File.ReadAllText(kept));
+
+                // The activation page: unpaid, nothing is activated; paid, its code goes onto the card.
+                string activation = "http://navione.navisite.example/index.php?mod=pc_upgrade&UID=7&DeviceId=5&CMD=install";
+                app.Call(update, "WebUpdate_Navigating", null, new WebBrowserNavigatingEventArgs(new Uri(activation), ""));
+                Assert.NotEqual("ACT5ACT5ACT5ACT5", new autoVersion().GetASN("/E/NaviOne/naviasn.obdarex"));
+                Assert.False(ended);
+                server.Put("navione.navisite.example/pc_upgrade/5.html", "<html><title>安装</title><input type=\"hidden\" id=\"hiddenActivateInfoForPC\" value=\"LinkDeviceId=5~ASN=ACT5ACT5ACT5ACT5~Ver=P5301-A13B3~desid=1~mac=00\"/></html>");
+                app.Call(update, "WebUpdate_Navigating", null, new WebBrowserNavigatingEventArgs(new Uri(activation), ""));
+                Assert.Equal("ACT5ACT5ACT5ACT5", new autoVersion().GetASN("/E/NaviOne/naviasn.obdarex"));
+                Assert.True(ended);
+                common.GetEvent("OnUpdateEnded").RemoveEventHandler(null, onEnded);
+            }
+            finally
+            {
+                File.Delete(Path.Combine(server.Data, "navione.navisite.example/pc_upgrade/5.html"));
+                RemoveCard(card);
+            }
+        }
+
+        [Fact]
+        public void ACardsMapUpgradeCancelledWhileDownloadingAsksWhyAndStopsItsDownloads()
+        {
+            // A slow seed: still downloading when the user cancels.
+            server.Put("seed.navi.example/speed.txt", "1");
+            NavioneInfo card;
+            Form choose, update = OpenCardsOrder(out card, out choose);
+            try
+            {
+                app.Call(choose, "dl_linklbl_LinkClicked", null, null);
+                Downloads.Until(() => GarsaVex.Down.DownManage.GetDownloadsbyName("5").Count == 2);
+                bool refused = false;
+                app.User.Other = form =>
+                {
+                    if (!(form is frmCancelReason)) return;
+                    Button confirm = (Button)form.Controls.Find("configSubtim", true)[0];
+                    refused = !confirm.Enabled;
+                    form.Controls.Find("reason", true)[0].Text = "太慢了";
+                    confirm.PerformClick();
+                };
+                app.Call(app.On(() => update.Controls.Find("frmDownload", true)[0]), "btnCancel_Click", null, EventArgs.Empty);
+                Assert.True(refused);
+                Assert.Contains("CMD=cancel&CancelReason=太慢了", File.ReadAllText(Path.Combine(server.Data, "navione.navisite.example/kept/pc_upgrade.txt")));
+                Assert.Equal(0, UpdateState);
+                Downloads.Until(() => GarsaVex.Down.DownManage.GetDownloadsbyName("5").Count == 0, 30);
+            }
+            finally
+            {
+                File.Delete(Path.Combine(server.Data, "seed.navi.example/speed.txt"));
+                // The packages' partial downloads, which another upgrade would go on from.
+                foreach (string partial in Directory.GetFiles(Path.Combine(app.Folder, "DownLoad"), "*.zip.*"))
+                    File.Delete(partial);
+                RemoveCard(card);
+            }
+        }
+
         [Fact]
         public void AGalnotecUnitsPageAsksForTheLoginAgainAndTurnsToTheUser()
         {

@@ -55,7 +55,7 @@ namespace Fenrizo.Base.Update.UIForm
 
         /// <summary>
         /// 升级页面检查出卡容量不足时：大于2G的卡删除文件后重试，否则换卡；消息由ShowMsg给出，
-        /// 按钮返回Retry，由调用方重新检查
+        /// 按钮返回OK，调用方继续升级
         /// </summary>
         public frmCardSize(double m_rarFileSize, bool bigCard) : this(m_rarFileSize, bigCard ? 1 : 2, null, null)
         {
@@ -81,7 +81,7 @@ namespace Fenrizo.Base.Update.UIForm
         {
             if (!this.remeasure)
             {
-                base.DialogResult = DialogResult.Retry;
+                base.DialogResult = DialogResult.OK;
                 base.Close();
                 return;
             }

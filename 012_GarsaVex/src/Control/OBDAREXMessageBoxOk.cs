@@ -44,7 +44,8 @@ namespace GarsaVex.Control
                 case MessageBoxButtons.YesNo:
                     return Ask(text, caption, left ?? "是", DialogResult.Yes, right ?? "否", DialogResult.No);
                 case MessageBoxButtons.RetryCancel:
-                    return Ask(text, caption, left ?? "重试", DialogResult.Retry, right ?? "取消", DialogResult.Cancel);
+                    // 调用方（升级页的【重新安装】）以 OK 读左按钮
+                    return Ask(text, caption, left ?? "重试", DialogResult.OK, right ?? "取消", DialogResult.Cancel);
                 default:
                     OBDAREXMessageBoxCustom.Shows(text, caption, left ?? "确定");
                     return DialogResult.OK;

@@ -29,7 +29,7 @@ namespace pcNaviOne
         private double setup_pcnt = 0;
         private SetupPara para = null;
         private Thread cancelUpdateTh = null;
-        WindowFileCopy cancelCopyFile = new WindowFileCopy();
+        WindowFileCopy cancelCopyFile = new WindowFileCopy { isThread = false };
         private bool isOpt = false;
         public delegate void ChangeLabelText(Label lbl,string str);
         public delegate void ChangeProgressValue(ProgressBar pbr, int va);

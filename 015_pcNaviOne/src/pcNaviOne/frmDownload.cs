@@ -25,7 +25,7 @@ namespace pcNaviOne
         /// <summary>
         /// 备份拷贝文件类
         /// </summary>
-        public static WindowFileCopy bakCopyFile = new WindowFileCopy();
+        public static WindowFileCopy bakCopyFile = new WindowFileCopy { isThread = false };
         /// <summary>
         /// 进度
         /// </summary>
@@ -33,8 +33,10 @@ namespace pcNaviOne
 
         private readonly Label lblTitle = new Label();
         private readonly Label lblPcnt = new Label();
+        private readonly Button btnCancel = new Button { Text = "取消" };
         private readonly ProgressBar progressBarDown = new ProgressBar();
         private DeviceInfo device;
+        private SetupPara para;
         private long totalFileSize = 0;
         private long copiedSize = 0;
 
@@ -44,7 +46,9 @@ namespace pcNaviOne
             lblTitle.SetBounds(20, 10, 400, 18);
             progressBarDown.SetBounds(20, 34, 400, 18);
             lblPcnt.SetBounds(430, 34, 120, 18);
-            Controls.AddRange(new Control[] { lblTitle, progressBarDown, lblPcnt });
+            btnCancel.SetBounds(560, 30, 75, 26);
+            btnCancel.Click += btnCancel_Click;
+            Controls.AddRange(new Control[] { lblTitle, progressBarDown, lblPcnt, btnCancel });
             Common.OnDownAndBaking += Common_OnDownAndBaking;
             Common.OnDownLoadStartPause += Common_OnDownLoadStartPause;
             bakCopyFile.ItemCopied += bakCopyFile_ItemCopied;
@@ -68,10 +72,32 @@ namespace pcNaviOne
         private void Common_OnDownAndBaking(DeviceInfo info, SetupPara para)
         {
             device = info;
+            this.para = para;
             if (bakTh != null && bakTh.IsAlive) return;
             bakTh = new Thread(DownAndBak);
             bakTh.IsBackground = true;
             bakTh.Start();
+        }
+
+        /// <summary>
+        /// 取消升级：暂停下载和备份，由frmCancelReason确认取消（其“继续”恢复）
+        /// </summary>
+        private void btnCancel_Click(object sender, EventArgs e)
+        {
+            if (Common.LinkDevice == null || Common.LinkDevice.id <= 0)
+            {
+                OBDAREXMessageBox.Shows(true, false, false, "设备未连接，请先连接设备。", "", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+            Common.stat(Common.loginuser.id.ToString(), Common.LinkDevice.id.ToString(), "升级", "取消升级(frmDownload)");
+            try
+            {
+                if (bakTh != null && bakTh.IsAlive) bakTh.Suspend();
+            }
+            catch (ThreadStateException) { }
+            Common.DownLoadStartPause(false);
+            using (frmCancelReason reason = new frmCancelReason(para, false, true))
+                reason.ShowDialog();
         }
 
         private void Show(string title, double percent)
@@ -87,18 +113,20 @@ namespace pcNaviOne
         }
 
         /// <summary>
-        /// 下载完成后备份
+        /// 下载完成后备份：frmChooseDownType把升级包排入下载队列（每秒加入一个），等每个包都下载到下载目录
         /// </summary>
         private void DownAndBak()
         {
             try
             {
+                string download = OBDAREXMethod.getDirPath(IniFile.IniReadValue(Application.StartupPath + "\\system.ini", "Config", "filedown")) + "DownLoad\\";
+                string[] packages = para.DownFileCount == 3 ? new[] { para.LocalAppFileName, para.LocalDataFileName, para.LocalMapFileName } : new[] { para.LocalAppFileName, para.LocalDataFileName };
                 while (true)
                 {
                     ArrayList downs = DownManage.GetDownloadsbyName(device.id.ToString());
-                    double progress = downs.Count == 0 ? 100 : downs.Cast<BaseDownInfo>().Average(d => DownManage.GetByKey(d.Key, true) == null ? 100 : d.Progress);
+                    double progress = downs.Count == 0 ? 0 : downs.Cast<BaseDownInfo>().Average(d => DownManage.GetByKey(d.Key, true) == null ? 100 : d.Progress);
+                    if (packages.All(p => File.Exists(download + p))) break;
                     Show(" 正在【下载升级包】...", progress);
-                    if (progress >= 100) break;
                     Thread.Sleep(1000);
                 }
                 Backup();

@@ -26,9 +26,9 @@ namespace pcNaviOne
         /// </summary>
         public static bool isCopyDataing = false;
         /// <summary>
-        /// 拷贝文件类
+        /// 拷贝文件类（在调用线程上拷贝，拷完才返回）
         /// </summary>
-        public static WindowFileCopy dataCopyFile = new WindowFileCopy();
+        public static WindowFileCopy dataCopyFile = new WindowFileCopy { isThread = false };
 
         /// <summary>
         /// 当前拷贝项信息

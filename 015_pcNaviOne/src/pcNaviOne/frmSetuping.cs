@@ -21,7 +21,7 @@ namespace pcNaviOne
         /// <summary>
         /// 安装拷贝文件类
         /// </summary>
-        public static WindowFileCopy obdarexCopyFile = new WindowFileCopy();
+        public static WindowFileCopy obdarexCopyFile = new WindowFileCopy { isThread = false };
         /// <summary>
         /// 是否正在安装
         /// </summary>
@@ -33,6 +33,7 @@ namespace pcNaviOne
 
         private readonly Label lblTitle = new Label();
         private readonly Label lblPcnt = new Label();
+        private readonly Button btnCancel = new Button { Text = "取消" };
         private readonly ProgressBar progressBarSetup = new ProgressBar();
         private DeviceInfo device;
         private SetupPara para;
@@ -45,13 +46,17 @@ namespace pcNaviOne
             lblTitle.SetBounds(20, 10, 400, 18);
             progressBarSetup.SetBounds(20, 34, 400, 18);
             lblPcnt.SetBounds(430, 34, 120, 18);
-            Controls.AddRange(new Control[] { lblTitle, progressBarSetup, lblPcnt });
+            btnCancel.SetBounds(560, 30, 75, 26);
+            btnCancel.Click += btnCancel_Click;
+            Controls.AddRange(new Control[] { lblTitle, progressBarSetup, lblPcnt, btnCancel });
             Common.OnSetuping += Common_OnSetuping;
             obdarexCopyFile.ItemCopied += obdarexCopyFile_ItemCopied;
+            obdarexCopyFile.CopyError += obdarexCopyFile_CopyError;
             Disposed += (s, e) =>
             {
                 Common.OnSetuping -= Common_OnSetuping;
                 obdarexCopyFile.ItemCopied -= obdarexCopyFile_ItemCopied;
+                obdarexCopyFile.CopyError -= obdarexCopyFile_CopyError;
             };
         }
 
@@ -61,9 +66,30 @@ namespace pcNaviOne
             this.para = para;
             if (setupth != null && setupth.IsAlive) return;
             isSetup = true;
+            frmUpdate.state = 30;
             setupth = new Thread(Setup);
             setupth.IsBackground = true;
             setupth.Start();
+        }
+
+        /// <summary>
+        /// 取消升级：暂停安装，由frmCancelReason确认取消（其“继续”恢复）
+        /// </summary>
+        private void btnCancel_Click(object sender, EventArgs e)
+        {
+            if (Common.LinkDevice == null || Common.LinkDevice.id <= 0)
+            {
+                OBDAREXMessageBox.Shows(true, false, false, "设备未连接，请先连接设备。", "", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+            Common.stat(Common.loginuser.id.ToString(), Common.LinkDevice.id.ToString(), "升级", "取消升级(frmSetuping)");
+            try
+            {
+                if (setupth != null && setupth.IsAlive) setupth.Suspend();
+            }
+            catch (ThreadStateException) { }
+            using (frmCancelReason reason = new frmCancelReason(para, true))
+                reason.ShowDialog();
         }
 
         private void Show(string title, double percent)
@@ -131,6 +157,16 @@ namespace pcNaviOne
             isSetup = false;
             OBDAREXMessageBoxOk.Show("升级包解压失败，请重新下载。\r\n" + error);
             return false;
+        }
+
+        /// <summary>
+        /// 拷贝到导航卡出错：不再安装（不发送安装完成）
+        /// </summary>
+        private void obdarexCopyFile_CopyError(object sender, CopyErrorEventArgs e)
+        {
+            isSetup = false;
+            Common.SaveLog(Name + "->Setup", "示例导航", "安装出错:" + e.Source + "（源文件）" + e.Destination + "（目标文件）" + e.Message, e.Exception);
+            OBDAREXMessageBoxOk.Show("拷贝到导航卡失败，请重新安装。\r\n" + e.Message);
         }
 
         private void obdarexCopyFile_ItemCopied(object sender, ItemCopiedEventArgs e)

@@ -1445,6 +1445,7 @@ namespace pcNaviOne
                             if (uid > 0)
                                 Common.GetUserScoreInfo(uid.ToString());
                             state = 0;
+                            Common.UpdateEnded();
                         }
                     }
                     #endregion
