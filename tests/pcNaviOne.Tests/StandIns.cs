@@ -44,7 +44,7 @@ namespace pcNaviOne.Tests
             // Every request goes to this one proxy, and Mono's PictureBox never lets go of the
             // connection of a picture it loads from a URL (formSelDevice's units): more than the
             // two connections a client keeps by default.
-            ServicePointManager.DefaultConnectionLimit = 64;
+            ServicePointManager.DefaultConnectionLimit = 1000;
         }
 
         /// <summary>Writes a file of the server's data: a host's page or release file.</summary>

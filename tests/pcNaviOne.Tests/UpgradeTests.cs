@@ -55,6 +55,9 @@ namespace pcNaviOne.Tests
                 File.WriteAllBytes(server.Put("seed.navi.example/map/card/" + package[0], ""), zip.ToArray());
             }
             server.Put("www.mapshop.example/gethead.txt", "http://seed.navi.example/");
+            installed = false;
+            // The reports of this order only.
+            File.Delete(Path.Combine(server.Data, "navione.navisite.example/kept/pc_upgrade.txt"));
             PutDevice("5", "卡一号", "SN5", "P5301-A12B3");
             server.Put("navione.navisite.example/pc_api/devices.xml", File.ReadAllText(Path.Combine(server.Data, "navione.navisite.example/pc_api/devices.xml")).Replace("<upstatus>0</upstatus>", "<upstatus>2</upstatus>"));
             LogIn("demo", "secret");
@@ -84,6 +87,17 @@ namespace pcNaviOne.Tests
             Directory.Delete("/E", true);
         }
 
+        /// <summary>The install's end, 下载安装已完成 (frmSetupNext), closed as the user closes it.</summary>
+        volatile bool installed;
+
+        /// <summary>Closes the notices of the install and the restore (frmSetupNext, 还原成功).</summary>
+        void CloseNotices(Form form)
+        {
+            if (!(form is frmShowMsg)) return;
+            form.Close();
+            if (form is frmSetupNext) installed = true;
+        }
+
         static int UpdateState
         {
             get { return (int)typeof(frmUpdate).GetField("state").GetValue(null); }
@@ -99,10 +113,10 @@ namespace pcNaviOne.Tests
                 bool ended = false;
                 EventUpdateEnded onEnded = () => ended = true;
                 common.GetEvent("OnUpdateEnded").AddEventHandler(null, onEnded);
-                app.User.Other = form => { if (form is frmSetupNext) form.Close(); };
+                app.User.Other = CloseNotices;
                 app.Call(choose, "dl_linklbl_LinkClicked", null, null);
                 // Downloaded, the card backed up (only then), unpacked and copied onto the card, installed.
-                Downloads.Until(() => UpdateState == 70, 120);
+                Downloads.Until(() => installed, 120);
                 Assert.Equal("program", File.ReadAllText(Path.Combine(app.Folder, "UpdateBak", "5", "Card", "NaviOne", "NaviOne.exe")));
                 Assert.Equal("新程序", File.ReadAllText("/E/NaviOne/NaviOne.exe"));
                 Assert.Equal("新数据", File.ReadAllText("/E/NaviOne/data1.ndz"));
@@ -126,6 +140,86 @@ namespace pcNaviOne.Tests
                 File.Delete(Path.Combine(server.Data, "navione.navisite.example/pc_upgrade/5.html"));
                 RemoveCard(card);
             }
+        }
+
+        [Fact]
+        public void ACardsUpgradePagesRetryOrCancelReinstallsOrRestoresTheCardFromItsBackup()
+        {
+            NavioneInfo card;
+            Form choose, update = OpenCardsOrder(out card, out choose);
+            try
+            {
+                app.User.Other = CloseNotices;
+                app.Call(choose, "dl_linklbl_LinkClicked", null, null);
+                Downloads.Until(() => installed, 120);
+                string kept = Path.Combine(server.Data, "navione.navisite.example/kept/pc_upgrade.txt");
+                WebBrowserNavigatingEventArgs retryOrCancel = new WebBrowserNavigatingEventArgs(new Uri("http://navione.navisite.example/index.php?OBDAREX://cmd=update@@type=retryorcancel@@orderid=O5@deviceid=5@pixel=48@vercode=P5301-A13B3-0800"), "");
+                // 重新安装: the order goes back a step (CMD=prev) and the upgrade page opens again.
+                app.User.ClickLeftOn = "重新安装";
+                app.Call(update, "WebUpdate_Navigating", null, retryOrCancel);
+                app.User.ClickLeftOn = null;
+                Assert.Contains("CMD=prev", File.ReadAllText(kept));
+                Assert.DoesNotContain("CMD=cancel", File.ReadAllText(kept));
+                // 还原设备: frmCancelUpdate puts the card back from its backup and reports the cancel.
+                app.Call(app.Find<Form>("frmUpdate"), "WebUpdate_Navigating", null, retryOrCancel);
+                Downloads.Until(() => File.ReadAllText(kept).Contains("CMD=cancel"), 30);
+                Assert.Equal("program", File.ReadAllText("/E/NaviOne/NaviOne.exe"));
+                Assert.Equal(0, UpdateState);
+            }
+            finally
+            {
+                RemoveCard(card);
+            }
+        }
+
+        [Fact]
+        public void ACardsPackagesImportedFromLocalFilesAreBackedUpAndInstalled()
+        {
+            NavioneInfo card;
+            Form choose, update = OpenCardsOrder(out card, out choose);
+            string pick = null;
+            try
+            {
+                app.User.Other = form =>
+                {
+                    CloseNotices(form);
+                    if (form.GetType().FullName != "System.Windows.Forms.CommonDialog+DialogForm") return;
+                    // Mono's file dialog: the file's name typed, then its Open button.
+                    form.Controls.OfType<ComboBox>().Last(c => c.GetType() == typeof(ComboBox)).Text = pick;
+                    form.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                };
+                // The app's package, then the data's: each copied into the download folder; with both
+                // there, the card is backed up and the same install follows.
+                foreach (string package in new[] { "app", "data" })
+                {
+                    pick = Path.Combine(server.Data, "seed.navi.example/map/card/" + package + ".zip");
+                    app.Call(choose, "xl_import_" + package + "_LinkClicked", null, null);
+                }
+                Downloads.Until(() => installed, 60);
+                Assert.Equal("program", File.ReadAllText(Path.Combine(app.Folder, "UpdateBak", "5", "Card", "NaviOne", "NaviOne.exe")));
+                Assert.Equal("新程序", File.ReadAllText("/E/NaviOne/NaviOne.exe"));
+                Assert.Equal("新数据", File.ReadAllText("/E/NaviOne/data1.ndz"));
+            }
+            finally
+            {
+                RemoveCard(card);
+            }
+        }
+
+        [Fact]
+        public void TheCardSizeDialogOfTheUpgradeGoesOnWithItsButtonAndStopsWithItsClose()
+        {
+            // down() goes on only on OK (its card size check stands behind the drive reads).
+            DialogResult[] answers = app.On(() => new[] { "btnOk", "btnExit" }.Select(button =>
+            {
+                using (Fenrizo.Base.Update.UIForm.frmCardSize size = new Fenrizo.Base.Update.UIForm.frmCardSize(2.0, true))
+                {
+                    size.Show();
+                    typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(size.Controls.Find(button, true)[0], new object[] { EventArgs.Empty });
+                    return size.DialogResult;
+                }
+            }).ToArray());
+            Assert.Equal(new[] { DialogResult.OK, DialogResult.Cancel }, answers);
         }
 
         [Fact]

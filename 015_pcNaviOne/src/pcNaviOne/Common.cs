@@ -2229,6 +2229,26 @@ namespace pcNaviOne
         }
 
         /// <summary>
+        /// 取消升级（下载、安装面板的取消）：暂停其工作线程，再由frmCancelReason确认取消（其“继续”恢复）；设备未连接时只提示
+        /// </summary>
+        public static void CancelUpgrade(Thread work, string step, Func<frmCancelReason> reason)
+        {
+            if (LinkDevice == null || LinkDevice.id <= 0)
+            {
+                OBDAREXMessageBox.Shows(true, false, false, "设备未连接，请先连接设备。", "", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+            stat(loginuser.id.ToString(), LinkDevice.id.ToString(), "升级", "取消升级(" + step + ")");
+            try
+            {
+                if (work != null && work.IsAlive) work.Suspend();
+            }
+            catch (ThreadStateException) { }
+            using (frmCancelReason form = reason())
+                form.ShowDialog();
+        }
+
+        /// <summary>
         /// 释放线程
         /// </summary>
         public static void ReleaseThread(Thread th)

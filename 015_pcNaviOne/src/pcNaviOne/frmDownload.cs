@@ -84,20 +84,11 @@ namespace pcNaviOne
         /// </summary>
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            if (Common.LinkDevice == null || Common.LinkDevice.id <= 0)
+            Common.CancelUpgrade(bakTh, "frmDownload", () =>
             {
-                OBDAREXMessageBox.Shows(true, false, false, "设备未连接，请先连接设备。", "", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return;
-            }
-            Common.stat(Common.loginuser.id.ToString(), Common.LinkDevice.id.ToString(), "升级", "取消升级(frmDownload)");
-            try
-            {
-                if (bakTh != null && bakTh.IsAlive) bakTh.Suspend();
-            }
-            catch (ThreadStateException) { }
-            Common.DownLoadStartPause(false);
-            using (frmCancelReason reason = new frmCancelReason(para, false, true))
-                reason.ShowDialog();
+                Common.DownLoadStartPause(false);
+                return new frmCancelReason(para, false, true);
+            });
         }
 
         private void Show(string title, double percent)
@@ -130,7 +121,8 @@ namespace pcNaviOne
                     Thread.Sleep(1000);
                 }
                 Backup();
-                Common.DownBakEnded();
+                // 升级窗体接着安装（切换面板），在窗口线程上
+                Invoke(new MethodInvoker(Common.DownBakEnded));
             }
             catch (ThreadAbortException) { }
             catch (ThreadInterruptedException) { }

@@ -26,7 +26,7 @@ namespace pcNaviOne
         /// </summary>
         public static bool isCopyDataing = false;
         /// <summary>
-        /// 拷贝文件类（在调用线程上拷贝，拷完才返回）
+        /// 拷贝文件类
         /// </summary>
         public static WindowFileCopy dataCopyFile = new WindowFileCopy { isThread = false };
 

@@ -77,19 +77,10 @@ namespace pcNaviOne
         /// </summary>
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            if (Common.LinkDevice == null || Common.LinkDevice.id <= 0)
+            Common.CancelUpgrade(setupth, "frmSetuping", () =>
             {
-                OBDAREXMessageBox.Shows(true, false, false, "设备未连接，请先连接设备。", "", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return;
-            }
-            Common.stat(Common.loginuser.id.ToString(), Common.LinkDevice.id.ToString(), "升级", "取消升级(frmSetuping)");
-            try
-            {
-                if (setupth != null && setupth.IsAlive) setupth.Suspend();
-            }
-            catch (ThreadStateException) { }
-            using (frmCancelReason reason = new frmCancelReason(para, true))
-                reason.ShowDialog();
+                return new frmCancelReason(para, true);
+            });
         }
 
         private void Show(string title, double percent)
@@ -132,7 +123,8 @@ namespace pcNaviOne
                 OBDAREXMethod.DeleteFolder(unpacked);
                 Show(" 【安装】完成", 100);
                 isSetup = false;
-                Common.SetupEnded();
+                // 升级窗体接着提示安装完成（对话框），在窗口线程上
+                Invoke(new MethodInvoker(Common.SetupEnded));
             }
             catch (ThreadAbortException) { }
             catch (ThreadInterruptedException) { }

@@ -147,6 +147,7 @@ namespace pcNaviOne
             Common.OnOutNavione -= new EventOutNavione(Common_OnOutNavione);
             Common.OnShowDowning -= new EventShowDowning(Common_OnShowDowning);
             Common.OnShowChooseDown -= new EventShowChooseDown(Common_OnShowChooseDown);
+            Common.OnShowImportData -= new EventShowImportData(Common_OnShowImportData);
             Common.OnShowSetuping -= new EventShowSetuping(Common_OnShowSetuping);
             Common.OnSetupEnded -= new EventSetupEnded(Common_OnSetupEnded);
             Common.OnShowCancelUpdate -= new EventShowCancelUpdate(Common_OnShowCancelUpdate);
