@@ -121,8 +121,7 @@ namespace pcNaviOne
                     Thread.Sleep(1000);
                 }
                 Backup();
-                // 升级窗体接着安装（切换面板），在窗口线程上
-                Invoke(new MethodInvoker(Common.DownBakEnded));
+                Common.DownBakEnded();
             }
             catch (ThreadAbortException) { }
             catch (ThreadInterruptedException) { }

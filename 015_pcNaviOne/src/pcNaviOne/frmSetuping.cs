@@ -123,8 +123,7 @@ namespace pcNaviOne
                 OBDAREXMethod.DeleteFolder(unpacked);
                 Show(" 【安装】完成", 100);
                 isSetup = false;
-                // 升级窗体接着提示安装完成（对话框），在窗口线程上
-                Invoke(new MethodInvoker(Common.SetupEnded));
+                Common.SetupEnded();
             }
             catch (ThreadAbortException) { }
             catch (ThreadInterruptedException) { }
