@@ -63,10 +63,12 @@ namespace pcNaviOne.Tests
         void OwnDevice(string id, string name, string sn, string version, string binduid = "", string newversion = "")
         {
             PutDevice(id, name, sn, version, binduid, newversion);
-            if (LoginUser == null || Devices.Count != 1 || Devices[0].SN != sn)
+            // Signed in again unless the program holds this very device (another test may have left
+            // the same SN with another name or new version).
+            if (LoginUser == null || Devices.Count != 1 || Devices[0].SN != sn || Devices[0].name != name || Devices[0].newversion != newversion)
             {
                 LogIn("demo", "secret");
-                Downloads.Until(() => LoginUser != null && Devices.Count == 1 && Devices[0].SN == sn);
+                Downloads.Until(() => LoginUser != null && Devices.Count == 1 && Devices[0].SN == sn && Devices[0].name == name);
             }
         }
 
