@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
 using GarsaVex.Navione;
 using Fenrizo.Base.FileOperation.Util;
@@ -130,6 +131,9 @@ namespace GarsaVex.NaviOneDetector
         /// <summary>
         /// 监视设备
         /// </summary>
+        // One pass at a time, whichever thread starts it (the timer's, a page's link command): the
+        // detectors' one reader is filled anew for each unit it reads.
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void CheckDeivceIn()
         {
             // IsAdbRun is set once, when the driver with this hardware ID is found, and this
@@ -198,6 +202,7 @@ namespace GarsaVex.NaviOneDetector
         /// <summary>
         /// 清空
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void Clear()
         {
             foreach (ADetectorInteface detector in mDetectorList)
