@@ -51,9 +51,14 @@ namespace pcNaviOne.Tests
             return book.adds.Select(a => a.name).ToArray();
         }
 
+        /// <summary>The units reported come and not yet gone: the test's Dispose reports them gone.</summary>
+        readonly List<NavioneInfo> reported = new List<NavioneInfo>();
+
         /// <summary>The detector's report of a card that came or went.</summary>
-        static void Report(NavioneInfo unit, NotfiyType change)
+        void Report(NavioneInfo unit, NotfiyType change)
         {
+            if (change == NotfiyType.Add) reported.Add(unit);
+            else reported.Remove(unit);
             FieldInfo changes = typeof(NaviOneDetector).GetField("OnNaviOneChangeEvent", BindingFlags.NonPublic | BindingFlags.Instance);
             ((NaviOneDetectorEventHandler)changes.GetValue(NaviOneDetector.Instance))(NaviOneDetector.Instance,
                 new NaviOneDetectorEventArgs(new List<NavioneInfo> { unit }, new List<DiskInfo>(), change));

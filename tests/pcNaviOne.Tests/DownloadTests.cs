@@ -119,8 +119,10 @@ namespace pcNaviOne.Tests
         [Fact]
         public void ADevicesTasksArePausedAndResumedByNameAndRemoved()
         {
-            Slow("seed.navi.example");
-            Slow("www.navi.example");
+            // Ten bytes a second until the tasks are paused: none can end before the pause, however
+            // late one of them starts.
+            foreach (string host in new[] { "seed.navi.example", "www.navi.example" })
+                server.Put(host + "/speed.txt", "10");
             Put("www.navi.example/app/APP.ZIP", map);
             DownManage.Add(MapTask("dev2"));
             DownManage.Add(new FTPDownInfo { URL = "http://www.navi.example/app/APP.ZIP", Key = "app", LocalFile = folder + "APP.ZIP", Name = "dev2" });
@@ -136,7 +138,11 @@ namespace pcNaviOne.Tests
             Assert.Equal(paused, new[] { DownManage.GetByKey(Torrent, true).DownFileSize, DownManage.GetByKey("app", true).DownFileSize });
             Assert.All(new[] { Torrent, "app" }, k => Assert.Equal(StateType.暂停, DownManage.GetState(k)));
             Assert.NotEqual(StateType.暂停, DownManage.GetState("other"));
+            Assert.Equal(1, DownManage.PauseByName("dev3").Result);
 
+            // Resumed, they ask for the rest at the hosts' full speed.
+            foreach (string host in new[] { "seed.navi.example", "www.navi.example" })
+                File.Delete(Path.Combine(server.Data, host, "speed.txt"));
             Assert.Equal(1, DownManage.ResumeByName("dev2").Result);
             Downloads.Until(() => DownManage.GetState(Torrent) == StateType.下载完成 && DownManage.GetState("app") == StateType.下载完成);
             Assert.Equal(map, File.ReadAllBytes(folder + "data.zip.dcld"));

@@ -140,11 +140,13 @@ namespace pcNaviOne.Tests
         public void TooLittleSpaceAsksForTheCardAndCancelStopsTheUpgrade()
         {
             List<string> asked = new List<string>();
+            HashSet<Form> answered = new HashSet<Form>();
             Thread answer = new Thread(() =>
             {
                 while (asked.Count == 0)
                 {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Name == "frmCardSize" && f.IsHandleCreated).ToArray())
+                    // Each dialog answered once, as a user clicks it once.
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Name == "frmCardSize" && f.IsHandleCreated && answered.Add(f)).ToArray())
                         form.BeginInvoke(new MethodInvoker(() =>
                         {
                             lock (asked) asked.Add(form.Controls["lblMsg"].Text);

@@ -85,6 +85,16 @@ namespace pcNaviOne.Tests
             On(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty }));
         }
 
+        /// <summary>Closes the dialogs open (a window the program shows modally, such as formSelDevice).</summary>
+        public void CloseDialogs()
+        {
+            On(() =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray()) form.Close();
+                return 0;
+            });
+        }
+
         public static Delegate Handler(Type type, object target, string method)
         {
             return Delegate.CreateDelegate(type, target, target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance));
@@ -101,9 +111,11 @@ namespace pcNaviOne.Tests
                 checkNaviMain check = (checkNaviMain)typeof(frmMain).GetField("_checkNaviMain", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Main);
                 check.StopCheck();
                 NaviOneDetector.Instance.OnNaviOneChangeEvent -= (NaviOneDetectorEventHandler)Handler(typeof(NaviOneDetectorEventHandler), check, "Detector_OnNaviOneChangeEvent");
-                Main.Close();
                 return 0;
             });
+            // A dialog still open keeps the program's message loop running after its window closes.
+            CloseDialogs();
+            On(() => { Main.Close(); return 0; });
             run.Wait();
             NaviOneDetector.IsAdbRun = false;
             User.Dispose();
@@ -116,7 +128,7 @@ namespace pcNaviOne.Tests
     /// and going, with the stand-in server and the adb stand-in.
     /// </summary>
     [Collection("server")]
-    public partial class StartTests : IClassFixture<Running>
+    public partial class StartTests : IClassFixture<Running>, IDisposable
     {
         readonly Running app;
         readonly Server server;
@@ -134,6 +146,23 @@ namespace pcNaviOne.Tests
             this.server = server;
             this.app = app;
             app.Start(server);
+        }
+
+        /// <summary>
+        /// Whatever the test's outcome, what it attached is removed and what it left open is closed:
+        /// the next test starts with no unit, card or dialog, and no upgrade under way.
+        /// </summary>
+        public void Dispose()
+        {
+            app.User.Other = null;
+            app.User.ClickLeftOn = null;
+            app.CloseDialogs();
+            string unit = Path.Combine(app.Folder, "devices", "Fenrizo-0007");
+            if (Directory.Exists(unit)) Directory.Delete(unit, true);
+            foreach (NavioneInfo card in reported.ToArray()) Report(card, NotfiyType.Remove);
+            if (Directory.Exists("/E")) Directory.Delete("/E", true);
+            typeof(frmUpdate).GetField("state").SetValue(null, 0);
+            Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接" && Fenrizo.Base.Core.CoreManager.LinkNaviones.Count == 0, 40);
         }
 
         string Ini(string section, string key)
@@ -317,11 +346,14 @@ namespace pcNaviOne.Tests
             return unit;
         }
 
-        /// <summary>The unit AttachAndroid gave, unplugged: the main window says no device is connected.</summary>
+        /// <summary>
+        /// The unit AttachAndroid gave, unplugged: the detector reports it gone (CoreManager lets go of
+        /// it) and the main window says no device is connected.
+        /// </summary>
         void DetachAndroid(string unit)
         {
             Directory.Delete(unit, true);
-            Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接", 40);
+            Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接" && !Fenrizo.Base.Core.CoreManager.LinkNaviones.ContainsKey("SN9"), 40);
         }
 
         [Fact]
