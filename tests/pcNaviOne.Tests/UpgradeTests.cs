@@ -189,9 +189,13 @@ namespace pcNaviOne.Tests
                     form.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
                 };
                 // The app's package, then the data's: each copied into the download folder; with both
-                // there, the card is backed up and the same install follows.
+                // there, the card is backed up and the same install follows. As a user does, the
+                // data's is picked once the app's import has ended and its panel has closed (a new
+                // import stops the one under way).
+                Control importing = app.On(() => update.Controls.Find("panel4", true)[0]);
                 foreach (string package in new[] { "app", "data" })
                 {
+                    Downloads.Until(() => !app.On(() => importing.Visible));
                     pick = Path.Combine(server.Data, "seed.navi.example/map/card/" + package + ".zip");
                     app.Call(choose, "xl_import_" + package + "_LinkClicked", null, null);
                 }
