@@ -165,13 +165,18 @@ namespace AppNavi.UIControl
 
             // All link state is cleared first, so a non-null LinkNavione after the wait means a
             // device was found in this pass.
-            CoreManager.LinkNavione = null;//为设备接入做准备
-            CoreManager.UpLinkNavione = null;
-            CoreManager.LinkNaviones.Clear();
-            CoreManager.LinkDisks.Clear();
-            CoreManager.NaviOneDetector.Clear();
+            // The clearing and this pass are one step: a detection pass of the timer's in between
+            // would link a unit that the cleared detector then never reports gone.
+            lock (CoreManager.NaviOneDetector)
+            {
+                CoreManager.LinkNavione = null;//为设备接入做准备
+                CoreManager.UpLinkNavione = null;
+                CoreManager.LinkNaviones.Clear();
+                CoreManager.LinkDisks.Clear();
+                CoreManager.NaviOneDetector.Clear();
 
-            CoreManager.NaviOneDetector.CheckDeivceIn();
+                CoreManager.NaviOneDetector.CheckDeivceIn();
+            }
             // Detection gets two seconds. Only if nothing was linked by then does the page move
             // on.
             Thread.Sleep(2000);
