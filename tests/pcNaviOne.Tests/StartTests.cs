@@ -336,10 +336,13 @@ namespace pcNaviOne.Tests
         string AttachAndroid(string binduid)
         {
             OwnDevice("1", "车载一号", "SN9", "K5301-A12B3", binduid);
-            string unit = Path.Combine(app.Folder, "devices", "Fenrizo-0007");
-            Directory.CreateDirectory(Path.Combine(unit, "tflash", "NaviOne"));
+            string unit = Path.Combine(app.Folder, "devices", "Fenrizo-0007"), laid = Path.Combine(app.Folder, "Fenrizo-0007");
+            Directory.CreateDirectory(Path.Combine(laid, "tflash", "NaviOne"));
             new pcNaviParams().SaveNaviInfo(new pcNaviParams.tagNaviInfo { SN = "SN9", Version = "K5301-A12B3", ASN = "ASN9".PadRight(16, '\0').ToCharArray() },
-                Path.Combine(unit, "tflash", "NaviOne", "navibackuptip.obdarex"));
+                Path.Combine(laid, "tflash", "NaviOne", "navibackuptip.obdarex"));
+            // Plugged in whole, as a unit comes with its files: the detector's passes go on meanwhile.
+            Directory.CreateDirectory(Path.GetDirectoryName(unit));
+            Directory.Move(laid, unit);
             // WMI, where the program looks for the unit's USB driver, answers nothing here.
             NaviOneDetector.IsAdbRun = true;
             Downloads.Until(() => app.Find<Label>("lblDevice").Text == "车载一号已连接", 40);
