@@ -61,8 +61,9 @@ namespace Fenrizo.Navione.Baseinfo
         public void SetupCancel()
         {
             _cancel = true;
-            foreach (setupTaskBT task in SetupTasks.BTTask.Tasks.Values)
-                DownManage.Remove(task.key);
+            lock (SetupTasks.BTTask)
+                foreach (setupTaskBT task in SetupTasks.BTTask.Tasks.Values)
+                    DownManage.Remove(task.key);
             if (_status != status.SteupSuccess) Change(status.已终止);
         }
 
@@ -118,8 +119,15 @@ namespace Fenrizo.Navione.Baseinfo
                 info.httpUrlFile = task.httpUrlFile;
                 info.Key = task.key;
                 info.Caption = task.Caption;
-                DownManage.Remove(task.key);
-                if (DownManage.Add(info).Result != 1)
+                // A task is added whole or not at all beside a cancel, which removes what was added.
+                int added;
+                lock (SetupTasks.BTTask)
+                {
+                    if (_cancel) return false;
+                    DownManage.Remove(task.key);
+                    added = DownManage.Add(info).Result;
+                }
+                if (added != 1)
                 {
                     Done(status.打开文件失败);
                     return false;
