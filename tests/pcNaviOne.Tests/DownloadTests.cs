@@ -73,10 +73,10 @@ namespace pcNaviOne.Tests
             File.WriteAllBytes(server.Put(path, ""), data);
         }
 
-        /// <summary>Makes a host send 200 KB a second.</summary>
-        void Slow(string host)
+        /// <summary>Makes a host send that many bytes a second (200 KB unless told).</summary>
+        void Slow(string host, int speed = 200 * 1024)
         {
-            server.Put(host + "/speed.txt", (200 * 1024).ToString());
+            server.Put(host + "/speed.txt", speed.ToString());
         }
 
         P2PDownInfo MapTask(string name)
@@ -122,7 +122,7 @@ namespace pcNaviOne.Tests
             // Ten bytes a second until the tasks are paused: none can end before the pause, however
             // late one of them starts.
             foreach (string host in new[] { "seed.navi.example", "www.navi.example" })
-                server.Put(host + "/speed.txt", "10");
+                Slow(host, 10);
             Put("www.navi.example/app/APP.ZIP", map);
             DownManage.Add(MapTask("dev2"));
             DownManage.Add(new FTPDownInfo { URL = "http://www.navi.example/app/APP.ZIP", Key = "app", LocalFile = folder + "APP.ZIP", Name = "dev2" });

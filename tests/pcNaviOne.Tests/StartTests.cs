@@ -157,11 +157,10 @@ namespace pcNaviOne.Tests
             app.User.Other = null;
             app.User.ClickLeftOn = null;
             app.CloseDialogs();
-            string unit = Path.Combine(app.Folder, "devices", "Fenrizo-0007");
-            if (Directory.Exists(unit)) Directory.Delete(unit, true);
+            if (Directory.Exists(Unit)) Directory.Delete(Unit, true);
             foreach (NavioneInfo card in reported.ToArray()) Report(card, NotfiyType.Remove);
             if (Directory.Exists("/E")) Directory.Delete("/E", true);
-            typeof(frmUpdate).GetField("state").SetValue(null, 0);
+            UpdateState = 0;
             Downloads.Until(() => app.Find<Label>("lblDevice").Text == "设备未连接" && Fenrizo.Base.Core.CoreManager.LinkNaviones.Count == 0, 40);
         }
 
@@ -332,11 +331,17 @@ namespace pcNaviOne.Tests
             });
         }
 
+        /// <summary>The Android unit's folder, where the adb stand-in serves it.</summary>
+        string Unit
+        {
+            get { return Path.Combine(app.Folder, "devices", "Fenrizo-0007"); }
+        }
+
         /// <summary>The user's Android unit (bound to binduid) attached, as the adb stand-in serves it.</summary>
         string AttachAndroid(string binduid)
         {
             OwnDevice("1", "车载一号", "SN9", "K5301-A12B3", binduid);
-            string unit = Path.Combine(app.Folder, "devices", "Fenrizo-0007"), laid = Path.Combine(app.Folder, "Fenrizo-0007");
+            string unit = Unit, laid = Path.Combine(app.Folder, "Fenrizo-0007");
             Directory.CreateDirectory(Path.Combine(laid, "tflash", "NaviOne"));
             new pcNaviParams().SaveNaviInfo(new pcNaviParams.tagNaviInfo { SN = "SN9", Version = "K5301-A12B3", ASN = "ASN9".PadRight(16, '\0').ToCharArray() },
                 Path.Combine(laid, "tflash", "NaviOne", "navibackuptip.obdarex"));

@@ -72,7 +72,7 @@ namespace pcNaviOne.Tests
             Form chosen = choose = app.On(() => (Form)update.Controls.Find("frmChooseDownType", true)[0]);
             app.On(() =>
             {
-                typeof(frmUpdate).GetField("state").SetValue(null, 5);
+                UpdateState = 5;
                 chosen.GetType().GetProperty("UrlContent").SetValue(chosen, order);
                 return chosen.GetType().GetMethod("Init").Invoke(chosen, null);
             });
@@ -101,6 +101,7 @@ namespace pcNaviOne.Tests
         static int UpdateState
         {
             get { return (int)typeof(frmUpdate).GetField("state").GetValue(null); }
+            set { typeof(frmUpdate).GetField("state").SetValue(null, value); }
         }
 
         [Fact]
