@@ -175,7 +175,7 @@ namespace Fenrizo.Base.FileOperation.Env
         [DebuggerNonUserCode]
         public static bool IsWindows7OrHigher()
         {
-            if (Environment.OSVersion.Version.Major >= 6 && Environment.OSVersion.Version.Minor >= 1) return true;
+            if (Environment.OSVersion.Version.Major > 6 || (Environment.OSVersion.Version.Major == 6 && Environment.OSVersion.Version.Minor >= 1)) return true;
             return false;
         }
 
@@ -211,8 +211,8 @@ namespace Fenrizo.Base.FileOperation.Env
         /// <returns></returns>
         public static NetState CheckNetState()
         {
-            // Three outcomes: 断网 when wininet reports no connection, 无网络访问 when the ping throws,
-            // and 网络访问 otherwise. The ping can block the caller for about a second.
+            // Three outcomes: 断网 when wininet reports no connection, 无网络访问 when the ping throws
+            // or does not succeed, and 网络访问 otherwise. The ping can block the caller for about a second.
             NetState state = NetState.断网;
             int decription = 0;
 
@@ -222,7 +222,7 @@ namespace Fenrizo.Base.FileOperation.Env
                 {
                     Ping ping = new Ping();
                     PingReply result = ping.Send("www.navi-service.example", 1000);  //完成ping操作,网络访问下有成功,返回;断网时,此方法超时
-                    state = NetState.网络访问;
+                    state = result.Status == IPStatus.Success ? NetState.网络访问 : NetState.无网络访问;
                 }
                 catch
                 {
