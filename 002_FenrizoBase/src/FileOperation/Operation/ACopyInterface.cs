@@ -281,7 +281,7 @@ namespace Fenrizo.Base.FileOperation.Operation
                         try
                         {
                             if (invoker != null && invoker.InvokeRequired)
-                                invoker.Invoke(this.ItemIndexed, new object[] { this, e });
+                                invoker.Invoke(invokerEventHandler, new object[] { this, e });
                             else
                                 invokerEventHandler(this, e);
                         }
@@ -310,7 +310,7 @@ namespace Fenrizo.Base.FileOperation.Operation
                         try
                         {
                             if (invoker != null && invoker.InvokeRequired)
-                                invoker.Invoke(this.IndexComplete, new object[] { this, e });
+                                invoker.Invoke(invokerEventHandler, new object[] { this, e });
                             else
                                 invokerEventHandler(this, e);
                         }
@@ -358,7 +358,7 @@ namespace Fenrizo.Base.FileOperation.Operation
                         try
                         {
                             if (invoker != null && invoker.InvokeRequired)
-                                invoker.Invoke(this.ItemCopied, new object[] { this, e });
+                                invoker.Invoke(invokerEventHandler, new object[] { this, e });
                             else
                                 invokerEventHandler(this, e);
                         }
@@ -387,7 +387,7 @@ namespace Fenrizo.Base.FileOperation.Operation
                         try
                         {
                             if (invoker != null && invoker.InvokeRequired)
-                                invoker.Invoke(this.ItemFileCopied, new object[] { this, e });
+                                invoker.Invoke(invokerEventHandler, new object[] { this, e });
                             else
                                 invokerEventHandler(this, e);
                         }
@@ -416,7 +416,7 @@ namespace Fenrizo.Base.FileOperation.Operation
                         try
                         {
                             if (invoker != null && invoker.InvokeRequired)
-                                invoker.Invoke(this.CopyComplete, new object[] { this, e });
+                                invoker.Invoke(invokerEventHandler, new object[] { this, e });
                             else
                                 invokerEventHandler(this, e);
                         }
@@ -444,7 +444,7 @@ namespace Fenrizo.Base.FileOperation.Operation
                         try
                         {
                             if (invoker != null && invoker.InvokeRequired)
-                                invoker.Invoke(this.CopyError, new object[] { this, e });
+                                invoker.Invoke(invokerEventHandler, new object[] { this, e });
                             else
                                 invokerEventHandler(this, e);
                         }
