@@ -47,7 +47,7 @@ namespace Fenrizo.Base.FileOperation.Operation
                     try
                     {
                         if (target != null && target.InvokeRequired)
-                            target.Invoke(Scaning, new object[] { this, e });
+                            target.Invoke(handler, new object[] { this, e });
                         else
                             handler(this, e);
                     }
@@ -269,8 +269,13 @@ namespace Fenrizo.Base.FileOperation.Operation
         public override void Stop()
         {
             // The flags are cleared first, so a worker that checks _CancelCopy between files stops
-            // even if the abort does not reach it.
-            _Suspend = !true;
+            // even if the abort does not reach it. A pause is released first.
+            if (_Suspend)
+            {
+                _Suspend = !true;
+                try { mUnique.ReleaseMutex(); }
+                catch (ApplicationException ex) { saveLog(ex); }
+            }
             _CancelCopy = true;
             _CopierStatus = CopyFileStatus.Stopped;
             try
@@ -331,6 +336,8 @@ namespace Fenrizo.Base.FileOperation.Operation
                 {
                     objsName = objs[i];
                     temp = objsName.Substring(sourcePath.Length, objsName.Length - sourcePath.Length);
+                    if (!temp.StartsWith("\\"))
+                        temp = "\\" + temp;
                     if (File.Exists(objsName))
                     {
                         // File.Move throws if the target file exists, and the catch then ends the
