@@ -48,11 +48,11 @@ namespace Fenrizo.Base.FileOperation.Operation
                     ISynchronizeInvoke syner = @delegate.Target as ISynchronizeInvoke;
                     try
                     {
-                        // Invoke is passed the whole event delegate rather than @delegate. The
+                        // Invoke is passed only @delegate, not the whole event delegate. The
                         // catch means that an exception thrown by one subscriber is logged and
                         // does not stop the others from being called.
                         if (syner != null && syner.InvokeRequired)
-                            syner.Invoke(Extracting, new object[] { this, e });
+                            syner.Invoke(@delegate, new object[] { this, e });
                         else
                             @delegate(this, e);
                     }
@@ -76,7 +76,7 @@ namespace Fenrizo.Base.FileOperation.Operation
                     try
                     {
                         if (syner != null && syner.InvokeRequired)
-                            syner.Invoke(ExtractError, new object[] { this, e });
+                            syner.Invoke(@delegate, new object[] { this, e });
                         else
                             @delegate(this, e);
                     }
@@ -100,7 +100,7 @@ namespace Fenrizo.Base.FileOperation.Operation
                     try
                     {
                         if (syner != null && syner.InvokeRequired)
-                            syner.Invoke(ExtractionFinished, new object[] { this, e });
+                            syner.Invoke(@delegate, new object[] { this, e });
                         else
                             @delegate(this, e);
                     }
@@ -124,7 +124,7 @@ namespace Fenrizo.Base.FileOperation.Operation
                     try
                     {
                         if (syner != null && syner.InvokeRequired)
-                            syner.Invoke(FileExists, new object[] { this, e });
+                            syner.Invoke(@delegate, new object[] { this, e });
                         else
                             @delegate(this, e);
                     }
@@ -148,7 +148,7 @@ namespace Fenrizo.Base.FileOperation.Operation
                     try
                     {
                         if (syner != null && syner.InvokeRequired)
-                            syner.Invoke(FileExtractionFinished, new object[] { this, e });
+                            syner.Invoke(@delegate, new object[] { this, e });
                         else
                             @delegate(this, e);
                     }
@@ -172,7 +172,7 @@ namespace Fenrizo.Base.FileOperation.Operation
                     try
                     {
                         if (syner != null && syner.InvokeRequired)
-                            syner.Invoke(FileExtractionStarted, new object[] { this, e });
+                            syner.Invoke(@delegate, new object[] { this, e });
                         else
                             @delegate(this, e);
                     }
@@ -282,6 +282,7 @@ namespace Fenrizo.Base.FileOperation.Operation
             {
                 if (_Stop == true) return;
                 FileLog.WriteLog("compress Stop", "停止开始");
+                Resume();
                 // Setting _Suspend without taking the mutex does not pause anything by itself. It
                 // does make a later Resume try to release the mutex.
                 _Suspend = true;
