@@ -263,13 +263,14 @@ namespace Fenrizo.Base.FileOperation.Operation
             {
                 if (sourceDirectory == "")
                     return true;
-                if (!Directory.Exists(sourceDirectory))
+                if (!Directory.Exists(sourceDirectory) && !File.Exists(sourceDirectory))
                     return true;
                 this.SourceDirectory = sourceDirectory;
                 FileInfo fi = new FileInfo(sourceDirectory);
-                // The shared status is reset first, or the guard in DeleteFolder would refuse to
-                // start after an earlier run.
-                FileDelete._CopierStatus = CopyFileStatus.Stopped;
+                // The shared status is reset first unless this instance's worker is still running,
+                // or the guard in DeleteFolder would refuse to start after an earlier run.
+                if (m_th == null || !m_th.IsAlive)
+                    FileDelete._CopierStatus = CopyFileStatus.Stopped;
                 // FileInfo on a folder path still reports the Directory attribute, which picks the
                 // branch.
                 if ((fi.Attributes & FileAttributes.Directory) != 0)
@@ -480,8 +481,10 @@ namespace Fenrizo.Base.FileOperation.Operation
                     if (_FolderSourceList[i].Exists)
                     {
                         FileLog.WriteLog("fileDelete.cs DoWork", "删除目录 " + _FolderSourceList[i].FullName);
-                        // This throws if the folder still holds something, and the outer catch
-                        // then ends the whole run.
+                        // This throws if the folder still holds something; the error is reported
+                        // and the remaining folders are still tried.
+                        try
+                        {
                         Directory.Delete(_FolderSourceList[i].FullName);//删除目录
                         OnItemDeled(new ItemDeledEventArgs(_FolderSourceList[i].FullName
                         , _FolderSourceList[i].FullName
@@ -493,6 +496,11 @@ namespace Fenrizo.Base.FileOperation.Operation
                         , _copyAllFileSize
                         , _AllFileSize
                         , 0));
+                        }
+                        catch (Exception ex)
+                        {
+                            OnDeleteError(new DeleteErrorEventArgs(_FolderSourceList[i].FullName, _FolderSourceList[i].FullName, ex, "删除目录出错！"));
+                        }
                     }
                 }
             }
@@ -535,9 +543,14 @@ namespace Fenrizo.Base.FileOperation.Operation
         public virtual void Stop()
         {
             // Cancelling sets the shared flag, so a run on any instance stops at its next check.
-            _Suspend = false;
             FileDelete._CancelDelete = true;
             FileDelete._CopierStatus = CopyFileStatus.Stopped;
+            if (_Suspend)
+            {
+                _Suspend = false;
+                try { mUnique.ReleaseMutex(); }
+                catch (ApplicationException ex) { FileLog.SaveLog(ex); }
+            }
             try
             {
                 // When the run was not threaded, m_th is null; the general catch then logs the
