@@ -391,7 +391,7 @@ namespace Fenrizo.Base.FileOperation.Operation
                 }
                 else
                 {
-                    file = new FileStream(filepath, FileMode.Open);
+                    file = new FileStream(filepath, FileMode.Create);
                 }
                 StreamWriter fw = new StreamWriter(file);
                 fw.Write(content);
@@ -667,7 +667,7 @@ namespace Fenrizo.Base.FileOperation.Operation
 
                     process.BeginOutputReadLine();
                     process.BeginErrorReadLine();
-                    Thread.Sleep(1000);
+                    process.WaitForExit();
                     process.Close();
                 }
                 catch (Exception ex)
