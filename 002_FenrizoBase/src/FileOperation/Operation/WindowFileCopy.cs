@@ -147,6 +147,7 @@ namespace Fenrizo.Base.FileOperation.Operation
             _CopierStatus = CopyFileStatus.CopyingFiles;
             CopyFile(SourceFile, AimFile, 0, 0);
 
+            _CopierStatus = CopyFileStatus.Stopped;
             OnCopyComplete(new CopyCompleteEventArgs(key, _CancelCopy));
         }
 
@@ -427,8 +428,13 @@ namespace Fenrizo.Base.FileOperation.Operation
         public override void Stop()
         {
             // Clearing _Suspend and setting _CancelCopy before the abort lets loops that are not
-            // aborted leave at their next cancel check.
-            _Suspend = false;
+            // aborted leave at their next cancel check. A pause is released first.
+            if (_Suspend)
+            {
+                _Suspend = false;
+                try { mUnique.ReleaseMutex(); }
+                catch (ApplicationException ex) { saveLog(ex); }
+            }
             _CancelCopy = true;
             _CopierStatus = CopyFileStatus.Stopped;
             try
@@ -1093,10 +1099,11 @@ namespace Fenrizo.Base.FileOperation.Operation
                 System.IO.DirectoryInfo aimDir = aimFile.Directory;
                 bool aimDirExist = aimDir.Exists;
                 // A missing source file or target folder ends this file without an error event and
-                // without setting _CancelCopy, so DoWork goes on with the next file.
+                // sets _CancelCopy, so DoWork stops at its next check.
                 if (false == sourceFileExist || false == aimDirExist)
                 {
                     FileLog.WriteLog("CopyFile", "来源文件或目标文件夹不存在时-如USB被拔掉了，则中断拷贝" + aimDir.ToString());
+                    _CancelCopy = true;
                     return;
                 }
               
@@ -1285,10 +1292,15 @@ namespace Fenrizo.Base.FileOperation.Operation
                         else
                         {
                             readedsize = bRead.Read(b, 0, b.Length);
-                            // In full blocks the whole buffer is written even if Read returned
-                            // fewer bytes, so the target size follows the buffer length in this
-                            // branch, not the count read.
-                            bWrite.Write(b, 0, b.Length);
+                            // In full blocks reading goes on until the buffer is filled or the
+                            // stream ends, and only the bytes read are written.
+                            while (readedsize < b.Length)
+                            {
+                                int more = bRead.Read(b, readedsize, b.Length - readedsize);
+                                if (more <= 0) break;
+                                readedsize += more;
+                            }
+                            bWrite.Write(b, 0, readedsize);
                         }
                     }
                     copiedsize += readedsize;
