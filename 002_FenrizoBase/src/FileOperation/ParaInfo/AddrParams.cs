@@ -185,9 +185,9 @@ namespace Fenrizo.Base.FileOperation.ParaInfo
                             offset += temp.Length;
                         }
                         offset += GroupInfo.GetLength() * (this._custHead.GroupMax - this._custHead.GroupNum);
-                        // All commonMax slots are read, empty ones included, so _commons holds
-                        // commonMax entries after a read rather than commonNum.
-                        for (j = 0; j < this._custHead.commonMax; ++j)
+                        // Only the commonNum places in use are read; the empty slots after them
+                        // are skipped below.
+                        for (j = 0; j < this._custHead.commonNum; ++j)
                         {
                             temp = new byte[CommonInfo.GetLength()];
                             Array.Copy(buf, offset, temp, 0, temp.Length);
@@ -274,17 +274,20 @@ namespace Fenrizo.Base.FileOperation.ParaInfo
 
             FileLog.WriteLog("AddrParams WriteFile", "写文件 " + path);
 
-            // The write runs on a background thread, so this returns before the file exists and
-            // the process may exit before it is done; the file path is passed through _FilePath.
+            // The write runs on a separate thread that is joined before this returns; the file
+            // path is passed through _FilePath.
             Thread workthread = new Thread(this.WriteFile);
 
             workthread.IsBackground = true;
 
             workthread.Start();
+            workthread.Join();
 
         }
         private void WriteFile()
         {
+            try
+            {
             // _Packs is rebuilt from scratch in file order: shared header, head, then each section
             // padded to its maximum; makeToBytes serialises them in this order.
             this._Packs.Clear();
@@ -363,6 +366,11 @@ namespace Fenrizo.Base.FileOperation.ParaInfo
             temp = ComputeMD5(all, 16, HeadLen - 16);
             Array.Copy(temp, 0, all, 0, temp.Length);
             this.WriteAllBytes(this._FilePath, all);
+            }
+            catch (Exception ex)
+            {
+                FileLog.SaveLog("收藏", "地址簿", "写地址簿出错", ex);
+            }
         }
         /// <summary>
         /// 地址簿转xml
@@ -440,7 +448,7 @@ namespace Fenrizo.Base.FileOperation.ParaInfo
                 sb.Append("<results><result>1</result><msg></msg></results>");
                 
                 sb.Append("<addressbooks>");
-                for (int i = 0; i <2; i++)
+                for (int i = 0; i < this._adds.Count; i++)
                 {
                     sb.Append("<addbook>");
                     // No voiceid element is written here, unlike ToXML.
