@@ -254,8 +254,8 @@ namespace Fenrizo.Base.FileOperation.ParaInfo
                 strb.Append("<?xml version='1.0' encoding='" + codeName + "' ?>");
                 strb.Append("<root>");
                 strb.Append("<results><result>1</result><msg></msg></results>");
-                strb.Append("<CustomCameras num=\"" + 3 + "\">");
-                for (int i = 0; i < 3; i++)
+                strb.Append("<CustomCameras num=\"" + _Items.Count + "\">");
+                for (int i = 0; i < _Items.Count; i++)
                 {
                     strb.Append("<CustomCamera>");
                     strb.Append("<type>" + _Items[i].type + "</type>");
