@@ -226,11 +226,12 @@ namespace Fenrizo.Base.FileOperation.ParaInfo
 
 
         /// <summary>
-        /// Shared state for the background write. A second WriteAllBytes call before the thread
-        /// reads these fields replaces the path and data of the first.
+        /// Shared state for the background write. Each thread sets these fields and writes while
+        /// holding _writeLock, so one write at a time uses them.
         /// </summary>
         private string _path = "";
         private byte[] _writeData;
+        private readonly object _writeLock = new object();
         protected virtual byte[] ComputeMD5(byte[] input, int offset, int count)
         {
             MD5 md5 = MD5.Create();
@@ -285,9 +286,15 @@ namespace Fenrizo.Base.FileOperation.ParaInfo
         /// </summary>
         protected void WriteAllBytes(string path, byte[] writeData)
         {
-            _path = path;
-            _writeData = writeData;
-            Thread th = new Thread(_WriteAllBytes);
+            Thread th = new Thread(() =>
+            {
+                lock (_writeLock)
+                {
+                    _path = path;
+                    _writeData = writeData;
+                    _WriteAllBytes();
+                }
+            });
             th.IsBackground = true;
             th.Start();
 
@@ -310,10 +317,12 @@ namespace Fenrizo.Base.FileOperation.ParaInfo
                 }
                 else
                 {
+                    // The data goes to a temporary file first, so a failed write leaves the old
+                    // file in place.
+                    string tmpPath = _path + ".tmp";
+                    File.WriteAllBytes(tmpPath, _writeData);
                     try
                     {
-                        // The file is deleted before writing. If WriteAllBytes then fails, the old
-                        // file is gone as well.
                         if (File.Exists(_path))
                             File.Delete(_path);
                     }
@@ -321,7 +330,8 @@ namespace Fenrizo.Base.FileOperation.ParaInfo
                     {
                         FileLog.SaveLog(ex);
                     }
-                    File.WriteAllBytes(_path, _writeData);
+                    File.Copy(tmpPath, _path, true);
+                    File.Delete(tmpPath);
                 }
                 
             }
