@@ -21,6 +21,7 @@ namespace Fenrizo.Base.FileOperation.ParaInfo
     {
         private List<planInfo> _plans = new List<planInfo>();
         private RPParamsHeader _custHead;
+        private readonly object _writeLock = new object();
         public RPParams()
         {
             _cldheadInfo = new OBDAREXHead();
@@ -190,14 +191,14 @@ namespace Fenrizo.Base.FileOperation.ParaInfo
             }
         }
         /// <summary>
-        /// Returns at once; the file is written on a background thread. A second call before the
-        /// first finishes overwrites _FilePath and shares _Packs with the running write.
+        /// Returns at once; the file is written on a background thread. Writes run one at a time,
+        /// each to the path it was called with.
         /// </summary>
         public override void WriteFile(string path)
         {
             FileLog.WriteLog("RPParams WriteFile", "写文件 " + path);
             _FilePath = path;
-            new Thread(WriteFile) { IsBackground = true }.Start();
+            new Thread(() => { lock (_writeLock) { _FilePath = path; WriteFile(); } }) { IsBackground = true }.Start();
         }
 
         /// <summary>
@@ -276,7 +277,7 @@ namespace Fenrizo.Base.FileOperation.ParaInfo
         }
         /// <summary>
         /// Builds the upload XML for every plan. Only the plan name goes through encodeXML; point
-        /// names and numbers are written as they are.
+        /// names are escaped with SecurityElement.Escape and numbers are written as they are.
         /// </summary>
         public override string ToXML(string uid, string devid, string sn, string codeName)
         {
@@ -302,7 +303,7 @@ namespace Fenrizo.Base.FileOperation.ParaInfo
                     xmlstr.Append("<Distances>" + _plans[i].Avoid.Distances + "</Distances>");
 
                     xmlstr.Append("<start>");
-                    xmlstr.Append("<name>" + _plans[i].start.name + "</name>");
+                    xmlstr.Append("<name>" + System.Security.SecurityElement.Escape(_plans[i].start.name) + "</name>");
                     xmlstr.Append("<isSet>" + _plans[i].start.isSet + "</isSet>");
                     xmlstr.Append("<x>" + _plans[i].start.x + "</x>");
                     xmlstr.Append("<y>" + _plans[i].start.y + "</y>");
@@ -315,7 +316,7 @@ namespace Fenrizo.Base.FileOperation.ParaInfo
                     foreach (var rp in _plans[i].ThroughPoints)
                     {
                         var v1 = rp;
-                        xmlstr.Append("<name>" + v1.name + "</name>");
+                        xmlstr.Append("<name>" + System.Security.SecurityElement.Escape(v1.name) + "</name>");
                         xmlstr.Append("<isSet>" + v1.isSet + "</isSet>");
                         xmlstr.Append("<x>" + v1.x + "</x>");
                         xmlstr.Append("<y>" + v1.y + "</y>");
@@ -328,7 +329,7 @@ namespace Fenrizo.Base.FileOperation.ParaInfo
                     foreach (var rp in _plans[i].AvoidPoints)
                     {
                         var v1 = rp;
-                        xmlstr.Append("<name>" + v1.name + "</name>");
+                        xmlstr.Append("<name>" + System.Security.SecurityElement.Escape(v1.name) + "</name>");
                         xmlstr.Append("<isSet>" + v1.isSet + "</isSet>");
                         xmlstr.Append("<x>" + v1.x + "</x>");
                         xmlstr.Append("<y>" + v1.y + "</y>");
@@ -337,7 +338,7 @@ namespace Fenrizo.Base.FileOperation.ParaInfo
                     xmlstr.Append("</Avoids>");
 
                     xmlstr.Append("<end>");
-                    xmlstr.Append("<name>" + _plans[i].end.name + "</name>");
+                    xmlstr.Append("<name>" + System.Security.SecurityElement.Escape(_plans[i].end.name) + "</name>");
                     xmlstr.Append("<isSet>" + _plans[i].end.isSet + "</isSet>");
                     xmlstr.Append("<x>" + _plans[i].end.x + "</x>");
                     xmlstr.Append("<y>" + _plans[i].end.y + "</y>");
@@ -506,27 +507,33 @@ namespace Fenrizo.Base.FileOperation.ParaInfo
                                     plan.start = _Routeplan;
                                     plan.ThroughPoints = new List<RPParamsRouteplan>();
                                     RPParamsRouteplan rp;
-                                    // The loop walks the children of <Throughs>, so the number of
-                                    // points added equals the number of those children.
+                                    // The loop walks the name elements inside each child of
+                                    // <Throughs>, so one point is added per name element.
                                     foreach (XmlNode v1 in v.ChildNodes)
                                     {
-                                        rp = new RPParamsRouteplan();
-                                        rp.name = v1["name"].InnerText;
-                                        rp.isSet = ToInt(v1["isSet"].InnerText);
-                                        rp.x = ToInt(v1["x"].InnerText);
-                                        rp.y = ToInt(v1["y"].InnerText);
-                                        plan.ThroughPoints.Add(rp);
+                                        foreach (XmlNode n in v1.SelectNodes("name"))
+                                        {
+                                            rp = new RPParamsRouteplan();
+                                            rp.name = n.InnerText;
+                                            rp.isSet = ToInt(n.SelectSingleNode("following-sibling::isSet[1]").InnerText);
+                                            rp.x = ToInt(n.SelectSingleNode("following-sibling::x[1]").InnerText);
+                                            rp.y = ToInt(n.SelectSingleNode("following-sibling::y[1]").InnerText);
+                                            plan.ThroughPoints.Add(rp);
+                                        }
                                     }
                                     v = v.NextSibling;
                                     plan.AvoidPoints = new List<RPParamsRouteplan>();
                                     foreach (XmlNode v1 in v.ChildNodes)
                                     {
-                                        rp = new RPParamsRouteplan();
-                                        rp.name = v1["name"].InnerText;
-                                        rp.isSet = ToInt(v1["isSet"].InnerText);
-                                        rp.x = ToInt(v1["x"].InnerText);
-                                        rp.y = ToInt(v1["y"].InnerText);
-                                        plan.AvoidPoints.Add(rp);
+                                        foreach (XmlNode n in v1.SelectNodes("name"))
+                                        {
+                                            rp = new RPParamsRouteplan();
+                                            rp.name = n.InnerText;
+                                            rp.isSet = ToInt(n.SelectSingleNode("following-sibling::isSet[1]").InnerText);
+                                            rp.x = ToInt(n.SelectSingleNode("following-sibling::x[1]").InnerText);
+                                            rp.y = ToInt(n.SelectSingleNode("following-sibling::y[1]").InnerText);
+                                            plan.AvoidPoints.Add(rp);
+                                        }
                                     }
                                     v = v.NextSibling;
                                     // A missing element anywhere above makes the indexer return
