@@ -118,9 +118,9 @@ namespace Fenrizo.Base.FileOperation.Util
                     try
                     {
                         // This also changes file attributes as it goes, not only reading sizes.
-                        if (fi.Attributes.ToString().IndexOf("Readonly") != 1)
+                        if ((fi.Attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
                         {
-                            fi.Attributes = FileAttributes.Normal;
+                            fi.Attributes &= ~FileAttributes.ReadOnly;
                         }
 
                     }
