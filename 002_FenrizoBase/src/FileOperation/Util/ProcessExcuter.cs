@@ -53,7 +53,11 @@ namespace Fenrizo.Base.FileOperation.Util
 
 
 
-                p.WaitForExit(waitSeconed);
+                if (p.WaitForExit(waitSeconed))
+                {
+                    // The parameterless wait also waits for the async output handlers to finish.
+                    p.WaitForExit();
+                }
             }
             finally
             {
