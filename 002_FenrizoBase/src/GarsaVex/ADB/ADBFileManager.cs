@@ -27,7 +27,7 @@ namespace GarsaVex.ADB
             try
             {
                 // Only "does not exist" and "device not found" count as failure. Any other output
-                // returns true, and so does an exception, which is only logged.
+                // returns true; an exception is logged and returns false.
                 retStr = ADBManage.RunAdbCommand("adb.exe", Argument, true);
                 if (retStr.IndexOf("does not exist") > -1)
                 {
@@ -43,6 +43,7 @@ namespace GarsaVex.ADB
             catch (Exception sex)
             {
                 FileLog.SaveLog(sex);
+                return false;
             }
             return true;
         }
@@ -148,6 +149,7 @@ namespace GarsaVex.ADB
                     return false;
                 string Argument = "push \"" + _File + "\" \"" + file + "\"";
                 string tool = "adb.exe";
+                bool pushOk = false;
                 string retStr = "";
                 try
                 {
@@ -163,6 +165,7 @@ namespace GarsaVex.ADB
                 {
                     Argument = "push \"" + _File + "\" \"" + file + "\"";
                     retStr = ADBManage.RunAdbCommand(tool, Argument, true);
+                    pushOk = retStr != null && retStr.IndexOf("device not found") < 0 && retStr.IndexOf("error:") < 0;
                 }
                 catch (Exception ex)
                 {
@@ -170,8 +173,8 @@ namespace GarsaVex.ADB
                 }
                 try
                 {
-                    // There is a short pause before the staged file is deleted. The push output is
-                    // not checked, so true means only that staging succeeded.
+                    // There is a short pause before the staged file is deleted. The result is
+                    // true only when the push ran and reported no error.
                     System.Threading.Thread.Sleep(250);
                     //保证读写文件不冲突
                     if (File.Exists(_File))
@@ -181,7 +184,7 @@ namespace GarsaVex.ADB
                 {
                     FileLog.SaveLog(ex);
                 }
-                return true;
+                return pushOk;
             }
             catch (Exception ex)
             {
@@ -233,7 +236,7 @@ namespace GarsaVex.ADB
         /// <returns></returns>
         public static double GetNaviOneSize()
         {
-            string[] dir = { "NaviOne", "download", "NaviOne" };
+            string[] dir = { "NaviOne", "download" };
             string execuabelPath = "adb.exe";
             string Argument = "";
             string retStr = "";
@@ -251,7 +254,8 @@ namespace GarsaVex.ADB
                     // The fourth field from the end of each listing line is parsed as a size, and
                     // unparsable text counts as 0. Splitting on single spaces keeps empty fields,
                     // so padded columns shift positions. Reading stops at the first empty line.
-                    Total += DataConvetUtil.TryParseDoble(fileDetail[fileDetail.Length - 4], 0);
+                    if (fileDetail.Length >= 4)
+                        Total += DataConvetUtil.TryParseDoble(fileDetail[fileDetail.Length - 4], 0);
                     readStr = tr.ReadLine();
                 }
             }
