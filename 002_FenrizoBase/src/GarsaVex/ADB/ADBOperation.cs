@@ -501,8 +501,8 @@ namespace GarsaVex.ADB
                 // Double quotes are stripped from the path so it cannot break out of the quoted
                 // argument; a null path becomes empty.
                 ProcessExcuter.Run("adb.exe", "install \"" + (apkFile ?? "").Replace("\"", "") + "\"", out ret, out error);
-                // No output or any error output counts as failure and is logged.
-                if (String.IsNullOrEmpty(ret) || !String.IsNullOrEmpty(error))
+                // No output, any error output or a "Failure" report counts as failure and is logged.
+                if (String.IsNullOrEmpty(ret) || !String.IsNullOrEmpty(error) || ret.IndexOf("Failure") > -1)
                 {
                     FileLog.WriteLog("InstallApkFile install " + apkFile, ret + error);
                     return false;
