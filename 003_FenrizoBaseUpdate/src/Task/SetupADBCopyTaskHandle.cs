@@ -142,9 +142,9 @@ namespace Fenrizo.Base.Update.Task
                             source = filelist[i];
                             // Any entry without "navione" in its name counts as an install folder,
                             // so the earlier name tests only add cases where the name also holds
-                            // "navione". GetFiles throws if a matched entry is a plain file, and
-                            // the catch then skips every entry after it.
-                            if (source.IndexOf("安装包") >= 0 || source.ToLower().IndexOf("安装文件") >= 0 || source.ToLower().IndexOf("install") >= 0 || source.ToLower().IndexOf("navione") == -1)
+                            // "navione". Plain files are passed over, since only folders are
+                            // searched for APKs.
+                            if (System.IO.Directory.Exists(source) && (source.IndexOf("安装包") >= 0 || source.ToLower().IndexOf("安装文件") >= 0 || source.ToLower().IndexOf("install") >= 0 || source.ToLower().IndexOf("navione") == -1))
                             {
                                 //APK 安装，只安装地图APK，不自动安装 NaviServeice.apk
                                 string[] apklist = System.IO.Directory.GetFiles(source);
@@ -421,13 +421,15 @@ namespace Fenrizo.Base.Update.Task
                 result = this.RunCommand(System.IO.Path.Combine(path, "install.bat"), true);
 
             FileLog.WriteLog("ucSetup SetupStartCopy", "\r\n\r\n RunCommand install.bat 执行批处理命令返回信息： \r\n\r\n" + result);
+            if (this.TaskProgress.TotalLength == 0 || this.curSetupExecStatus == EnumSetupExecStatus.Error)
+                success = false;
 
 
             FileLog.WriteLog("ucSetup SetupStartCopy", "结束执行批处理命令，实现将下载数据拷贝到设备中" + DateTime.Now.ToLongDateString() + " " + DateTime.Now.ToLongTimeString());
             updateProgress.EndInvoke(asyncResult1);
             Console.WriteLine("taskDelegate.EndInvoke 完成");
-            // Always returns true. Script failures are reported only through AddError and the
-            // status set inside RunCommand.
+            // Returns false when RunCommand reported a script failure through the progress total
+            // or the error status.
             return success;
         }
         #endregion
@@ -624,6 +626,8 @@ namespace Fenrizo.Base.Update.Task
             // Runs the script written by WriteSPBat. The name has to match it.
             result = this.RunCommand(System.IO.Path.Combine(path, "installsp.bat"), true);
             FileLog.WriteLog("ucSetup SetupStartCopy", "\r\n\r\n RunCommand installsp.bat 执行批处理命令返回信息： \r\n\r\n" + result);
+            if (this.TaskProgress.TotalLength == 0 || this.curSetupExecStatus == EnumSetupExecStatus.Error)
+                success = false;
 
 
             FileLog.WriteLog("ucSetup SetupStartCopy", "结束执行批处理命令，实现将下载数据拷贝到设备中" + DateTime.Now.ToLongDateString() + " " + DateTime.Now.ToLongTimeString());
