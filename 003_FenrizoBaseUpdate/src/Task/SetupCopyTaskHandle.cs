@@ -271,7 +271,9 @@ namespace Fenrizo.Base.Update.Task
                    TipText(msg2);
                   
 
-                    fw.Stop();
+                    WindowFileCopy copier = fw;
+                    if (copier != null)
+                        copier.Stop();
                     return;
                 }
             
@@ -343,7 +345,8 @@ namespace Fenrizo.Base.Update.Task
             if (curSetupExecStatus == EnumSetupExecStatus.Suspend)
             {
                  curSetupExecStatus = EnumSetupExecStatus.Normal;
-                fw.Resume();
+                if (fw != null)
+                    fw.Resume();
             }
         }
 
