@@ -66,8 +66,8 @@ namespace Fenrizo.Base.Update.Task
             }
             else
             {
-                // In spite of its name, this flag marks completion: it is set on full download and
-                // on error or cancel, and when it is false the run is reported as failed.
+                // In spite of its name, this flag marks completion: it is set only on full download,
+                // and when it is false the run is reported as failed.
                 Boolean needDeleteFile = false;
                 #region 开启下载线程 根据状态刷新进度
                 Boolean isTasking = true;
@@ -92,7 +92,7 @@ namespace Fenrizo.Base.Update.Task
                             msg = "出错或取消退出下载 Key " + info.Key + " " + info.state.ToString();
                             this.TipText(msg);
                         }
-                        needDeleteFile = true;
+                        needDeleteFile = false;
                         break;
                     }
 
