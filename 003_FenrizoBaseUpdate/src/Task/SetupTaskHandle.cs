@@ -150,11 +150,10 @@ namespace Fenrizo.Base.Update.Task
 
                     try
                     {
-                        // Invoke here passes the whole OnSuccess delegate, not the single handler.
-                        // That call therefore runs every subscriber again on the marshalled
-                        // thread.
+                        // Invoke here passes only the single handler, so each subscriber runs
+                        // once on the marshalled thread.
                         if (syncInvoke != null && syncInvoke.InvokeRequired)
-                            syncInvoke.Invoke(OnSuccess, new object[] { (Object)para });
+                            syncInvoke.Invoke(handle, new object[] { (Object)para });
                         else
                             handle(para);
                     }
@@ -177,11 +176,11 @@ namespace Fenrizo.Base.Update.Task
 
                     try
                     {
-                        // Invoke here passes the whole OnError delegate, not the single handler,
-                        // the same as in OnSuccessHandler.
+                        // Invoke here passes only the single handler, the same as in
+                        // OnSuccessHandler.
                         if (syncInvoke != null && syncInvoke.InvokeRequired)
 
-                            syncInvoke.Invoke(OnError, new object[] { (Object)para });
+                            syncInvoke.Invoke(handle, new object[] { (Object)para });
 
                         else
                             handle(para);
