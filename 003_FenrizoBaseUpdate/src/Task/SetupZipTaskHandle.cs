@@ -27,6 +27,7 @@ namespace Fenrizo.Base.Update.Task
         private setupTaskZIP item = null;
 
         bool bolZipEnd = false;
+        bool bolZipFailed = false;
         /// <summary>
         /// Extracts the archive named by setupTaskZIP into its savePath and blocks until the
         /// extraction callbacks report the end.
@@ -94,7 +95,7 @@ namespace Fenrizo.Base.Update.Task
 
         /// <summary>
         /// Blocks the calling thread and polls every 5 s until an end callback sets bolZipEnd or
-        /// Stop sets the cancel flag. It returns true in every path.
+        /// Stop sets the cancel flag. It returns false when extraction failed or was cancelled.
         /// </summary>
         public bool DoZip()
         {
@@ -115,6 +116,8 @@ namespace Fenrizo.Base.Update.Task
                 return retVal;
             }
 
+            bolZipEnd = false;
+            bolZipFailed = false;
             _compress = new Compress();
             _compress.Extracting += new EventHandler<ProgressEventArgs >(_compress_Extracting);
             _compress.ExtractionFinished += new EventHandler<EventArgs>(_compress_ExtractionFinished);
@@ -149,6 +152,8 @@ namespace Fenrizo.Base.Update.Task
                 if (!bolZipEnd)
                     Thread.Sleep(5000);
              }
+            if (bolZipFailed || _bolCancle)
+                retVal = false;
              
 
             return retVal;
@@ -202,6 +207,7 @@ namespace Fenrizo.Base.Update.Task
                     TaskInfo.TaskHandleStatus = TaskHandleStatus.已经停止;
                  TipText(msg);
 
+                 bolZipFailed = true;
                  bolZipEnd = true;
 
                 _compress.Dispose(); 
@@ -266,6 +272,7 @@ namespace Fenrizo.Base.Update.Task
             }
 
             // Ends the wait in DoZip. OnError is skipped while the step is paused or cancelled.
+            bolZipFailed = true;
             bolZipEnd = true;
             TaskInfo.TaskHandleStatus = TaskHandleStatus.出现错误;
             
