@@ -17,6 +17,7 @@ namespace Fenrizo.Navione.Baseinfo
         private List<AddrInfo> _adds = new List<AddrInfo>();
         private List<GroupInfo> _Groups = new List<GroupInfo>();
         private List<CommonInfo> _commons = new List<CommonInfo>();
+        private readonly object _writeLock = new object();
 
         /// <summary>
         /// Defaults for a new book: 500 address slots, 20 groups and 8 common places. These
@@ -338,7 +339,7 @@ namespace Fenrizo.Navione.Baseinfo
 
                         _index += GroupInfo.GetLength() * (_custHead.GroupMax - _custHead.GroupNum);
 
-                        for (int i = 0; i < _custHead.commonMax; i++)
+                        for (int i = 0; i < _custHead.commonNum; i++)
                         {
                             _str = new byte[CommonInfo.GetLength()];
                             Array.Copy(b, _index, _str, 0, _str.Length);
@@ -422,11 +423,15 @@ namespace Fenrizo.Navione.Baseinfo
 
         public override void WriteFile(string path)
         {
-            _FilePath = path;
-            // Saving runs on a separate thread, so this call returns before the file exists on
-            // disk. The state it writes is read from the lists while they may still be changing.
-            System.Threading.Thread wfObj = new System.Threading.Thread(new System.Threading.ThreadStart(WriteFile));
-            wfObj.Start();
+            lock (_writeLock)
+            {
+                _FilePath = path;
+                // Saving runs on a separate thread, and this call waits for it, so the file exists
+                // on disk when it returns. One save runs at a time.
+                System.Threading.Thread wfObj = new System.Threading.Thread(new System.Threading.ThreadStart(WriteFile));
+                wfObj.Start();
+                wfObj.Join();
+            }
         }
 
         /// <summary>
@@ -593,7 +598,7 @@ namespace Fenrizo.Navione.Baseinfo
                 strXml.Append("<results><result>1</result><msg></msg></results>");
 
                 strXml.Append("<addressbooks>");
-                for (int i = 0; i < 2; i++)
+                for (int i = 0; i < _adds.Count; i++)
                 {
                     strXml.Append("<addbook>");
                     strXml.Append("<addname>" + SecurityElement.Escape(_adds[i].name) + "</addname>");
@@ -643,8 +648,8 @@ namespace Fenrizo.Navione.Baseinfo
                 xmlDoc.LoadXml(xml);
 
                 XmlNode results = xmlDoc.SelectSingleNode(@"/root/results");
-                _adds = new List<AddrInfo>() ;
-                _Groups = new List<GroupInfo>();
+                List<AddrInfo> newAdds = new List<AddrInfo>() ;
+                List<GroupInfo> newGroups = new List<GroupInfo>();
                 if (results != null)
                 {
                     // The first child of results must be "1" for success. Otherwise the second
@@ -671,7 +676,7 @@ namespace Fenrizo.Navione.Baseinfo
                                     // voiceid is optional in the reply. If it is missing, 0 is
                                     // used.
                                     _info.VoiceID = (short)ToInt(results.ChildNodes[i]["voiceid"] != null ? results.ChildNodes[i]["voiceid"].InnerText : "0");
-                                    _adds.Add(_info);
+                                    newAdds.Add(_info);
                                 }
                             }
                         }
@@ -683,9 +688,11 @@ namespace Fenrizo.Navione.Baseinfo
                                 GroupInfo _info = new GroupInfo();
                                 _info.GroupCode = ToInt(results.ChildNodes[i]["groupid"].InnerText);
                                 _info.GroupName = results.ChildNodes[i]["groupname"].InnerText;
-                                _Groups.Add(_info);
+                                newGroups.Add(_info);
                             }
                         }
+                        _adds = newAdds;
+                        _Groups = newGroups;
                         return true;
                     }
                     else
