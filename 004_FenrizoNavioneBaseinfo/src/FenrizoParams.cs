@@ -363,18 +363,22 @@ namespace Fenrizo.Navione.Baseinfo
         {
             try
             {
+                //保存
+                string tmpPath = _path + ".tmp";
+                File.WriteAllBytes(tmpPath, _writeData);
+
                 //将就的数据删除
                 try
                 {
                     // The delete is in its own try so that a failed delete still lets
-                    // WriteAllBytes try to overwrite the file.
+                    // the copy try to overwrite the file.
                     if (File.Exists(_path))
                         File.Delete(_path);
                 }
                 catch { }
 
-                //保存
-                File.WriteAllBytes(_path, _writeData);
+                File.Copy(tmpPath, _path, true);
+                File.Delete(tmpPath);
             }
             catch { }
         }
