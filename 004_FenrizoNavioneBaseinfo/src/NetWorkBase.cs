@@ -206,9 +206,6 @@ namespace Fenrizo.Navione.Baseinfo
                 System.IO.Stream stream = webClient.GetStream(dataAddress, "");
 
 
-                //把下载的内容读到流中
-                stream = webClient.GetStream(downAddress, "");
-
                 ////文件流
                 System.IO.FileStream fs = new System.IO.FileStream(localFile, System.IO.FileMode.Append);
 

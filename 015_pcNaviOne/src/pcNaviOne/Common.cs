@@ -2711,7 +2711,6 @@ namespace pcNaviOne
                 string downStr = address + getPara;
 
                 Stream WebStream = wc.GetStream(downStr, "");
-                WebStream = wc.GetStream(downAddress, "");
                 FileStream objIS = new FileStream(localFile, FileMode.Append);
                 BinaryReader wsBR = new BinaryReader(WebStream);
                 objIS.Write(wsBR.ReadBytes(Convert.ToInt32(WebStream.Length)), 0, Convert.ToInt32(WebStream.Length));
