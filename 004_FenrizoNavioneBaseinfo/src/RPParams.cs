@@ -253,14 +253,14 @@ namespace Fenrizo.Navione.Baseinfo
                 strBuilder.Append("<root>");
 
 
-                strBuilder.Append("<uid>" + uid + "</uid>");
-                strBuilder.Append("<deviceid>" + devid + "</deviceid>");
-                strBuilder.Append("<devicemark>" + sn + "</devicemark>");
+                strBuilder.Append("<uid>" + System.Security.SecurityElement.Escape(uid) + "</uid>");
+                strBuilder.Append("<deviceid>" + System.Security.SecurityElement.Escape(devid) + "</deviceid>");
+                strBuilder.Append("<devicemark>" + System.Security.SecurityElement.Escape(sn) + "</devicemark>");
                 strBuilder.Append("<rutes num=\"" + _plans.Count + "\">");
                 for (int i = 0; i < _plans.Count; i++)
                 {
                     strBuilder.Append("<rute>");
-                    strBuilder.Append("<name>" + _plans[i].Name.name + "</name>");
+                    strBuilder.Append("<name>" + System.Security.SecurityElement.Escape(_plans[i].Name.name) + "</name>");
                     strBuilder.Append("<Through>" + _plans[i].Through.Num + "</Through>");
                     strBuilder.Append("<Avoid>" + _plans[i].Avoid.Num + "</Avoid>");
                     strBuilder.Append("<SelType>" + _plans[i].Avoid.SelType + "</SelType>");
@@ -455,24 +455,32 @@ namespace Fenrizo.Navione.Baseinfo
                                     mplan.ThroughPoints = new List<RPParamsRouteplan>();
                                     foreach (XmlNode nn in mNodes.ChildNodes)
                                     {
-                                        RPParamsRouteplan pp = new RPParamsRouteplan();
-                                        pp.name = nn["name"].InnerText;
-                                        pp.isSet = ToInt(nn["isSet"].InnerText);
-                                        pp.x = ToInt(nn["x"].InnerText);
-                                        pp.y = ToInt(nn["y"].InnerText);
-                                        mplan.ThroughPoints.Add(pp);
+                                        XmlNodeList pNames = nn.SelectNodes("name"), pSets = nn.SelectNodes("isSet"), pXs = nn.SelectNodes("x"), pYs = nn.SelectNodes("y");
+                                        for (int j = 0; j < pNames.Count; j++)
+                                        {
+                                            RPParamsRouteplan pp = new RPParamsRouteplan();
+                                            pp.name = pNames[j].InnerText;
+                                            pp.isSet = ToInt(pSets[j].InnerText);
+                                            pp.x = ToInt(pXs[j].InnerText);
+                                            pp.y = ToInt(pYs[j].InnerText);
+                                            mplan.ThroughPoints.Add(pp);
+                                        }
                                     }
                                     /////////////////////////////////avoid point///////////////////////////////////////
                                     mNodes = mNodes.NextSibling;
                                     mplan.AvoidPoints = new List<RPParamsRouteplan>();
                                     foreach (XmlNode nn in mNodes.ChildNodes)
                                     {
-                                        RPParamsRouteplan pl = new RPParamsRouteplan();
-                                        pl.name = nn["name"].InnerText;
-                                        pl.isSet = ToInt(nn["isSet"].InnerText);
-                                        pl.x = ToInt(nn["x"].InnerText);
-                                        pl.y = ToInt(nn["y"].InnerText);
-                                        mplan.AvoidPoints.Add(pl);
+                                        XmlNodeList lNames = nn.SelectNodes("name"), lSets = nn.SelectNodes("isSet"), lXs = nn.SelectNodes("x"), lYs = nn.SelectNodes("y");
+                                        for (int j = 0; j < lNames.Count; j++)
+                                        {
+                                            RPParamsRouteplan pl = new RPParamsRouteplan();
+                                            pl.name = lNames[j].InnerText;
+                                            pl.isSet = ToInt(lSets[j].InnerText);
+                                            pl.x = ToInt(lXs[j].InnerText);
+                                            pl.y = ToInt(lYs[j].InnerText);
+                                            mplan.AvoidPoints.Add(pl);
+                                        }
                                     }
                                     /////////////////////////////////end point///////////////////////////////////////
                                     mNodes = mNodes.NextSibling;
