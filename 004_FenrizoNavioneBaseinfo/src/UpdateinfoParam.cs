@@ -56,9 +56,9 @@ namespace Fenrizo.Navione.Baseinfo
                 _Updateinfo = _Updateinfo.GetStruct(b);
                 iPos += b.Length;
 
-                // Only ver 1 reads the extra block, but WriteFile writes it for any ver other than
-                // 0, so ver 2 or higher writes files that this code reads back only in part.
-                if (_cldheadInfo.ver == 1)
+                // The extra block is read for any ver other than 0, the same rule WriteFile uses
+                // when it writes the block.
+                if (_cldheadInfo.ver != 0)
                 {
                     b = new byte[HMIUpdateParam_GALNOTEC.GetLength()];
                     Array.Copy(bFullSystemContent, OBDAREXHead.GetLength() + HMIUpdateParam.GetLength(), b, 0, b.Length);
