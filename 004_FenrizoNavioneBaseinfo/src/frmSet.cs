@@ -138,10 +138,10 @@ namespace Fenrizo.Navione.Baseinfo
                 }
                 else
                 {
-                    // Seeds "D:\" as the download folder, which means LoadData later sees a
-                    // non-empty value and never computes the largest-free-space drive.
-                    IniFile.IniWriteValue(_FILELO, "Config", "filedown", @"D:\");
-                    this.urlname.Text = @"D:\";
+                    // Seeds the largest-free-space drive folder as the download folder.
+                    string defaultPath = GetDefaultPath();
+                    IniFile.IniWriteValue(_FILELO, "Config", "filedown", defaultPath);
+                    this.urlname.Text = defaultPath;
                 }
 
                 // Any value other than "true", including a missing one, selects minimise-to-tray;
@@ -246,7 +246,7 @@ namespace Fenrizo.Navione.Baseinfo
         private void LoadData()
         {
             // Only runs when "filedown" is still empty, which after LoadConfig's default seeding
-            // happens only if that write failed.
+            // happens only if that write failed or no default folder was found.
             if (IniFile.IniReadValue(_FILELO, "Config", "filedown") == "")
             {
                 this.urlname.Text = GetDefaultPath();
