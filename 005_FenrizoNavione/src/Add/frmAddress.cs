@@ -460,12 +460,12 @@ namespace Fenrizo.Navione.Add
                 if (result != "")
                 {
                     string stemp = "";
-                    // A new AddrParams replaces the current one before parsing. If parsing fails,
-                    // the form keeps this empty object while the file on disk still holds the old
-                    // data, until the list is loaded again.
-                    this._AddrParams = new AddrParams();
-                    if (_AddrParams.AnalyticXML(result, out stemp))
+                    // The reply is parsed into a new AddrParams, which replaces the current one
+                    // only when parsing succeeds; otherwise the form keeps its current list.
+                    AddrParams newAddrParams = new AddrParams();
+                    if (newAddrParams.AnalyticXML(result, out stemp))
                     {
+                        this._AddrParams = newAddrParams;
                         // The file is written before the panel is refreshed, so the disk and the
                         // shown rows come from the same parsed data.
                         this._AddrParams.WriteFile(Common.AddressBookFilePath);
@@ -633,9 +633,10 @@ namespace Fenrizo.Navione.Add
                 if (result != "")
                 {
                     string stemp = "";
-                    this._HisTrackParams = new HisTrackParams();
-                    if (_HisTrackParams.AnalyticXML(result, out stemp))
+                    HisTrackParams newHisTrackParams = new HisTrackParams();
+                    if (newHisTrackParams.AnalyticXML(result, out stemp))
                     {
+                        this._HisTrackParams = newHisTrackParams;
                         _HisTrackParams.WriteFile(Common.HistoryRouteFilePath);
                         RefreshHis();
                         OBDAREXMessageBox.Shows(true, false, false, "下载【轨迹】成功.", "星途提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
