@@ -75,6 +75,7 @@ namespace Fenrizo.Navione.Update
                 {
                     // With no container the dialog blocks here until closed, and Shell returns
                     // only afterwards.
+                    m_frmMain.TopLevel = true;
                     m_frmMain.ShowDialog();
                 }
             }

@@ -74,7 +74,10 @@ namespace Fenrizo.Navione.Add
                     m_frmMain.Name = this.parameterToString("name", this._parameters);
             }
             if (container == null)
+            {
+                m_frmMain.TopLevel = true;
                 m_frmMain.ShowDialog();
+            }
             else
             {
                 if (!container.Contains(m_frmMain)) container.Controls.Add(m_frmMain);

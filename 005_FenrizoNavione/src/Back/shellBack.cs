@@ -95,6 +95,7 @@ namespace Fenrizo.Navione.Back
                 {
                     // Without a container the form is shown as a modal dialog, and this call
                     // blocks until it closes.
+                    m_frmMain.TopLevel = true;
                     m_frmMain.ShowDialog();
 
                 }
