@@ -68,6 +68,7 @@ namespace Fenrizo.Navione.Update
                 // Android units skip the comparison entirely and count as passing.
                 if (CoreManager.LinkNavione.IsAndorid) return true;
             }
+            else return false;
             //检查
             FileLog.WriteLog("FilesComparison 文件对比", "开始体检 ");
             // The package copy of the navigation folder is the unpacked temp folder joined with
@@ -127,7 +128,7 @@ namespace Fenrizo.Navione.Update
             {
                 // Subfolders are matched by name on both sides and compared with file checking
                 // switched on.
-                return FilesComparison(Path.Combine(SavePath, NextFolder.Name), Path.Combine(SourcePath, NextFolder.Name), true);
+                if (!FilesComparison(Path.Combine(SavePath, NextFolder.Name), Path.Combine(SourcePath, NextFolder.Name), true)) return false;
 
             }
             return true;
@@ -552,7 +553,7 @@ namespace Fenrizo.Navione.Update
         /// </summary>
         private static bool IsADBExOK(ref ADBConnectState devState)
         {
-            bool flag = true;
+            bool flag = false;
             try
             {
                 #region 设备状态
