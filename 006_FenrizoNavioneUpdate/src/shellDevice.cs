@@ -92,7 +92,7 @@ namespace Fenrizo.Navione.MyNavi
                 this.m_frmMain.Disposed += new EventHandler(m_frmMain_Disposed);
 
                 // A form must not be top level to be added as a child control of the container.
-                this.m_frmMain.TopLevel = false;
+                this.m_frmMain.TopLevel = (container == null);
                 this.m_frmMain.Dock = DockStyle.Fill;
 
                 if (this.parameterToString("name", _parameters) != "") this.m_frmMain.Name = this.parameterToString("name", _parameters);
