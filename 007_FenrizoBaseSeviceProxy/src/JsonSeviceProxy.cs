@@ -754,7 +754,7 @@ namespace Fenrizo.Base.SeviceProxy
            }
            // Only the wrapper is null-checked; a null data member throws here, outside the try
            // block. "0" is returned when parsing failed or gave null.
-           if (serverMessageModelInfo != null)
+           if (serverMessageModelInfo != null && serverMessageModelInfo.data != null)
                return serverMessageModelInfo.data.count;
            else
                return "0";
@@ -850,18 +850,18 @@ namespace Fenrizo.Base.SeviceProxy
                 StringBuilder strXML = new StringBuilder();
                 strXML.Append("<?xml version='1.0' encoding='utf-8' ?>");
                 strXML.Append("<root>");
-                // Values are inserted without XML escaping, so '<' or '&' in content, type or the
-                // key fields changes the document sent.
-                strXML.Append("<content>" + content + "</content>");
-                strXML.Append("<status>" + status + "</status>");
-                strXML.Append("<type>" + type + "</type>");
+                // Values are XML-escaped, so '<' or '&' in content, type or the key fields is sent
+                // as text.
+                strXML.Append("<content>" + System.Security.SecurityElement.Escape(content) + "</content>");
+                strXML.Append("<status>" + System.Security.SecurityElement.Escape(status) + "</status>");
+                strXML.Append("<type>" + System.Security.SecurityElement.Escape(type) + "</type>");
                 // The code element is a fixed value for every log posted from here.
                 strXML.Append("<code>6</code>");
-                strXML.Append("<key1>" + pc_usetype + "</key1>");
-                strXML.Append("<key2>" + pc_userid + "</key2>");
-                strXML.Append("<key3>" + pc_deviceid + "</key3>");
-                strXML.Append("<key4>" + pc_macip + "</key4>");
-                strXML.Append("<key5>" + pc_locip + "</key5>");
+                strXML.Append("<key1>" + System.Security.SecurityElement.Escape(pc_usetype) + "</key1>");
+                strXML.Append("<key2>" + System.Security.SecurityElement.Escape(pc_userid) + "</key2>");
+                strXML.Append("<key3>" + System.Security.SecurityElement.Escape(pc_deviceid) + "</key3>");
+                strXML.Append("<key4>" + System.Security.SecurityElement.Escape(pc_macip) + "</key4>");
+                strXML.Append("<key5>" + System.Security.SecurityElement.Escape(pc_locip) + "</key5>");
                 strXML.Append("</root>");
                 string json = "";
 
