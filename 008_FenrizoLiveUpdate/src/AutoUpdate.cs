@@ -174,30 +174,34 @@ namespace Fenrizo.LiveUpdate
             long size = 0;
 
             WebRequest request = HttpWebRequest.Create(Url);
-            WebResponse response = request.GetResponse();
-
-            size = response.ContentLength;
-            Stream stream = response.GetResponseStream();
-            stream.ReadTimeout = 600000;
-            FileInfo f = new FileInfo(savePath);
-            if (!f.Directory.Exists)
-                f.Directory.Create();
-            if (File.Exists(savePath))
-                File.Delete(savePath);
-            FileStream filestream = new FileStream(savePath, FileMode.OpenOrCreate, FileAccess.Write);
-
-            byte[] nbytes = new byte[102400];
-            int total = (int)size; // 需要读入的字节总数
-            while (total > 0)
+            using (WebResponse response = request.GetResponse())
             {
-                int nReadSize = stream.Read(nbytes, 0, nbytes.Length);
-                if (nReadSize <= 0)
-                    break;
-                total -= nReadSize;
-                filestream.Write(nbytes, 0, nReadSize);
+                size = response.ContentLength;
+                using (Stream stream = response.GetResponseStream())
+                {
+                    stream.ReadTimeout = 600000;
+                    FileInfo f = new FileInfo(savePath);
+                    if (!f.Directory.Exists)
+                        f.Directory.Create();
+                    if (File.Exists(savePath))
+                        File.Delete(savePath);
+                    using (FileStream filestream = new FileStream(savePath, FileMode.OpenOrCreate, FileAccess.Write))
+                    {
+                        byte[] nbytes = new byte[102400];
+                        int total = (int)size; // 需要读入的字节总数
+                        while (total > 0)
+                        {
+                            int nReadSize = stream.Read(nbytes, 0, nbytes.Length);
+                            if (nReadSize <= 0)
+                                break;
+                            total -= nReadSize;
+                            filestream.Write(nbytes, 0, nReadSize);
+                        }
+                        stream.Close();
+                        filestream.Close();
+                    }
+                }
             }
-            stream.Close();
-            filestream.Close();
             if (File.Exists(savePath) && size == new FileInfo(savePath).Length) //判断文件长度  
                 return true;
             else
