@@ -365,10 +365,12 @@ namespace Fenrizo.LiveUpdate
             appName = appName.Replace(".exe", "");
             System.Threading.Mutex instance = new System.Threading.Mutex(true, appName);
             bool returnValue = false;
+            bool owned = false;
             try
             {
                 if (instance.WaitOne(0, false))
                 {
+                    owned = true;
                     returnValue = false;
                 }
                 else
@@ -381,7 +383,8 @@ namespace Fenrizo.LiveUpdate
             }
             finally
             {
-                instance.ReleaseMutex();
+                if (owned)
+                    instance.ReleaseMutex();
             }
             return returnValue;
         }
