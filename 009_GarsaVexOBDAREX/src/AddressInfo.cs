@@ -212,6 +212,8 @@ namespace GarsaVex.OBDAREX
                                     File.WriteAllBytes(path, temp);
                                     break;
                                 case "M":
+                                    temp = GetBytesByAddressinfo(item);
+                                    File.WriteAllBytes(path, temp);
                                     break;
                             
                                 case "E":
@@ -736,6 +738,7 @@ namespace GarsaVex.OBDAREX
                 byte[] parr;
                 int ptr = 0;
 
+                fs.Close();
                 //读头
                 ptr = 160;
                 parr = new byte[Marshal.SizeOf(info.m_CPHeaderStruct)];
