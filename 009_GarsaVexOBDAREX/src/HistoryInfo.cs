@@ -132,7 +132,7 @@ namespace GarsaVex.OBDAREX
         /// </summary>
         private byte[] GetBytesByGalvoRioHistory(HistoryInfo item)
         {
-            byte[] bytes = new byte[128772];
+            byte[] bytes = new byte[Math.Max(128772, 68 + 40048 * item.FileHead.NumOfItem)];
 
             //GalvoRio file head
             tagPRISARIX_GALVORIO_PARAMRESOURCE _GalvoRio_FileHead = new tagPRISARIX_GALVORIO_PARAMRESOURCE();
@@ -161,9 +161,13 @@ namespace GarsaVex.OBDAREX
             for (int i = 0; i < item.FileHead.NumOfItem; i++)
             {
                 byte[] attBuffer = new byte[48];
-                byte[] pointsBuffer = new byte[8000];
+                byte[] pointsBuffer = new byte[40000];
                 // track head
-                attBuffer = StructToBytes(item.Historys[i].FileAtt, 48);
+                __PRISARIX_GALVORIO_CARTRACK_ITEM galvoAtt = new __PRISARIX_GALVORIO_CARTRACK_ITEM();
+                galvoAtt.IsDisplayTrack = item.Historys[i].FileAtt.IsDisplayTrack;
+                galvoAtt.Name = item.Historys[i].FileAtt.Name;
+                galvoAtt.NumOfPoints = item.Historys[i].FileAtt.NumOfPoints;
+                attBuffer = StructToBytes(galvoAtt, 48);
                 // track points 
                 for (int j = 0; j < item.Historys[i].Points.Count; j++)
                 {
@@ -230,7 +234,8 @@ namespace GarsaVex.OBDAREX
                                 System.IO.File.WriteAllBytes(path, mssBytes);
                                 break;
                             case "N":
-                                info = ReadHistory(path);
+                                byte[] NBytes = GetBytesByHistory(info);
+                                System.IO.File.WriteAllBytes(path, NBytes);
                                 break;
 
 
@@ -344,6 +349,7 @@ namespace GarsaVex.OBDAREX
                 System.IO.FileStream inFile = new System.IO.FileStream(File, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 System.IO.BinaryReader binreader = new System.IO.BinaryReader(inFile);
                 byte[] bytes = binreader.ReadBytes((int)inFile.Length);
+                binreader.Close();
                 int indexLength = 0;
                 byte[] buffer;
 
@@ -409,6 +415,7 @@ namespace GarsaVex.OBDAREX
                 System.IO.FileStream inFile = new System.IO.FileStream(File, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 System.IO.BinaryReader binreader = new System.IO.BinaryReader(inFile);
                 byte[] bytes = binreader.ReadBytes((int)inFile.Length);
+                binreader.Close();
                 int indexLength = 0;
                 byte[] buffer;
 
@@ -475,6 +482,7 @@ namespace GarsaVex.OBDAREX
                 System.IO.FileStream inFile = new System.IO.FileStream(File, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 System.IO.BinaryReader binreader = new System.IO.BinaryReader(inFile);
                 byte[] bytes = binreader.ReadBytes((int)inFile.Length);
+                binreader.Close();
                 info.Historys = new List<CARTRACK>(21);
 
                 tagPRISARIX_PARAMRESOURCE head = new tagPRISARIX_PARAMRESOURCE();
