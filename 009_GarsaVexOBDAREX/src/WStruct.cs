@@ -139,12 +139,13 @@ namespace GarsaVex.OBDAREX
 
         public _PRISARIX_MISC_ADDRESS_BOOKMARK_GROUP GetStruct(byte[] b)
         {
-            // This copies 44 bytes, while the Unicode layout of this struct is 4 + 40 chars × 2 =
-            // 84 bytes. PtrToStructure reads the full 84-byte layout from the buffer, so changes
-            // to this size must be checked against that.
-            int rawsize = 4 + 40;
+            // The buffer holds the full Unicode layout of this struct, 4 + 40 chars × 2 = 84
+            // bytes, and starts zeroed. At most that many bytes of b are copied in, so a shorter
+            // record leaves the rest of GroupName empty.
+            int rawsize = Marshal.SizeOf(typeof(_PRISARIX_MISC_ADDRESS_BOOKMARK_GROUP));
             IntPtr buffer = Marshal.AllocHGlobal(rawsize);
-            Marshal.Copy(b, 0, buffer, rawsize);
+            Marshal.Copy(new byte[rawsize], 0, buffer, rawsize);
+            Marshal.Copy(b, 0, buffer, Math.Min(b.Length, rawsize));
             _PRISARIX_MISC_ADDRESS_BOOKMARK_GROUP retobj = (_PRISARIX_MISC_ADDRESS_BOOKMARK_GROUP)Marshal.PtrToStructure(buffer, typeof(_PRISARIX_MISC_ADDRESS_BOOKMARK_GROUP));
             Marshal.FreeHGlobal(buffer);
             return retobj;
