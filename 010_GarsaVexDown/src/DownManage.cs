@@ -17,6 +17,7 @@ using GarsaVex.Extension.SpeedLimit;
 using GarsaVex.Extension.AutoDownloads;
 using System.Xml;
 using System.Threading;
+using System.Security;
 namespace GarsaVex.Down
 {
     /// <summary>
@@ -468,9 +469,15 @@ namespace GarsaVex.Down
                     BaseDownInfo data = (BaseDownInfo)m_downloaderTable[key];
                     switch (data.DownType)
                     {
-                        // FTP entries are left in the table and their downloader is untouched, but
-                        // the result still says the removal succeeded.
+                        // FTP entries are paused and removed from the table.
                         case DownType.FTP:
+                            FTPDownInfo infoftp = (FTPDownInfo)data;
+                            infoftp.Downloader.Pause();
+                            m_downloaderTable.Remove(key);
+
+                            //删除任务事件
+                            if (m_removeDown != null)
+                                m_removeDown(data);
                             break;
                         case DownType.HTTP:
                             ((HttpDownInfo)data).Downloader.Pause();
@@ -1093,23 +1100,23 @@ namespace GarsaVex.Down
                             p2pinfo = (P2PDownInfo)data;
                             dom.Append("<Downitem DownType='" + p2pinfo.DownType + "'>\r\n");
                             //主题名
-                            dom.Append("<Caption>" + p2pinfo.Caption + "</Caption>\r\n");
+                            dom.Append("<Caption>" + SecurityElement.Escape(p2pinfo.Caption) + "</Caption>\r\n");
                             //文件大小
                             dom.Append("<FileSize>" + p2pinfo.FileSize + "</FileSize>\r\n");
                             //文件加载任务句柄
                             dom.Append("<hDownloader>" + p2pinfo.hDownloader + "</hDownloader>\r\n");
                             //关键字
-                            dom.Append("<Key>" + p2pinfo.Key + "</Key>\r\n");
+                            dom.Append("<Key>" + SecurityElement.Escape(p2pinfo.Key) + "</Key>\r\n");
                             //本地文件路径
-                            dom.Append("<LocalFile>" + p2pinfo.LocalFile + "</LocalFile>\r\n");
+                            dom.Append("<LocalFile>" + SecurityElement.Escape(p2pinfo.LocalFile) + "</LocalFile>\r\n");
                             //名称
-                            dom.Append("<Name>" + p2pinfo.Name + "</Name>\r\n");
+                            dom.Append("<Name>" + SecurityElement.Escape(p2pinfo.Name) + "</Name>\r\n");
                             //下载进度
                             dom.Append("<Progress>" + p2pinfo.Progress + "</Progress>\r\n");
                             //速率
                             dom.Append("<Rate>" + p2pinfo.Rate + "</Rate>\r\n");
                             //备注
-                            dom.Append("<Remark>" + p2pinfo.Remark + "</Remark>\r\n");
+                            dom.Append("<Remark>" + SecurityElement.Escape(p2pinfo.Remark) + "</Remark>\r\n");
                             //状态
                             dom.Append("<state>" + p2pinfo.state + "</state>\r\n");
                             //次数
@@ -1117,9 +1124,9 @@ namespace GarsaVex.Down
                             //上传速度
                             dom.Append("<UpRate>" + p2pinfo.UpRate + "</UpRate>\r\n");
                             //网址
-                            dom.Append("<URL>" + p2pinfo.URL + "</URL>\r\n");
+                            dom.Append("<URL>" + SecurityElement.Escape(p2pinfo.URL) + "</URL>\r\n");
                             //本地bt文件
-                            dom.Append("<LocalBTFile>" + p2pinfo.LocalBTFile + "</LocalBTFile>\r\n");
+                            dom.Append("<LocalBTFile>" + SecurityElement.Escape(p2pinfo.LocalBTFile) + "</LocalBTFile>\r\n");
                             dom.Append("</Downitem>");
                             break;
                     }
@@ -1610,12 +1617,20 @@ namespace GarsaVex.Down
                         fs.Write(bf, 0, readLength);
                         readLength = stream.Read(bf, 0, bf.Length);
                     }
-                    // Any read or write error returns false. The partly written file is left in
-                    // place, and the next add retries the download only if that file is empty.
+                    // Any read or write error returns false. The partly written file is removed,
+                    // so the next add downloads it again.
                     return true;
                 }
                 catch (Exception e)
                 {
+                    fs.Close();
+                    try
+                    {
+                        File.Delete(file);
+                    }
+                    catch
+                    {
+                    }
                     return false;
                 }
                 finally
