@@ -46,7 +46,7 @@ namespace GarsaVex.Navione
 				{
 					// The native structure is copied field by field, so the field order and sizes
 					// of ConfigInfo must match the native layout.
-					configInfo = (ConfigInfo)System.Runtime.InteropServices.Marshal.PtrToStructure(new IntPtr(ip.ToInt32()), typeof(ConfigInfo));
+					configInfo = (ConfigInfo)System.Runtime.InteropServices.Marshal.PtrToStructure(ip, typeof(ConfigInfo));
 				}
 			}
 			catch(Exception e)
