@@ -141,9 +141,9 @@ namespace GarsaVex.NaviOneDetector
                             currNavione.DevType = NaviReader.NaviDevice.DevType;
                             currNavione.DevName = NaviReader.NaviDevice.DevType;
                         }
-                        // This Add throws if the drive already has an entry, for example one made
-                        // by AddDeivce for the same root.
-                        _CheckNaviOnes.Add(driverName, currNavione);
+                        // An entry the drive already has, for example one made by AddDeivce for
+                        // the same root, is replaced.
+                        _CheckNaviOnes[driverName] = currNavione;
                         // currNavione has already been dereferenced above, so this null check
                         // comes after its first use.
                         if (currNavione!=null)
