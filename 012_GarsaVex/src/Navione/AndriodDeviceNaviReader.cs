@@ -225,13 +225,12 @@ namespace GarsaVex.Navione
                     byte[] input1 = Encoding.Unicode.GetBytes(tempFile);
                     byte[] output = new byte[0x100];
                     long ret = Fenrizo.Base.FileOperation.ParaInfo.LoadConfig.GetManifest(input1, output);
-                    string outputinfo = Encoding.Unicode.GetString(output);
+                    string outputinfo = Encoding.Unicode.GetString(output).TrimEnd('\0');
 
 
                     // The output buffer holds 0x100 bytes, which decode as UTF-16 to 128
-                    // characters. The length check therefore passes even when the call writes
-                    // nothing, and trailing NUL characters are replaced and trimmed only for
-                    // allMapVersion.
+                    // characters. Trailing NUL characters are trimmed first, so the length check
+                    // fails when the call writes nothing.
                     if (outputinfo.Length >= 16)
                     {
                         NaviDevice.allMapVersion = outputinfo.Replace('\0', ' ').Trim();
