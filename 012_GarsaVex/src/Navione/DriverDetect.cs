@@ -233,9 +233,9 @@ namespace GarsaVex.Navione
 
                     if (directoryName != " ")
                     {
-                        if (!Directory.Exists(fileDir + "\\" + directoryName))
+                        path = fileDir + "\\" + directoryName;
+                        if (!Directory.Exists(path))
                         {
-                            path = fileDir + "\\" + directoryName;
                             //建立文件夹
                             Directory.CreateDirectory(path);
                         }
@@ -318,6 +318,10 @@ namespace GarsaVex.Navione
                 {
                     //本次读取的长度
                     int result = netStream.Read(read, (int)startPos, (int)bufferSize);
+                    if (result <= 0)
+                    {
+                        throw new IOException("Download ended before the expected length was received.");
+                    }
                     startPos += result;
                     bufferSize -= result;
 
@@ -336,7 +340,7 @@ namespace GarsaVex.Navione
                 String Exp = SavePaht + FileName;
 
                 //文件流
-                FileStream fs = new FileStream(Exp, FileMode.OpenOrCreate, FileAccess.Write);
+                FileStream fs = new FileStream(Exp, FileMode.Create, FileAccess.Write);
                 fs.Write(read, 0, read.Length);
                 netStream.Close();
                 fs.Close();
