@@ -43,7 +43,7 @@ namespace pcNaviOne.Tests
         {
             string navi = Path.Combine(folder, "card", "NaviOne") + "/";
             BackupTip(navi, "SN0001", "K5301-A12B3", "ASN0001");
-            File.WriteAllText(navi + "manifest.obdarex", "KLD2015X11A0923\r\n");
+            File.WriteAllText(navi + "manifest.obdarex", "KLD2015X11A09231\r\n");
             WinCEDeviceNaviReader reader = new WinCEDeviceNaviReader();
             Assert.Equal(navi.TrimEnd('/'), reader.ScanPath(Path.Combine(folder, "card")));
 
@@ -51,7 +51,7 @@ namespace pcNaviOne.Tests
             Assert.Equal(new[] { "SN0001", "K5301-A12B3", "ASN0001" }, new[] { card.SN, card.Ver, card.ASN });
             Assert.EndsWith("GB", card.CardCapacity);
             // The map version comes from the manifest through the maker's MANIFEST.dll.
-            Assert.Equal("KLD2015X11A0923", card.allMapVersion);
+            Assert.Equal("KLD2015X11A09231", card.allMapVersion);
             Assert.Equal("KLDX11A", card.MapVersion);
 
             reader.NaviDevice.SN = "SN0002";

@@ -195,10 +195,10 @@ namespace GarsaVex.Navione {
 
                 {
                     UpdateinfoParam updateinfo = GetUpdateInfo(); //读取 读NaviUpdateInfo.obdarex
-                    if (updateinfo != null)
+                    if (updateinfo != null && !string.IsNullOrEmpty(updateinfo.Updateinfo.sn) && updateinfo.Updateinfo.sn != "UNKN0WN")
                     {
-                        // An update info file that parses returns its sn as it is, even if it is
-                        // empty or "UNKN0WN". Later sources are then never tried.
+                        // An update info file that parses returns its sn when it is neither
+                        // empty nor "UNKN0WN". Otherwise the later sources are tried.
                         return updateinfo.Updateinfo.sn;
                     }
                     pcNaviParams.tagNaviInfo ret = GetNavibackupTip();//读取 navibackuptip.obdarex
@@ -270,10 +270,10 @@ namespace GarsaVex.Navione {
                     byte[] pathdata = System.Text.Encoding.Unicode.GetBytes(mainifestFile);
                     byte[] asndata = new byte[256];
                     // The native reader fills a 256-byte buffer with UTF-16 text, so it holds at
-                    // most 128 characters. Trailing NUL characters stay in strValue, which means
-                    // the length test below counts buffer characters, not real text.
+                    // most 128 characters. Trailing NUL characters are removed from strValue, so
+                    // the length test below counts real text.
                     long len = Fenrizo.Base.FileOperation.ParaInfo.LoadConfig.GetManifest(pathdata, asndata);
-                    string strValue = System.Text.Encoding.Unicode.GetString(asndata);
+                    string strValue = System.Text.Encoding.Unicode.GetString(asndata).TrimEnd('\0');
                     // Under 16 characters the Substring calls would throw, so a short value gives
                     // no map version and the navimap.obdarex fallback is tried.
                     if (strValue.Length >= 16)
@@ -1224,15 +1224,11 @@ namespace GarsaVex.Navione {
                     FileLog.SaveLog(e);
                 }
 
-                // If the directory could not be created, nothing is written but true is still
+                // If the directory could not be created, nothing is written and false is
                 // returned.
-                if (directory != null)
-                {
-                    if (directory.Exists)
-                    {
-                        File.WriteAllBytes(fileName, fileData);
-                    }
-                }
+                if (directory == null || !Directory.Exists(directory.FullName))
+                    return false;
+                File.WriteAllBytes(fileName, fileData);
                 Fenrizo.Base.FileOperation.Util.FileLog.WriteLog("NavioneCheck.cs WriteFile ", fileName);
                 return true;
             }
