@@ -1458,10 +1458,9 @@ namespace GarsaVex.NetWork
                         {
                             if (node.ChildNodes.Count > 0)
                             {
-                                int i = 0;
-                                // Only the first list entry receives a flag, taken from the first
-                                // child text of results.
-                                lstDevice[i].flag = node.ChildNodes[0].InnerText;
+                                // Every device sent gets the flag, the first child text of results.
+                                for (int i = 0; i < lstDevice.Count; i++)
+                                    lstDevice[i].flag = node.ChildNodes[0].InnerText;
                             }
                             return new ResultInfo(1, "新增成功");
                         }
