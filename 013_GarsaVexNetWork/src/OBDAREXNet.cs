@@ -79,7 +79,7 @@ namespace GarsaVex.NetWork
                             _日期 = items[1];
                             _时间 = items[2];
 
-                            dtDateTime = System.DateTime.Parse(_日期 + " " + _时间);
+                            dtDateTime = System.DateTime.ParseExact(_日期 + " " + _时间, "yy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 
                             // Shifts UTC to UTC+8 so the result is China time; for example 16:30
                             // becomes 00:30 on the following day.
