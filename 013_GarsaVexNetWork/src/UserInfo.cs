@@ -27,7 +27,7 @@ namespace GarsaVex.NetWork
         public UserInfo()
         {
             // XmlRequest.CodeName is static, so constructing any UserInfo resets it for every
-            // request to "UTF-8". Changing codeName later does not update it.
+            // request to "UTF-8". Changing codeName later applies only while Login sends its request.
             XmlRequest.CodeName = _codeName;
         }
 
@@ -313,7 +313,16 @@ namespace GarsaVex.NetWork
 
                 XmlRequest xr = new XmlRequest();
                 xr.Url = url;
-                ResultInfo ri = xr.RequestWeb(newtb.ToString());
+                XmlRequest.CodeName = _codeName;
+                ResultInfo ri;
+                try
+                {
+                    ri = xr.RequestWeb(newtb.ToString());
+                }
+                finally
+                {
+                    XmlRequest.CodeName = "UTF-8";
+                }
                 if (ri.Result < 1) return ri;
                 results = ri.Message;
 
