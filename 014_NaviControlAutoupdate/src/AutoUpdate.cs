@@ -175,6 +175,7 @@ namespace Navi.Control.Autoupdate
                     do
                     {
                         int downBytes = source.Read(bytes, startPos, byteSize);
+                        if (downBytes <= 0) throw new IOException("Download ended before all data was received: " + files[0]);
                         startPos += downBytes;
                         byteSize -= downBytes;
 
@@ -191,14 +192,16 @@ namespace Navi.Control.Autoupdate
                     }
                     string tfn = GetTargetPath(tempUpdatePath, files[0]);
 
-                    FileStream fs = new FileStream(tfn, FileMode.OpenOrCreate, FileAccess.Write);
+                    FileStream fs = new FileStream(tfn, FileMode.Create, FileAccess.Write);
                     fs.Write(bytes, 0, bytes.Length);
                     
                     source.Close();
                     fs.Close();
                 }
-                catch
+                catch (Exception ex)
                 {
+                    msg = ex.Message;
+                    return -1;
                 }
                 i++;
             }
@@ -262,7 +265,7 @@ namespace Navi.Control.Autoupdate
                         tfn = GetTargetPath(tempUpdatePath, files[0]);
                     
                     
-                    FileStream fs = new FileStream(tfn, FileMode.OpenOrCreate, FileAccess.Write);
+                    FileStream fs = new FileStream(tfn, FileMode.Create, FileAccess.Write);
 
                     byte[] bytes = new byte[buff_size];
 
@@ -273,6 +276,7 @@ namespace Navi.Control.Autoupdate
                     do
                     {
                         reader = source.Read(bytes, 0, bytes.Length);
+                        if (reader <= 0) throw new IOException("Download ended before all data was received: " + fileUrl);
 
                         totalRead += reader;
                         contentLength -= reader;
@@ -466,7 +470,7 @@ namespace Navi.Control.Autoupdate
                         lver = firstList[1];
 
 
-                        int res = sver.CompareTo(lver);
+                        int res = CompareVersion(sver, lver);
                         if (res > 0)
                         {
                             updateFileList.Add(f[0], f);
@@ -506,6 +510,21 @@ namespace Navi.Control.Autoupdate
                 return -6;
             }
 
+        }
+
+        private static int CompareVersion(string a, string b)
+        {
+            string[] pa = a.Split('.');
+            string[] pb = b.Split('.');
+            for (int k = 0; k < Math.Max(pa.Length, pb.Length); k++)
+            {
+                string x = k < pa.Length ? pa[k] : "0";
+                string y = k < pb.Length ? pb[k] : "0";
+                long nx, ny;
+                int c = (long.TryParse(x, out nx) && long.TryParse(y, out ny)) ? nx.CompareTo(ny) : x.CompareTo(y);
+                if (c != 0) return c;
+            }
+            return 0;
         }
 
         private static string GetTargetPath(string basePath, string fileName)
