@@ -27,7 +27,16 @@ namespace AppNavi
             Process[] processes = Process.GetProcessesByName(current.ProcessName);
             foreach (Process process in processes)
             {
-                if (process.MainModule.FileName == fileName)
+                string processFile;
+                try
+                {
+                    processFile = process.MainModule.FileName;
+                }
+                catch (Exception)
+                {
+                    continue;
+                }
+                if (processFile == fileName)
                 {
                     if (process.Id != current.Id)
                         return true;
