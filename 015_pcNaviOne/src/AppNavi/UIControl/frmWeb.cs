@@ -154,7 +154,7 @@ namespace AppNavi.UIControl
 
                     ADBManage.KillPort(portUsedList);
                 }
-                if (portUsedList.Count == 0)
+                if (portUsedList == null || portUsedList.Count == 0)
                 {
                     // The five-second wait gives DriverOper time to take effect before detection
                     // starts.
