@@ -250,6 +250,11 @@ namespace Navi.Control.Autoupdate
                     while (needsize > 0)
                     {
                         int p = ms.Read(b, count2, needsize);
+                        if (p <= 0)
+                        {
+                            ms.Close();
+                            throw new IOException("下载的数据不完整: " + upfile[0]);
+                        }
                         count2 = count2 + p;
                         needsize = needsize - p;
                         float t1 = (float)count2 / 1024;
@@ -342,6 +347,12 @@ namespace Navi.Control.Autoupdate
                     while (needsize > 0)
                     {
                         int p = ms.Read(b, 0, b.Length);
+                        if (p <= 0)
+                        {
+                            ms.Close();
+                            fs.Close();
+                            throw new IOException("下载的数据不完整: " + serverfile);
+                        }
                         count2 = count2 + p;
                         needsize = needsize - p;
                         float t1 = (float)count2 / 1024;
@@ -584,7 +595,7 @@ namespace Navi.Control.Autoupdate
                         string[] Sloginv = (string[])objFromLogin;
                         loginver = Sloginv[1];
 
-                        int i = upver.CompareTo(loginver);
+                        int i = CompareVersion(upver, loginver);
                         if (i > 0)
                         {
                             updateFileList.Add(Supdatev[0], Supdatev);
@@ -616,6 +627,27 @@ namespace Navi.Control.Autoupdate
                 outMsg = e.Message;
                 return -6;
             }
+        }
+
+        /// <summary>
+        /// 按数字逐段比较版本号,无法按数字解析时按字符串比较
+        /// </summary>
+        private static int CompareVersion(string a, string b)
+        {
+            string[] pa = a.Split('.');
+            string[] pb = b.Split('.');
+            int n = Math.Max(pa.Length, pb.Length);
+            for (int k = 0; k < n; k++)
+            {
+                int x = 0;
+                int y = 0;
+                if ((k < pa.Length && !int.TryParse(pa[k], out x)) || (k < pb.Length && !int.TryParse(pb[k], out y)))
+                {
+                    return a.CompareTo(b);
+                }
+                if (x != y) return x.CompareTo(y);
+            }
+            return 0;
         }
 
         /// <summary>
