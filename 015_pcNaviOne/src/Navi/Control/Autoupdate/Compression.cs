@@ -113,7 +113,7 @@ namespace Navi.Control.Autoupdate
                     //压缩文件流
                     using (FileStream destinationStream =
                               new FileStream(destinationFile,
-                                FileMode.OpenOrCreate, FileAccess.Write))
+                                FileMode.Create, FileAccess.Write))
                     {
                         // leaveOpen is true, so this inner using disposes first and writes the
                         // gzip trailer while the file stream is still open. The outer using then
@@ -187,7 +187,7 @@ namespace Navi.Control.Autoupdate
 
                     //创建文件
                     using (FileStream destinationStream = new
-                         FileStream(destinationFile, FileMode.OpenOrCreate))
+                         FileStream(destinationFile, FileMode.Create))
                     {
 
                         //写入解压缩的文件
@@ -287,12 +287,11 @@ namespace Navi.Control.Autoupdate
                 // Directory entries such as "sub/" have an empty file name, so they write nothing.
                 if (fileName != String.Empty)
                 {
-                    // 压缩大小为0时停止解压
+                    // 压缩大小为0时跳过该条目
                     if (theEntry.CompressedSize == 0)
                     {
-                        // This stops the whole extraction, not just this entry, and any later
-                        // entries are left unread.
-                        break;
+                        // This skips only this entry; later entries are still read.
+                        continue;
                     }
                     // 只解压位于目标目录之内的条目
                     if (!IsWithinDirectory(directoryName, unzippath + theEntry.Name))
@@ -426,16 +425,16 @@ namespace Navi.Control.Autoupdate
                     string pathName = Path.GetDirectoryName(theEntry.Name);
                     string fileName = Path.GetFileName(theEntry.Name);
                     //pathName 不为空时创建解压目录 
-                    if (pathName != " ")
+                    if (pathName != String.Empty)
                     {
-                        if (!Directory.Exists(fileDir + "\\" + pathName))
+                        rootDir = fileDir + "\\" + pathName;
+                        if (!Directory.Exists(rootDir))
                         {
-                            rootDir = fileDir + "\\" + pathName;
                             Directory.CreateDirectory(rootDir);
                         }
                     }
                     //pathName 为空时，fileName 不为空  根目录存在文件时 
-                    else if (pathName == " " && fileName != "")
+                    else if (pathName == String.Empty && fileName != "")
                     {
                         rootDir = fileDir;
                         Des = fileName;
