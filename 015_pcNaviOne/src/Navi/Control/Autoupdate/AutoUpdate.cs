@@ -632,7 +632,7 @@ namespace Navi.Control.Autoupdate
         /// <summary>
         /// 按数字逐段比较版本号,无法按数字解析时按字符串比较
         /// </summary>
-        private static int CompareVersion(string a, string b)
+        internal static int CompareVersion(string a, string b)
         {
             string[] pa = a.Split('.');
             string[] pb = b.Split('.');

@@ -127,7 +127,7 @@ namespace Navi.Control.Autoupdate
                     }
 
                     string url = GetTargetPath(tempUpdatePath, tempUpdatePath + "\\" + files[0]);
-                    FileStream fs = new FileStream(url, FileMode.OpenOrCreate, FileAccess.Write);
+                    FileStream fs = new FileStream(url, FileMode.Create, FileAccess.Write);
                     fs.Write(buffer, 0, buffer.Length);
                     stream.Close();
                     fs.Close();
@@ -135,6 +135,8 @@ namespace Navi.Control.Autoupdate
                 catch (System.Exception ex)
                 {
                     Common.SaveLog(ex);
+                    msg = ex.Message;
+                    return -1;
                 }
                 cur_num++;
             }
@@ -191,7 +193,7 @@ namespace Navi.Control.Autoupdate
                     }
                     else url = tempUpdatePath + "\\" + files[0];
                     url = GetTargetPath(tempUpdatePath, url);
-                    fs = new FileStream(url, FileMode.OpenOrCreate, FileAccess.Write);
+                    fs = new FileStream(url, FileMode.Create, FileAccess.Write);
                     byte[] buffer=new byte[buff_size];
 
                     int remaining_buf_size = (int)total_size;
@@ -226,6 +228,8 @@ namespace Navi.Control.Autoupdate
                     Common.SaveLog(ex);
                     if (ex.Message != "Thread was being aborted.")
                         MessageBox.Show(ex.Message, "下载出错", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    msg = ex.Message;
+                    return -1;
                 }
                 cur_num++;
             }
@@ -343,7 +347,7 @@ namespace Navi.Control.Autoupdate
                             {
                                 string[] localstrings=(string[])obj;
                                 localVersion = localstrings[1];
-                                int result = updateVersion.CompareTo(localVersion);
+                                int result = AutoUpdate.CompareVersion(updateVersion, localVersion);
                                 if (result > 0)
                                 {
                                     updateFileList.Add(updatestrings[0], updatestrings);
