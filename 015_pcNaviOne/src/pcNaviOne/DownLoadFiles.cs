@@ -15,6 +15,9 @@ namespace pcNaviOne
         public int DownFiles(String downLoadUrl, string filename, String tempUpdatePath, out string msg)
         {
             msg = "";
+            WebResponse wRes = null;
+            Stream srm = null;
+            FileStream sfs = null;
             try
             {
 
@@ -22,7 +25,7 @@ namespace pcNaviOne
                 string tempFILE = "";
                 tempFILE = downLoadUrl;
                 WebRequest wReq = WebRequest.Create(tempFILE);
-                WebResponse wRes = wReq.GetResponse();
+                wRes = wReq.GetResponse();
                 fileSize = wRes.ContentLength;
                 if (DownLoadFile != null) DownLoadFile(filename, fileSize, 0);
                 // A ContentLength of -1 means the length is unknown. Listeners get 0 and then 100,
@@ -33,7 +36,7 @@ namespace pcNaviOne
                     return 0;
                 }
 
-                Stream srm = wRes.GetResponseStream();
+                srm = wRes.GetResponseStream();
                 // 600000 ms is ten minutes for each read.
                 srm.ReadTimeout = 600000;
                 if (!File.Exists(tempUpdatePath))
@@ -56,11 +59,11 @@ namespace pcNaviOne
                     OBDAREXMethod.DeleteFile(destFile);
                 }
 
-                FileStream sfs = new FileStream(destFile, FileMode.OpenOrCreate, FileAccess.Write);
+                sfs = new FileStream(destFile, FileMode.OpenOrCreate, FileAccess.Write);
 
                 byte[] buff = new byte[buff_size];
-                int len = (int)fileSize;
-                int currentTotalDownLoadByte = 0;
+                Int64 len = fileSize;
+                Int64 currentTotalDownLoadByte = 0;
                 while (len > 0)
                 {
                     int currentByte = srm.Read(buff, 0, buff.Length);
@@ -80,6 +83,10 @@ namespace pcNaviOne
 
                 srm.Close();
                 sfs.Close();
+                if (len > 0)
+                {
+                    return 0;
+                }
                 return 1;
             }
             catch (Exception ex)
@@ -90,6 +97,12 @@ namespace pcNaviOne
                     return 404;
                 }
                 return 0;
+            }
+            finally
+            {
+                if (sfs != null) sfs.Close();
+                if (srm != null) srm.Close();
+                if (wRes != null) wRes.Close();
             }
         }
 
