@@ -213,6 +213,7 @@ namespace pcNaviOne
                     // The count is reset first, so a later tick starts a new count rather than
                     // repeating the report and the message.
                     this.setup_pcnt = 0;
+                    this.timer1.Enabled = false;
                     frmUpdate.state = 0;
                     #region siti
                     // The server gets the same cancel notice as the button sends, and the user is
@@ -234,8 +235,11 @@ namespace pcNaviOne
             }
             catch (Exception ex)
             {
-                // Errors are only logged, and the timer keeps ticking afterwards.
+                // Errors are logged. The timer keeps ticking afterwards unless the restore had
+                // already finished, in which case the form is closed.
                 Common.SaveLog("frmBakProcess->timer_tick()", "rendavio", "frmBakProcess", ex);
+                if (!this.timer1.Enabled)
+                    this.Close();
             }
         }
     }
