@@ -335,7 +335,7 @@ namespace pcNaviOne
                 // A key in system.ini is rewritten only when its archive exists; if the file is
                 // gone, the previous value stays. Common_OnDownDataCheck also checks for the file,
                 // so such a stale key does not count.
-                if (System.IO.File.Exists(DownloadPath + appVerCode + ".zip"))
+                if (System.IO.File.Exists(DownloadPath + appVerCode + ".zip") || System.IO.File.Exists(DownloadPath + appVerCode + ".rar"))
                 {
                     if (appImport)
                     {
@@ -396,7 +396,7 @@ namespace pcNaviOne
                 // archive.
                 if (appImport && dataImport)
                 {
-                    if (System.IO.File.Exists(DownloadPath + appVerCode + ".zip") && (System.IO.File.Exists(DownloadPath + dataVerCode + ".rar") || System.IO.File.Exists(DownloadPath + dataVerCode + ".zip")))
+                    if ((System.IO.File.Exists(DownloadPath + appVerCode + ".zip") || System.IO.File.Exists(DownloadPath + appVerCode + ".rar")) && (System.IO.File.Exists(DownloadPath + dataVerCode + ".rar") || System.IO.File.Exists(DownloadPath + dataVerCode + ".zip")))
                     {
                         bool ll = false;
                         if (para.DownFileCount == 3)
@@ -743,8 +743,8 @@ namespace pcNaviOne
                     sss1 = IniFile.IniReadValue(Application.StartupPath + "\\system.ini", "DownLoad", "DataImportFinished");
                     sss2 = IniFile.IniReadValue(Application.StartupPath + "\\system.ini", "DownLoad", "MapImportFinished");
 
-                    // Here the program archive counts as either ".zip" or ".rar"; goBakNaviOne
-                    // looks only for ".zip".
+                    // Here the program archive counts as either ".zip" or ".rar", as in
+                    // goBakNaviOne.
                     if (sss == "true" && (System.IO.File.Exists(DownloadPath + appVerCode + ".zip") || System.IO.File.Exists(DownloadPath + appVerCode + ".rar")))
                     {
                         appImport = true;
