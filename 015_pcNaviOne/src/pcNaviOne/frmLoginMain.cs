@@ -142,8 +142,10 @@ namespace pcNaviOne
                 }
                 Common.StartCheck();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Common.SaveLog(ex);
+                Common.ChangeForm("frmLoginin");
             }
         }
         #endregion
@@ -229,7 +231,7 @@ namespace pcNaviOne
                         if (needunzip)//压缩文件且是更新
                         {
                             string filePath = Backrsc + @"\" + Path.GetFileNameWithoutExtension(st[0]) + ".zip";
-                            Compression.unZipDirectory(filePath, Application.StartupPath);
+                            Compression.unZipDirectory(filePath, Dest);
                         }
                         else
                         {
@@ -406,9 +408,10 @@ namespace pcNaviOne
                     Common.ChangeForm("frmLoginin");
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Common.SaveLog(ex);
+                Common.ChangeForm("frmLoginin");
             }
         }
         private void frmLoginMain_Load(object sender, EventArgs e)
