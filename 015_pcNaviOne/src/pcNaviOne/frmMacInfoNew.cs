@@ -363,7 +363,12 @@ namespace pcNaviOne
             {
                 //获取当前使用机器的主数据
                 var device = new DeviceInfo();
-                var result = device.GetUpdateVerInfo(Common.ApiUrl + "ac=newverinfo&key=" + Common.loginuser.key, Common.LinkDevice.version.ToString(), Common.LinkDevice.Pixel, Common.AutoVersion.SubjectFileVer.ToString(), out device);
+                if (Common.loginuser != null)
+                {
+                    var result = device.GetUpdateVerInfo(Common.ApiUrl + "ac=newverinfo&key=" + Common.loginuser.key, Common.LinkDevice.version.ToString(), Common.LinkDevice.Pixel, Common.AutoVersion.SubjectFileVer.ToString(), out device);
+                }
+                else
+                    device = null;
                 if (device != null && Common.LinkDevice != null)
                 {
                     Common.LinkDevice.newversion = device.Verno;
@@ -383,8 +388,9 @@ namespace pcNaviOne
                     {
                         linkLabVer.Visible = true;
                         labDevInfo.Text = "已连接设备有新版本可以升级";
-                        labVerName.Text = "您可以升级到：" + device.Vername;
-                        linkurl = device.Verlink;
+                        labVerName.Text = "您可以升级到：" + (device == null ? "" : device.Vername);
+                        if (device != null)
+                            linkurl = device.Verlink;
                         labVerName.Visible = true;
                         labDevInfo.ForeColor = Color.FromArgb(77, 156, 29);
                     }
@@ -399,8 +405,9 @@ namespace pcNaviOne
 
                     linkLabVer.Visible = true;
                     labDevInfo.Text = "已连接设备有新版本可以升级";
-                    labVerName.Text = "您可以升级到：" + device.Vername;
-                    linkurl = device.Verlink;
+                    labVerName.Text = "您可以升级到：" + (device == null ? "" : device.Vername);
+                    if (device != null)
+                        linkurl = device.Verlink;
                     labVerName.Visible = true;
                     labDevInfo.ForeColor = Color.FromArgb(77, 156, 29);
                     btnMain1.Text = "开始升级";
@@ -431,7 +438,8 @@ namespace pcNaviOne
                     flag = false;
                     labDevInfo.Visible = false;
                     linkLabVer.Visible = false;
-                    linkurl = device.Verlink;
+                    if (device != null)
+                        linkurl = device.Verlink;
                     linkLabVer.Visible = true;
                     labDevInfo.ForeColor = Color.FromArgb(77, 156, 29);
                     labVerName.Text = "已连接设备正在升级中.......";
@@ -483,6 +491,8 @@ namespace pcNaviOne
                         {
                             addSPControl(tmp);
                         }
+                        plTh.Visible = true;
+                        labSpecUpInfo.Visible = false;
                         btnSpec.Enabled = true;
                         btnSpec.BackgroundImage = Resource1.btn90x30_1;
                         btnSpec.ForeColor = Color.Green;
