@@ -148,7 +148,7 @@ namespace pcNaviOne
             {
                 Common.Devices.Remove(Common.LinkDevice);
 
-                if (wbDevice != null)
+                if (wbDevice != null && Common.loginuser != null)
                 {
                     string id = "";
 
