@@ -246,7 +246,7 @@ namespace pcNaviOne
                 string lid = "";
                 if (Common.LinkDevice != null && Common.LinkDevice.id > 0)
                     lid = Common.LinkDevice.id.ToString();
-                if (Common.LinkDevice.Path!=null && Common.LinkDevice.Path.Programpath != null && Common.LinkDevice.Path.Programpath.Length > 1)
+                if (Common.LinkDevice != null && Common.LinkDevice.Path!=null && Common.LinkDevice.Path.Programpath != null && Common.LinkDevice.Path.Programpath.Length > 1)
                 {
                     CardSize = Common.GetDriverSpace(Common.LinkDevice.Path.Programpath.Substring(0, 1));
                 }
@@ -1825,7 +1825,7 @@ namespace pcNaviOne
                         {
                             SDCard sd = new SDCard();
                             if (devicePath != null) sd.NaviPath = devicePath.Programpath;
-                            Common.AutoVersion = sd.getByNavibackupTip() ? sd : null;
+                            if (sd.getByNavibackupTip()) Common.AutoVersion = sd;
                         }
                         var dev = new GarsaVex.NetWork.DeviceInfo();
                         url = Common.ApiUrl + "ac=getmachineinfo&key=" + Common.loginuser.key;
