@@ -58,6 +58,8 @@ namespace pcNaviOne.Tests
 
         public void Dispose()
         {
+            // The unit these tests link by hand is not left linked for the tests after them.
+            CoreManager.LinkNavione = null;
             program.Dispose();
         }
 
