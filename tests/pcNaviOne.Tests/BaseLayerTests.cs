@@ -89,6 +89,9 @@ namespace pcNaviOne.Tests
             List<DeviceInfo> added = new List<DeviceInfo> { new DeviceInfo { name = "我的导航", SN = "SN001", version = "K530", ASN = "ASN001", Pixel = "800x480", Port = "COM2" } };
             Assert.Equal(1, new DeviceInfo().AddDevice(PcApi("adddevice"), "7", ref added).Result);
             Assert.Equal("1", added[0].flag);
+            List<DeviceInfo> two = new List<DeviceInfo> { new DeviceInfo { name = "车一", SN = "SN101", version = "K530" }, new DeviceInfo { name = "车二", SN = "SN102", version = "K530" } };
+            Assert.Equal(1, new DeviceInfo().AddDevice(PcApi("adddevice"), "9", ref two).Result);
+            Assert.Equal(new[] { "1", "1" }, new[] { two[0].flag, two[1].flag });
 
             List<DeviceInfo> devices;
             Assert.Equal(1, new DeviceInfo().GetDevice(PcApi("deviceinfo"), "7", out devices).Result);
@@ -265,6 +268,12 @@ namespace pcNaviOne.Tests
             book.adds.Add(new AddrParams.AddrInfo { name = "家", x = 113400000, y = 23200000, Phone = "", Address = "", GroupCode = 0 });
             book.Groups.Add(new AddrParams.GroupInfo { GroupCode = 1, GroupName = "工作" });
             RoundTrip(book, "公司", Path.Combine(folder, "addressbook.obdarex"));
+            // The device file keeps 8 common-place slots; only the one in use is read back.
+            book.commons.Add(new AddrParams.CommonInfo { x = 1, y = 2, AddressName = "家", AddressType = "1" });
+            book.WriteFile(Path.Combine(folder, "commons.obdarex"));
+            AddrParams withCommons = null;
+            Downloads.Until(() => { withCommons = new AddrParams(); withCommons.readFile(Path.Combine(folder, "commons.obdarex")); return withCommons.commons.Count > 0; });
+            Assert.Equal("家", Assert.Single(withCommons.commons).AddressName);
 
             CustomCamera cameras = new CustomCamera();
             cameras.Items.Add(new CustomCamera.CameraItem { type = 1, x = 113300000, y = 23100000, direction = 90, rate = 60, distance = 300, name = "测速点", tipdistance = 500 });
@@ -286,8 +295,9 @@ namespace pcNaviOne.Tests
             plan.Name = new RPParams.RPParamsName { name = "回家" };
             plan.start = new RPParams.RPParamsRouteplan { name = "公司", x = 1, y = 2, isSet = 1 };
             plan.end = new RPParams.RPParamsRouteplan { name = "家", x = 3, y = 4, isSet = 1 };
-            plan.Through = new RPParams.RPParamsThrough { Num = 1 };
+            plan.Through = new RPParams.RPParamsThrough { Num = 2 };
             plan.ThroughPoints.Add(new RPParams.RPParamsRouteplan { name = "学校", x = 5, y = 6, isSet = 1 });
+            plan.ThroughPoints.Add(new RPParams.RPParamsRouteplan { name = "医院", x = 9, y = 10, isSet = 1 });
             plan.Avoid = new RPParams.RPParamsAvoid { Num = 1, SelType = 1, Distances = 500, Times = 2 };
             plan.AvoidPoints.Add(new RPParams.RPParamsRouteplan { name = "隧道", x = 7, y = 8, isSet = 1 });
             routes.plans.Add(plan);
@@ -295,7 +305,7 @@ namespace pcNaviOne.Tests
             RPParams device = Restored<RPParams>(routes.ToXML("7", "1", "SN001", "utf-8"), Path.Combine(folder, "rpparams.obdarex"), d => d.plans.Count == 1);
             RPParams.planInfo read = Assert.Single(device.plans);
             Assert.Equal(new[] { "回家", "公司", "学校", "隧道", "家" }, new[] { read.Name.name, read.start.name, read.ThroughPoints[0].name, read.AvoidPoints[0].name, read.end.name });
-            Assert.Equal(new[] { 5, 8, 500 }, new[] { read.ThroughPoints[0].x, read.AvoidPoints[0].y, read.Avoid.Distances });
+            Assert.Equal(new[] { 5, 8, 500, 9 }, new[] { read.ThroughPoints[0].x, read.AvoidPoints[0].y, read.Avoid.Distances, read.ThroughPoints[1].x });
         }
     }
 }
