@@ -66,9 +66,8 @@ namespace Fenrizo.Base.Update.Task
             }
             else
             {
-                // In spite of its name, this flag marks completion: it is set only on full download,
-                // and when it is false the run is reported as failed.
-                Boolean needDeleteFile = false;
+                // Set only on full download; when it is false the run is reported as failed.
+                Boolean downloadCompleted = false;
                 #region 开启下载线程 根据状态刷新进度
                 Boolean isTasking = true;
                 while (isTasking)
@@ -92,7 +91,7 @@ namespace Fenrizo.Base.Update.Task
                             msg = "出错或取消退出下载 Key " + info.Key + " " + info.state.ToString();
                             this.TipText(msg);
                         }
-                        needDeleteFile = false;
+                        downloadCompleted = false;
                         break;
                     }
 
@@ -141,7 +140,7 @@ namespace Fenrizo.Base.Update.Task
                         // count as complete.
                         if (info.HttpDownloadParameter.DoneBytes == info.HttpDownloadParameter.TotalLength && info.HttpDownloadParameter.TotalLength != 0)
                         {
-                            needDeleteFile = true;
+                            downloadCompleted = true;
                             isTasking = false;
                         }
                         else if (info.state == StateType.出错)
@@ -190,7 +189,7 @@ namespace Fenrizo.Base.Update.Task
                         #endregion
 
                         //暂停1秒
-                        if(!needDeleteFile || isTasking)
+                        if(!downloadCompleted || isTasking)
                             System.Threading.Thread.Sleep(1000);
                     }
                 }
@@ -222,13 +221,13 @@ namespace Fenrizo.Base.Update.Task
                 // cancelled. The failure report below still runs.
                 if (!_bolSuspend && !_bolCancle)
                 {
-                    if (needDeleteFile)
+                    if (downloadCompleted)
                         OnSuccessHandler(this.TaskInfo);
                     else
                         OnErrorHandler(this.TaskInfo);
                 }
 
-                if (!needDeleteFile)
+                if (!downloadCompleted)
                 {
                     ErrorDetail Detail = null;
                     // A failure while building or sending the detail report is only logged, so the
