@@ -91,7 +91,6 @@ namespace Fenrizo.Base.Update.Task
                             msg = "出错或取消退出下载 Key " + info.Key + " " + info.state.ToString();
                             this.TipText(msg);
                         }
-                        downloadCompleted = false;
                         break;
                     }
 
