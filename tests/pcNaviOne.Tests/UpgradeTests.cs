@@ -459,9 +459,8 @@ namespace pcNaviOne.Tests
             Downloads.Until(() => listed != null);
             app.User.Other = null;
             Assert.Equal(new[] { "SN8", "SN9" }, listed);
-            // The pick is linked once the dialog has closed.
-            Downloads.Until(() => Fenrizo.Base.Core.CoreManager.LinkNavione == second);
-            Assert.Same(second, app.On(() => device._UpdateParameters.DevItem));
+            // The pick is linked, and becomes the page's unit, once the dialog's handlers have run.
+            Downloads.Until(() => Fenrizo.Base.Core.CoreManager.LinkNavione == second && app.On(() => device._UpdateParameters.DevItem) == second);
             // The shift starts the upgrade of SN8's paid order.
             Downloads.Until(() => Fenrizo.Base.Core.CoreManager.SetupStatus == Fenrizo.Base.Update.Task.EnumSetupStatus.Compressing, 20);
 
