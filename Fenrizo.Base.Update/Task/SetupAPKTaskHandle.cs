@@ -285,8 +285,8 @@ namespace Fenrizo.Base.Update.Task
         }
 
         /// <summary>
-        /// Always returns true; the script's output is only logged, and its exit code is never
-        /// checked.
+        /// Waits for the script to end. Always returns true; the script's output is only logged,
+        /// and its exit code is never checked.
         /// </summary>
         public bool DoAPKInstall()
         {
@@ -296,7 +296,7 @@ namespace Fenrizo.Base.Update.Task
             string strtrmp = "";
 
             FileLog.WriteLog("ucSetup SetupStartCopy", "开始执行批处理命令，实现将下载数据拷贝到设备中。 " + System.DateTime.Now.ToLongDateString() + " " + System.DateTime.Now.ToLongTimeString());
-            strtrmp = RunCommand(Path.Combine(tempNaviPath, "installAPK.bat"), false);
+            strtrmp = RunCommand(Path.Combine(tempNaviPath, "installAPK.bat"), true);
             FileLog.WriteLog("ucSetup SetupStartCopy", "\r\n\r\n RunCommand install.bat 执行批处理命令返回信息： \r\n\r\n" + strtrmp);
             FileLog.WriteLog("ucSetup SetupStartCopy", "结束执行批处理命令，实现将下载数据拷贝到设备中" + System.DateTime.Now.ToLongDateString() + " " + System.DateTime.Now.ToLongTimeString());
 

@@ -89,7 +89,7 @@ namespace Fenrizo.Base.Update.Task
 
         /// <summary>
         /// Runs the copier on this thread's call (isThread false), then polls every 5 s for the end
-        /// or a cancel. It returns true in every path.
+        /// or a cancel. It returns false when the copier reported a copy error.
         /// </summary>
         public bool DoCopy()
         {
@@ -134,6 +134,8 @@ namespace Fenrizo.Base.Update.Task
                 if (!bolCopyEnd)
                     Thread.Sleep(5000);
              }
+            if (TaskInfo.TaskHandleStatus == TaskHandleStatus.出现错误)
+                retVal = false;
              
 
             return retVal;

@@ -134,8 +134,7 @@ namespace pcNaviOne.Tests
             Assert.Equal("地址簿", File.ReadAllText(unit + "tflash/NaviOne/NaviParamsFile/addr.obdarex"));
             Assert.True(File.Exists(unit + "data/app/K6631.apk"));
             Assert.Contains("【拷贝安装】拷贝文件中...", seen);
-            // The APK script runs without being waited for.
-            Downloads.Until(() => File.Exists(unit + "system/app/NaviService.apk"));
+            Assert.True(File.Exists(unit + "system/app/NaviService.apk"));
         }
 
         [Fact]
@@ -195,6 +194,20 @@ namespace pcNaviOne.Tests
             Assert.True(failed);
             Assert.Equal(TaskErrorErrorEnum.解压文件失败0011, Assert.Single(errors).ErrorEnum);
             Assert.Equal(TaskHandleStatus.出现错误, manager.Tasks[0].TaskHandleStatus);
+        }
+
+        [Fact]
+        public void ACopyErrorStopsTheUpgradeBeforeItsNextStep()
+        {
+            File.WriteAllText(Directory.CreateDirectory(temp + "NaviOne/sub").FullName + "/a.dat", "a");
+            // A file where the copy needs a folder
+            File.WriteAllText(card + "/sub", "");
+            TaskCommon common = Common("O6");
+            common.TaskCopyWinCE(temp + "NaviOne", card, "拷贝地图");
+            common.TaskStatusNotice(new TaskStatusNoticeModel { TaskName = "拷贝完成", Status = EnumSetupStatus.CopyEnd });
+            Run();
+
+            Assert.Equal(new[] { TaskHandleStatus.出现错误, TaskHandleStatus.等待开始 }, manager.Tasks.Select(t => t.TaskHandleStatus).ToArray());
         }
     }
 }
