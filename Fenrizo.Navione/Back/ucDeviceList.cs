@@ -366,6 +366,7 @@ namespace Fenrizo.Navione.Back
 
                     if (type == opType.备份)
                     {
+                        List<cfgFileInfo> copyItems = new List<cfgFileInfo>(Common.configFile);
                         //判断NaviPara文件是否存在，存在就备份一份
                         string filePath = "";
                         // A configured params folder takes precedence over the NaviParamsFile
@@ -380,9 +381,9 @@ namespace Fenrizo.Navione.Back
                             tempCfgFileInfo.fileType = fileType.Directory;
                             tempCfgFileInfo.sourcePath = filePath;
                             tempCfgFileInfo.aimPath = tfile + "AddrHisTrak\\";
-                            // The params folder joins the shared Common.configFile list, so it is
-                            // copied with the configured items below.
-                            Common.configFile.Add(tempCfgFileInfo);
+                            // The params folder joins this backup's copy of the Common.configFile
+                            // list, so it is copied with the configured items below.
+                            copyItems.Add(tempCfgFileInfo);
                         }
 
                         //从配置文件里面获取需要备份的文件信息
@@ -390,7 +391,7 @@ namespace Fenrizo.Navione.Back
                         ((ACopyInterface)fw).isThread = false;
                         // isThread is false, so each item is copied before the loop moves on. Only
                         // a backup runs these extra copies; a restore moves only the NaviOne tree.
-                        foreach (cfgFileInfo item in Common.configFile)
+                        foreach (cfgFileInfo item in copyItems)
                         {
                             // #root# is the device's root, the parent of the program folder; an aim
                             // starting with "\" is inside the backup folder.

@@ -97,9 +97,14 @@ namespace pcNaviOne.Tests
             app.Click("picBack");
             Control row = app.Find<Control>("local5");
             string backup = Path.Combine(app.Folder, "BackUp", "5");
+            System.Collections.IList configured = (System.Collections.IList)typeof(Fenrizo.Navione.Back.MyNaviInfo).Assembly
+                .GetType("Fenrizo.Navione.Back.Common").GetProperty("configFile").GetValue(null);
+            int items = configured.Count;
 
             app.Call(row, "btnBack_Click", null, System.EventArgs.Empty);
             Assert.True(Seen("备份成功!"));
+            // The params folder is copied with this backup's items, not added to the configured ones.
+            Assert.Equal(items, configured.Count);
             Assert.Equal("program", File.ReadAllText(Path.Combine(backup, "NaviOne", "NaviOne", "NaviOne.exe")));
             Assert.Equal("deviceID=SN5", File.ReadAllText(Path.Combine(backup, "NaviParas", "NAVISYSINFO.txt")));
             Assert.NotEqual("-- : -- : --", app.On(() => row.Controls.Find("labBackTime", true)[0].Text));
