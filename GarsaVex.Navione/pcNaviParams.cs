@@ -113,14 +113,6 @@ namespace GarsaVex.Navione
         {
             try
             {
-                // A failed delete is ignored; WriteAllBytes then overwrites the file or throws
-                // into the outer catch, which returns false.
-                try
-                {
-                    if (File.Exists(fileName))//如果文件已存在则删除
-                        File.Delete(fileName);
-                }
-                catch { }
                 byte[] bytes = item.ToBytes(item);
                 // Skips the 16-byte md5 field so the checksum covers only the content after it.
                 byte[] newbytes = new byte[bytes.Length - 16];//此时newbytes未包含MD5码
@@ -129,6 +121,15 @@ namespace GarsaVex.Navione
                 byte[] md5Bytes = p.ComputeHash(newbytes);
                 // The hash goes in as raw bytes over the md5 field, not as a hex string.
                 Array.Copy(md5Bytes, 0, bytes, 0, md5Bytes.Length);
+                // The old file is deleted only once the new bytes are ready. A failed delete is
+                // ignored; WriteAllBytes then overwrites the file or throws into the outer catch,
+                // which returns false.
+                try
+                {
+                    if (File.Exists(fileName))//如果文件已存在则删除
+                        File.Delete(fileName);
+                }
+                catch { }
                 File.WriteAllBytes(fileName,bytes);
                 return true;
             }
