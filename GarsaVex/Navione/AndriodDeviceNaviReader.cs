@@ -1022,8 +1022,8 @@ namespace GarsaVex.Navione
                     FileLog.SaveLog(es);
                 }
                 // An empty adb output is taken as a failed push, and the same push is run once
-                // more. The method returns true whatever adb reports, and false only if the local
-                // temp write fails or throws.
+                // more. The method returns false when adb still reports nothing or an error, or
+                // when the local temp write fails or throws.
                 if (string.IsNullOrEmpty(errordata))
                 {
                     try
@@ -1045,7 +1045,7 @@ namespace GarsaVex.Navione
                 {
                     FileLog.SaveLog(es);
                 }
-                return true;
+                return !string.IsNullOrEmpty(errordata) && errordata.IndexOf("device not found") < 0 && errordata.IndexOf("error:") < 0;
             }
             catch (Exception ex)
             {

@@ -89,12 +89,17 @@ namespace pcNaviOne.Tests
                 Assert.Equal("K6631-B12C3", attached.LinkNaviOne.Ver);
                 Assert.NotEqual("", attached.LinkNaviOne.CardCapacity);
                 Assert.True(CoreManager.LinkNaviones.ContainsKey("SN1001"));
+                AndriodDeviceNaviReader reader = new AndriodDeviceNaviReader();
+                reader.NaviDevice.ASN = "ASN1002";
+                Assert.True(reader.SaveASN());
 
                 Directory.Delete(unit, true);
                 NaviOneDetector.Instance.CheckDeivceIn();
                 Assert.Equal(2, seen.Count);
                 Assert.Equal(EnumDeviceState.Outed, seen[1].DeviceState);
                 Assert.False(CoreManager.LinkNaviones.ContainsKey("SN1001"));
+                // A push to a unit that is gone fails.
+                Assert.False(reader.SaveASN());
             }
             finally
             {
