@@ -93,6 +93,8 @@ namespace Fenrizo.LiveUpdate.MsgBox
         public frmMessages(MsgImage image, string btnSenderText, MsgButtonsStyle MsgSenderStyle)
         {
             InitializeComponent();
+            // The picture is the resource named after the image (msg_Error, msg_OK, ...).
+            picImage.BackgroundImage = (System.Drawing.Image)Resources.ResourceManager.GetObject("msg_" + image);
             CreateControl(btnSenderText, MsgSenderStyle, MsgResult.None);
         }
         /// <summary>
