@@ -277,6 +277,8 @@ namespace Navi.Control.Autoupdate
                 catch (Exception e)
                 {
                     pcNaviOne.Common.SaveLog(e);
+                    msg = e.Message;
+                    return -1;
                 }
                 num++;
             }
