@@ -388,6 +388,9 @@ namespace pcNaviOne
             catch (ThreadInterruptedException err) { }
             catch (Exception er)
             {
+                // Logged first: the copy runs on setupth or bakth, and aborting it ends this catch.
+                isCopyDataing = false;
+                Common.SaveLog(Name + "->CopyFiles", "示例导航", "拷贝文件出错", er);
                 try
                 {
                     if (setupth != null)
@@ -414,8 +417,6 @@ namespace pcNaviOne
                 }
                 catch (Exception err) { Common.SaveLog(err); }
                 bakth = null;
-                isCopyDataing = false;
-                Common.SaveLog(Name + "->CopyFiles", "示例导航", "拷贝文件出错", er);
             }
 
         }
