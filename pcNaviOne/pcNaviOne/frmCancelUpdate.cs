@@ -159,6 +159,9 @@ namespace pcNaviOne
             // Disposed detaches the static Common.OnOutNavione handler, which would otherwise keep
             // this form reachable and call it after it closes.
             this.Disposed += new EventHandler(frmCancelUpdate_Disposed);
+            // The restore thread hands its result to this thread through Invoke, which needs the
+            // handle.
+            CreateHandle();
             CancelUpdating(para1);
             lblTitle.Text = "正在还原【" + Common.LinkDevice.name+"】...";
             // The continue button is shown only when disableOpt is true.
@@ -213,8 +216,8 @@ namespace pcNaviOne
         //还原升级
         private void CancelUpdating(SetupPara para1)
         {
-            // state is set to 80 while restoring and set back to 0 only when the restore reaches
-            // 100%.
+            // state is set to 80 while restoring and set back to 0 only when the restore
+            // succeeds.
             frmUpdate.state = 80;
             para = para1;
             CopiedSize = 0;
@@ -334,12 +337,52 @@ namespace pcNaviOne
                 }
                 //还原地址簿
                 CopyFiles(BakPath + Common.LinkDevice.id.ToString() + "\\AddrHisTrak\\", Common.LinkDevice.Path.AddressBookPath);
+                // Success is reported once both copies have ended; CopyError drops the copier.
+                if (cancelCopyFile != null)
+                {
+                    Common.ShowSetuping(false);//关闭进度条
+                    frmUpdate.state = 0;
+                    string CancelReason = "";
+                    string qq = "";
+                    string contact = "";
+                    if (para != null)
+                    {
+                        // A null SetupPara or null fields are sent as empty values.
+                        CancelReason = para.CancelReason == null ? "" : para.CancelReason;
+                        qq = para.QQ == null ? "" : para.QQ;
+                        contact = para.Contact == null ? "" : para.Contact;
+                    }
+                    // Only CancelReason is URL-encoded; qq and contact are appended as they are.
+                    CancelReason = System.Web.HttpUtility.UrlEncode(CancelReason, Encoding.GetEncoding("utf-8"));
+                    string url = Common.updateUrl + "UID=" + Common.loginuser.id.ToString()  +
+             "&DeviceId=" + Common.LinkDevice.id.ToString() + "&SoftVer=" + Common.SOFTVER +
+             "&OrderId=&CMD=cancel&LinkDeviceId=" + Common.LinkDevice.id.ToString() + "&CancelReason=" + CancelReason +
+             "&qq= " + qq + "&contact=" + contact +
+              "&time=" + DateTime.Now.ToString("yyyyMMddhhmmssfffffff") +
+             "&key=" + Common.loginuser.key;
+                    OBDAREXMethod.getHtmlInfo(url);
+                    this.Invoke(new MethodInvoker(() =>
+                    {
+                        frmShowMsg fs = new frmShowMsg();
+                        fs.ShowMsg("还原", "还原成功");
+                        fs.Show();
+                        this.Close();
+                    }));
+                }
             }
             catch (System.Threading.ThreadAbortException ex)
             {
             }
             catch (Exception ex)
             {
+                Common.SaveLog(ex);
+                this.Invoke(new MethodInvoker(() =>
+                {
+                    frmShowMsg fs = new frmShowMsg();
+                    fs.ShowMsg("还原", "还原失败");
+                    fs.Show();
+                    this.Close();
+                }));
             }
         }
         /// <summary>
@@ -401,40 +444,6 @@ namespace pcNaviOne
                 
                 setProgressValue(progressBarSetup, (int)setup_pcnt);
                 setLabelText(lblPcnt," 已完成：" + setup_pcnt.ToString("0.00") + "%");
-
-                // Success is decided here, when the copied bytes reach the total. CopyComplete
-                // does nothing, and with a zero total this branch is never reached.
-                if (setup_pcnt >= 100)
-                {
-                    // CopiedSize is reset so that a later ItemCopied event cannot trigger the
-                    // success report a second time.
-                    CopiedSize = 0;
-                    Common.ShowSetuping(false);//关闭进度条
-                    frmUpdate.state = 0;
-                    string CancelReason = "";
-                    string qq = "";
-                    string contact = "";
-                    if (para != null)
-                    {
-                        // A null SetupPara or null fields are sent as empty values.
-                        CancelReason = para.CancelReason == null ? "" : para.CancelReason;
-                        qq = para.QQ == null ? "" : para.QQ;
-                        contact = para.Contact == null ? "" : para.Contact;
-                    }
-                    // Only CancelReason is URL-encoded; qq and contact are appended as they are.
-                    CancelReason = System.Web.HttpUtility.UrlEncode(CancelReason, Encoding.GetEncoding("utf-8"));
-                    string url = Common.updateUrl + "UID=" + Common.loginuser.id.ToString()  +
-             "&DeviceId=" + Common.LinkDevice.id.ToString() + "&SoftVer=" + Common.SOFTVER +
-             "&OrderId=&CMD=cancel&LinkDeviceId=" + Common.LinkDevice.id.ToString() + "&CancelReason=" + CancelReason +
-             "&qq= " + qq + "&contact=" + contact +
-              "&time=" + DateTime.Now.ToString("yyyyMMddhhmmssfffffff") +
-             "&key=" + Common.loginuser.key;
-                    OBDAREXMethod.getHtmlInfo(url);
-                    frmShowMsg fs = new frmShowMsg();
-                    fs.ShowMsg("还原", "还原成功");
-                    fs.Show();
-                    this.Close();
-                }
             }
             catch (Exception ex)
             {
@@ -464,6 +473,20 @@ namespace pcNaviOne
             {
                 cancelCopyFile = null;
             }
+            Common.ShowSetuping(false);
+            // The source and destination of the failed item are logged, and the failure shown,
+            // before the restore thread is ended: the copy runs on it, so ending it ends this.
+            Common.SaveLog(this.Name + "->CopyFiles", "rendavio", "还原复制文件失败：" + e.Source + "（源文件）"
+                + e.Destination + "（目标文件）" + e.Message, e.Exception);
+
+
+            this.Invoke(new MethodInvoker(() =>
+            {
+                frmShowMsg fs = new frmShowMsg();
+                fs.ShowMsg("还原", "还原失败");
+                fs.Show();
+                this.Close();
+            }));
             try
             {
                 try
@@ -485,21 +508,10 @@ namespace pcNaviOne
                     Common.SaveLog(ex);
                 }
                 cancelUpdateTh = null;
-                Common.ShowSetuping(false);
             }
             catch (Exception ex)
             {
             }
-            // The source and destination of the failed item are logged before the failure message
-            // is shown.
-            Common.SaveLog(this.Name + "->CopyFiles", "rendavio", "还原复制文件失败：" + e.Source + "（源文件）"
-                + e.Destination + "（目标文件）" + e.Message, e.Exception);
-
-
-            frmShowMsg fs = new frmShowMsg();
-            fs.ShowMsg("还原", "还原失败");
-            fs.Show();
-            this.Close();
         }
 
         void cancelCopyFile_CopyComplete(object sender, CopyCompleteEventArgs e)
