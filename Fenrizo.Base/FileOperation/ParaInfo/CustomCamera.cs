@@ -9,6 +9,7 @@ namespace Fenrizo.Base.FileOperation.ParaInfo
     /// </summary>
     public class CustomCamera : FenrizoParams
     {
+        private readonly object _writeLock = new object();
         [Serializable()]
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
         public struct CameraHead
@@ -160,8 +161,8 @@ namespace Fenrizo.Base.FileOperation.ParaInfo
         {
             //读取数据
             Util.FileLog.WriteLog("CustomCamera WriteFile", "写文件 " + path);
-            _FilePath = path;
-            System.Threading.Thread thr = new System.Threading.Thread(new System.Threading.ThreadStart(WriteFile));
+            // One write at a time, each to its own path, since the writes share the packs.
+            System.Threading.Thread thr = new System.Threading.Thread(() => { lock (_writeLock) { _FilePath = path; WriteFile(); } });
             thr.IsBackground = true;
             thr.Start();
         }
