@@ -327,6 +327,9 @@ namespace pcNaviOne
                         string FilePath2 = "";
                         SourcePath = FilePath + @"\" + fileArr[0];
                         FilePath2 =  Application.StartupPath + @"\" + fileArr[0];
+                        // 只更新位于程序目录之内的文件
+                        if (!Compression.IsWithinDirectory(Application.StartupPath + @"\", FilePath2))
+                            continue;
 
                         if (xmlDownFileIsZip)
                         {

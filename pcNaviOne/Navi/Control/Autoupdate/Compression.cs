@@ -489,7 +489,7 @@ namespace Navi.Control.Autoupdate
         /// <summary>
         /// 判断路径是否位于指定目录之内
         /// </summary>
-        private static bool IsWithinDirectory(string baseDir, string path)
+        internal static bool IsWithinDirectory(string baseDir, string path)
         {
             string fullBase = Path.GetFullPath(baseDir).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
             string fullPath = Path.GetFullPath(path);
