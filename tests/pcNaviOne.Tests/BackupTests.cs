@@ -18,7 +18,7 @@ namespace pcNaviOne.Tests
         /// A card attached: its folder laid out as a card, reported as the WinCE detector reports
         /// a removable drive holding it (no removable drive can appear here).
         /// </summary>
-        NavioneInfo AttachCard(bool registered = true, string version = "P5301-A12B3", string newversion = "", string card = null)
+        NavioneInfo AttachCard(bool registered = true, string version = "P5301-A12B3", string newversion = "", string card = null, string asn = "ASN5")
         {
             card = card ?? Path.Combine(app.Folder, "card");
             string navi = Path.Combine(card, "NaviOne"), parameters = Path.Combine(navi, "NaviParamsFile");
@@ -34,7 +34,7 @@ namespace pcNaviOne.Tests
             File.WriteAllText(Path.Combine(navi, "NaviOne.exe"), "program");
             File.WriteAllText(Path.Combine(navi, "NaviOne.dll"), "library");
             File.WriteAllText(Path.Combine(card, "NAVISYSINFO.txt"), "deviceID=SN5");
-            new pcNaviParams().SaveNaviInfo(new pcNaviParams.tagNaviInfo { SN = "SN5", Version = version, ASN = "ASN5".PadRight(16, '\0').ToCharArray() },
+            new pcNaviParams().SaveNaviInfo(new pcNaviParams.tagNaviInfo { SN = "SN5", Version = version, ASN = asn.PadRight(16, '\0').ToCharArray() },
                 Path.Combine(navi, "navibackuptip.obdarex"));
             if (registered)
                 OwnDevice("5", "卡一号", "SN5", version, "", newversion);

@@ -105,6 +105,18 @@ namespace pcNaviOne.Tests
         }
 
         [Fact]
+        public void ACardWithoutAnActivationCodeIsNotTakenForTheStoredDeviceWithoutOne()
+        {
+            server.Put("navione.navisite.example/pc_api/devices.xml", "<devices><device uid=\"7\"><id>6</id><name>卡六号</name><feature>SN6</feature><version>P5301-A12B3</version><activatid></activatid><upstatus>0</upstatus></device></devices>");
+            LogIn("demo", "secret");
+            Downloads.Until(() => LoginUser != null && Devices.Count == 1);
+            // Shown as a card of no device of the user's (its serial is another).
+            NavioneInfo card = AttachCard(false, asn: "");
+            Assert.Equal("SN6", Devices[0].SN);
+            Report(card, NotfiyType.Remove);
+        }
+
+        [Fact]
         public void ACardsPaidMapUpgradeIsDownloadedBackedUpInstalledAndActivated()
         {
             NavioneInfo card;
