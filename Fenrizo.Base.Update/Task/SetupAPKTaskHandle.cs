@@ -285,8 +285,8 @@ namespace Fenrizo.Base.Update.Task
         }
 
         /// <summary>
-        /// Waits for the script to end. Always returns true; the script's output is only logged,
-        /// and its exit code is never checked.
+        /// Waits for the script to end. Returns false when adb reported an error (no unit, more than
+        /// one); the script's exit code is never checked.
         /// </summary>
         public bool DoAPKInstall()
         {
@@ -298,6 +298,8 @@ namespace Fenrizo.Base.Update.Task
             FileLog.WriteLog("ucSetup SetupStartCopy", "开始执行批处理命令，实现将下载数据拷贝到设备中。 " + System.DateTime.Now.ToLongDateString() + " " + System.DateTime.Now.ToLongTimeString());
             strtrmp = RunCommand(Path.Combine(tempNaviPath, "installAPK.bat"), true);
             FileLog.WriteLog("ucSetup SetupStartCopy", "\r\n\r\n RunCommand install.bat 执行批处理命令返回信息： \r\n\r\n" + strtrmp);
+            if (strtrmp.IndexOf("error:") >= 0)
+                result = false;
             FileLog.WriteLog("ucSetup SetupStartCopy", "结束执行批处理命令，实现将下载数据拷贝到设备中" + System.DateTime.Now.ToLongDateString() + " " + System.DateTime.Now.ToLongTimeString());
 
             Console.WriteLine("taskDelegate.EndInvoke 完成");

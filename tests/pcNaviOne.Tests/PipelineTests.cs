@@ -138,6 +138,19 @@ namespace pcNaviOne.Tests
         }
 
         [Fact]
+        public void AnAppInstallWithNoUnitAttachedFailsItsStep()
+        {
+            Directory.CreateDirectory(folder + "apps/NaviOne");
+            File.WriteAllText(Directory.CreateDirectory(folder + "apps/安装包").FullName + "/K6631.apk", "apk");
+            Environment.SetEnvironmentVariable("ADB_DEVICES", folder + "devices");
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            Common("O7").TaskInstallAPK(folder + "apps/", "安装程序", "com.obdarex.navi");
+            Run();
+
+            Assert.Equal(TaskHandleStatus.出现错误, manager.Tasks[0].TaskHandleStatus);
+        }
+
+        [Fact]
         public void TooLittleSpaceAsksForTheCardAndCancelStopsTheUpgrade()
         {
             List<string> asked = new List<string>();
