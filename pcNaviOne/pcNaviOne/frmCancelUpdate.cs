@@ -361,13 +361,7 @@ namespace pcNaviOne
               "&time=" + DateTime.Now.ToString("yyyyMMddhhmmssfffffff") +
              "&key=" + Common.loginuser.key;
                     OBDAREXMethod.getHtmlInfo(url);
-                    this.Invoke(new MethodInvoker(() =>
-                    {
-                        frmShowMsg fs = new frmShowMsg();
-                        fs.ShowMsg("还原", "还原成功");
-                        fs.Show();
-                        this.Close();
-                    }));
+                    ShowResult("还原成功");
                 }
             }
             catch (System.Threading.ThreadAbortException ex)
@@ -376,13 +370,7 @@ namespace pcNaviOne
             catch (Exception ex)
             {
                 Common.SaveLog(ex);
-                this.Invoke(new MethodInvoker(() =>
-                {
-                    frmShowMsg fs = new frmShowMsg();
-                    fs.ShowMsg("还原", "还原失败");
-                    fs.Show();
-                    this.Close();
-                }));
+                ShowResult("还原失败");
             }
         }
         /// <summary>
@@ -480,13 +468,7 @@ namespace pcNaviOne
                 + e.Destination + "（目标文件）" + e.Message, e.Exception);
 
 
-            this.Invoke(new MethodInvoker(() =>
-            {
-                frmShowMsg fs = new frmShowMsg();
-                fs.ShowMsg("还原", "还原失败");
-                fs.Show();
-                this.Close();
-            }));
+            ShowResult("还原失败");
             try
             {
                 try
@@ -512,6 +494,21 @@ namespace pcNaviOne
             catch (Exception ex)
             {
             }
+        }
+
+        /// <summary>
+        /// Shows the restore's result and closes this window, on its own thread (the restore runs
+        /// on another).
+        /// </summary>
+        private void ShowResult(string result)
+        {
+            this.Invoke(new MethodInvoker(() =>
+            {
+                frmShowMsg fs = new frmShowMsg();
+                fs.ShowMsg("还原", result);
+                fs.Show();
+                this.Close();
+            }));
         }
 
         void cancelCopyFile_CopyComplete(object sender, CopyCompleteEventArgs e)
