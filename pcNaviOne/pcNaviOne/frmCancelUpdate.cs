@@ -159,8 +159,8 @@ namespace pcNaviOne
             // Disposed detaches the static Common.OnOutNavione handler, which would otherwise keep
             // this form reachable and call it after it closes.
             this.Disposed += new EventHandler(frmCancelUpdate_Disposed);
-            // The restore thread hands its result to this thread through Invoke, which needs the
-            // handle.
+            // With the handle made before the restore thread starts, the copier's events, and the
+            // result the thread hands on through Invoke, all run on this thread.
             CreateHandle();
             CancelUpdating(para1);
             lblTitle.Text = "正在还原【" + Common.LinkDevice.name+"】...";
@@ -461,14 +461,6 @@ namespace pcNaviOne
             {
                 cancelCopyFile = null;
             }
-            Common.ShowSetuping(false);
-            // The source and destination of the failed item are logged, and the failure shown,
-            // before the restore thread is ended: the copy runs on it, so ending it ends this.
-            Common.SaveLog(this.Name + "->CopyFiles", "rendavio", "还原复制文件失败：" + e.Source + "（源文件）"
-                + e.Destination + "（目标文件）" + e.Message, e.Exception);
-
-
-            ShowResult("还原失败");
             try
             {
                 try
@@ -490,10 +482,21 @@ namespace pcNaviOne
                     Common.SaveLog(ex);
                 }
                 cancelUpdateTh = null;
+                Common.ShowSetuping(false);
             }
             catch (Exception ex)
             {
             }
+            // The source and destination of the failed item are logged before the failure message
+            // is shown.
+            Common.SaveLog(this.Name + "->CopyFiles", "rendavio", "还原复制文件失败：" + e.Source + "（源文件）"
+                + e.Destination + "（目标文件）" + e.Message, e.Exception);
+
+
+            frmShowMsg fs = new frmShowMsg();
+            fs.ShowMsg("还原", "还原失败");
+            fs.Show();
+            this.Close();
         }
 
         /// <summary>

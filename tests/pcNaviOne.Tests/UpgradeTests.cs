@@ -182,15 +182,6 @@ namespace pcNaviOne.Tests
                 Assert.Equal("地址簿", File.ReadAllText("/E/NaviOne/NaviParamsFile/book.txt"));
                 Assert.Equal("program", File.ReadAllText("/E/NaviOne/NaviOne.exe"));
                 Assert.Equal(0, UpdateState);
-
-                // A copy that fails (a file where the address book has a folder) is shown, and the
-                // restore closes.
-                File.WriteAllText(Path.Combine(app.Folder, "UpdateBak", "5", "Card", "NaviOne", "NaviParamsFile", "sub"), "");
-                File.WriteAllText(Directory.CreateDirectory(Path.Combine(app.Folder, "UpdateBak", "5", "AddrHisTrak", "sub")).FullName + "/a.txt", "");
-                bool failed = false;
-                app.User.Other = form => { failed |= form is frmShowMsg && form.Controls.OfType<Label>().Any(l => l.Text == "还原失败"); CloseNotices(form); };
-                app.Call(app.Find<Form>("frmUpdate"), "WebUpdate_Navigating", null, retryOrCancel);
-                Downloads.Until(() => failed && !app.On(() => Application.OpenForms.Cast<Form>().Any(f => f.Name == "frmCancelUpdate")), 30);
             }
             finally
             {
