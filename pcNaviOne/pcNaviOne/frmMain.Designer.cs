@@ -3080,7 +3080,8 @@ namespace pcNaviOne
             {
                 foreach (GarsaVex.NetWork.DeviceInfo d in Common.Devices)
                 {
-                    //情况1,有设备ID,情况2,无设备ID,但是在KLD后台已经注册过该设备（空的SN或ASN不算匹配）
+                    //情况1,有设备ID,情况2,无设备ID,但是在KLD后台已经注册过该设备
+                    //空的SN或ASN不算匹配
                     if (d.id == sourceItem.DevId || (d.SN != "" && d.SN == sourceItem.SN && d.ASN == sourceItem.ASN) || (d.SN != "" && d.SN == sourceItem.SN) || (d.ASN != "" && d.ASN == sourceItem.ASN))
                     {
                         if (sourceItem.SN == "" && sourceItem.ASN == "" && sourceItem.Ver == "")//通过设备ID匹配,只更新导航时间
