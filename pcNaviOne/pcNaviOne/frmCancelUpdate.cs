@@ -493,15 +493,12 @@ namespace pcNaviOne
                 + e.Destination + "（目标文件）" + e.Message, e.Exception);
 
 
-            frmShowMsg fs = new frmShowMsg();
-            fs.ShowMsg("还原", "还原失败");
-            fs.Show();
-            this.Close();
+            ShowResult("还原失败");
         }
 
         /// <summary>
-        /// Shows the restore's result and closes this window, on its own thread (the restore runs
-        /// on another).
+        /// Shows the restore's result and closes this window, on its own thread (the restore's end
+        /// runs on another).
         /// </summary>
         private void ShowResult(string result)
         {
