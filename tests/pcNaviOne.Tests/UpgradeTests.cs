@@ -365,6 +365,8 @@ namespace pcNaviOne.Tests
         /// <summary>A GALNOTEC card with a new version on the server: 一键升级 opens frmFenrizoUpdate through shellFenrizoUpdate.</summary>
         Form OpenCardUpgrade(out NavioneInfo card)
         {
+            // A user still logged in from an earlier test: the unit page takes the new version from pc_api too.
+            server.Put("navione.navisite.example/pc_api/versions.xml", "<versions><version name=\"K5301-A12B3\" verno=\"K5301-A13B3\" /></versions>");
             card = AttachCard(true, "K5301-A12B3", "K5301-A13B3");
             app.Click("picUpgrade");
             Form upgrade = null;
